@@ -1,0 +1,47 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world: tests run one at a time, each on a fresh engine.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>Base of every test: a fresh engine, and helpers to build objects as a scene holds them.</summary>
+    public abstract class SceneTest : IDisposable
+    {
+        protected const float Frame = 1f / 60f;
+
+        protected SceneTest()
+        {
+            Engine.Reset();
+            PlayerPrefs.DeleteAll();
+            Debug.Messages.Clear();
+        }
+
+        public virtual void Dispose()
+        {
+            Engine.Reset();
+        }
+
+        /// <summary>A GameObject under a parent (or at the root) with the given components added in order.</summary>
+        protected static GameObject Make(string name, Transform parent = null, params Type[] components)
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent, false);
+            }
+            foreach (Type t in components)
+            {
+                go.AddComponent(t);
+            }
+            return go;
+        }
+
+        protected static void Run(float seconds)
+        {
+            Engine.RunSeconds(seconds, Frame);
+        }
+    }
+}
