@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using SYRITRACfg;
+using NFLCfg;
 
 public class OfficerPoolPanel : MonoBehaviour {
 	public enum ShowType

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using SYRITRACfg;
+using NFLCfg;
 using UnityEngine;
 using UnityEngine.UI;//引用UI命名空间
 

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using SYRITRACfg;
+using NFLCfg;
 
 
 /// <summary>

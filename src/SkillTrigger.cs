@@ -1,4 +1,4 @@
-using SYRITRACfg;
+using NFLCfg;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
-using SYRITRACfg;
+using NFLCfg;
 using Fabric;
 
 /// <summary>
@@ -160,6 +160,7 @@ public class SourceManager2 : MonoBehaviour
 
 	void Update()
 	{
+		PlayPlayNearAllPlanesSound();
 	}
 
     //播放3D Normal音效
@@ -193,10 +194,10 @@ public class SourceManager2 : MonoBehaviour
                 if (c != null)
                 {
                     nobj.SetActive(true);
-                    // Each pool numbers its objects from its own counter. The event name is set
-                    // before Initialise and is what PostEvent later uses to address this one
-                    // instance.
-                    nobj.GetComponent<EventListener>()._eventName = (name4++).ToString();
+                    // Each pool numbers its objects from its own counter under its own prefix. The
+                    // event name is set before Initialise and is what PostEvent later uses to
+                    // address this one instance.
+                    nobj.GetComponent<EventListener>()._eventName = "Other" + (name4++);
                     //创建父子关系
                     nobj.transform.parent = transform;
                     nobj.transform.localPosition = Vector3.zero;
@@ -226,7 +227,7 @@ public class SourceManager2 : MonoBehaviour
                 if (c != null)
                 {
                     nobj.SetActive(true);
-                    nobj.GetComponent<EventListener>()._eventName = (name4++).ToString();
+                    nobj.GetComponent<EventListener>()._eventName = "Other" + (name4++);
                     //创建父子关系
                     nobj.transform.parent = transform;
                     nobj.transform.localPosition = Vector3.zero;
@@ -327,7 +328,7 @@ public class SourceManager2 : MonoBehaviour
                             if (c != null)
                             {
                                 nobj.SetActive(true);
-                                nobj.GetComponent<EventListener>()._eventName = (name3++).ToString();
+                                nobj.GetComponent<EventListener>()._eventName = "Plane" + (name3++);
                                 //创建父子关系
                                 nobj.transform.parent = transform;
                                 nobj.transform.localPosition = Vector3.zero;
@@ -459,7 +460,7 @@ public class SourceManager2 : MonoBehaviour
                     {
                         nobj.SetActive(true);
                         //赋初始名称
-                        nobj.GetComponent<EventListener>()._eventName = (name++).ToString();
+                        nobj.GetComponent<EventListener>()._eventName = "Bullet" + (name++);
                         //创建父子关系
                         nobj.transform.parent = transform;
                         nobj.transform.localPosition = Vector3.zero;
@@ -532,7 +533,7 @@ public class SourceManager2 : MonoBehaviour
                 if (c != null)
                 {
                     nobj.SetActive(true);
-                    nobj.GetComponent<EventListener>()._eventName = (name++).ToString();
+                    nobj.GetComponent<EventListener>()._eventName = "Bullet" + (name++);
                     //创建父子关系
                     nobj.transform.parent = transform;
                     nobj.transform.localPosition = Vector3.zero;
@@ -635,7 +636,7 @@ public class SourceManager2 : MonoBehaviour
                     // pool when the object is returned. The format must stay in step with that
                     // parser.
                     nobj.name = (gunID + "_" + gunSoundCfgs[index].m_Type);
-                    nobj.GetComponent<EventListener>()._eventName = (name2++).ToString();
+                    nobj.GetComponent<EventListener>()._eventName = "Gun" + (name2++);
                     //创建父子关系
                     nobj.transform.parent = transform;
                     nobj.transform.localPosition = Vector3.zero;
@@ -723,7 +724,7 @@ public class SourceManager2 : MonoBehaviour
             {
                 nobj.SetActive(true);
                 nobj.name = (Gun.gunData.gunID + "_" + gunType);
-                nobj.GetComponent<EventListener>()._eventName = (name2++).ToString();
+                nobj.GetComponent<EventListener>()._eventName = "Gun" + (name2++);
                 //创建父子关系
                 nobj.transform.parent = transform;
                 nobj.transform.localPosition = Vector3.zero;
@@ -975,6 +976,7 @@ public class SourceManager2 : MonoBehaviour
         {
             EventManager.Instance.PostEvent("Music", EventAction.SetSwitch, name);
             EventManager.Instance.PostEvent("Music", EventAction.PlaySound, name);
+            isPlaying = true;
         }
         else
         {
@@ -1253,6 +1255,7 @@ public class SourceManager2 : MonoBehaviour
     public void StopBgm()
     {
         EventManager.Instance.PostEvent("Music", EventAction.StopSound);
+        isPlaying = false;
     }
 
     /// <summary>

@@ -478,8 +478,12 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
+        // A placeholder clip (art and sound are not shipped) is one second of silence.
         private AudioClip()
         {
+            samples = 44100;
+            frequency = 44100;
+            channels = 1;
         }
 
         public int samples { get; private set; }

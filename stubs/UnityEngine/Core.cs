@@ -27,7 +27,7 @@ namespace UnityEngine
         private string m_Name = "";
         internal bool m_Destroyed;
 
-        public string name
+        public virtual string name
         {
             get { return m_Name; }
             set { m_Name = value ?? ""; }
@@ -264,7 +264,6 @@ namespace UnityEngine
                 }
                 Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
                 cc.m_GameObject = clone;
-                cc.name = clone.name;
                 clone.m_Components.Add(cc);
                 map[c] = cc;
             }
@@ -450,7 +449,6 @@ namespace UnityEngine
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
-            c.name = name;
             m_Components.Add(c);
             if (activeInHierarchy)
             {
@@ -716,6 +714,23 @@ namespace UnityEngine
         public GameObject gameObject
         {
             get { return m_GameObject; }
+        }
+
+        // A component's name is its object's name, as in Unity.
+        public override string name
+        {
+            get { return m_GameObject == null ? base.name : m_GameObject.name; }
+            set
+            {
+                if (m_GameObject == null)
+                {
+                    base.name = value;
+                }
+                else
+                {
+                    m_GameObject.name = value;
+                }
+            }
         }
 
         public Transform transform

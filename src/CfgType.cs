@@ -1,0 +1,11 @@
+namespace NFLCfg
+{
+    /// <summary>
+    /// The config tables; each is loaded from Resources/Config/&lt;name&gt;.txt.
+    /// </summary>
+    public enum CfgType
+    {
+        WarsRandomTable,
+        WarsGunSound,
+    }
+}

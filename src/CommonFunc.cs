@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Helpers shared by the game's panels and managers.
+/// </summary>
+public class CommonFunc : Singleton<CommonFunc>
+{
+    /// <summary>
+    /// The squads in the air within radius of the player's ship (XZ plane), one position per owner
+    /// seat (the nearest squad); null when there is no player.
+    /// </summary>
+    public Dictionary<int, Vector3> GetPlayerNearbyPlanesPostion(float radius)
+    {
+        Wars_ShipLocalValue player = SYRITRASceneManager.player;
+        if (player == null)
+        {
+            return null;
+        }
+        Vector3 center = player.transform.position;
+        Dictionary<int, Vector3> result = new Dictionary<int, Vector3>();
+        Dictionary<int, float> nearest = new Dictionary<int, float>();
+        foreach (Wars_ShipLocalValue ship in Object.FindObjectsOfType<Wars_ShipLocalValue>())
+        {
+            foreach (NFL_PlaneMovement squad in ship.FlyingSquads)
+            {
+                if (squad == null || !squad.gameObject.activeInHierarchy)
+                {
+                    continue;
+                }
+                Vector3 pos = squad.transform.position;
+                float dx = pos.x - center.x;
+                float dz = pos.z - center.z;
+                float sqr = dx * dx + dz * dz;
+                float best;
+                if (sqr <= radius * radius && (!nearest.TryGetValue(ship.seatID, out best) || sqr < best))
+                {
+                    nearest[ship.seatID] = sqr;
+                    result[ship.seatID] = pos;
+                }
+            }
+        }
+        return result;
+    }
+}

@@ -1,0 +1,9 @@
+namespace MsgClass
+{
+    /// <summary>
+    /// Request: a flying squad is ready.
+    /// </summary>
+    public class Req_PlanePrepare
+    {
+    }
+}

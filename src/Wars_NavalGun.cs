@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A gun mounted on a ship.
+/// </summary>
+public class Wars_NavalGun : MonoBehaviour
+{
+    public Wars_ShipLocalValue shipValue;
+}
