@@ -7,5 +7,6 @@ namespace NFLCfg
     {
         WarsRandomTable,
         WarsGunSound,
+        WarsString,
     }
 }

@@ -5,8 +5,6 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public static class ChangeScenePanel
 {
-    private static bool _waiting;
-
     public static string GetNowSceneName()
     {
         return SceneManager.GetActiveScene().name ?? string.Empty;
@@ -17,18 +15,14 @@ public static class ChangeScenePanel
     /// </summary>
     public static void ChangeScene(string sceneName)
     {
-        if (!_waiting)
-        {
-            _waiting = true;
-            SceneManager.sceneLoaded += OnSceneLoaded;
-        }
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+        SceneManager.sceneLoaded += OnSceneLoaded;
         SceneManager.LoadScene(sceneName);
     }
 
     private static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
         SceneManager.sceneLoaded -= OnSceneLoaded;
-        _waiting = false;
         if (EventClass.OnChangeScene != null)
         {
             EventClass.OnChangeScene();

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using LitJson;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// Helpers shared by the game's panels and managers.
@@ -41,5 +44,39 @@ public class CommonFunc : Singleton<CommonFunc>
             }
         }
         return result;
+    }
+
+    /// <summary>The language the game is played in: the device's.</summary>
+    public SystemLanguage GetUsedLanguage()
+    {
+        return Application.systemLanguage;
+    }
+
+    /// <summary>A box without buttons that stays while a request of this type runs.</summary>
+    public void ShowSendMsgBox(MessageBoxType type)
+    {
+        MessageBox.Show(new MessageBoxInfo { type = type, contentStrId = 11, isShowOk = false });
+    }
+
+    /// <summary>A box with the text and an OK button.</summary>
+    public void ShowMsgBox(string content)
+    {
+        MessageBox.Show(new MessageBoxInfo { contentStr = content });
+    }
+
+    /// <summary>A copy of the object that shares nothing with it.</summary>
+    public T DeepClone<T>(T obj)
+    {
+        return JsonMapper.ToObject<T>(JsonMapper.ToJson(obj));
+    }
+
+    /// <summary>Puts the typing focus in the input field.</summary>
+    public void SetInputFieldSelect(InputField field)
+    {
+        if (EventSystem.current != null)
+        {
+            EventSystem.current.SetSelectedGameObject(field.gameObject);
+        }
+        field.ActivateInputField();
     }
 }

@@ -1,5 +1,4 @@
 using LitJson;
-using Live2DUnity;
 using NFLCfg;
 using System;
 using System.Collections;
@@ -1749,7 +1748,7 @@ public class LoginPanel : MonoBehaviour
         if (retValue >= 0)
         {
             DebugHandler.Log("通过第三方账号登录Web成功");
-            GetWebLoginInfoFromJsonData(false, returnData);
+            GetThirdPartyWebLoginInfoFromJsonData(returnData);
         }
         else
         {
@@ -2043,7 +2042,7 @@ public class LoginPanel : MonoBehaviour
             catch
             {
                 DebugHandler.LogError("服务器状态解析成int出错,ManualStatus:" + m_ServersInfoList[i].ManualStatus + ",RealStatus:" + m_ServersInfoList[i].RealStatus);
-                break;
+                continue;
             }
             int severState = defaultStateInt < 0 ? realStateInt : defaultStateInt;
             try

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using NFLCfg;
 
 /// <summary>
 /// Values shared across the game.
@@ -10,4 +11,38 @@ public static class Wars_Values
 
     /// <summary>Sound name to its Resources path; an empty path means there is nothing to load.</summary>
     public static Dictionary<string, string> AudioPathDic = new Dictionary<string, string>();
+
+    private static Dictionary<int, string> _stringsDic;
+
+    /// <summary>The UI strings by id, from the WarsString table.</summary>
+    public static Dictionary<int, string> stringsDic
+    {
+        get
+        {
+            if (_stringsDic == null)
+            {
+                _stringsDic = new Dictionary<int, string>();
+                foreach (KeyValuePair<int, WarsStringCfg> pair in CfgMgr.Instance.GetUniqueDic<WarsStringCfg>(CfgType.WarsString))
+                {
+                    _stringsDic[pair.Key] = pair.Value.Text;
+                }
+            }
+            return _stringsDic;
+        }
+    }
+
+    public static PlayerData p_data = new PlayerData();
+
+    public static SDKPlayerInfo playerSDKInfo = new SDKPlayerInfo();
+
+    public static string resourceVer = "1.0.0";
+
+    /// <summary>Whether this is the first start of the game since launch.</summary>
+    public static bool isFirsted = true;
+
+    /// <summary>Forgets the previous login's player.</summary>
+    public static void ClearPersonalData()
+    {
+        p_data = new PlayerData();
+    }
 }

@@ -207,8 +207,22 @@ namespace UnityEngine
         Android = 11, LinuxPlayer = 13, LinuxEditor = 16
     }
 
+    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41 }
+
+    public static class SystemInfo
+    {
+        /// <summary>A stable id of this machine.</summary>
+        public static string deviceUniqueIdentifier
+        {
+            get { return Environment.MachineName.GetHashCode().ToString("x8"); }
+        }
+    }
+
     public static class Application
     {
+        /// <summary>Host-settable; English by default.</summary>
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+
         /// <summary>Host-settable; a PC build by default.</summary>
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "PersistentData");

@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// The running game: starts the server stand-in at the address the game's settings name, loads
+    /// the first scene, then reads the player's commands and prints what the screen shows.
+    /// Commands: click PATH | type PATH TEXT | key KEYCODE | wait SECONDS | show | quit
+    /// </summary>
+    public static class Program
+    {
+        private const float Frame = 1f / 30f;
+
+        public static int Main(string[] args)
+        {
+            Uri web = new Uri(GameSetting.ins.LoginWebUrl);
+            using (GameServerStandIn.GameServer server = GameServerStandIn.GameServer.Start(web.Port, 0))
+            {
+                Scenes.Hook();
+                SceneManager.LoadScene(Scenes.First);
+                Wait(0.1f);
+                Console.WriteLine(ScreenText.Describe());
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                {
+                    line = line.Trim();
+                    if (line.Length == 0 || line.StartsWith("#"))
+                    {
+                        continue;
+                    }
+                    if (line == "quit")
+                    {
+                        break;
+                    }
+                    Console.WriteLine("> " + line);
+                    try
+                    {
+                        Run(line);
+                    }
+                    catch (Exception e)
+                    {
+                        Console.WriteLine("error: " + e.Message);
+                    }
+                    PrintErrors();
+                    Console.WriteLine(ScreenText.Describe());
+                }
+            }
+            return 0;
+        }
+
+        private static int s_Logged;
+
+        /// <summary>The errors the game logged since the last command, as its console shows them.</summary>
+        private static void PrintErrors()
+        {
+            lock (Debug.Messages)
+            {
+                for (; s_Logged < Debug.Messages.Count; s_Logged++)
+                {
+                    if (Debug.Messages[s_Logged].Key == LogType.Error || Debug.Messages[s_Logged].Key == LogType.Exception)
+                    {
+                        Console.WriteLine("! " + Debug.Messages[s_Logged].Value);
+                    }
+                }
+            }
+        }
+
+        /// <summary>Lets game time pass, a frame at a time, giving the network real time too.</summary>
+        public static void Wait(float seconds)
+        {
+            for (float t = 0f; t < seconds; t += Frame)
+            {
+                Engine.RunFrame(Frame);
+                Thread.Sleep(2);
+            }
+        }
+
+        private static void Run(string line)
+        {
+            string[] parts = line.Split(new[] { ' ' }, 3);
+            switch (parts[0])
+            {
+                case "click":
+                    GameObject target = GameObject.Find(parts[1]);
+                    if (target == null || !Engine.Click(target))
+                    {
+                        Console.WriteLine("nothing to click at " + parts[1]);
+                    }
+                    break;
+                case "type":
+                    GameObject field = GameObject.Find(parts[1]);
+                    Engine.Type(field.GetComponent<InputField>(), parts.Length > 2 ? parts[2] : "");
+                    break;
+                case "key":
+                    KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), parts[1]);
+                    Input.PressKey(key);
+                    Engine.RunFrame(Frame);
+                    Input.ReleaseKey(key);
+                    break;
+                case "wait":
+                    Wait(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture));
+                    return;
+                case "show":
+                    return;
+                default:
+                    Console.WriteLine("commands: click PATH | type PATH TEXT | key KEYCODE | wait SECONDS | show | quit");
+                    return;
+            }
+            Wait(0.5f);
+        }
+    }
+}

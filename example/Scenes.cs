@@ -1,0 +1,272 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// Does the engine's part when the game loads a scene: builds the objects the scene holds and sets
+    /// their serialized fields (scenes are not shipped). "Splash" is the first scene.
+    /// </summary>
+    public static class Scenes
+    {
+        public const string First = "Splash";
+
+        /// <summary>Builds each scene as the game loads it.</summary>
+        public static void Hook()
+        {
+            SceneManager.sceneLoaded += (scene, mode) => Build(scene.name);
+        }
+
+        public static void Build(string sceneName)
+        {
+            switch (sceneName)
+            {
+                case "Splash":
+                    BuildKept();
+                    BuildSplash();
+                    break;
+                case "Logo":
+                    BuildCommonUI();
+                    BuildStart();
+                    break;
+                case "Menu":
+                    BuildCommonUI();
+                    break;
+            }
+        }
+
+        // --- helpers -------------------------------------------------------------------------
+
+        /// <summary>A UI object (RectTransform) under the parent, with the components, active or not.</summary>
+        public static GameObject UI(string name, Transform parent, bool active, params Type[] components)
+        {
+            GameObject go = new GameObject(name, typeof(RectTransform));
+            go.SetActive(active);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent, false);
+            }
+            foreach (Type t in components)
+            {
+                go.AddComponent(t);
+            }
+            return go;
+        }
+
+        /// <summary>A UI object whose own Text shows the label.</summary>
+        public static GameObject Label(string name, Transform parent, string text)
+        {
+            GameObject go = UI(name, parent, true, typeof(Text));
+            go.GetComponent<Text>().text = text;
+            return go;
+        }
+
+        /// <summary>A button: an object with a Text child "Text".</summary>
+        public static GameObject Button(string name, Transform parent, string text)
+        {
+            GameObject go = UI(name, parent, true, typeof(Image));
+            Label("Text", go.transform, text);
+            return go;
+        }
+
+        public static InputField Input(string name, Transform parent)
+        {
+            GameObject go = UI(name, parent, true, typeof(Image));
+            Text text = Label("Text", go.transform, "").GetComponent<Text>();
+            Text placeholder = Label("Placeholder", go.transform, "").GetComponent<Text>();
+            InputField field = go.AddComponent<InputField>();
+            field.textComponent = text;
+            field.placeholder = placeholder;
+            return field;
+        }
+
+        /// <summary>Sets a private serialized field, as the scene file does.</summary>
+        public static void SetField(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+        }
+
+        private static AudioCategory Category(string name, params string[] items)
+        {
+            return new AudioCategory { Name = name, AudioItems = items.Select(i => new AudioItem { Name = i }).ToArray() };
+        }
+
+        // --- scenes --------------------------------------------------------------------------
+
+        /// <summary>The objects that live through every scene: audio and the game's main object.</summary>
+        private static void BuildKept()
+        {
+            GameObject audio = new GameObject("AudioController");
+            audio.SetActive(false);
+            AudioController controller = audio.AddComponent<AudioController>();
+            controller.AudioCategories = new[]
+            {
+                Category("Music", "login_interface"),
+                Category("2D", "Click2", "Amb_port0", "Amb_sea0", "Amb_wind_normal", "Amb_sea_level0"),
+                Category("3D", "Amb_The_flight_of_plane"),
+            };
+            foreach (AudioCategory category in controller.AudioCategories)
+            {
+                foreach (AudioItem item in category.AudioItems)
+                {
+                    item.Loop = category.Name == "Music" || item.Name.StartsWith("Amb_");
+                }
+            }
+            UnityEngine.Object.DontDestroyOnLoad(audio);
+            audio.SetActive(true);
+            new GameObject("SourceManager").AddComponent<SourceManager3>();
+            new GameObject("NFLMain").AddComponent<NFLMain>();
+        }
+
+        private static void BuildSplash()
+        {
+            GameObject canvas = UI("LogoCanvas", null, false, typeof(Canvas));
+            GameObject logo = UI("Logo", canvas.transform, true, typeof(Image));
+            LogoPanelNew panel = canvas.AddComponent<LogoPanelNew>();
+            SetField(panel, "m_LogoObj", logo);
+            canvas.SetActive(true);
+        }
+
+        /// <summary>What every UI scene holds: event system, input mask, message box and toast.</summary>
+        private static void BuildCommonUI()
+        {
+            UI("EventSystem", null, true, typeof(EventSystem));
+
+            GameObject mask = UI("UIMask", null, false);
+            mask.AddComponent<UIMask>().m_MaskObj = UI("Mask", mask.transform, false, typeof(Image));
+            mask.SetActive(true);
+
+            GameObject boxObj = UI("MessageBox", null, false);
+            MessageBox box = boxObj.AddComponent<MessageBox>();
+            box.m_RootObj = UI("Root", boxObj.transform, true, typeof(Image));
+            Transform root = box.m_RootObj.transform;
+            box.m_BigWinObj = UI("BigWin", root, false, typeof(Image));
+            box.m_ContentText = Label("Content", root, "").GetComponent<Text>();
+            box.m_InputRoot = UI("Input", root, false);
+            box.m_InputField = Input("InputField", box.m_InputRoot.transform);
+            box.m_PlaceholderText = (Text)box.m_InputField.placeholder;
+            box.m_InputTipsText = Label("Tips", box.m_InputRoot.transform, "").GetComponent<Text>();
+            box.m_OkBtn = Button("Ok", root, "OK");
+            box.m_CancelBtn = Button("Cancel", root, "Cancel");
+            box.m_CancelText = box.m_CancelBtn.transform.Find("Text").GetComponent<Text>();
+            boxObj.SetActive(true);
+
+            GameObject toastObj = UI("ErrorMessage", null, false);
+            ErrorMessage toast = toastObj.AddComponent<ErrorMessage>();
+            toast.m_RootObj = UI("Root", toastObj.transform, false, typeof(Image));
+            toast.m_MsgText = Label("Text", toast.m_RootObj.transform, "").GetComponent<Text>();
+            toastObj.SetActive(true);
+        }
+
+        /// <summary>The start screen with the notice, the login panel and its parts.</summary>
+        private static void BuildStart()
+        {
+            GameObject canvas = UI("UIRoot", null, false, typeof(Canvas));
+            Transform c = canvas.transform;
+
+            GameObject notice = UI("Notice", c, true);
+            notice.AddComponent<NoticePanelCtrl>();
+            GameObject noticeContent = Label("Content", notice.transform, "Welcome, captain!");
+            noticeContent.SetActive(false);
+
+            StartGamePanel start = UI("StartGamePanel", c, true).AddComponent<StartGamePanel>();
+            Transform s = start.transform;
+            start.m_StartGamePanelMainObj = UI("Main", s, true);
+            Transform main = start.m_StartGamePanelMainObj.transform;
+            start.m_StartGameObj = UI("StartGame", main, false);
+            Transform sg = start.m_StartGameObj.transform;
+            start.m_NormalLoginSet = UI("NormalLoginSet", sg, true);
+            start.m_ClickRegionObj = Button("ClickRegion", start.m_NormalLoginSet.transform, "Tap to start");
+            start.m_AccountLoginBtn = Button("AccountLogin", sg, "Account login");
+            start.m_QuickLoginSet = UI("QuickLoginSet", sg, true);
+            start.m_QuickStartBtn = Button("QuickStart", start.m_QuickLoginSet.transform, "Quick start");
+            start.m_StartGameBtn = Button("StartGameBtn", sg, "Start");
+            start.m_StartGameBtn.SetActive(false);
+            start.m_ClearQuickRegBtn = Button("ClearQuickReg", sg, "Clear quick account");
+            start.m_SettingBtn = Button("Setting", main, "Settings");
+            start.m_SettingMainObj = Label("SettingMain", s, "Settings");
+            start.m_SettingMainObj.SetActive(false);
+            start.m_NoticeContentObj = noticeContent;
+
+            LoginPanel login = UI("LoginPanel", c, true).AddComponent<LoginPanel>();
+            Transform l = login.transform;
+            start.loginPanel = login;
+            login.m_GameStartScreen = start;
+            start.m_LoginPanelMask = UI("LoginMask", l, false, typeof(Image));
+
+            login.m_LoginPart = UI("LoginPart", l, false);
+            start.m_LoginPart = login.m_LoginPart;
+            Transform lp = login.m_LoginPart.transform;
+            login.m_LoginPart.AddComponent<LoginPart>().m_LoginPanel = login;
+            login.m_AccountInput = Input("Account", lp);
+            login.m_PasswordInput = Input("Password", lp);
+            login.m_PasswordInput.contentType = InputField.ContentType.Password;
+            GameObject remember = UI("RememberAccount", lp, true);
+            Label("Label", remember.transform, "Remember account");
+            login.m_RememberAccount = remember.AddComponent<Toggle>();
+            login.m_RememberAccount.isOn = true;
+            login.m_EnterGame = Button("EnterGame", lp, "");
+            login.m_EnterGameText = login.m_EnterGame.transform.Find("Text").GetComponent<Text>();
+            login.m_RegisterNew = Button("RegisterNew", lp, "Register");
+            login.ForgetPassword = Label("ForgetPassword", lp, "");
+            login.m_ForgetCodeBtn = Button("ForgetCode", lp, "Forgot code");
+            login.m_ForgetCodeBtn.SetActive(false);
+            login.m_ReturnBtn = Button("Return", lp, "Back");
+            login.m_SDKBtn = Button("SDK", lp, "Sign in with SDK");
+            login.m_CurrentAccountText = Label("CurrentAccount", lp, "").GetComponent<Text>();
+
+            login.m_RegisterNewRoot = UI("RegisterNew", l, false);
+            Transform rn = login.m_RegisterNewRoot.transform;
+            login.m_RegisterNewRoot.AddComponent<RegisterNewPart>();
+            login.m_NewAccount = Input("NewAccount", rn);
+            login.m_NewPassword = Input("NewPassword", rn);
+            login.m_NewPassword2 = Input("NewPassword2", rn);
+            login.m_RegImmediately = Button("RegImmediately", rn, "Register now");
+            login.m_CancleReg = Button("CancelReg", rn, "Cancel");
+
+            login.m_SelectServerObj = UI("SelectServer", l, false);
+            Transform ss = login.m_SelectServerObj.transform;
+            login.m_SelectServerObj.AddComponent<SelectServerPart>();
+            GameObject cur = UI("CurSelect", ss, false);
+            login.m_CurSelectState = UI("State", cur.transform, true, typeof(Image)).GetComponent<Image>();
+            login.m_CurSelectName = Label("Name", cur.transform, "").GetComponent<Text>();
+            login.m_GotoGameBtn = Button("GotoGame", ss, "Enter game");
+            login.m_SelectServerReturnBtn = Button("Return", ss, "Back");
+            GameObject scroll = UI("ScrollView", ss, true);
+            scroll.AddComponent<ServerPart>();
+            login.m_ScrollViewTrans = (RectTransform)scroll.transform;
+            login.m_ServersParent = UI("Servers", scroll.transform, true).transform;
+            login.m_SelectBkTrans = (RectTransform)UI("SelectBk", scroll.transform, false, typeof(Image)).transform;
+            GameObject states = UI("ServerStates", ss, false);
+            string[] stateNames = { "Maintenance", "Smooth", "Hot", "Crowded" };
+            for (int i = 0; i < stateNames.Length; i++)
+            {
+                Image image = UI(i.ToString(), states.transform, true, typeof(Image)).GetComponent<Image>();
+                image.sprite = Resources.Load<Sprite>("UI/ServerState_" + stateNames[i]);
+            }
+            SetField(login, "m_ServerStateTrans", states.transform);
+
+            GameObject item = UI("ServerItem", l, false);
+            GameObject temp = UI("Temp", item.transform, true);
+            UI("BK", temp.transform, true, typeof(Image));
+            UI("ClickBK", temp.transform, true, typeof(Image));
+            Label("Name", temp.transform, "");
+            UI("State", temp.transform, true, typeof(Image));
+            login.m_ServerItemPrefab = item;
+
+            login.m_TipsRoot = UI("Tips", l, false);
+            login.m_TipsContentText = Label("Content", login.m_TipsRoot.transform, "").GetComponent<Text>();
+            login.m_TipsCancelBtn = Button("Cancel", login.m_TipsRoot.transform, "");
+            login.m_TipsCancelText = login.m_TipsCancelBtn.transform.Find("Text").GetComponent<Text>();
+            login.m_TipsOKBtn = Button("OK", login.m_TipsRoot.transform, "");
+            login.m_TipsOKText = login.m_TipsOKBtn.transform.Find("Text").GetComponent<Text>();
+
+            canvas.SetActive(true);
+        }
+    }
+}

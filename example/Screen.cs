@@ -1,0 +1,91 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// What the player sees: every active text, input, toggle and clickable object, with its path.
+    /// </summary>
+    public static class ScreenText
+    {
+        public static string Path(Transform t)
+        {
+            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        }
+
+        private static string Plain(string text)
+        {
+            string coloured = Regex.Replace(text ?? "", "<color=(#[0-9A-Fa-f]+)>(.*?)</color>", "$2 ($1)");
+            return Regex.Replace(coloured, "<[^>]+>", "").Replace("\n", " | ");
+        }
+
+        public static string Describe()
+        {
+            StringBuilder sb = new StringBuilder();
+            sb.AppendLine("== scene " + SceneManager.GetActiveScene().name + " ==");
+            foreach (GameObject root in Engine.RootObjects.Where(g => g.activeInHierarchy && g.name != "AudioController"))
+            {
+                Walk(root.transform, sb);
+            }
+            return sb.ToString();
+        }
+
+        private static void Walk(Transform t, StringBuilder sb)
+        {
+            GameObject go = t.gameObject;
+            if (!go.activeInHierarchy)
+            {
+                return;
+            }
+            InputField input = go.GetComponent<InputField>();
+            Toggle toggle = go.GetComponent<Toggle>();
+            bool clickable = go.GetComponent<UGUIListener>() != null && (go.GetComponent<UGUIListener>().onClick != null);
+            if (input != null)
+            {
+                string shown = input.contentType == InputField.ContentType.Password ? new string('*', input.text.Length) : input.text;
+                sb.AppendLine("[input]  " + Path(t) + " = '" + shown + "'");
+                return;
+            }
+            if (toggle != null)
+            {
+                sb.AppendLine("[toggle] " + Path(t) + " " + (toggle.isOn ? "(on)" : "(off)") + " " + Label(go));
+                return;
+            }
+            if (clickable)
+            {
+                bool hasText = go.GetComponentsInChildren<Text>().Length > 0;
+                sb.AppendLine("[click]  " + Path(t) + "  " + (hasText || t.parent == null ? Label(go) : Label(t.parent.gameObject)));
+                return;
+            }
+            Text text = go.GetComponent<Text>();
+            if (text != null && text.text.Length > 0)
+            {
+                sb.AppendLine("         " + Path(t) + ": " + Plain(text.text));
+            }
+            Image image = go.GetComponent<Image>();
+            if (image != null && image.sprite != null)
+            {
+                sb.AppendLine("         " + Path(t) + ": <" + image.sprite.name + ">");
+            }
+            if (go.name == "Mask" && go.GetComponentInParent<UIMask>() != null)
+            {
+                sb.AppendLine("         (input blocked)");
+            }
+            foreach (Transform child in t)
+            {
+                Walk(child, sb);
+            }
+        }
+
+        private static string Label(GameObject go)
+        {
+            IEnumerable<string> texts = go.GetComponentsInChildren<Text>().Select(x => Plain(x.text)).Where(x => x.Length > 0);
+            return string.Join(" ", texts);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+/// <summary>
+/// Event codes of the frames the client sends to the game server. Client and server codes share one
+/// number space, so a logged code names one message; a number in a name is the code itself.
+/// </summary>
+public enum CToSEventCode
+{
+    /// <summary>Log in to the game server with the web login's key (Req_Login).</summary>
+    MsgReq_Login = 1001,
+    RefreshRemainTime = 1101,
+    CToS_LeaveBattle = 1102,
+    CL_UseSkill = 1103,
+    Cmd_ModifyArmor = 1201,
+    Draw_Req = 1301,
+    TransRank = 1401,
+    BreakOfficerLv = 1402,
+    PlayerUpdateProgress_2004 = 2004,
+    _2309 = 2309,
+    _2313 = 2313,
+}

@@ -1,0 +1,23 @@
+using System.Security.Cryptography;
+using System.Text;
+
+/// <summary>
+/// Small helpers of the game.
+/// </summary>
+public static class GamePlayUtility
+{
+    /// <summary>Lower-case hex MD5 of the UTF-8 text.</summary>
+    public static string MD5Encrypt(string text)
+    {
+        using (MD5 md5 = MD5.Create())
+        {
+            byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(text));
+            StringBuilder sb = new StringBuilder();
+            foreach (byte b in hash)
+            {
+                sb.Append(b.ToString("x2"));
+            }
+            return sb.ToString();
+        }
+    }
+}

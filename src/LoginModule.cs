@@ -1,0 +1,8 @@
+/// <summary>
+/// Which part of the login screen is on show.
+/// </summary>
+public enum LoginModule
+{
+    Login,
+    SelectServer,
+}

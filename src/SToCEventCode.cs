@@ -1,0 +1,18 @@
+/// <summary>
+/// Event codes of the frames the game server sends to the client (same number space as CToSEventCode).
+/// </summary>
+public enum SToCEventCode
+{
+    /// <summary>A request failed: the body is an error message naming the event code it answers.
+    /// (Error listeners are wired by a later part.)</summary>
+    ErrorMes = 1000,
+    /// <summary>Answer to MsgReq_Login (Ans_Login).</summary>
+    MsgAns_Login = 1002,
+    /// <summary>The player's last battle runs on another server (Ans_RecommendServer).</summary>
+    MsgAns_RecommendServer = 1007,
+    Cmd_ModifyArmorSuccess = 1202,
+    Cmd_PlayerWarsInfoChg = 1203,
+    TransRank = 1411,
+    BreakOfficerLv = 1412,
+    _2315 = 2315,
+}

@@ -1,0 +1,9 @@
+namespace NFLCfg
+{
+    /// <summary>
+    /// A game server of a region.
+    /// </summary>
+    public class ServerCfg
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace NFLCfg
+{
+    /// <summary>
+    /// A region of game servers.
+    /// </summary>
+    public class ServerRegionCfg
+    {
+    }
+}

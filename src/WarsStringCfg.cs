@@ -1,0 +1,11 @@
+namespace NFLCfg
+{
+    /// <summary>
+    /// One UI string.
+    /// </summary>
+    public class WarsStringCfg
+    {
+        public int ID;
+        public string Text;
+    }
+}
