@@ -182,7 +182,8 @@ namespace Game.Tests
             Click("MessageBox/Root/Ok");
 
             Click(Servers + "Server2/Temp/ClickBK");
-            Click("UIRoot/LoginPanel/SelectServer/GotoGame");
+            // The login box shows until the game server answers.
+            Assert.True(Engine.Click(Obj("UIRoot/LoginPanel/SelectServer/GotoGame")));
             Assert.Equal(Str(10), Box);
             Until(() => SceneManager.GetActiveScene().name == "Menu", "the menu");
             Assert.Equal("captain1", Wars_Values.p_data.playerName);
