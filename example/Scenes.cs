@@ -36,6 +36,7 @@ namespace Example
                     break;
                 case "Menu":
                     BuildCommonUI();
+                    BuildMenu();
                     break;
             }
         }
@@ -106,8 +107,9 @@ namespace Example
             AudioController controller = audio.AddComponent<AudioController>();
             controller.AudioCategories = new[]
             {
-                Category("Music", "login_interface"),
-                Category("2D", "Click2", "Amb_port0", "Amb_sea0", "Amb_wind_normal", "Amb_sea_level0"),
+                Category("Music", "login_interface", "Menu_bgm", "Tran_ MainSceneToMatchWaiting01"),
+                Category("2D", "Click2", "Amb_port0", "Amb_sea0", "Amb_wind_normal", "Amb_sea_level0",
+                    "UI_Armor_bonus", "UI_Armor_reduction", "UI_Open_box", "UI_Close_box"),
                 Category("3D", "Amb_The_flight_of_plane"),
             };
             foreach (AudioCategory category in controller.AudioCategories)
@@ -267,6 +269,98 @@ namespace Example
             login.m_TipsOKText = login.m_TipsOKBtn.transform.Find("Text").GetComponent<Text>();
 
             canvas.SetActive(true);
+        }
+    
+        /// <summary>The lobby: the main menu and the panels UIManager opens from it.</summary>
+        private static void BuildMenu()
+        {
+            GameObject root = UI("UIManager", null, false, typeof(Canvas));
+            root.AddComponent<UIManager>();
+            Transform r = root.transform;
+
+            MainMenuPanel main = UI("MainMenuPanel", r, true).AddComponent<MainMenuPanel>();
+            main.m_ArmorBtn = Button("Armor", main.transform, "Dock: armor");
+            main.m_BattleBtn = Button("Battle", main.transform, "Battle");
+
+            ArmorPanel armor = UI("ArmorPanel", r, false).AddComponent<ArmorPanel>();
+            Transform a = armor.transform;
+            string[] zones = { "BeltFore", "BeltMid", "BeltAft", "DeckFore", "DeckMid", "DeckAft", "AllBelt", "AllDeck" };
+            armor.m_AddBtnObjs = new GameObject[8];
+            armor.m_MinusBtnObjs = new GameObject[8];
+            armor.m_ValueTexts = new Text[6];
+            armor.Lines = new GameObject[6];
+            for (int i = 0; i < 8; i++)
+            {
+                GameObject zone = UI(zones[i], a, true);
+                armor.m_MinusBtnObjs[i] = Button("Minus", zone.transform, "-");
+                armor.m_AddBtnObjs[i] = Button("Add", zone.transform, "+");
+                if (i < 6)
+                {
+                    armor.m_ValueTexts[i] = Label("Value", zone.transform, "").GetComponent<Text>();
+                    armor.Lines[i] = UI("Line", zone.transform, false, typeof(Image));
+                }
+            }
+            armor.GoldCoinText = Label("Gold", a, "").GetComponent<Text>();
+            armor.SilverCoinText = Label("Silver", a, "").GetComponent<Text>();
+            armor.m_DisplacementText = Label("Displacement", a, "").GetComponent<Text>();
+            armor.m_ChangeCostText = Label("Cost", a, "").GetComponent<Text>();
+            armor.m_UpdateSetObj = Button("Apply", a, "Apply");
+            armor.m_ResetObj = Button("Reset", a, "Reset");
+            armor.m_CloseBtn = Button("Close", a, "Close");
+            armor.m_FastGoldBtn = Button("FastGold", a, "Buy gold");
+            armor.m_FastSilverBtn = Button("FastSilver", a, "Buy silver");
+
+            BattleModeSelectPanel mode = UI("BattleModeSelectPanel", r, false).AddComponent<BattleModeSelectPanel>();
+            Transform m = mode.transform;
+            mode.m_MissionBtn = Button("Mission", m, "Mission");
+            mode.m_PvpBtn = Button("Pvp", m, "PvP");
+            mode.m_ReturnBtn = Button("Return", m, "Back");
+            mode.m_GoldValue = Label("Gold", m, "").GetComponent<Text>();
+            mode.m_SilverValue = Label("Silver", m, "").GetComponent<Text>();
+            mode.FirstReward = Label("FirstReward", m, "First win of the day: double reward");
+            mode.m_FastGoldBtn = Button("FastGold", m, "Buy gold");
+            mode.m_FastSilverBtn = Button("FastSilver", m, "Buy silver");
+
+            BattleStartPanel start = UI("BattleStartPanel", r, false).AddComponent<BattleStartPanel>();
+            start.m_BattleNameText = Label("BattleName", start.transform, "").GetComponent<Text>();
+            start.m_StartBtn = Button("Start", start.transform, "Start matchmaking");
+            start.m_ReturnBtn = Button("Return", start.transform, "Back");
+
+            CountDownTimePanel wait = UI("CountDownTimePanel", r, false).AddComponent<CountDownTimePanel>();
+            Transform w = wait.transform;
+            wait.m_BattleNameText = Label("BattleName", w, "").GetComponent<Text>();
+            wait.m_PredictTimeText = Label("PredictTime", w, "").GetComponent<Text>();
+            wait.m_HasWaitTimeText = Label("HasWaitTime", w, "").GetComponent<Text>();
+            GameObject cancel = UI("Cancel", w, true, typeof(Image));
+            wait.m_CancelBtnImage = cancel.GetComponent<Image>();
+            wait.m_CancelText = Label("Text", cancel.transform, "").GetComponent<Text>();
+            GameObject looks = UI("ButtonLooks", w, false);
+            wait.m_BtnGrayImage = UI("Gray", looks.transform, true, typeof(Image)).GetComponent<Image>();
+            wait.m_BtnGrayImage.sprite = Resources.Load<Sprite>("UI/Button_Gray");
+            wait.m_BtnNormalImage = UI("Normal", looks.transform, true, typeof(Image)).GetComponent<Image>();
+            wait.m_BtnNormalImage.sprite = Resources.Load<Sprite>("UI/Button_Normal");
+
+            UI("GameStorePanel", r, false).AddComponent<GameStorePanel>();
+
+            GetItemTipsPanel tips = UI("GetItemTipsPanel", r, true).AddComponent<GetItemTipsPanel>();
+            tips.UIBody = UI("Body", tips.transform, false, typeof(Image));
+            Transform b = tips.UIBody.transform;
+            tips.TitleText = Label("Title", b, "").GetComponent<Text>();
+            tips.InventoryText = Label("Inventory", b, "").GetComponent<Text>();
+            tips.ContinueText = Label("Continue", b, "").GetComponent<Text>();
+            GameObject content = UI("Content", b, true);
+            GameObject icon = UI("Icon", content.transform, true);
+            AttachmentIcon attachment = icon.AddComponent<AttachmentIcon>();
+            attachment.m_Icon = icon.AddComponent<RawImage>();
+            attachment.m_NameText = Label("Name", icon.transform, "").GetComponent<Text>();
+            attachment.m_NumText = Label("Num", icon.transform, "").GetComponent<Text>();
+            tips.ItemIconProtoType = icon;
+            tips.LeftButton = Label("Left", b, "<");
+            tips.RightButton = Label("Right", b, ">");
+            tips.ContentScrollBar = UI("Scrollbar", b, true).AddComponent<Scrollbar>();
+            tips.CloseBtn = Button("Close", b, "Close");
+
+            root.SetActive(true);
         }
     }
 }

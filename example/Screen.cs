@@ -44,7 +44,8 @@ namespace Example
             }
             InputField input = go.GetComponent<InputField>();
             Toggle toggle = go.GetComponent<Toggle>();
-            bool clickable = go.GetComponent<UGUIListener>() != null && (go.GetComponent<UGUIListener>().onClick != null);
+            UGUIListener listener = go.GetComponent<UGUIListener>();
+            bool clickable = listener != null && (listener.onClick != null || listener.onClickNoSound != null || listener.onEnter != null);
             if (input != null)
             {
                 string shown = input.contentType == InputField.ContentType.Password ? new string('*', input.text.Length) : input.text;

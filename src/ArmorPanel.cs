@@ -621,7 +621,7 @@ public class ArmorPanel : BaseUIClass
                             {
                                 for (int i = 0; i < 3; i++)
                                 {
-                                    if ((m_CurValues[i] - m_AdvanceClickSpeed) > 0.00001f)
+                                    if ((m_CurValues[i] - m_AdvanceClickSpeed) >= 0f)
                                     {
                                         m_CurValues[i] -= m_AdvanceClickSpeed;
                                         UpdateDataAndShow();
@@ -632,7 +632,7 @@ public class ArmorPanel : BaseUIClass
                             {
                                 for (int i = 3; i < 6; i++)
                                 {
-                                    if ((m_CurValues[i] - m_AdvanceClickSpeed) > 0.00001f)
+                                    if ((m_CurValues[i] - m_AdvanceClickSpeed) >= 0f)
                                     {
                                         m_CurValues[i] -= m_AdvanceClickSpeed;
                                         UpdateDataAndShow();
@@ -643,7 +643,7 @@ public class ArmorPanel : BaseUIClass
                         else
                         {
                             //减少,并且小于0就不减少了
-                            if ((m_CurValues[_selectBtnValue] - m_AdvanceClickSpeed) > 0.00001f)
+                            if ((m_CurValues[_selectBtnValue] - m_AdvanceClickSpeed) >= 0f)
                             {
                                 m_CurValues[_selectBtnValue] -= m_AdvanceClickSpeed;
                                 UpdateDataAndShow();

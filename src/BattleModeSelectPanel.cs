@@ -118,9 +118,8 @@ public class BattleModeSelectPanel : BaseUIClass
             {
                 DateTime last = GamePlayUtility.UnixTimeStampToSpecificDateTime(Wars_Values.p_data.lastWinTime);
                 DateTime serverTime = GamePlayUtility.UnixTimeStampToSpecificDateTime(TimeSystem.Instance.GetServerTime());
-                // Only the day of the month is compared, so a win on the 5th of one month hides
-                // the hint on the 5th of the next month as well.
-                if (last.Day == serverTime.Day)
+                // The calendar dates are compared, so only a win on the same day hides the hint.
+                if (last.Date == serverTime.Date)
                 {
                     isShow = false;
                 }

@@ -8,6 +8,7 @@ public enum CToSEventCode
     MsgReq_Login = 1001,
     RefreshRemainTime = 1101,
     CToS_LeaveBattle = 1102,
+    CToS_EnterBattle = 1104,
     CL_UseSkill = 1103,
     Cmd_ModifyArmor = 1201,
     Draw_Req = 1301,

@@ -8,5 +8,8 @@ namespace NFLCfg
         WarsRandomTable,
         WarsGunSound,
         WarsString,
+        WarsBattle,
+        GlobalSetting,
+        WarsShip,
     }
 }

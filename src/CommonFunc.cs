@@ -79,4 +79,18 @@ public class CommonFunc : Singleton<CommonFunc>
         }
         field.ActivateInputField();
     }
+
+    /// <summary>The displacement of the ship in the chosen dock, armor included.</summary>
+    public int GetCurrentShipDis(bool withArmor)
+    {
+        PlayerData p = Wars_Values.p_data;
+        return p.p_ships[p.GetDockSelected()].displacement;
+    }
+
+    /// <summary>A box with the UI string the server's error code names.</summary>
+    public void ShowErrorMsgBox(int errorCode)
+    {
+        string text;
+        ShowMsgBox(Wars_Values.stringsDic.TryGetValue(errorCode, out text) ? text : Wars_Values.stringsDic[43]);
+    }
 }

@@ -78,6 +78,8 @@ public class CountDownTimePanel : BaseUIClass
             SourceManager3.ins.PlayMusic("Tran_ MainSceneToMatchWaiting01");
         }
 
+        // A countdown still running from an earlier show is stopped, so the new one runs alone.
+        CancelInvoke("DelayToEnableCancelBtn");
         // The grey sprite marks the cancel button as disabled; OnClickCancelBtn checks the sprite,
         // not a separate flag.
         m_CancelBtnImage.sprite = m_BtnGrayImage.sprite;

@@ -26,23 +26,44 @@ public static class EventClass
     /// <summary>An input field's text changed (the field's index).</summary>
     public static Action<int> OnInputChange;
 
-    // Listeners of the game server's frames, by event code. (Error listeners for
-    // SToCEventCode.ErrorMes answers are wired by a later part.)
+    /// <summary>The player's team has a new leader (the leader's player id).</summary>
+    public static Action<int> OnChangeTeamLeader;
+
+    // Listeners of the game server's frames, by event code; error listeners get the ErrorMes
+    // frames that stand for the answer of their code.
     private static readonly Dictionary<SToCEventCode, List<DelegateSessionData>> m_Listeners =
+        new Dictionary<SToCEventCode, List<DelegateSessionData>>();
+    private static readonly Dictionary<SToCEventCode, List<DelegateSessionData>> m_ErrorListeners =
         new Dictionary<SToCEventCode, List<DelegateSessionData>>();
 
     /// <summary>Calls callback with every frame of the code the game server sends.</summary>
     public static void AddListener(SToCEventCode code, DelegateSessionData callback)
+    {
+        Add(m_Listeners, code, callback);
+    }
+
+    /// <summary>Calls callback with the game server's refusals (ErrorMes) of the answer of this code.</summary>
+    public static void AddErrorListener(SToCEventCode code, DelegateSessionData callback)
+    {
+        Add(m_ErrorListeners, code, callback);
+    }
+
+    public static void RemoveErrorListener(SToCEventCode code, DelegateSessionData callback)
+    {
+        Remove(m_ErrorListeners, code, callback);
+    }
+
+    private static void Add(Dictionary<SToCEventCode, List<DelegateSessionData>> table, SToCEventCode code, DelegateSessionData callback)
     {
         if (callback == null)
         {
             return;
         }
         List<DelegateSessionData> list;
-        if (!m_Listeners.TryGetValue(code, out list))
+        if (!table.TryGetValue(code, out list))
         {
             list = new List<DelegateSessionData>();
-            m_Listeners[code] = list;
+            table[code] = list;
         }
         list.Add(callback);
     }
@@ -50,8 +71,13 @@ public static class EventClass
     /// <summary>Stops calling callback for the code (safe while a frame is being dispatched).</summary>
     public static void RemoveListener(SToCEventCode code, DelegateSessionData callback)
     {
+        Remove(m_Listeners, code, callback);
+    }
+
+    private static void Remove(Dictionary<SToCEventCode, List<DelegateSessionData>> table, SToCEventCode code, DelegateSessionData callback)
+    {
         List<DelegateSessionData> list;
-        if (callback != null && m_Listeners.TryGetValue(code, out list))
+        if (callback != null && table.TryGetValue(code, out list))
         {
             list.Remove(callback);
         }
@@ -62,7 +88,14 @@ public static class EventClass
     public static void Dispatch(SessionData data)
     {
         List<DelegateSessionData> list;
-        if (data == null || !m_Listeners.TryGetValue(data.EventCode, out list) || list.Count == 0)
+        Dictionary<SToCEventCode, List<DelegateSessionData>> listeners = m_Listeners;
+        SToCEventCode code = data == null ? 0 : data.EventCode;
+        if (code == SToCEventCode.ErrorMes)
+        {
+            listeners = m_ErrorListeners;
+            code = (SToCEventCode)data.getData<MsgClass.ErrorMes>().eventCode;
+        }
+        if (data == null || !listeners.TryGetValue(code, out list) || list.Count == 0)
         {
             return;
         }

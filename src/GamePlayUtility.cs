@@ -1,3 +1,4 @@
+using System;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -19,5 +20,11 @@ public static class GamePlayUtility
             }
             return sb.ToString();
         }
+    }
+
+    /// <summary>The local date and time of a unix time stamp (seconds).</summary>
+    public static DateTime UnixTimeStampToSpecificDateTime(double timeStamp)
+    {
+        return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(timeStamp).ToLocalTime();
     }
 }

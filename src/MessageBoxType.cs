@@ -8,4 +8,6 @@ public enum MessageBoxType
     GetServers,
     Login,
     RequestDetailWaiting,
+    ModifyArmor,
+    LeaveBattle,
 }

@@ -2,8 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The game's main object, kept across scenes: version checks, and the move to the menu once the game
-/// server has accepted the login.
+/// The game's main object, kept across scenes: version checks, and the move to the menu with the
+/// player's lobby state once the game server has accepted the login.
 /// </summary>
 public class NFLMain : MonoBehaviour
 {
@@ -25,6 +25,25 @@ public class NFLMain : MonoBehaviour
 
     private void _receiveLogin(SessionData sd)
     {
+        MsgClass.Ans_Login msg = sd.getData<MsgClass.Ans_Login>();
+        PlayerData p = Wars_Values.p_data;
+        p.p_level = msg.level;
+        p.p_moneyG = msg.moneyG;
+        p.p_moneyN = msg.moneyN;
+        p.lastWinTime = msg.lastWinTime;
+        p.dockSelected = msg.dockSelected;
+        p.p_ships.Clear();
+        foreach (MsgClass.ShipInfo ship in msg.ships ?? new System.Collections.Generic.List<MsgClass.ShipInfo>())
+        {
+            PlayerData.PLAYERSHIP s = new PlayerData.PLAYERSHIP { shipClass = ship.shipClass, displacement = ship.displacement };
+            s.armor.beltArmorF = ship.beltArmorF;
+            s.armor.beltArmorM = ship.beltArmorM;
+            s.armor.beltArmorR = ship.beltArmorR;
+            s.armor.deckArmorF = ship.deckArmorF;
+            s.armor.deckArmorM = ship.deckArmorM;
+            s.armor.deckArmorR = ship.deckArmorR;
+            p.p_ships.Add(s);
+        }
         MessageBox.GotoNext(MessageBoxType.Login);
         ChangeScenePanel.ChangeScene("Menu");
     }

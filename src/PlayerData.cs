@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -16,4 +17,54 @@ public class PlayerData
     public string imei = SystemInfo.deviceUniqueIdentifier;
     public string channelName = GameSetting.ins.channel;
     public string apkVersionName = Application.version;
+
+    public int p_level;
+    public int p_moneyG;
+    public int p_moneyN;
+    /// <summary>Unix seconds of the last win; 0 or less when there is none.</summary>
+    public long lastWinTime;
+    public List<PLAYERSHIP> p_ships = new List<PLAYERSHIP>();
+    public int dockSelected;
+    public TeamInfo teamInfo;
+    public bool IsShowingPvpWaitTime;
+
+    /// <summary>The index in p_ships of the dock the player has chosen.</summary>
+    public int GetDockSelected()
+    {
+        return dockSelected;
+    }
+
+    /// <summary>
+    /// The ship in a dock: its class, displacement and armor (tenths of an inch).
+    /// </summary>
+    public class PLAYERSHIP
+    {
+        public int shipClass;
+        public int displacement;
+        public ARMOR armor = new ARMOR();
+    }
+
+    public class ARMOR
+    {
+        public int beltArmorF;
+        public int beltArmorM;
+        public int beltArmorR;
+        public int deckArmorF;
+        public int deckArmorM;
+        public int deckArmorR;
+    }
+
+    /// <summary>
+    /// The player's team while matchmaking: the member with memberID 0 leads.
+    /// </summary>
+    public class TeamInfo
+    {
+        public List<TeamMember> members = new List<TeamMember>();
+    }
+
+    public class TeamMember
+    {
+        public int memberID;
+        public int playerID;
+    }
 }

@@ -12,6 +12,8 @@ public enum SToCEventCode
     MsgAns_RecommendServer = 1007,
     Cmd_ModifyArmorSuccess = 1202,
     Cmd_PlayerWarsInfoChg = 1203,
+    StoC_EnterBattle = 1104,
+    StoC_LeaveBattle = 1105,
     TransRank = 1411,
     BreakOfficerLv = 1412,
     _2315 = 2315,

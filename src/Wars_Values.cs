@@ -33,6 +33,13 @@ public static class Wars_Values
 
     public static PlayerData p_data = new PlayerData();
 
+    /// <summary>The ship class's data from the ship table.</summary>
+    public static Wars_ObjectData ShipInfo(int shipClass)
+    {
+        WarsShipCfg row = CfgMgr.Instance.GetFromUniqueDic<WarsShipCfg>(CfgType.WarsShip, shipClass);
+        return row == null ? null : new Wars_ObjectData { objectName = row.Name, shipData = new[] { row } };
+    }
+
     public static SDKPlayerInfo playerSDKInfo = new SDKPlayerInfo();
 
     public static string resourceVer = "1.0.0";

@@ -75,11 +75,18 @@ namespace GameServerStandIn
             return SendRaw((int)code, json);
         }
 
-        /// <summary>Sends an ErrorMes frame: {"eventCode": the answer's SToCEventCode, "message": text}.</summary>
+        /// <summary>Sends an ErrorMes frame: {"eventCode": the answer's SToCEventCode, "errorCode": the UI
+        /// string id the client shows (0 for none), "message": text}.</summary>
         public bool SendError(SToCEventCode answerCode, string message)
+        {
+            return SendError(answerCode, 0, message);
+        }
+
+        public bool SendError(SToCEventCode answerCode, int errorCode, string message)
         {
             JsonData body = new JsonData();
             body["eventCode"] = (int)answerCode;
+            body["errorCode"] = errorCode;
             body["message"] = message;
             m_Hub.WriteLog("server " + Server.ServerID + " -> " + RemoteAddress + ": error for " + answerCode + ": " + message);
             return SendRaw((int)SToCEventCode.ErrorMes, body.ToJson());

@@ -18,6 +18,9 @@ namespace GameServerStandIn
         public GameRequestHandlers()
         {
             Register<Req_Login>(CToSEventCode.MsgReq_Login, OnLogin, false);
+            Register<Req_ModifyArmor>(CToSEventCode.Cmd_ModifyArmor, OnModifyArmor);
+            Register<Req_EnterBattle>(CToSEventCode.CToS_EnterBattle, OnEnterBattle);
+            Register<Req_LeaveBattle>(CToSEventCode.CToS_LeaveBattle, OnLeaveBattle);
         }
 
         /// <summary>Adds the handler of a request whose body maps onto T; with needsLogin the request is
@@ -98,6 +101,12 @@ namespace GameServerStandIn
                     {
                         playerName = player.Name,
                         progress = player.Progress,
+                        level = player.Level,
+                        moneyG = player.Gold,
+                        moneyN = player.Silver,
+                        lastWinTime = player.LastWinTime,
+                        dockSelected = player.DockSelected,
+                        ships = player.Ships.ConvertAll(ShipOf),
                         // Server clock minus the client's: the client runs on this machine (the
                         // stand-in listens on 127.0.0.1 only), so its clock is the machine clock.
                         timeOffset = Math.Round((hub.Now - DateTime.UtcNow).TotalMilliseconds),

@@ -1,6 +1,7 @@
 // Stand-in for the game's servers (web login service and game server): the whole stand-in, started in-process or by Program.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 
@@ -148,6 +149,41 @@ namespace GameServerStandIn
             {
                 s.KickPlayer(playerID, except);
             }
+        }
+
+        /// <summary>
+        /// Gives the player goods (as a reward does): gold and silver are added to the stored player,
+        /// and the online player is told what was gained. False when there is no such player.
+        /// </summary>
+        public bool GiveGoods(int playerID, List<MsgClass.GoodsInfo> goods)
+        {
+            PlayerState player = FindPlayer(playerID);
+            if (player == null)
+            {
+                return false;
+            }
+            lock (Store.Sync)
+            {
+                foreach (MsgClass.GoodsInfo g in goods)
+                {
+                    if (g.goodsType == (int)NFLCfg.GoodsType.GOLD_MONEY)
+                    {
+                        player.Gold += g.goodsNum;
+                    }
+                    else if (g.goodsType == (int)NFLCfg.GoodsType.NORMAL_MONEY)
+                    {
+                        player.Silver += g.goodsNum;
+                    }
+                }
+            }
+            foreach (GameTcpServer s in m_Servers)
+            {
+                foreach (ClientSession session in s.Sessions.Where(x => x.Player == player))
+                {
+                    session.Send((SToCEventCode)NFConst.eServerToNormalScene.eSTCEC_NotifyShowGetGoods, new MsgClass.Ans_NotifyShowGetGoods { goodsInfo = goods });
+                }
+            }
+            return true;
         }
 
         public void Stop()

@@ -1,5 +1,6 @@
 // Stand-in for the game's servers (web login service and game server): what the game server keeps of a player.
 using System;
+using System.Collections.Generic;
 
 namespace GameServerStandIn
 {
@@ -10,7 +11,8 @@ namespace GameServerStandIn
     public class PlayerState
     {
         public const int StartLevel = 1;
-        public const int StartMoney = 1000;
+        public const int StartGold = 100;
+        public const int StartSilver = 1000;
 
         public int PlayerID;
         public int UserID;
@@ -18,9 +20,27 @@ namespace GameServerStandIn
         /// <summary>Tutorial progress; 0 for a new player.</summary>
         public int Progress;
         public int Level = StartLevel;
-        public int Money = StartMoney;
+        public int Gold = StartGold;
+        public int Silver = StartSilver;
+        /// <summary>Unix seconds of the last win, 0 for none.</summary>
+        public long LastWinTime;
+        public int DockSelected;
+        /// <summary>A new player's fleet: one destroyer in dock 0.</summary>
+        public List<ShipState> Ships = new List<ShipState> { new ShipState { ShipClass = 101, Displacement = 1400, Armor = new[] { 100, 100, 100, 60, 60, 60 } } };
+        /// <summary>Whether the player waits for a battle.</summary>
+        public bool InMatchmaking;
         /// <summary>The server whose battle the player was last in, 0 for none.</summary>
         public int LastBattleServerID;
         public DateTime CreateTime;
+    }
+
+    /// <summary>
+    /// A ship in a dock: class, displacement and armor (belt fore, mid, aft, deck fore, mid, aft).
+    /// </summary>
+    public class ShipState
+    {
+        public int ShipClass;
+        public int Displacement;
+        public int[] Armor;
     }
 }

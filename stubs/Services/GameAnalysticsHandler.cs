@@ -21,6 +21,17 @@ public class GameAnalysticsHandler
         NFLLoginGameServer,
     }
 
+    public enum BattleModeEnum
+    {
+        Mission,
+        PVP,
+    }
+
+    public void SetEventBattleModeSelect(BattleModeEnum mode)
+    {
+        Events.Add("BattleMode:" + mode);
+    }
+
     public void SetEvent(EventEnum e)
     {
         Events.Add(e.ToString());

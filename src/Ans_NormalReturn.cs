@@ -1,0 +1,10 @@
+namespace MsgClass
+{
+    /// <summary>
+    /// A plain answer: 0 for success.
+    /// </summary>
+    public class Ans_NormalReturn
+    {
+        public int retCode;
+    }
+}

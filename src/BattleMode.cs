@@ -1,0 +1,8 @@
+/// <summary>
+/// Kinds of battle.
+/// </summary>
+public enum BattleMode
+{
+    Mission = 1,
+    PVP = 2,
+}

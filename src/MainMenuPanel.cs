@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// The lobby's main menu: plays the menu music and opens the dock's armor editor and the battle
+/// mode choice.
+/// </summary>
+public class MainMenuPanel : BaseUIClass
+{
+    public string m_MusicName = "Menu_bgm";
+    public GameObject m_ArmorBtn;
+    public GameObject m_BattleBtn;
+
+    private void Awake()
+    {
+        UGUIListener.Get(m_ArmorBtn).onClick = OnClickArmorBtn;
+        UGUIListener.Get(m_BattleBtn).onClick = OnClickBattleBtn;
+    }
+
+    private void Start()
+    {
+        SetVisible(true);
+    }
+
+    public override void SetVisible(bool isVisible)
+    {
+        gameObject.SetActive(isVisible);
+        if (isVisible && SourceManager3.ins != null && SourceManager3.ins.MenuMusicName != m_MusicName)
+        {
+            SourceManager3.ins.MenuMusicName = m_MusicName;
+            SourceManager3.ins.PlayMusic(m_MusicName);
+        }
+    }
+
+    private void OnClickArmorBtn(GameObject go)
+    {
+        UIManager.ins.SetUIVisible<ArmorPanel>("ArmorPanel", true);
+    }
+
+    private void OnClickBattleBtn(GameObject go)
+    {
+        UIManager.ins.SetUIVisible<BattleModeSelectPanel>("BattleModeSelectPanel", true);
+    }
+}

@@ -1,0 +1,10 @@
+namespace MsgClass
+{
+    /// <summary>
+    /// Request: start matchmaking for a battle.
+    /// </summary>
+    public class Req_EnterBattle
+    {
+        public int battleID;
+    }
+}
