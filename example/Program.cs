@@ -97,6 +97,7 @@ namespace Example
             Input.ReleaseKey(KeyCode.Mouse0);
             Engine.RunFrame(Frame);
             Engine.PointerExit(target);
+            Engine.RunFrame(Frame);
             if (!clicked && target.GetComponentInParent<UGUIListener>() == null)
             {
                 Console.WriteLine("nothing to click at " + ScreenText.Path(target.transform));
