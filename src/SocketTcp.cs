@@ -91,15 +91,44 @@ public class SocketTcp
         {
             throw new InvalidOperationException("SocketTcp is not connected");
         }
+        lock (m_SendLock)
+        {
+            WriteFrame(stream, eventCode, json);
+        }
+    }
+
+    /// <summary>Writes one frame (4-byte big-endian body length, 4-byte big-endian event code, UTF-8
+    /// JSON body) in a single write.</summary>
+    public static void WriteFrame(Stream stream, int eventCode, string json)
+    {
         byte[] body = Encoding.UTF8.GetBytes(json ?? string.Empty);
         byte[] frame = new byte[8 + body.Length];
         WriteInt32BigEndian(frame, 0, body.Length);
         WriteInt32BigEndian(frame, 4, eventCode);
         Buffer.BlockCopy(body, 0, frame, 8, body.Length);
-        lock (m_SendLock)
+        stream.Write(frame, 0, frame.Length);
+    }
+
+    /// <summary>Reads one frame; false on a clean end of stream between frames.</summary>
+    public static bool ReadFrame(Stream stream, out int eventCode, out string json)
+    {
+        byte[] header = new byte[8];
+        eventCode = 0;
+        json = null;
+        if (!ReadExactly(stream, header, true))
         {
-            stream.Write(frame, 0, frame.Length);
+            return false;
         }
+        int length = ReadInt32BigEndian(header, 0);
+        eventCode = ReadInt32BigEndian(header, 4);
+        if (length < 0 || length > MaxBodyLength)
+        {
+            throw new InvalidDataException("Bad frame length " + length + " (event code " + eventCode + ")");
+        }
+        byte[] body = new byte[length];
+        ReadExactly(stream, body, false);
+        json = Encoding.UTF8.GetString(body);
+        return true;
     }
 
     /// <summary>Closes the connection; raises no event.</summary>
@@ -115,35 +144,23 @@ public class SocketTcp
 
     private void ReceiveLoop()
     {
-        byte[] header = new byte[8];
         try
         {
-            while (true)
+            int code;
+            string json;
+            while (ReadFrame(m_Stream, out code, out json))
             {
-                if (!ReadExactly(header, true))
-                {
-                    if (m_Closed)
-                    {
-                        return;
-                    }
-                    m_Closed = true;
-                    if (Closed != null)
-                    {
-                        Closed(this);
-                    }
-                    return;
-                }
-                int length = ReadInt32BigEndian(header, 0);
-                int code = ReadInt32BigEndian(header, 4);
-                if (length < 0 || length > MaxBodyLength)
-                {
-                    throw new InvalidDataException("Bad frame length " + length + " (event code " + code + ")");
-                }
-                byte[] body = new byte[length];
-                ReadExactly(body, false);
                 if (FrameReceived != null)
                 {
-                    FrameReceived(this, code, Encoding.UTF8.GetString(body));
+                    FrameReceived(this, code, json);
+                }
+            }
+            if (!m_Closed)
+            {
+                m_Closed = true;
+                if (Closed != null)
+                {
+                    Closed(this);
                 }
             }
         }
@@ -166,12 +183,12 @@ public class SocketTcp
     }
 
     /// <summary>Fills the buffer; false on a clean end of stream before the first byte when allowed.</summary>
-    private bool ReadExactly(byte[] buffer, bool endAllowed)
+    private static bool ReadExactly(Stream stream, byte[] buffer, bool endAllowed)
     {
         int read = 0;
         while (read < buffer.Length)
         {
-            int n = m_Stream.Read(buffer, read, buffer.Length - read);
+            int n = stream.Read(buffer, read, buffer.Length - read);
             if (n <= 0)
             {
                 if (read == 0 && endAllowed)

@@ -126,7 +126,7 @@ namespace GameServerStandIn
             {
                 lock (m_WriteLock)
                 {
-                    FrameIO.Write(m_Stream, code, json);
+                    SocketTcp.WriteFrame(m_Stream, code, json);
                 }
                 return true;
             }
@@ -144,7 +144,7 @@ namespace GameServerStandIn
             {
                 int code;
                 string body;
-                while (!m_Closed && FrameIO.Read(m_Stream, out code, out body))
+                while (!m_Closed && SocketTcp.ReadFrame(m_Stream, out code, out body))
                 {
                     m_Hub.Handlers.Handle(this, code, body);
                 }

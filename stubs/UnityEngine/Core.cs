@@ -976,7 +976,7 @@ namespace UnityEngine
         internal IEnumerator m_Root;
         internal string m_MethodName;
         internal bool m_Done;
-        internal float m_WaitUntil = -1f;
+        internal double m_WaitUntil = -1;
         internal bool m_WaitEndOfFrame;
         internal Coroutine m_WaitFor;
         internal object m_WaitObject;
@@ -1004,7 +1004,7 @@ namespace UnityEngine
             }
             if (m_WaitUntil >= 0f)
             {
-                return Time.time >= m_WaitUntil;
+                return Time.timeAsDouble >= m_WaitUntil;
             }
             IEnumerator custom = m_WaitObject as IEnumerator;
             if (custom != null)
@@ -1032,7 +1032,7 @@ namespace UnityEngine
                 object y = top.Current;
                 if (y is WaitForSeconds)
                 {
-                    m_WaitUntil = Time.time + ((WaitForSeconds)y).m_Seconds;
+                    m_WaitUntil = Time.timeAsDouble + ((WaitForSeconds)y).m_Seconds;
                 }
                 else if (y is WaitForEndOfFrame)
                 {
@@ -1167,12 +1167,12 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            m_Invokes.Add(new Engine.InvokeEntry { Method = methodName, Due = Time.time + Math.Max(0f, time), Rate = -1f });
+            m_Invokes.Add(new Engine.InvokeEntry { Method = methodName, Due = Time.timeAsDouble + Math.Max(0f, time), Rate = -1f });
         }
 
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
-            m_Invokes.Add(new Engine.InvokeEntry { Method = methodName, Due = Time.time + Math.Max(0f, time), Rate = repeatRate });
+            m_Invokes.Add(new Engine.InvokeEntry { Method = methodName, Due = Time.timeAsDouble + Math.Max(0f, time), Rate = repeatRate });
         }
 
         public void CancelInvoke()
@@ -1203,9 +1203,21 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time { get; internal set; }
+        // Kept in double, as Unity does, so that long runs do not drift.
+        public static double timeAsDouble { get; internal set; }
+        public static double unscaledTimeAsDouble { get; internal set; }
+
+        public static float time
+        {
+            get { return (float)timeAsDouble; }
+        }
+
+        public static float unscaledTime
+        {
+            get { return (float)unscaledTimeAsDouble; }
+        }
+
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -1224,14 +1236,14 @@ namespace UnityEngine
         internal class InvokeEntry
         {
             public string Method;
-            public float Due;
+            public double Due;
             public float Rate;
         }
 
         internal static readonly List<GameObject> AllObjects = new List<GameObject>();
         internal static readonly List<Component> Live = new List<Component>();
         private static readonly HashSet<Component> Started = new HashSet<Component>();
-        private static readonly List<KeyValuePair<Object, float>> PendingDestroy = new List<KeyValuePair<Object, float>>();
+        private static readonly List<KeyValuePair<Object, double>> PendingDestroy = new List<KeyValuePair<Object, double>>();
         private static readonly Dictionary<string, MethodInfo> MethodCache = new Dictionary<string, MethodInfo>();
 
         /// <summary>Raised at the start of every frame, before Start and Update (the main thread's queue).</summary>
@@ -1284,7 +1296,7 @@ namespace UnityEngine
 
         internal static void ScheduleDestroy(Object obj, float delay)
         {
-            PendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+            PendingDestroy.Add(new KeyValuePair<Object, double>(obj, Time.timeAsDouble + delay));
         }
 
         private static bool Runs(Component c)
@@ -1301,8 +1313,8 @@ namespace UnityEngine
             {
                 Time.unscaledDeltaTime = dt;
                 Time.deltaTime = dt * Time.timeScale;
-                Time.unscaledTime += dt;
-                Time.time += Time.deltaTime;
+                Time.unscaledTimeAsDouble += dt;
+                Time.timeAsDouble += Time.deltaTime;
                 Time.timeSinceLevelLoad += Time.deltaTime;
                 Time.frameCount++;
                 SceneManagement.SceneManager.ProcessPending();
@@ -1342,9 +1354,9 @@ namespace UnityEngine
             {
                 InFrame = false;
             }
-            foreach (KeyValuePair<Object, float> pair in PendingDestroy.ToList())
+            foreach (KeyValuePair<Object, double> pair in PendingDestroy.ToList())
             {
-                if (pair.Value <= Time.time)
+                if (pair.Value <= Time.timeAsDouble)
                 {
                     PendingDestroy.Remove(pair);
                     Object.DestroyImmediate(pair.Key);
@@ -1378,7 +1390,7 @@ namespace UnityEngine
                 }
                 foreach (InvokeEntry inv in mb.m_Invokes.ToList())
                 {
-                    if (inv.Due <= Time.time + 1e-5f && mb.m_Invokes.Contains(inv))
+                    if (inv.Due <= Time.timeAsDouble + 1e-5 && mb.m_Invokes.Contains(inv))
                     {
                         if (inv.Rate > 0f)
                         {
@@ -1436,7 +1448,8 @@ namespace UnityEngine
             Started.Clear();
             PendingDestroy.Clear();
             BeforeUpdate = null;
-            Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.unscaledTime = Time.timeSinceLevelLoad = 0f;
+            Time.timeAsDouble = Time.unscaledTimeAsDouble = 0;
+            Time.deltaTime = Time.unscaledDeltaTime = Time.timeSinceLevelLoad = 0f;
             Time.timeScale = 1f;
             Time.frameCount = 0;
             Input.Clear();

@@ -251,10 +251,14 @@ namespace Game.Tests
             Input.ReleaseKey(KeyCode.Tab);
             Assert.Same(Login.m_PasswordInput.gameObject, EventSystem.current.currentSelectedGameObject);
 
+            int webLogins = GameAnalysticsHandler._ins.Events.Count(e => e == "NFLLoginWebServer");
             Input.PressKey(KeyCode.Return);
             Engine.RunFrame(Frame);
             Input.ReleaseKey(KeyCode.Return);
-            Until(() => Obj("UIRoot/LoginPanel/SelectServer") != null, "the server list");
+            // The start screen takes the same Return as a tap on its start region and logs in a
+            // second time; both logins end on the server list.
+            Until(() => GameAnalysticsHandler._ins.Events.Count(e => e == "NFLLoginWebServer") == webLogins + 2, "both logins");
+            Until(() => Obj("UIRoot/LoginPanel/SelectServer") != null && Box == null, "the server list");
 
             Application.platform = RuntimePlatform.Android;
             Click("UIRoot/LoginPanel/SelectServer/Return");
