@@ -39,6 +39,17 @@ namespace Game.Tests
             return go;
         }
 
+        /// <summary>Gun 1001 of a ship in the given seat at the given place.</summary>
+        protected static Wars_LocalGunData Gun(int seat, Vector3 at)
+        {
+            Wars_ShipLocalValue ship = Make("Ship" + seat, null, typeof(Wars_ShipLocalValue)).GetComponent<Wars_ShipLocalValue>();
+            ship.seatID = seat;
+            ship.transform.position = at;
+            Wars_NavalGun gun = Make("Gun", ship.transform, typeof(Wars_NavalGun)).GetComponent<Wars_NavalGun>();
+            gun.shipValue = ship;
+            return new Wars_LocalGunData { gunData = new Wars_LocalGunData.GunData { gunID = 1001 }, gunObject = gun };
+        }
+
         protected static void Run(float seconds)
         {
             Engine.RunSeconds(seconds, Frame);

@@ -73,16 +73,6 @@ namespace Game.Tests
             return Engine.Objects.Where(g => g.name == name && g.GetComponent<Fabric.Component>().IsPlaying());
         }
 
-        private Wars_LocalGunData Gun(int seat, Vector3 at)
-        {
-            Wars_ShipLocalValue ship = Make("Ship" + seat, null, typeof(Wars_ShipLocalValue)).GetComponent<Wars_ShipLocalValue>();
-            ship.seatID = seat;
-            ship.transform.position = at;
-            Wars_NavalGun gun = Make("Gun", ship.transform, typeof(Wars_NavalGun)).GetComponent<Wars_NavalGun>();
-            gun.shipValue = ship;
-            return new Wars_LocalGunData { gunData = new Wars_LocalGunData.GunData { gunID = 1001 }, gunObject = gun };
-        }
-
         [Fact]
         public void Other_3D_sounds_play_from_a_pool_and_come_back_to_it_when_finished()
         {

@@ -43,16 +43,6 @@ namespace Game.Tests
             return Object.FindObjectsOfType<AudioObject>().Where(o => o.audioID == id && o.IsPlaying()).ToArray();
         }
 
-        private Wars_LocalGunData Gun(int seat, Vector3 at)
-        {
-            Wars_ShipLocalValue ship = Make("Ship" + seat, null, typeof(Wars_ShipLocalValue)).GetComponent<Wars_ShipLocalValue>();
-            ship.seatID = seat;
-            ship.transform.position = at;
-            Wars_NavalGun gun = Make("Gun", ship.transform, typeof(Wars_NavalGun)).GetComponent<Wars_NavalGun>();
-            gun.shipValue = ship;
-            return new Wars_LocalGunData { gunData = new Wars_LocalGunData.GunData { gunID = 1001 }, gunObject = gun };
-        }
-
         [Fact]
         public void Music_plays_by_the_music_setting_and_follows_its_switch()
         {
