@@ -28,6 +28,12 @@ namespace Example
         {
             StringBuilder sb = new StringBuilder();
             sb.AppendLine("== scene " + SceneManager.GetActiveScene().name + " ==");
+            string[] sounds = Object.FindObjectsOfType<AudioObject>().Where(a => a.IsPlaying())
+                .Select(a => a.audioID + " " + a.GetComponent<AudioSource>().volume.ToString("0.##")).ToArray();
+            if (sounds.Length > 0)
+            {
+                sb.AppendLine("(sound)  " + string.Join(", ", sounds));
+            }
             foreach (GameObject root in Engine.RootObjects.Where(g => g.activeInHierarchy && g.name != "AudioController"))
             {
                 Walk(root.transform, sb);
