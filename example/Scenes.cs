@@ -109,7 +109,7 @@ namespace Example
             {
                 Category("Music", "login_interface", "Menu_bgm", "Tran_ MainSceneToMatchWaiting01"),
                 Category("2D", "Click2", "Amb_port0", "Amb_sea0", "Amb_wind_normal", "Amb_sea_level0",
-                    "UI_Armor_bonus", "UI_Armor_reduction", "UI_Open_box", "UI_Close_box"),
+                    "UI_Armor_bonus", "UI_Armor_reduction", "UI_Open_box", "UI_Close_box", "New_Function"),
                 Category("3D", "Amb_The_flight_of_plane"),
             };
             foreach (AudioCategory category in controller.AudioCategories)
@@ -359,8 +359,65 @@ namespace Example
             tips.RightButton = Label("Right", b, ">");
             tips.ContentScrollBar = UI("Scrollbar", b, true).AddComponent<Scrollbar>();
             tips.CloseBtn = Button("Close", b, "Close");
+            BuildGuide(r);
 
             root.SetActive(true);
+        }
+
+        /// <summary>The level-limit notice, and the tutorial managers with their steps over the lobby.</summary>
+        private static void BuildGuide(Transform r)
+        {
+            Label("Notice", UI("PopNoticePanel", r, false).AddComponent<PopNoticePanel>().transform, "Notice");
+            LvLimitPanel limit = UI("LvLimitPanel", r, true).AddComponent<LvLimitPanel>();
+            limit.UIBody = UI("Body", limit.transform, false, typeof(Image));
+            Transform b = limit.UIBody.transform;
+            limit.TitleText = Label("Title", b, "").GetComponent<Text>();
+            GameObject item = UI("Item", UI("Items", b, true).transform, false);
+            item.AddComponent<ReleasedItem>().m_ContentText = Label("Text", item.transform, "").GetComponent<Text>();
+            limit.ReleasedItemProtoType = item;
+            limit.CloseBtn = Button("Close", b, "X");
+            limit.ConfirmBtn = Button("Confirm", b, "");
+            limit.ConfirmText = limit.ConfirmBtn.transform.Find("Text").GetComponent<Text>();
+
+            GameObject guide = UI("Guide", null, false, typeof(Canvas));
+            Transform g = guide.transform;
+            GameObject background = UI("Background", g, false, typeof(Image));
+            RectTransform finger = (RectTransform)Label("PressFinger", g, "(finger)").transform;
+            finger.gameObject.SetActive(false);
+            GameObject officer = Button("OfficerComment", g, "");
+            officer.SetActive(false);
+            GuidePlayManager menuGuide = UI("GuidePlayManager", g, true).AddComponent<GuidePlayManager>();
+            WarGuidePlayManager warGuide = UI("WarGuidePlayManager", g, true).AddComponent<WarGuidePlayManager>();
+            warGuide.LvGuideList = new System.Collections.Generic.List<GuidePlayManager.LvGuide>();
+            foreach (GuidePlayManager manager in new[] { menuGuide, warGuide })
+            {
+                manager.BackgroundObj = background;
+                manager.PressFinger = finger;
+                manager.OfficerCommentUI = officer;
+                manager.OfficerCommentText = officer.transform.Find("Text").GetComponent<Text>();
+            }
+            Func<Type, int, string, GuideBase> step = (type, msgID, target) =>
+            {
+                GuideBase s = (GuideBase)UI(type.Name + msgID, menuGuide.transform, false).AddComponent(type);
+                s.MsgID = msgID;
+                s.TargetUI = s.TargetButton = target == null ? null : (RectTransform)r.Find(target);
+                return s;
+            };
+            GuidePlayManager.GuideParagraph armor = new GuidePlayManager.GuideParagraph();
+            armor.PlayList.Add(step(typeof(GuideBase), 5101, "MainMenuPanel/Armor"));
+            armor.PlayList.Add(step(typeof(ArmorAddGuide), 5102, "ArmorPanel/BeltFore/Add"));
+            armor.PlayList.Add(step(typeof(GuideBase), 5103, "ArmorPanel/Close"));
+            GuidePlayManager.GuideParagraph battle = new GuidePlayManager.GuideParagraph();
+            battle.PlayList.Add(step(typeof(GuideBase), 5104, "MainMenuPanel/Battle"));
+            battle.PlayList.Add(step(typeof(MsgBoxGuide), -1, null));
+            GuidePlayManager.LvGuide level1 = new GuidePlayManager.LvGuide { Lv = 1 };
+            level1.ParagraphList.Add(armor);
+            level1.ParagraphList.Add(battle);
+            menuGuide.LvGuideList = new System.Collections.Generic.List<GuidePlayManager.LvGuide> { level1 };
+            menuGuide.SpecialGuide = (ReturnGuide)step(typeof(ReturnGuide), 5106, "ArmorPanel/Close");
+            SetField(limit, "_guidePlayManger", menuGuide);
+            SetField(limit, "_warGuidePlayManger", warGuide);
+            guide.SetActive(true);
         }
     }
 }

@@ -32,11 +32,9 @@ public class ArmorAddGuide : GuideBase
             UGUIListener.Get(_guidePlayManager.OfficerCommentUI.gameObject).onClick -= _onClickOfficer;
             _guidePlayManager.OfficerCommentUI.gameObject.SetActive(false);
         }
-        if (TargetUI != null)
+        if (TargetButton != null)
         {
             Singleton<HighLightEffectWidget>.Instance.CancelHighLight(TargetUI);
-            // TargetButton is dereferenced whenever TargetUI is set, so the two must be set
-            // together.
             UGUIListener.Get(TargetButton.gameObject).onEnter -= _onClickButton;
         }
         this.gameObject.SetActive(false);

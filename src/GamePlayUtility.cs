@@ -22,6 +22,12 @@ public static class GamePlayUtility
         }
     }
 
+    /// <summary>The UI string with its {0} replaced by the value.</summary>
+    public static string StringReplaceDigit(int msgId, string value)
+    {
+        return Wars_Values.stringsDic[msgId].Replace("{0}", value);
+    }
+
     /// <summary>The local date and time of a unix time stamp (seconds).</summary>
     public static DateTime UnixTimeStampToSpecificDateTime(double timeStamp)
     {

@@ -75,9 +75,8 @@ public class GuideBase : MonoBehaviour
             UGUIListener.Get(_guidePlayManager.OfficerCommentUI.gameObject).onClick -= _onClickOfficer;//移除指引者管理器對點擊事件的訂閱。
             _guidePlayManager.OfficerCommentUI.gameObject.SetActive(false);// 指引者對話框被關閉
         }
-        // Cleanup is guarded by TargetUI but also uses TargetButton, so both must be assigned
-        // together.
-        if (TargetUI != null)
+        // Unsubscribes where _onClickOfficer subscribed: on TargetButton.
+        if (TargetButton != null)
         {
             Singleton<HighLightEffectWidget>.Instance.CancelHighLight(TargetUI);// HighLightEffectWidget被移除高亮效果
             UGUIListener.Get(TargetButton.gameObject).onClick -= _onClickButton;//移除指引者管理器對按鈕點擊事件的訂閱。

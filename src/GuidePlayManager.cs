@@ -327,10 +327,11 @@ public class GuidePlayManager : MonoBehaviour
 
     private void _startPlay()
     {
-        // Guards against running past the end, for example after GoSpecificParagraph receives an
-        // index that is too large.
+        // Past the end (a level without a tutorial, or too large an index for GoSpecificParagraph)
+        // nothing runs, so the tutorial ends.
         if (_nowParagraph >= _nowParagraphList.Count)
         {
+            _endPlay();
             return;
         }
 

@@ -27,7 +27,7 @@ public class NFLMain : MonoBehaviour
     {
         MsgClass.Ans_Login msg = sd.getData<MsgClass.Ans_Login>();
         PlayerData p = Wars_Values.p_data;
-        p.p_level = msg.level;
+        p.SetLevel(msg.level);
         p.p_moneyG = msg.moneyG;
         p.p_moneyN = msg.moneyN;
         p.lastWinTime = msg.lastWinTime;
@@ -44,6 +44,7 @@ public class NFLMain : MonoBehaviour
             s.armor.deckArmorR = ship.deckArmorR;
             p.p_ships.Add(s);
         }
+        p.CheckGuide();
         MessageBox.GotoNext(MessageBoxType.Login);
         ChangeScenePanel.ChangeScene("Menu");
     }

@@ -28,6 +28,48 @@ public class PlayerData
     public TeamInfo teamInfo;
     public bool IsShowingPvpWaitTime;
 
+    /// <summary>A level change or tutorial check that came before anyone listened (LvLimitPanel replays it).</summary>
+    public bool NeedChgHandler;
+    public bool NeedCheckGuideHandler;
+    private System.Action<int> m_LevelChgCallback;
+    private System.Action m_CheckGuideCallback;
+
+    public void SetLevelChgCallback(System.Action<int> callback) { m_LevelChgCallback += callback; }
+    public void RemoveLevelChgCallback(System.Action<int> callback) { m_LevelChgCallback -= callback; }
+    public void SetCheckGuideCallback(System.Action callback) { m_CheckGuideCallback += callback; }
+    public void RemoveCheckGuideCallback(System.Action callback) { m_CheckGuideCallback -= callback; }
+
+    /// <summary>Sets the level; a change goes to the level-change listener, or waits for one.</summary>
+    public void SetLevel(int level)
+    {
+        if (level == p_level)
+        {
+            return;
+        }
+        p_level = level;
+        if (m_LevelChgCallback != null)
+        {
+            m_LevelChgCallback(level);
+        }
+        else
+        {
+            NeedChgHandler = true;
+        }
+    }
+
+    /// <summary>A tutorial check is due: the listener checks now, or the first one to come does.</summary>
+    public void CheckGuide()
+    {
+        if (m_CheckGuideCallback != null)
+        {
+            m_CheckGuideCallback();
+        }
+        else
+        {
+            NeedCheckGuideHandler = true;
+        }
+    }
+
     /// <summary>The index in p_ships of the dock the player has chosen.</summary>
     public int GetDockSelected()
     {

@@ -27,6 +27,16 @@ public class GameAnalysticsHandler
         PVP,
     }
 
+    /// <summary>The tutorial progress reached (a progress number).</summary>
+    public enum NewbieGuideEnum
+    {
+    }
+
+    public void SetPlayerMissionEnd(NewbieGuideEnum progress)
+    {
+        Events.Add("MissionEnd:" + (int)progress);
+    }
+
     public void SetEventBattleModeSelect(BattleModeEnum mode)
     {
         Events.Add("BattleMode:" + mode);
