@@ -34,10 +34,25 @@ public class PlayerData
     private System.Action<int> m_LevelChgCallback;
     private System.Action m_CheckGuideCallback;
 
-    public void SetLevelChgCallback(System.Action<int> callback) { m_LevelChgCallback += callback; }
-    public void RemoveLevelChgCallback(System.Action<int> callback) { m_LevelChgCallback -= callback; }
-    public void SetCheckGuideCallback(System.Action callback) { m_CheckGuideCallback += callback; }
-    public void RemoveCheckGuideCallback(System.Action callback) { m_CheckGuideCallback -= callback; }
+    public void SetLevelChgCallback(System.Action<int> callback)
+    {
+        m_LevelChgCallback += callback;
+    }
+
+    public void RemoveLevelChgCallback(System.Action<int> callback)
+    {
+        m_LevelChgCallback -= callback;
+    }
+
+    public void SetCheckGuideCallback(System.Action callback)
+    {
+        m_CheckGuideCallback += callback;
+    }
+
+    public void RemoveCheckGuideCallback(System.Action callback)
+    {
+        m_CheckGuideCallback -= callback;
+    }
 
     /// <summary>Sets the level; a change goes to the level-change listener, or waits for one.</summary>
     public void SetLevel(int level)

@@ -1,12 +1,9 @@
 namespace NFLCfg
 {
     /// <summary>
-    /// The functions gated by level: the IDs of the WarsLvLimit table.
+    /// A function gated by level: its value is the function's ID in the WarsLvLimit table.
     /// </summary>
     public enum WarsLvLimitType
     {
-        Armor = 1,
-        Battle = 2,
-        Officer = 3,
     }
 }

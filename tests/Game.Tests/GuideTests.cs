@@ -13,6 +13,8 @@ namespace Game.Tests
     {
         private const string Notice = "UIManager/LvLimitPanel/Body/";
         private const string Officer = "Guide/OfficerComment";
+        private const WarsLvLimitType Armor = (WarsLvLimitType)1;
+        private const WarsLvLimitType Officers = (WarsLvLimitType)3;
         private PlayerState m_Player;
 
         private void EnterLobby(Action<PlayerState> setUp = null)
@@ -175,16 +177,16 @@ namespace Game.Tests
         {
             EnterLobby();
             Click(Notice + "Close");
-            Assert.True(LvLimitPanel.IsLevelEnough(WarsLvLimitType.Armor));
-            Assert.False(LvLimitPanel.IsLevelEnoughNoMsg(WarsLvLimitType.Officer));
+            Assert.True(LvLimitPanel.IsLevelEnough(Armor));
+            Assert.False(LvLimitPanel.IsLevelEnoughNoMsg(Officers));
             Assert.False(ErrorMessage.Instance.m_RootObj.activeSelf);
-            Assert.False(LvLimitPanel.IsLevelEnough(WarsLvLimitType.Officer));
+            Assert.False(LvLimitPanel.IsLevelEnough(Officers));
             Assert.Equal("Reach level 3 to unlock this.", ErrorMessage.Instance.m_MsgText.text);
 
             Wars_Values.p_data.SetLevel(3);
             Engine.RunFrame(Frame);
             Assert.Equal("Officers", Obj(Notice + "Items/Item(Clone)/Text").GetComponent<Text>().text);
-            Assert.True(LvLimitPanel.IsLevelEnough(WarsLvLimitType.Officer));
+            Assert.True(LvLimitPanel.IsLevelEnough(Officers));
         }
 
         [Fact]
