@@ -359,8 +359,218 @@ namespace Example
             tips.RightButton = Label("Right", b, ">");
             tips.ContentScrollBar = UI("Scrollbar", b, true).AddComponent<Scrollbar>();
             tips.CloseBtn = Button("Close", b, "Close");
+            BuildOfficers(main, r);
 
             root.SetActive(true);
+        }
+
+        private static Text ButtonText(GameObject button)
+        {
+            return button.transform.Find("Text").GetComponent<Text>();
+        }
+
+        private static Text Value(string name, Transform parent)
+        {
+            return Label(name, parent, "").GetComponent<Text>();
+        }
+
+        /// <summary>An officer card (inactive until it shows an officer).</summary>
+        private static OfficerIcon Card(string name, Transform parent)
+        {
+            GameObject go = UI(name, parent, false, typeof(Image));
+            OfficerIcon icon = go.AddComponent<OfficerIcon>();
+            icon.m_Icon = go.AddComponent<RawImage>();
+            icon.m_NameText = Value("Name", go.transform);
+            icon.m_LvText = Value("Lv", go.transform);
+            icon.m_SelectedObj = Label("Selected", go.transform, "(selected)");
+            icon.m_SelectedObj.SetActive(false);
+            return icon;
+        }
+
+        private static AttachmentIcon Attachment(string name, Transform parent)
+        {
+            GameObject go = UI(name, parent, true);
+            AttachmentIcon icon = go.AddComponent<AttachmentIcon>();
+            icon.m_Icon = go.AddComponent<RawImage>();
+            icon.m_NameText = Value("Name", go.transform);
+            icon.m_NumText = Value("Num", go.transform);
+            icon.m_ExtraText = Value("Extra", go.transform);
+            icon.m_ExtraText.gameObject.SetActive(false);
+            return icon;
+        }
+
+        /// <summary>Property rows: each text sits in a row object that is shown when it has a property.</summary>
+        private static System.Collections.Generic.List<Text> Rows(string name, Transform parent, int count)
+        {
+            return Enumerable.Range(0, count).Select(i => Value("Value", UI(name + i, parent, false).transform)).ToList();
+        }
+
+        /// <summary>The officer screens: the lobby's officers, the dock's officers, the store's recruit
+        /// draws, the ID card and their popups.</summary>
+        private static void BuildOfficers(MainMenuPanel main, Transform r)
+        {
+            main.m_OfficerBtn = Button("Officers", main.transform, "Officers");
+            main.m_ShipOfficerBtn = Button("ShipOfficers", main.transform, "Dock: officers");
+            main.m_StoreBtn = Button("Store", main.transform, "Store");
+
+            GameStorePanel store = r.Find("GameStorePanel").GetComponent<GameStorePanel>();
+            store.m_TicketText = Value("Tickets", store.transform);
+            store.m_PoolBtn = Button("Pool", store.transform, "Recruit: possible rewards");
+            store.m_DrawBtn = Button("Draw", store.transform, "Recruit");
+            store.m_ReturnBtn = Button("Return", store.transform, "Back");
+
+            OfficerInventoryPanel inventory = UI("OfficerInventoryPanel", r, false).AddComponent<OfficerInventoryPanel>();
+            inventory.m_IconProtoType = Card("Card", UI("Grid", inventory.transform, true).transform);
+
+            ShipOfficerPanel ship = UI("ShipOfficerPanel", r, false).AddComponent<ShipOfficerPanel>();
+            ship.m_ShipNameText = Value("Ship", ship.transform);
+            ship.m_ReturnBtn = Button("Return", ship.transform, "Back");
+            ship.m_Slots = new System.Collections.Generic.List<OfficerSlotPanel>();
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject slotObj = UI("Slot" + i, ship.transform, false, typeof(Image));
+                Transform t = slotObj.transform;
+                OfficerSlotPanel slot = slotObj.AddComponent<OfficerSlotPanel>();
+                slot.HalfBodyPic = Card("Officer", t);
+                slot.InfoBoard = UI("Info", t, false);
+                Transform info = slot.InfoBoard.transform;
+                slot.LvText = Value("Lv", info);
+                slot.ExpBar = UI("ExpBar", info, true, typeof(Image));
+                slot.ExpValue = Value("Exp", info);
+                slot.SkillfulText = Value("SkillfulTitle", info);
+                slot.SkillfulBar = UI("SkillfulBar", info, true, typeof(Image));
+                slot.SkillfulValue = Value("Skillful", info);
+                slot.PropertyTextList = Rows("Property", info, 3);
+                slot.SkillText = Value("SkillTitle", info);
+                slot.SkillIcon = Attachment("Skill", info);
+                slot.ChangeOfficer = Button("Change", t, "");
+                slot.ChangeOfficerText = ButtonText(slot.ChangeOfficer);
+                slot.RemoveOfficer = Button("Remove", t, "");
+                slot.RemoveOfficerText = ButtonText(slot.RemoveOfficer);
+                slot.GoDetail = Button("Detail", t, "Details");
+                ship.m_Slots.Add(slot);
+            }
+
+            ReturnPanel back = UI("ReturnPanel", r, false).AddComponent<ReturnPanel>();
+            back.m_ReturnBtn = Button("Return", back.transform, "Back");
+
+            OfficerPoolPanel pool = UI("OfficerPoolPanel", r, false).AddComponent<OfficerPoolPanel>();
+            Transform p = pool.transform;
+            pool.BlackBG = UI("BlackBG", p, true, typeof(Image));
+            pool.TitleText = Value("Title", p);
+            pool.GridPanel = UI("Grid", p, true);
+            pool.OfficerIconProtoType = Card("Card", pool.GridPanel.transform);
+            pool.ItemIconProtoType = Attachment("Item", pool.GridPanel.transform);
+            pool.ItemIconProtoType.gameObject.SetActive(false);
+            pool.CloseBtn = Button("Close", p, "Close");
+            pool.BottomUI = UI("Bottom", p, false);
+            Transform bottom = pool.BottomUI.transform;
+            pool.ConfirmBtn = Button("Confirm", bottom, "");
+            pool.ConfirmText = ButtonText(pool.ConfirmBtn);
+            pool.AgainBtn = Button("Again", bottom, "");
+            pool.AgainText = ButtonText(pool.AgainBtn);
+            pool.CostText = Value("Cost", bottom);
+            pool.NormalMoney = Label("NormalTicket", bottom, "recruit tickets");
+            pool.PremiumMoney = Label("PremiumTicket", bottom, "premium recruit tickets");
+
+            ConfirmBuyPanel buy = UI("ConfirmBuyPanel", r, false).AddComponent<ConfirmBuyPanel>();
+            buy.m_NameText = Value("Name", buy.transform);
+            buy.m_BuyBtn = Button("Buy", buy.transform, "Buy");
+            buy.m_CancelBtn = Button("Cancel", buy.transform, "Cancel");
+
+            IDCardPanel card = UI("IDCardPanel", r, false).AddComponent<IDCardPanel>();
+            Transform c = card.transform;
+            card.BlackBK = UI("BlackBK", c, false, typeof(Image));
+            card.Body = UI("Body", c, false);
+            Transform body = card.Body.transform;
+            card.IDCardTitle = Value("Title", body);
+            card.HalfBodyIcon = Card("Officer", body);
+            card.DetailBtn = Button("DetailTab", body, "");
+            card.DetailText = ButtonText(card.DetailBtn);
+            card.UpgradeBtn = Button("UpgradeTab", body, "");
+            card.UpgradeText = ButtonText(card.UpgradeBtn);
+            card.LvBreakBtn = Button("LvBreakTab", body, "");
+            card.LvBreakText = ButtonText(card.LvBreakBtn);
+            card.TabPic = new[] { card.DetailBtn, card.UpgradeBtn, card.LvBreakBtn }.Select(b2 => b2.GetComponent<Image>()).ToList();
+            card.CancelButton = Button("Close", body, "Close");
+
+            card.DetailUI = UI("Detail", body, false);
+            Transform d = card.DetailUI.transform;
+            card.Title = Value("Title", d);
+            card.LevelText = Value("Level", d);
+            card.ExpBar = UI("ExpBar", d, true, typeof(Image));
+            card.ExpValue = Value("Exp", d);
+            card.SkillfulText = Value("SkillfulTitle", d);
+            card.SkillfulBar = UI("SkillfulBar", d, true, typeof(Image));
+            card.SkillfulValue = Value("Skillful", d);
+            card.SkillfulShipText = Value("SkillfulShip", d);
+            card.NationText = Value("Nation", d);
+            card.JobText = Value("Job", d);
+            card.PropertyTextList = Rows("Property", d, 3);
+            card.PropertyQualityTextList = card.PropertyTextList.Select(t => Value("Quality", t.transform.parent)).ToList();
+            card.SkillIcon = Attachment("Skill", d);
+            card.ForMaterialText = Value("ForMaterial", d);
+            card.AboardButton = Button("Aboard", d, "");
+            card.AboardText = ButtonText(card.AboardButton);
+            card.GoShipButton = Button("GoShip", d, "");
+            card.GoShipText = ButtonText(card.GoShipButton);
+
+            card.UpgradeUI = UI("Upgrade", body, false);
+            Transform u = card.UpgradeUI.transform;
+            card.UpgradeTitle = Value("Title", u);
+            card.BeforeIcon = Card("Before", u);
+            card.AfterIcon = Card("After", u);
+            card.PropertyTextList2 = Rows("Property", u, 3);
+            card.SkillInfoObj = UI("SkillInfo", u, true);
+            card.BeforeSkillIcon = Attachment("BeforeSkill", card.SkillInfoObj.transform);
+            card.AfterSkillIcon = Attachment("AfterSkill", card.SkillInfoObj.transform);
+            card.MaterialTitle = Value("MaterialTitle", u);
+            card.OfficerMaterialIconList = Enumerable.Range(0, 3).Select(i => Card("Material" + i, u)).ToList();
+            card.SelectMaterialText = Value("SelectMaterial", u);
+            card.SelectedNumText = Value("SelectedTitle", u);
+            card.SelectedNum = Value("Selected", u);
+            card.CostText = Value("CostTitle", u);
+            card.Cost = Value("Cost", u);
+            card.ConfirmUpgradeButton = Button("Confirm", u, "");
+            card.ConfirmUpgradeButtonText = ButtonText(card.ConfirmUpgradeButton);
+
+            card.LvBreakUI = UI("LvBreak", body, false);
+            Transform l = card.LvBreakUI.transform;
+            card.BreakTitle = Value("Title", l);
+            card.MaxLvTitle = Value("MaxLvTitle", l);
+            card.BeforeLevel = Value("Before", l);
+            card.AfterLevel = Value("After", l);
+            card.MaterialTitle2 = Value("MaterialTitle", l);
+            card.MaterialIconList2 = Enumerable.Range(0, 2).Select(i => Attachment("Material" + i, l)).ToList();
+            card.LevelRequireText2 = Value("LevelTitle", l);
+            card.LevelRequire2 = Value("Level", l);
+            card.CostText2 = Value("CostTitle", l);
+            card.Cost2 = Value("Cost", l);
+            card.ConfirmLvBreakButton = Button("Confirm", l, "");
+            card.ConfirmLvBreakButtonText = ButtonText(card.ConfirmLvBreakButton);
+
+            SelectMaterialPanel select = UI("SelectMaterial", c, false).AddComponent<SelectMaterialPanel>();
+            Transform sm = select.transform;
+            select.BlackBG = UI("BlackBG", sm, true, typeof(Image));
+            select.TitleText = Value("Title", sm);
+            select.SelectUIGroup = UI("Owned", sm, false);
+            select.UsableText = Value("Usable", select.SelectUIGroup.transform);
+            select.IconProtoType = Card("Card", UI("Grid", select.SelectUIGroup.transform, true).transform);
+            select.NoCardUIGroup = UI("None", sm, false);
+            select.NoMaterialText = Value("NoMaterial", select.NoCardUIGroup.transform);
+            select.QualifiedIconParent = UI("Grid", select.NoCardUIGroup.transform, true).transform;
+            select.CloseBtn = Button("Close", sm, "Close");
+            select.ConfirmBtn = Button("Confirm", sm, "");
+            select.ConfirmText = ButtonText(select.ConfirmBtn);
+            card.SelectMUI = select;
+
+            SkillfulWarningPanel warning = UI("SkillfulWarning", c, false).AddComponent<SkillfulWarningPanel>();
+            warning.m_ContentText = Value("Content", warning.transform);
+            warning.m_KeepBtn = Button("Keep", warning.transform, "Keep skillful");
+            warning.m_ResetBtn = Button("Reset", warning.transform, "Reset skillful");
+            warning.m_CancelBtn = Button("Cancel", warning.transform, "Cancel");
+            card.SKWarningUI = warning;
+            card.gameObject.SetActive(true);
         }
     }
 }

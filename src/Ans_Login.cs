@@ -32,5 +32,6 @@ namespace MsgClass
         public int deckArmorF;
         public int deckArmorM;
         public int deckArmorR;
+        public int nationID;
     }
 }

@@ -10,6 +10,7 @@ public class AttachmentIcon : MonoBehaviour
     public RawImage m_Icon;
     public Text m_NameText;
     public Text m_NumText;
+    public Text m_ExtraText;
 
     public void Init()
     {
@@ -24,5 +25,32 @@ public class AttachmentIcon : MonoBehaviour
         m_Icon.texture = Resources.Load<Texture>("Icon/" + name);
         m_NameText.text = name;
         m_NumText.text = num;
+    }
+
+    /// <summary>A named icon (a skill's) with its description and extra text.</summary>
+    public void SetItemInfo(string name, string icon, string desc, string extra, GamePlayUtility.LoadIconType type)
+    {
+        gameObject.SetActive(true);
+        m_Icon.texture = GamePlayUtility.LoadIcon(type, icon);
+        m_NameText.text = name;
+        m_NumText.text = extra;
+        SetExtraMarkShow(false);
+    }
+
+    /// <summary>The "new" mark and its text (m_ExtraText).</summary>
+    public void SetExtraMarkShow(bool isShow)
+    {
+        if (m_ExtraText != null)
+        {
+            m_ExtraText.gameObject.SetActive(isShow);
+        }
+    }
+
+    public void SetExtraText(string text)
+    {
+        if (m_ExtraText != null)
+        {
+            m_ExtraText.text = text;
+        }
     }
 }

@@ -108,6 +108,10 @@ namespace NFLCfg
                 }
                 return array;
             }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                return Activator.CreateInstance(type, Parse(cell, type.GetGenericArguments()[0].MakeArrayType()));
+            }
             if (cell.Length == 0)
             {
                 return Activator.CreateInstance(type);

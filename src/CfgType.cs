@@ -11,5 +11,14 @@ namespace NFLCfg
         WarsBattle,
         GlobalSetting,
         WarsShip,
+        WarsOfficer,
+        WarsGrade,
+        Nation,
+        WarsProperty,
+        WarsSkill,
+        WarsOfficerTransfer,
+        WarsDraw,
+        WarsRandomPackageGoods,
+        WarsStore,
     }
 }

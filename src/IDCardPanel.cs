@@ -1086,6 +1086,7 @@ public class IDCardPanel : BaseUIClass
 
     private void _receiveBreakOfficerLv(SessionData sd)
     {
+        MessageBox.GotoNext(MessageBoxType.BreakOfficerLv);
         MsgClass.Ans_BreakOfficerLv data = sd.getData<MsgClass.Ans_BreakOfficerLv>();
         if (data == null)
         {

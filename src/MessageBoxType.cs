@@ -10,4 +10,9 @@ public enum MessageBoxType
     RequestDetailWaiting,
     ModifyArmor,
     LeaveBattle,
+    TransRankWaiting,
+    BreakOfficerLv,
+    DrawCardWaiting,
+    ModifyOfficerWaiting,
+    UpOfficer,
 }

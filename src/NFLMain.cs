@@ -16,11 +16,42 @@ public class NFLMain : MonoBehaviour
         ins = this;
         DontDestroyOnLoad(gameObject);
         EventClass.AddListener(SToCEventCode.MsgAns_Login, _receiveLogin);
+        EventClass.AddListener(SToCEventCode.OfficerInfoChg, _receiveOfficerInfoChg);
     }
 
     private void OnDestroy()
     {
         EventClass.RemoveListener(SToCEventCode.MsgAns_Login, _receiveLogin);
+        EventClass.RemoveListener(SToCEventCode.OfficerInfoChg, _receiveOfficerInfoChg);
+    }
+
+    /// <summary>
+    /// Keeps the player's officers, items, tickets and silver as the server reports them, before the
+    /// answer of the request that changed them arrives.
+    /// </summary>
+    private void _receiveOfficerInfoChg(SessionData sd)
+    {
+        MsgClass.Ans_OfficerInfoChg msg = sd.getData<MsgClass.Ans_OfficerInfoChg>();
+        PlayerData p = Wars_Values.p_data;
+        foreach (MsgClass.OfficerInfo o in msg.officers)
+        {
+            NFLCfg.WarsOfficerInfo info = new NFLCfg.WarsOfficerInfo();
+            info.SetItem(o.officerID, o.dataID, o.level, o.exp, o.upType, o.skilful, o.dock, o.lastShipClass, o.nowLvBreak, o.sets);
+            p.OfficerDic[o.dataID] = info;
+        }
+        foreach (int id in msg.removedIDs)
+        {
+            p.OfficerDic.Remove(id);
+        }
+        foreach (MsgClass.GoodsInfo item in msg.items)
+        {
+            p.ItemDic[item.goodsID] = item.goodsNum;
+        }
+        foreach (MsgClass.PlayerDrawInfo draw in msg.drawInfos)
+        {
+            p.DrawInfoDic[draw.drawType] = draw;
+        }
+        p.p_moneyN = msg.moneyN;
     }
 
     private void _receiveLogin(SessionData sd)
@@ -35,7 +66,7 @@ public class NFLMain : MonoBehaviour
         p.p_ships.Clear();
         foreach (MsgClass.ShipInfo ship in msg.ships ?? new System.Collections.Generic.List<MsgClass.ShipInfo>())
         {
-            PlayerData.PLAYERSHIP s = new PlayerData.PLAYERSHIP { shipClass = ship.shipClass, displacement = ship.displacement };
+            PlayerData.PLAYERSHIP s = new PlayerData.PLAYERSHIP { shipClass = ship.shipClass, displacement = ship.displacement, shipInfo = ship };
             s.armor.beltArmorF = ship.beltArmorF;
             s.armor.beltArmorM = ship.beltArmorM;
             s.armor.beltArmorR = ship.beltArmorR;

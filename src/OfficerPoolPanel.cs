@@ -149,10 +149,10 @@ public class OfficerPoolPanel : MonoBehaviour {
 	/// </summary>
 	public void SetPoolIconInfo(int poolID)
 	{
-		// Repeated calls with the same pool skip the rebuild. _nowPoolID is never assigned here,
-		// so this check only holds while it keeps its initial -1.
+		// Repeated calls with the same pool skip the rebuild.
 		if (_nowPoolID.Equals(poolID))
 			return;
+		_nowPoolID = poolID;
 
 		_poolOfficerList.Clear();
 		_poolItemList.Clear();
@@ -258,7 +258,8 @@ public class OfficerPoolPanel : MonoBehaviour {
 	public void SetPoolIconInfo(List<MsgClass.GoodsInfo> list)
 	{
 		// Unlike the pool overload, draw results keep duplicates, since every entry is one thing
-		// the player got.
+		// the player got. The icons no longer show a pool.
+		_nowPoolID = -1;
 		_poolOfficerList.Clear();
 		_poolItemList.Clear();
 

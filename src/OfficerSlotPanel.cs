@@ -228,8 +228,7 @@ public class OfficerSlotPanel : MonoBehaviour
 
     private void _addNetworkEvent()
     {
-        // Refreshes only the experience bar when the break-level answer arrives. The answer's
-        // dataID is not checked against this slot's officer.
+        // Redraws this slot when the break-level answer is for its officer.
         EventClass.AddListener(SToCEventCode._2315 ,new DelegateSessionData(_receiveBreakOfficerLv));
     }
     private void _removeNetworkEvent()
@@ -312,9 +311,9 @@ public class OfficerSlotPanel : MonoBehaviour
             return;
         }
         WarsOfficerInfo officerInfo = null;
-        if (Wars_Values.p_data.OfficerDic.TryGetValue(msgData.dataID, out officerInfo))
+        if (msgData.dataID == _serverID && Wars_Values.p_data.OfficerDic.TryGetValue(msgData.dataID, out officerInfo))
         {
-            _setExp(officerInfo.Lv, officerInfo.LvBreak[officerInfo.NowLvBreak], officerInfo.Exp);
+            SetOfficerInfo(_slotID, officerInfo);
         }
     }
     #endregion

@@ -15,6 +15,14 @@ public enum SToCEventCode
     StoC_EnterBattle = 1104,
     StoC_LeaveBattle = 1105,
     TransRank = 1411,
-    BreakOfficerLv = 1412,
+    /// <summary>The level-break answer (Ans_BreakOfficerLv) under both its names.</summary>
+    BreakOfficerLv = 2315,
     _2315 = 2315,
+    /// <summary>The player's officers, items, tickets or silver changed (Ans_OfficerInfoChg).</summary>
+    OfficerInfoChg = 1413,
+    /// <summary>Answers to CToSEventCode._2309 and _2313 (Ans_NormalReturn).</summary>
+    ModifyOfficer = 1414,
+    UpOfficer = 1415,
+    /// <summary>Answer to Draw_Req (Ans_Draw).</summary>
+    Draw_Ans = 1302,
 }

@@ -182,6 +182,7 @@ public class SelectMaterialPanel : MonoBehaviour
                         Debug.LogError("Can not create icon!! script: SelectMaterialPanel_SelectUIGroup");
                         break;
                     }
+                    _iconList[_iconList.Count - 1].RegistClickCallback(_onSelectOfficerMaterialIcon);
                     _iconList[_iconList.Count - 1].gameObject.transform.SetParent(IconProtoType.transform.parent);
                     _iconList[_iconList.Count - 1].gameObject.transform.localScale = IconProtoType.transform.localScale;
                 }
@@ -198,7 +199,6 @@ public class SelectMaterialPanel : MonoBehaviour
             for (int i = 0; i < _filtedOfficerList.Count; i++)
             {
                 _iconList[k].SetItem(_filtedOfficerList[i]);
-                _iconList[k].RegistClickCallback(_onSelectOfficerMaterialIcon);
                 // Selection is kept by server ID, so redrawing restores the highlights.
                 if (_selectedCardServerID.Contains(_filtedOfficerList[i].ServerID))
                 {
@@ -214,7 +214,6 @@ public class SelectMaterialPanel : MonoBehaviour
             for (int i = 0; i < _universalOfficerList.Count; i++)
             {
                 _iconList[k].SetItem(_universalOfficerList[i]);
-                _iconList[k].RegistClickCallback(_onSelectOfficerMaterialIcon);
                 if (_selectedCardServerID.Contains(_universalOfficerList[i].ServerID))
                 {
                     _iconList[k].SetSelectedEffect(true);
@@ -253,8 +252,8 @@ public class SelectMaterialPanel : MonoBehaviour
 	}
 	private void _removeDelegate ()
 	{
-		UGUIListener.Get(CloseBtn).onClick = _onClose;
-		UGUIListener.Get(ConfirmBtn).onClick = _onClose;
+		UGUIListener.Get(CloseBtn).onClick = null;
+		UGUIListener.Get(ConfirmBtn).onClick = null;
         UGUIListener.Get(BlackBG).onClick = null;
     }
     #endregion

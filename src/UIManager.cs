@@ -27,6 +27,12 @@ public class UIManager : MonoBehaviour
         return panel == null ? null : panel.GetComponent<T>();
     }
 
+    /// <summary>Shows or hides the panel as the generic overload does.</summary>
+    public void SetUIVisible(BaseUIClass panel, bool isVisible)
+    {
+        SetUIVisible<BaseUIClass>(panel.name, isVisible);
+    }
+
     /// <summary>
     /// Shows or hides the panel; showing one hides the other panels.
     /// </summary>

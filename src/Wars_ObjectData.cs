@@ -7,4 +7,17 @@ public class Wars_ObjectData
 {
     public string objectName;
     public WarsShipCfg[] shipData;
+    public CommonType commonType;
+
+    public enum CommonType
+    {
+        Normal,
+        Premium,
+    }
+
+    /// <summary>The officer jobs, by the officer data's names.</summary>
+    public static class OfficerJob
+    {
+        public const PHSDB.OfficerData.PositionType NONE = PHSDB.OfficerData.PositionType.NONE;
+    }
 }

@@ -40,6 +40,25 @@ public static class Wars_Values
         return row == null ? null : new Wars_ObjectData { objectName = row.Name, shipData = new[] { row } };
     }
 
+    private static Dictionary<int, string> _typesShipNameDic;
+
+    /// <summary>The ship classes' names, from the ship table.</summary>
+    public static Dictionary<int, string> typesShipNameDic
+    {
+        get
+        {
+            if (_typesShipNameDic == null)
+            {
+                _typesShipNameDic = new Dictionary<int, string>();
+                foreach (KeyValuePair<int, WarsShipCfg> pair in CfgMgr.Instance.GetUniqueDic<WarsShipCfg>(CfgType.WarsShip))
+                {
+                    _typesShipNameDic[pair.Key] = pair.Value.Name;
+                }
+            }
+            return _typesShipNameDic;
+        }
+    }
+
     public static SDKPlayerInfo playerSDKInfo = new SDKPlayerInfo();
 
     public static string resourceVer = "1.0.0";

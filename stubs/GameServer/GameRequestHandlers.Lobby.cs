@@ -18,6 +18,7 @@ namespace GameServerStandIn
                 shipClass = s.ShipClass, displacement = s.Displacement,
                 beltArmorF = s.Armor[0], beltArmorM = s.Armor[1], beltArmorR = s.Armor[2],
                 deckArmorF = s.Armor[3], deckArmorM = s.Armor[4], deckArmorR = s.Armor[5],
+                nationID = s.NationID,
             };
         }
 

@@ -21,6 +21,11 @@ namespace GameServerStandIn
             Register<Req_ModifyArmor>(CToSEventCode.Cmd_ModifyArmor, OnModifyArmor);
             Register<Req_EnterBattle>(CToSEventCode.CToS_EnterBattle, OnEnterBattle);
             Register<Req_LeaveBattle>(CToSEventCode.CToS_LeaveBattle, OnLeaveBattle);
+            Register<Req_TransRank>(CToSEventCode.TransRank, OnTransRank);
+            Register<Req_BreakOfficerLv>(CToSEventCode.BreakOfficerLv, OnBreakOfficerLv);
+            Register<Req_ModifyOfficer>(CToSEventCode._2309, OnModifyOfficer);
+            Register<Req_UpOfficer>(CToSEventCode._2313, OnUpOfficer);
+            Register<Req_Draw>(CToSEventCode.Draw_Req, OnDraw);
         }
 
         /// <summary>Adds the handler of a request whose body maps onto T; with needsLogin the request is
@@ -134,6 +139,7 @@ namespace GameServerStandIn
             }
             hub.WriteLog("server " + server.ServerID + ": player " + req.playerID + " (" + answer.playerName + ") logged in");
             session.Send(SToCEventCode.MsgAns_Login, answer);
+            SendOfficerInfo(session, session.Player.Officers, new List<int>());
         }
     }
 }

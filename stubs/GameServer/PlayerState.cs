@@ -32,6 +32,20 @@ namespace GameServerStandIn
         /// <summary>The server whose battle the player was last in, 0 for none.</summary>
         public int LastBattleServerID;
         public DateTime CreateTime;
+        /// <summary>A new player's officers: a captain to promote, break and board (skillful from a
+        /// cruiser), two cards to promote it with, and a gunner on the destroyer.</summary>
+        public List<MsgClass.OfficerInfo> Officers = new List<MsgClass.OfficerInfo>
+        {
+            new MsgClass.OfficerInfo { dataID = 1, officerID = 1001, level = 10, skilful = 40, dock = -1, lastShipClass = 102, sets = -1 },
+            new MsgClass.OfficerInfo { dataID = 2, officerID = 1001, level = 1, skilful = 10, dock = -1, lastShipClass = -1, sets = -1 },
+            new MsgClass.OfficerInfo { dataID = 3, officerID = 1900, level = 1, skilful = 10, dock = -1, lastShipClass = -1, sets = -1 },
+            new MsgClass.OfficerInfo { dataID = 4, officerID = 1002, level = 5, exp = 120, skilful = 30, dock = 0, lastShipClass = 101, sets = 0 },
+        };
+        public int NextOfficerID = 5;
+        /// <summary>Items by goods ID: three level-break manuals.</summary>
+        public Dictionary<int, int> Items = new Dictionary<int, int> { { 5001, 3 } };
+        /// <summary>Recruit tickets by draw type: two normal ones.</summary>
+        public Dictionary<int, int> Tickets = new Dictionary<int, int> { { 1, 2 } };
     }
 
     /// <summary>
@@ -42,5 +56,6 @@ namespace GameServerStandIn
         public int ShipClass;
         public int Displacement;
         public int[] Armor;
+        public int NationID = 1;
     }
 }

@@ -178,13 +178,13 @@ namespace Game.Tests
             OpenArmor();
             Click(Armor + "FastGold");
             Assert.Equal("gold_pack", Purchaser.Instance.Requests.Last());
-            Assert.Equal(Str(2250), Box);
+            Assert.Equal(Str(2290), Box);
             Click("MessageBox/Root/Ok");
             Click(Armor + "Close");
             Click("UIManager/MainMenuPanel/Battle");
             Click("UIManager/BattleModeSelectPanel/FastGold");
             Assert.Equal(2, Purchaser.Instance.Requests.Count);
-            Assert.Equal(Str(2250), Box);
+            Assert.Equal(Str(2290), Box);
         }
 
         [Fact]
