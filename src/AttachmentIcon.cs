@@ -21,6 +21,7 @@ public class AttachmentIcon : MonoBehaviour
 
     public void SetItemInfo(int goodsID, GoodsType type, string num)
     {
+        gameObject.SetActive(true);
         string name = type == GoodsType.ITEM || type == GoodsType.OFFICER ? type + " " + goodsID : type.ToString();
         m_Icon.texture = Resources.Load<Texture>("Icon/" + name);
         m_NameText.text = name;
