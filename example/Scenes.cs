@@ -430,6 +430,7 @@ namespace Example
             {
                 GameObject slotObj = UI("Slot" + i, ship.transform, false, typeof(Image));
                 Transform t = slotObj.transform;
+                Label("Name", t, "Slot " + i);
                 OfficerSlotPanel slot = slotObj.AddComponent<OfficerSlotPanel>();
                 slot.HalfBodyPic = Card("Officer", t);
                 slot.InfoBoard = UI("Info", t, false);
@@ -456,7 +457,7 @@ namespace Example
 
             OfficerPoolPanel pool = UI("OfficerPoolPanel", r, false).AddComponent<OfficerPoolPanel>();
             Transform p = pool.transform;
-            pool.BlackBG = UI("BlackBG", p, true, typeof(Image));
+            pool.BlackBG = Button("BlackBG", p, "(outside)");
             pool.TitleText = Value("Title", p);
             pool.GridPanel = UI("Grid", p, true);
             pool.OfficerIconProtoType = Card("Card", pool.GridPanel.transform);
@@ -480,7 +481,8 @@ namespace Example
 
             IDCardPanel card = UI("IDCardPanel", r, false).AddComponent<IDCardPanel>();
             Transform c = card.transform;
-            card.BlackBK = UI("BlackBK", c, false, typeof(Image));
+            card.BlackBK = Button("BlackBK", c, "(outside the card)");
+            card.BlackBK.SetActive(false);
             card.Body = UI("Body", c, false);
             Transform body = card.Body.transform;
             card.IDCardTitle = Value("Title", body);
@@ -551,7 +553,7 @@ namespace Example
 
             SelectMaterialPanel select = UI("SelectMaterial", c, false).AddComponent<SelectMaterialPanel>();
             Transform sm = select.transform;
-            select.BlackBG = UI("BlackBG", sm, true, typeof(Image));
+            select.BlackBG = Button("BlackBG", sm, "(outside)");
             select.TitleText = Value("Title", sm);
             select.SelectUIGroup = UI("Owned", sm, false);
             select.UsableText = Value("Usable", select.SelectUIGroup.transform);
