@@ -34,29 +34,6 @@ public class PlayerData
         return dockSelected;
     }
 
-    /// <summary>The player's officers by server ID.</summary>
-    public Dictionary<int, NFLCfg.WarsOfficerInfo> OfficerDic = new Dictionary<int, NFLCfg.WarsOfficerInfo>();
-    /// <summary>The player's items: goods ID to count.</summary>
-    public Dictionary<int, int> ItemDic = new Dictionary<int, int>();
-    /// <summary>The player's recruit tickets by draw type.</summary>
-    public Dictionary<int, MsgClass.PlayerDrawInfo> DrawInfoDic = new Dictionary<int, MsgClass.PlayerDrawInfo>();
-
-    public int p_dockOwned
-    {
-        get { return p_ships.Count; }
-    }
-
-    public void SetDockSelected(int dock)
-    {
-        dockSelected = dock;
-    }
-
-    public int GetItemCount(int goodsID)
-    {
-        int count;
-        return ItemDic.TryGetValue(goodsID, out count) ? count : 0;
-    }
-
     /// <summary>
     /// The ship in a dock: its class, displacement and armor (tenths of an inch).
     /// </summary>
@@ -90,5 +67,28 @@ public class PlayerData
     {
         public int memberID;
         public int playerID;
+    }
+
+    /// <summary>The player's officers by server ID.</summary>
+    public Dictionary<int, NFLCfg.WarsOfficerInfo> OfficerDic = new Dictionary<int, NFLCfg.WarsOfficerInfo>();
+    /// <summary>The player's items: goods ID to count.</summary>
+    public Dictionary<int, int> ItemDic = new Dictionary<int, int>();
+    /// <summary>The player's recruit tickets by draw type.</summary>
+    public Dictionary<int, MsgClass.PlayerDrawInfo> DrawInfoDic = new Dictionary<int, MsgClass.PlayerDrawInfo>();
+
+    public int p_dockOwned
+    {
+        get { return p_ships.Count; }
+    }
+
+    public void SetDockSelected(int dock)
+    {
+        dockSelected = dock;
+    }
+
+    public int GetItemCount(int goodsID)
+    {
+        int count;
+        return ItemDic.TryGetValue(goodsID, out count) ? count : 0;
     }
 }

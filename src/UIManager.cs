@@ -27,12 +27,6 @@ public class UIManager : MonoBehaviour
         return panel == null ? null : panel.GetComponent<T>();
     }
 
-    /// <summary>Shows or hides the panel as the generic overload does.</summary>
-    public void SetUIVisible(BaseUIClass panel, bool isVisible)
-    {
-        SetUIVisible<BaseUIClass>(panel.name, isVisible);
-    }
-
     /// <summary>
     /// Shows or hides the panel; showing one hides the other panels.
     /// </summary>
@@ -59,5 +53,11 @@ public class UIManager : MonoBehaviour
         {
             comp.gameObject.SetActive(isVisible);
         }
+    }
+
+    /// <summary>Shows or hides the panel as the generic overload does.</summary>
+    public void SetUIVisible(BaseUIClass panel, bool isVisible)
+    {
+        SetUIVisible<BaseUIClass>(panel.name, isVisible);
     }
 }

@@ -40,6 +40,19 @@ public static class Wars_Values
         return row == null ? null : new Wars_ObjectData { objectName = row.Name, shipData = new[] { row } };
     }
 
+    public static SDKPlayerInfo playerSDKInfo = new SDKPlayerInfo();
+
+    public static string resourceVer = "1.0.0";
+
+    /// <summary>Whether this is the first start of the game since launch.</summary>
+    public static bool isFirsted = true;
+
+    /// <summary>Forgets the previous login's player.</summary>
+    public static void ClearPersonalData()
+    {
+        p_data = new PlayerData();
+    }
+
     private static Dictionary<int, string> _typesShipNameDic;
 
     /// <summary>The ship classes' names, from the ship table.</summary>
@@ -57,18 +70,5 @@ public static class Wars_Values
             }
             return _typesShipNameDic;
         }
-    }
-
-    public static SDKPlayerInfo playerSDKInfo = new SDKPlayerInfo();
-
-    public static string resourceVer = "1.0.0";
-
-    /// <summary>Whether this is the first start of the game since launch.</summary>
-    public static bool isFirsted = true;
-
-    /// <summary>Forgets the previous login's player.</summary>
-    public static void ClearPersonalData()
-    {
-        p_data = new PlayerData();
     }
 }
