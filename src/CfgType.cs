@@ -12,5 +12,14 @@ namespace NFLCfg
         GlobalSetting,
         WarsShip,
         WarsLvLimit,
+        WarsOfficer,
+        WarsGrade,
+        Nation,
+        WarsProperty,
+        WarsSkill,
+        WarsOfficerTransfer,
+        WarsDraw,
+        WarsRandomPackageGoods,
+        WarsStore,
     }
 }

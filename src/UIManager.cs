@@ -54,4 +54,10 @@ public class UIManager : MonoBehaviour
             comp.gameObject.SetActive(isVisible);
         }
     }
+
+    /// <summary>Shows or hides the panel as the generic overload does.</summary>
+    public void SetUIVisible(BaseUIClass panel, bool isVisible)
+    {
+        SetUIVisible<BaseUIClass>(panel.name, isVisible);
+    }
 }

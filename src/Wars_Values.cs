@@ -52,4 +52,23 @@ public static class Wars_Values
     {
         p_data = new PlayerData();
     }
+
+    private static Dictionary<int, string> _typesShipNameDic;
+
+    /// <summary>The ship classes' names, from the ship table.</summary>
+    public static Dictionary<int, string> typesShipNameDic
+    {
+        get
+        {
+            if (_typesShipNameDic == null)
+            {
+                _typesShipNameDic = new Dictionary<int, string>();
+                foreach (KeyValuePair<int, WarsShipCfg> pair in CfgMgr.Instance.GetUniqueDic<WarsShipCfg>(CfgType.WarsShip))
+                {
+                    _typesShipNameDic[pair.Key] = pair.Value.Name;
+                }
+            }
+            return _typesShipNameDic;
+        }
+    }
 }
