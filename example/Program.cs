@@ -91,6 +91,10 @@ namespace Example
         {
             Engine.PointerEnter(target);
             Input.PressKey(KeyCode.Mouse0);
+            if (seconds > 0f)
+            {
+                Engine.PointerDown(target);
+            }
             Engine.RunFrame(Frame);
             Wait(seconds);
             bool clicked = Engine.Click(target);

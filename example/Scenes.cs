@@ -109,14 +109,15 @@ namespace Example
             {
                 Category("Music", "login_interface", "Menu_bgm", "Tran_ MainSceneToMatchWaiting01"),
                 Category("2D", "Click2", "Amb_port0", "Amb_sea0", "Amb_wind_normal", "Amb_sea_level0",
-                    "UI_Armor_bonus", "UI_Armor_reduction", "UI_Open_box", "UI_Close_box"),
+                    "UI_Armor_bonus", "UI_Armor_reduction", "UI_Open_box", "UI_Close_box",
+                    "Acceleration_loading", "Super_detection", "Precision_shooting", "Pull_cigarette", "Spin", "Torpedo_loading"),
                 Category("3D", "Amb_The_flight_of_plane"),
             };
             foreach (AudioCategory category in controller.AudioCategories)
             {
                 foreach (AudioItem item in category.AudioItems)
                 {
-                    item.Loop = category.Name == "Music" || item.Name.StartsWith("Amb_");
+                    item.Loop = category.Name == "Music" || item.Name.StartsWith("Amb_") || item.Name == "Spin";
                 }
             }
             UnityEngine.Object.DontDestroyOnLoad(audio);

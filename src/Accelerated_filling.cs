@@ -14,6 +14,6 @@ public class Accelerated_filling : SkillTrigger {
         }
         base.Play();
         MesgerEvent.SendMessageEvt<SkillTrigger>(MesgerEvent.EventEnum.Accelerated_fillingPlay, this);
-        if (Setid == SYRITRASceneManager.player.seatID && SourceManager3.ins.Get2DSoundState("Acceleration_loading") == false && SourceManager3.ins != null) SourceManager3.ins.Play2DSound("Acceleration_loading");
+        if (Setid == SYRITRASceneManager.player.seatID && SourceManager3.ins != null && SourceManager3.ins.Get2DSoundState("Acceleration_loading") == false) SourceManager3.ins.Play2DSound("Acceleration_loading");
     }
 }

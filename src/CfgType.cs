@@ -11,5 +11,6 @@ namespace NFLCfg
         WarsBattle,
         GlobalSetting,
         WarsShip,
+        WarsSkill,
     }
 }

@@ -13,7 +13,7 @@ public class Distancedetection : SkillTrigger {
     public override void Play() {
         base.Play();
         MesgerEvent.SendMessageEvt(MesgerEvent.EventEnum.DistancedetectionPlay,Setid);
-        if (Setid == SYRITRASceneManager.player.seatID && SourceManager3.ins.Get2DSoundState("Super_detection") == false && SourceManager3.ins != null) SourceManager3.ins.Play2DSound("Super_detection");
+        if (Setid == SYRITRASceneManager.player.seatID && SourceManager3.ins != null && SourceManager3.ins.Get2DSoundState("Super_detection") == false) SourceManager3.ins.Play2DSound("Super_detection");
 
     }
 

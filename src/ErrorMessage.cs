@@ -28,6 +28,17 @@ public class ErrorMessage : MonoSingleton<ErrorMessage>
         Invoke("Hide", m_ShowSeconds);
     }
 
+    /// <summary>Shows the text for the given seconds.</summary>
+    public void SetErrorMsg(string msg, int seconds)
+    {
+        SetErrorMsg(msg);
+        if (m_MsgText != null)
+        {
+            CancelInvoke("Hide");
+            Invoke("Hide", seconds);
+        }
+    }
+
     private void Hide()
     {
         m_RootObj.SetActive(false);

@@ -12,7 +12,7 @@ public class Precision_shot : SkillTrigger {
         // Plays for any seat; only the sound is limited to the local player.
         base.Play();
         MesgerEvent.SendMessageEvt<SkillTrigger>(MesgerEvent.EventEnum.Precision_shotPlay,this);
-        if (Setid == SYRITRASceneManager.player.seatID && SourceManager3.ins.Get2DSoundState("Precision_shooting") == false && SourceManager3.ins != null) SourceManager3.ins.Play2DSound("Precision_shooting");
+        if (Setid == SYRITRASceneManager.player.seatID && SourceManager3.ins != null && SourceManager3.ins.Get2DSoundState("Precision_shooting") == false) SourceManager3.ins.Play2DSound("Precision_shooting");
 
 
     }

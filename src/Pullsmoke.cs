@@ -30,7 +30,7 @@ public class Pullsmoke : SkillTrigger {
             m_Particle = Effect.GetComponent<PullSmoke>();
 
             MesgerEvent.SendMessageEvt(MesgerEvent.EventEnum.PullsmokePlay,Setid, m_Particle);
-            if (Setid == SYRITRASceneManager.player.seatID && SourceManager3.ins.Get2DSoundState("Pull_cigarette") == false && SourceManager3.ins != null) SourceManager3.ins.Play2DSound("Pull_cigarette");
+            if (Setid == SYRITRASceneManager.player.seatID && SourceManager3.ins != null && SourceManager3.ins.Get2DSoundState("Pull_cigarette") == false) SourceManager3.ins.Play2DSound("Pull_cigarette");
 
         }
   

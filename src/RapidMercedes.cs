@@ -16,7 +16,7 @@ public class RapidMercedes : SkillTrigger {
         }
         base.Play();
         MesgerEvent.SendMessageEvt(MesgerEvent.EventEnum.RapidMercedesPlay,Setid);
-        if (Setid == SYRITRASceneManager.player.seatID && SourceManager3.ins.Get2DSoundState("Spin") == false && SourceManager3.ins != null) SourceManager3.ins.Play2DSound("Spin");
+        if (Setid == SYRITRASceneManager.player.seatID && SourceManager3.ins != null && SourceManager3.ins.Get2DSoundState("Spin") == false) SourceManager3.ins.Play2DSound("Spin");
     }
 
     public override void StopSkill() {

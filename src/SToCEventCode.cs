@@ -17,4 +17,6 @@ public enum SToCEventCode
     TransRank = 1411,
     BreakOfficerLv = 1412,
     _2315 = 2315,
+    /// <summary>A ship's skill enters a phase (Ans_UseSkill): the answer to CL_UseSkill.</summary>
+    StoC_UseSkill = 1113,
 }

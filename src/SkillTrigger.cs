@@ -214,7 +214,6 @@ public class SkillTrigger : SkillBase {
     }
 
     private void GuidTimeOver(int Clockid) {
-        m_ClockidGuid = -1;
         GuidTime = 0;
         if (TimeTickGuidOver != null) {
             TimeTickGuidOver(Clockid);
@@ -222,6 +221,7 @@ public class SkillTrigger : SkillBase {
         if (m_ClockidGuid > 0 && MonoSingleton<TimeSystem>.Instance != null) {
             MonoSingleton<TimeSystem>.Instance.RemoveAlarmClock(m_ClockidGuid);
         }
+        m_ClockidGuid = -1;
     }
 
     private void CacuLateGuidLiftTime(double timeleft, object extraArg) {
@@ -241,16 +241,13 @@ public class SkillTrigger : SkillBase {
         }
         _clockKeep = new TimeSystem.AlarmClock();
         _clockKeep.TickType = TimeSystem.AlarmClock.AlarmTickType.BySec;
-        // The clock counts the current GuidTime, not the KeepTime argument; with GuidTime 0 the
-        // clock counts zero seconds.
-        _clockKeep.CountSeconds = KeepTime = GuidTime;
+        _clockKeep.CountSeconds = this.KeepTime = KeepTime;
         _clockKeep.TickCallback = CacuLateKeepLiftTime;
         _clockKeep.RemoveAlarmCallback = KeepTimeOver;
         m_ClockidKeep = MonoSingleton<TimeSystem>.Instance.AddAlarmClock(ref _clockKeep);
     }
 
     private void KeepTimeOver(int Clockid) {
-        m_ClockidKeep = -1;
         KeepTime = 0;
         if (TimeTickKeepOver != null) {
             TimeTickKeepOver(Clockid);
@@ -258,6 +255,7 @@ public class SkillTrigger : SkillBase {
         if (m_ClockidKeep > 0 && MonoSingleton<TimeSystem>.Instance != null) {
             MonoSingleton<TimeSystem>.Instance.RemoveAlarmClock(m_ClockidKeep);
         }
+        m_ClockidKeep = -1;
     }
 
     private void CacuLateKeepLiftTime(double timeleft, object extraArg) {

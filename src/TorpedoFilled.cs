@@ -30,8 +30,6 @@ public class TorpedoFilled : SkillTrigger {
         }
         base.Play();
         MesgerEvent.SendMessageEvt<int, SkillTrigger>(MesgerEvent.EventEnum.TorpedoFilled,Setid, this);
-        // Get2DSoundState runs before the null test on SourceManager3.ins, so that test cannot
-        // prevent a null access.
-        if(Setid==SYRITRASceneManager.player.seatID&& SourceManager3.ins.Get2DSoundState("Torpedo_loading")==false&&SourceManager3.ins!=null) SourceManager3.ins.Play2DSound("Torpedo_loading");
+        if(Setid==SYRITRASceneManager.player.seatID&&SourceManager3.ins!=null&&SourceManager3.ins.Get2DSoundState("Torpedo_loading")==false) SourceManager3.ins.Play2DSound("Torpedo_loading");
     }
 }

@@ -9,4 +9,8 @@ public class Wars_ShipLocalValue : MonoBehaviour
     public int seatID;
 
     public List<NFL_PlaneMovement> FlyingSquads = new List<NFL_PlaneMovement>();
+
+    public bool sunk;
+
+    public int playerTeam;
 }

@@ -33,6 +33,9 @@ public static class Wars_Values
 
     public static PlayerData p_data = new PlayerData();
 
+    /// <summary>Loads icons and effects from the asset bundles.</summary>
+    public static AssetBundleHandler ab_handler = new AssetBundleHandler();
+
     /// <summary>The ship class's data from the ship table.</summary>
     public static Wars_ObjectData ShipInfo(int shipClass)
     {

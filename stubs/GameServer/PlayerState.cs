@@ -32,6 +32,8 @@ namespace GameServerStandIn
         /// <summary>The server whose battle the player was last in, 0 for none.</summary>
         public int LastBattleServerID;
         public DateTime CreateTime;
+        /// <summary>When each skill (by skill ID) may be used again.</summary>
+        public Dictionary<int, DateTime> SkillReadyTime = new Dictionary<int, DateTime>();
     }
 
     /// <summary>

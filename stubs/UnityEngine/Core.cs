@@ -1251,6 +1251,8 @@ namespace UnityEngine
 
         public static bool InFrame { get; private set; }
 
+        private static double s_FixedTime;
+
         public static IEnumerable<GameObject> Objects
         {
             get { return AllObjects.ToList(); }
@@ -1329,6 +1331,18 @@ namespace UnityEngine
                     if (Runs(c) && Started.Add(c))
                     {
                         Call(c, "Start");
+                    }
+                }
+                // FixedUpdate runs once for each fixed step the frame's time covers, before Update.
+                s_FixedTime += Time.deltaTime;
+                for (; s_FixedTime >= Time.fixedDeltaTime; s_FixedTime -= Time.fixedDeltaTime)
+                {
+                    foreach (Component c in live)
+                    {
+                        if (Runs(c) && Started.Contains(c))
+                        {
+                            Call(c, "FixedUpdate");
+                        }
                     }
                 }
                 foreach (Component c in live)

@@ -913,6 +913,8 @@ namespace UnityEngine
             { "Ignore Raycast", 2 },
             { "Water", 4 },
             { "UI", 5 },
+            { "PullSmokeTeam", 20 },
+            { "PullSmokeEnimy", 21 },
         };
 
         public int value;

@@ -1,0 +1,65 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// The battle scene's skill part, as the scene holds it: the skill types registered with the
+    /// skill system, the prefabs the skill code loads, the tooltip, and under the battle UI the
+    /// skill bar with one icon per skill of the player's ship.
+    /// </summary>
+    public static class BattleSkills
+    {
+        /// <summary>The skills the example's ship carries, on the keys Z, X, C and V: rapid reload,
+        /// smoke screen, accelerated loading and the torpedo watch.</summary>
+        public static readonly int[] ShipSkills = { 104, 105, 113, 115 };
+
+        /// <summary>Call once the battle UI (UIManager, message box, toast) and the player's ship are
+        /// built and NFLSceneManager.player / observer are set.</summary>
+        public static BattleSkillPanel Build(Wars_ShipLocalValue ship, Transform uiRoot, params int[] skillIDs)
+        {
+            SkillSystem.Ins.RegisterSkillType();
+            // Prefabs are kept under an inactive holder: their copies wake when they are made.
+            Transform prefabs = Scenes.UI("SkillPrefabs", null, false).transform;
+            Resources.Add("Prefabs/SkillPrefab/SkillIcon", IconPrefab(prefabs));
+            Resources.Add("Prefabs/SkillPrefab/PullSmoke", SmokePrefab(prefabs));
+
+            if (uiRoot.Find("SendMsgPanel2") == null)
+            {
+                Scenes.UI("SendMsgPanel2", uiRoot, false).AddComponent<SendMsgPanel2>();
+            }
+            TipPanel tip = Scenes.UI("TipPanel", uiRoot, true).AddComponent<TipPanel>();
+            tip.m_NameText = Scenes.Label("Name", tip.transform, "").GetComponent<Text>();
+            tip.m_DescText = Scenes.Label("Desc", tip.transform, "").GetComponent<Text>();
+            tip.SetVisible(false);
+
+            BattleSkillPanel panel = Scenes.UI("Skills", uiRoot, true).AddComponent<BattleSkillPanel>();
+            panel.InitSkills(ship.seatID, skillIDs);
+            return panel;
+        }
+
+        /// <summary>A skill button: the icon, the cooldown fill over it and the seconds left.</summary>
+        private static GameObject IconPrefab(Transform holder)
+        {
+            GameObject prefab = Scenes.UI("SkillIcon", holder, true, typeof(Image));
+            SkillIcon icon = prefab.AddComponent<SkillIcon>();
+            icon.Icon = Scenes.UI("Icon", prefab.transform, true, typeof(RawImage)).GetComponent<RawImage>();
+            icon.TimeLeftBg = Scenes.UI("TimeLeftBg", prefab.transform, true, typeof(Image)).GetComponent<Image>();
+            icon.TimeLeftBg.type = Image.Type.Filled;
+            icon.CDTime = Scenes.Label("CDTime", prefab.transform, "").GetComponent<Text>();
+            return prefab;
+        }
+
+        /// <summary>The smoke screen: its particles (blank art) under a PullSmoke.</summary>
+        private static GameObject SmokePrefab(Transform holder)
+        {
+            GameObject prefab = new GameObject("PullSmoke");
+            prefab.transform.SetParent(holder, false);
+            GameObject particles = new GameObject("Smoke", typeof(ParticleSystem), typeof(Renderer));
+            particles.transform.SetParent(prefab.transform, false);
+            particles.GetComponent<Renderer>().localBounds = new Bounds(Vector3.zero, new Vector3(60f, 8f, 40f));
+            prefab.AddComponent<PullSmoke>().Partical = particles.GetComponent<ParticleSystem>();
+            return prefab;
+        }
+    }
+}

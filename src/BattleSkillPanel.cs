@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using UnityEngine;
+using MsgClass;
+
+/// <summary>
+/// The battle's skill bar: one SkillIcon per skill of the player's ship. It hands the server's word
+/// on a skill (Ans_UseSkill) to the ship's skill handler and icon, and answers the skills' can-play
+/// questions from the player's ship.
+/// </summary>
+public class BattleSkillPanel : MonoBehaviour
+{
+    private readonly Dictionary<int, SkillIcon> m_Icons = new Dictionary<int, SkillIcon>();
+
+    /// <summary>
+    /// Makes the icons of the seat's skills (Z, X, C, V on PC, in this order) and sets up the
+    /// skills that watch by themselves (IsMypush).
+    /// </summary>
+    public void InitSkills(int seatID, int[] skillIDs)
+    {
+        foreach (int skillID in skillIDs)
+        {
+            SkillIcon icon = SkillIcon.CreatIcon(skillID, transform);
+            // The button's pointer events go to the icon's handlers.
+            UGUIListener listener = UGUIListener.Get(icon.gameObject);
+            listener.onDown = icon.ClickSkillDown;
+            listener.onUp = icon.ClickSkillUp;
+            listener.onEnter = icon.ClickSkillEnter;
+            listener.onExit = icon.ClickSkillExit;
+            m_Icons[skillID] = icon;
+            SkillTrigger skill = SkillSystem.Ins.GetSkill(seatID, skillID);
+            if (skill != null && skill.IsMypush)
+            {
+                skill.IsCanPlay();
+            }
+        }
+    }
+
+    private void OnEnable()
+    {
+        EventClass.AddListener(SToCEventCode.StoC_UseSkill, OnUseSkill);
+        MesgerEvent.AddEvent<int, SkillTrigger>(MesgerEvent.EventEnum.TorpedoFilledIsCanPlay, OnTorpedoFilledIsCanPlay);
+        MesgerEvent.AddEvent<SkillTrigger>(MesgerEvent.EventEnum.SkillSpeedIsCanPlay, AnswerFromShip);
+    }
+
+    private void OnDisable()
+    {
+        EventClass.RemoveListener(SToCEventCode.StoC_UseSkill, OnUseSkill);
+        MesgerEvent.RemoveEvent<int, SkillTrigger>(MesgerEvent.EventEnum.TorpedoFilledIsCanPlay, OnTorpedoFilledIsCanPlay);
+        MesgerEvent.RemoveEvent<SkillTrigger>(MesgerEvent.EventEnum.SkillSpeedIsCanPlay, AnswerFromShip);
+    }
+
+    private void OnUseSkill(SessionData data)
+    {
+        Ans_UseSkill ans = data.getData<Ans_UseSkill>();
+        SkillTrigger skill = SkillSystem.Ins.GetSkill(ans.seatID, ans.skillID);
+        if (skill == null)
+        {
+            return;
+        }
+        switch ((SkillPhase)ans.phase)
+        {
+            case SkillPhase.Guid:
+                // The lengths come from the skill's config; the cooldown counts from the start of
+                // the wind-up.
+                skill.GuidTime = skill.SkillInfo.SetupTime;
+                skill.KeepTime = skill.SkillInfo.KeepTime;
+                skill.SkillCDTime = skill.SkillInfo.SetupTime + skill.SkillInfo.SkillCD;
+                SkillSystem.Ins.Guid(skill);
+                SkillIcon icon;
+                if (NFLSceneManager.player != null && ans.seatID == NFLSceneManager.player.seatID && m_Icons.TryGetValue(ans.skillID, out icon))
+                {
+                    icon.ShowPlay(skill);
+                }
+                break;
+            case SkillPhase.Play:
+                SkillSystem.Ins.Play(skill);
+                break;
+            case SkillPhase.CD:
+                SkillSystem.Ins.StopSkill(skill);
+                break;
+            case SkillPhase.CanPlay:
+                SkillSystem.Ins.StopCD(skill);
+                break;
+        }
+    }
+
+    private void OnTorpedoFilledIsCanPlay(int seatID, SkillTrigger skill)
+    {
+        AnswerFromShip(skill);
+    }
+
+    /// <summary>The player's ship answers for its own skills: it may use them while afloat.</summary>
+    private void AnswerFromShip(SkillTrigger skill)
+    {
+        Wars_ShipLocalValue ship = NFLSceneManager.player;
+        if (ship != null && ship.seatID == skill.Setid)
+        {
+            skill.CanPlay = !ship.sunk;
+        }
+    }
+}
