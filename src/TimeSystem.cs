@@ -15,7 +15,7 @@ public class TimeSystem : MonoSingleton<TimeSystem>
 
     /// <summary>
     /// A countdown run by the frame loop: BySec calls TickCallback once a second with the seconds
-    /// left; RemoveAlarmCallback gets the clock's id when the countdown ends or the clock is removed.
+    /// left; RemoveAlarmCallback gets the clock's id when the countdown ends and the clock goes.
     /// </summary>
     public class AlarmClock
     {
@@ -48,20 +48,10 @@ public class TimeSystem : MonoSingleton<TimeSystem>
         return clock.m_Id;
     }
 
-    /// <summary>Stops the clock and tells its RemoveAlarmCallback; an unknown id is ignored.</summary>
+    /// <summary>Stops the clock before its end, without calling back; an unknown id is ignored.</summary>
     public void RemoveAlarmClock(int id)
     {
-        AlarmClock clock = m_Clocks.Find(c => c.m_Id == id);
-        if (clock == null)
-        {
-            return;
-        }
-        // Dropped before the callback, which may add or remove clocks itself.
-        m_Clocks.Remove(clock);
-        if (clock.RemoveAlarmCallback != null)
-        {
-            clock.RemoveAlarmCallback(id);
-        }
+        m_Clocks.RemoveAll(c => c.m_Id == id);
     }
 
     private void Update()
@@ -76,7 +66,12 @@ public class TimeSystem : MonoSingleton<TimeSystem>
             clock.m_SinceTick += Time.deltaTime;
             if (clock.m_TimeLeft <= 0)
             {
-                RemoveAlarmClock(clock.m_Id);
+                // Dropped before the callback, which may add or remove clocks itself.
+                m_Clocks.Remove(clock);
+                if (clock.RemoveAlarmCallback != null)
+                {
+                    clock.RemoveAlarmCallback(clock.m_Id);
+                }
             }
             else if (clock.m_SinceTick >= 1)
             {

@@ -141,10 +141,9 @@ namespace Game.Tests
             Phase(Seat, 114, SkillPhase.Guid);
             Run(1f);
             Phase(Seat, 114, SkillPhase.CanPlay);
-            Assert.Single(ended);
             Assert.False(shot.IsCD());
-            Run(2f);
-            Assert.Single(ended);
+            Run(62f);
+            Assert.Empty(ended);
         }
 
         [Fact]
@@ -323,6 +322,78 @@ namespace Game.Tests
             Assert.Equal(HitParticlePoolSystem.HitParticleHitType.Ship, hit.type);
             Assert.NotSame(sea, HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Sea, "effectobj_shiphit"));
             Assert.NotSame(hit, HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Ship, "effectobj_airexplosion"));
+        }
+    }
+
+    /// <summary>The skills with the server stand-in: a logged-in player whose ship carries them.</summary>
+    public class SkillServerTests : LoginSceneTest
+    {
+        private const int Seat = 3;
+        private readonly List<ErrorMes> m_Refusals = new List<ErrorMes>();
+        private Wars_ShipLocalValue m_Ship;
+
+        private BattleSkillPanel EnterBattle(params int[] skills)
+        {
+            MakeAccount("captain1", "secret1");
+            Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", "captain1");
+            Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", "secret1");
+            StartAtLogin();
+            Login.CallForQuickLogin();
+            Until(() => Obj("UIManager/MainMenuPanel") != null, "the lobby");
+            EventClass.AddErrorListener(SToCEventCode.StoC_UseSkill, d => m_Refusals.Add(d.getData<ErrorMes>()));
+            m_Ship = Make("PlayerShip", null, typeof(Wars_ShipLocalValue)).GetComponent<Wars_ShipLocalValue>();
+            m_Ship.seatID = Seat;
+            NFLSceneManager.player = NFLSceneManager.observer = m_Ship;
+            return BattleSkills.Build(m_Ship, UIManager.ins.transform, skills);
+        }
+
+        [Fact]
+        public void A_click_or_the_icons_key_asks_the_server_which_winds_up_plays_and_refuses_a_second_use()
+        {
+            BattleSkillPanel panel = EnterBattle(113, 114);
+            SkillIcon filling = panel.GetComponentsInChildren<SkillIcon>()[0];
+            Program.Press(filling.gameObject, 0f);
+            Until(() => filling.CDTime.text == "62", "the wind-up");
+            SkillTrigger skill = SkillSystem.Ins.GetSkill(Seat, 113);
+            Assert.True(skill.IsInGuide());
+            Until(() => AudioController.IsPlaying("Acceleration_loading"), "the skill's play");
+            Assert.Equal(10, skill.KeepTime, 0);
+
+            Program.Press(filling.gameObject, 0f);
+            Assert.Equal(Str(15021), ErrorMessage.Instance.m_MsgText.text);
+            NetManager.Send(new Req_UseSkill { seatID = Seat, skillID = 113 }, CToSEventCode.CL_UseSkill, null);
+            NetManager.Send(new Req_UseSkill { seatID = Seat, skillID = 999 }, CToSEventCode.CL_UseSkill, null);
+            Until(() => m_Refusals.Count == 2, "the refusals");
+            Assert.Equal(15021, m_Refusals[0].errorCode);
+            Assert.Contains("no skill", m_Refusals[1].message);
+
+            Input.PressKey(KeyCode.X);
+            Engine.RunFrame(Frame);
+            Input.ReleaseKey(KeyCode.X);
+            Until(() => SkillSystem.Ins.GetSkill(Seat, 114).IsInGuide(), "the second skill's wind-up");
+        }
+
+        [Fact]
+        public void The_surface_watch_warns_of_a_torpedo_by_its_side_and_asks_the_server_once()
+        {
+            EnterBattle(115);
+            WaterSurfObserveColider watch = m_Ship.GetComponentInChildren<WaterSurfObserveColider>();
+            Wars_BulletsControl far = Make("Torpedo", null, typeof(Wars_BulletsControl)).GetComponent<Wars_BulletsControl>();
+            far.transform.position = new Vector3(0f, 0f, 200f);
+            watch.AddTorpedo(far);
+            Engine.RunFrames(3, Frame);
+            Assert.False(watch.IsOne);
+
+            Wars_BulletsControl near = Make("Torpedo", null, typeof(Wars_BulletsControl)).GetComponent<Wars_BulletsControl>();
+            near.transform.position = new Vector3(100f, 0f, 20f);
+            watch.AddTorpedo(near);
+            Engine.RunFrame(Frame);
+            Assert.True(watch.IsOne);
+            Assert.Equal(WaterSurfObserveColider.Directtion.Right, watch.Dir);
+            Until(() => ErrorMessage.Instance.m_MsgText.text == Str(15028), "the warning");
+            Program.Wait(0.5f);
+            Assert.True(m_Refusals.Count == 0, string.Join(";", m_Refusals.Select(r => r.message)));
+            Assert.True(watch.IsOne);
         }
     }
 }
