@@ -1466,6 +1466,7 @@ namespace UnityEngine
             Time.deltaTime = Time.unscaledDeltaTime = Time.timeSinceLevelLoad = 0f;
             Time.timeScale = 1f;
             Time.frameCount = 0;
+            s_FixedTime = 0;
             Input.Clear();
             SceneManagement.SceneManager.ResetScenes();
         }
