@@ -73,13 +73,15 @@ namespace Example
             }
         }
 
-        /// <summary>Lets game time pass, a frame at a time, giving the network real time too.</summary>
+        /// <summary>Lets game time pass, a frame at a time, as fast as real time (the server's clock runs
+        /// alongside, e.g. while matchmaking).</summary>
         public static void Wait(float seconds)
         {
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
             for (float t = 0f; t < seconds; t += Frame)
             {
                 Engine.RunFrame(Frame);
-                Thread.Sleep(2);
+                Thread.Sleep(Math.Max(2, (int)((t + Frame) * 1000f - watch.ElapsedMilliseconds)));
             }
         }
 

@@ -38,6 +38,10 @@ namespace Example
                     BuildCommonUI();
                     BuildMenu();
                     break;
+                case "BattleMap01":
+                    BuildCommonUI();
+                    BuildBattle();
+                    break;
             }
         }
 
@@ -362,5 +366,188 @@ namespace Example
 
             root.SetActive(true);
         }
-    }
+    
+        // --- battle -----------------------------------------------------------------------
+
+        /// <summary>The battle the server formed (Wars_Values.CombatData): the sea, the ships, the camera
+        /// and the battle screen. A later part adds its objects with one line here.</summary>
+        private static void BuildBattle()
+        {
+            BuildBattleSea();
+            BuildBattleShips();
+            BuildBattleUI();
+        }
+
+        /// <summary>The sea, the scene hub and the safe zone's border.</summary>
+        private static void BuildBattleSea()
+        {
+            GameObject ocean = new GameObject("Ocean");
+            ocean.AddComponent<OceanControlSystem>();
+
+            GameObject camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+
+            new GameObject("SceneManager").AddComponent<NFLSceneManager>();
+
+            // The safe zone: a border mesh centred between the two fleets.
+            GameObject zone = new GameObject("SafeZone");
+            zone.SetActive(false);
+            zone.transform.position = new Vector3(0f, 0f, GameServerStandIn.GameRequestHandlers.TeamDistance / 2f);
+            zone.transform.localScale = new Vector3(4000f, 1f, 4000f);
+            zone.AddComponent<MeshRenderer>().enabled = false;
+            zone.AddComponent<ProcessBorderVisible>();
+            zone.SetActive(true);
+        }
+
+        /// <summary>Every ship of the battle at its seat's place, with its guns; the player's own is the
+        /// player and the observed ship. All are lockable targets.</summary>
+        private static void BuildBattleShips()
+        {
+            foreach (MsgClass.BattlePlayerInfo info in Wars_Values.CombatData.psInfoList)
+            {
+                GameObject go = new GameObject(info.playerName);
+                go.SetActive(false);
+                go.transform.position = new Vector3((float)info.posX, 0f, (float)info.posZ);
+                go.transform.eulerAngles = new Vector3(0f, (float)info.rotY, 0f);
+                Wars_ShipLocalValue ship = go.AddComponent<Wars_ShipLocalValue>();
+                ship.seatID = info.seatID;
+                ship.playerTeam = info.team;
+                ship.shipData = NFLCfg.CfgMgr.Instance.GetFromUniqueDic<NFLCfg.WarsShipCfg>(NFLCfg.CfgType.WarsShip, info.shipClass);
+                go.AddComponent<Wars_ShipManager>();
+                for (int i = 0; i < 2; i++)
+                {
+                    GameObject gun = new GameObject("Gun" + i);
+                    gun.transform.SetParent(go.transform, false);
+                    gun.transform.localPosition = new Vector3(0f, 3f, i == 0 ? 20f : -20f);
+                    gun.AddComponent<Wars_NavalGun>().shipValue = ship;
+                }
+                go.SetActive(true);
+                if (info.playerID == Wars_Values.p_data.id)
+                {
+                    NFLSceneManager.player = ship;
+                    NFLSceneManager.observer = ship;
+                }
+            }
+        }
+
+        /// <summary>The battle screen: the panels UIManager finds, the map button, the steering wheel,
+        /// the camera's scope, ruler and spectating buttons, and the keyboard shortcuts.</summary>
+        private static void BuildBattleUI()
+        {
+            GameObject root = UI("UIManager", null, false, typeof(Canvas));
+            root.AddComponent<UIManager>();
+            Transform r = root.transform;
+
+            GameObject targeting = UI("TargetingSystem", r, true);
+            targeting.AddComponent<TargetingSystem>();
+
+            MinimapPanel minimap = UI("MinimapPanel", r, false).AddComponent<MinimapPanel>();
+            Label("Title", minimap.transform, "Map");
+            Label("Chat", UI("SMSPanelForBattle2", r, false, typeof(SMSPanel2)).transform, "Chat");
+            r.Find("SMSPanelForBattle2").gameObject.SetActive(true);
+            SendMsgPanel2 send = UI("SendMsgPanel2", r, false).AddComponent<SendMsgPanel2>();
+            Input("Message", send.transform);
+            Label("Capture", UI("CapturePointStatePanel", r, true, typeof(CapturePointStatePanel)).transform, "Capture points");
+
+            BattleAircraftPanel aircraft = UI("BattleAircraftPanel", r, false).AddComponent<BattleAircraftPanel>();
+            aircraft.m_CenterObj = UI("Center", aircraft.transform, false);
+            aircraft.m_PlaneMapObj = Label("PlaneMap", aircraft.transform, "Plane map");
+            aircraft.m_PlaneMapObj.SetActive(false);
+
+            GameObject ctrl = UI("CtrlUI", r, true);
+            GameObject aimer = Label("GunAimer", r, "+");
+            GameObject turning = UI("TurningIndicator", r, true);
+            GameObject speed = UI("SpeedControl", r, true);
+            GameObject crosshair = UI("Crosshair_Main", r, true);
+            GameObject flash = UI("FlashRed", r, false);
+            GameObject mask = UI("BattleMapMask", r, true);
+
+            GameObject[] schemes = { UI("ShipOperateType0", r, false), UI("ShipOperateType1", r, false), UI("ShipOperateType2", r, false) };
+            ShipOperateType2 wheel = schemes[2].AddComponent<ShipOperateType2>();
+            RectTransform drag = (RectTransform)UI("DragRegion", schemes[2].transform, true, typeof(Image)).transform;
+            drag.sizeDelta = new Vector2(200f, 200f);
+            SetField(wheel, "m_DragRegionTrans", drag);
+            SetField(wheel, "m_ImageTrans", UI("Wheel", schemes[2].transform, true, typeof(Image)).transform);
+            SetField(wheel, "m_BlueImageTrans", UI("CameraHeading", schemes[2].transform, true, typeof(Image)).transform);
+            SetField(wheel, "m_ShipImageTrans", UI("ShipHeading", schemes[2].transform, true, typeof(Image)).transform);
+            schemes[(int)Singleton<CommonFunc>.Instance.GetCurShipOperateType()].SetActive(true);
+
+            BattleSettingPanel setting = UI("BattleSettingPanel", r, false).AddComponent<BattleSettingPanel>();
+            setting.m_OperateTypeBtns = new[] { Button("SpeedBar", setting.transform, "Speed bar"), Button("RockingBar", setting.transform, "Rocking bar"), Button("Wheel", setting.transform, "Wheel") };
+            setting.m_OperateTypeObjs = schemes;
+            setting.gameObject.SetActive(true);
+
+            MapOpenBtnCtrl map = Button("MapBtn", r, "Map").AddComponent<MapOpenBtnCtrl>();
+            map.gameObject.SetActive(false);
+            map.backPrmopt = Label("Back", map.transform, "Back to battle");
+            map.CtrlUI = ctrl;
+            map.GunAimer = aimer;
+            map.ShipOperateType0 = schemes[0];
+            map.ShipOperateType1 = schemes[1];
+            map.ShipOperateType2 = schemes[2];
+            map.TurningIndicator = turning;
+            map.SpeedControl = speed;
+            map.Crosshair_Main = crosshair;
+            map.TargetingSystem = targeting;
+            map.FlashRed = flash;
+            map.BattleMapMask = mask;
+            map.gameObject.SetActive(true);
+
+            GameObject zoomGroup = UI("Scope", ctrl.transform, false, typeof(CanvasGroup));
+            RectTransform zoomer = (RectTransform)UI("Reticle", zoomGroup.transform, true, typeof(Image)).transform;
+            GameObject directors = UI("Directors", zoomGroup.transform, true);
+            RectTransform director = (RectTransform)UI("Director", directors.transform, true, typeof(Image)).transform;
+            RectTransform shipDirector = (RectTransform)UI("ShipDirector", directors.transform, true, typeof(Image)).transform;
+            Button("ScopeBtn", ctrl.transform, "Scope").AddComponent<TelescopeControl>();
+            Text range = Label("RangeText", ctrl.transform, "").GetComponent<Text>();
+            range.gameObject.SetActive(false);
+            GameObject cutShip = UI("CutShip", ctrl.transform, false);
+            Text shipName = Label("ShipName", cutShip.transform, "").GetComponent<Text>();
+            Image left = Button("Left", cutShip.transform, "<").GetComponent<Image>();
+            Image right = Button("Right", cutShip.transform, ">").GetComponent<Image>();
+
+            RulerControl ruler = UI("Ruler", ctrl.transform, false).AddComponent<RulerControl>();
+            ruler.m_ClickRegionObj = UI("ClickRegion", ruler.transform, true, typeof(Image));
+            ruler.m_PosRectTrans = (RectTransform)UI("Marker", ruler.transform, true, typeof(Image)).transform;
+            ruler.m_CurValueText = Label("Value", ruler.transform, "").GetComponent<Text>();
+
+            ArmorSystem armor = UI("ArmorSystem", ctrl.transform, false).AddComponent<ArmorSystem>();
+            armor.m_ShipNameText = Label("Ship", armor.transform, "").GetComponent<Text>();
+            armor.gameObject.SetActive(true);
+
+            BattlePCKeyEventHandler keys = UI("PCKeys", r, false).AddComponent<BattlePCKeyEventHandler>();
+            keys.m_ShipOperateType2Obj = schemes[2];
+            keys.m_KeyLabelObjList = new[]
+            {
+                Label("KeyMap", keys.transform, "M: map"), Label("KeyRudder", keys.transform, "Q/E: rudder, A/D: steer, W/S: speed"),
+                Label("KeyChat", keys.transform, "Y: chat"), Label("KeySpectate", keys.transform, "[ ]: spectate"),
+            };
+            foreach (GameObject label in keys.m_KeyLabelObjList)
+            {
+                label.SetActive(false);
+            }
+            keys.gameObject.SetActive(true);
+
+            BattleCamera camera = UI("BattleCamera", r, false).AddComponent<BattleCamera>();
+            camera.CurrentShipname = shipName;
+            camera.CutShipLeftBtn = left;
+            camera.CutShipRightBtn = right;
+            camera.ZoomGroup = new[] { zoomGroup.GetComponent<CanvasGroup>() };
+            camera.Zoomers = new[] { zoomer };
+            camera.Director = director;
+            camera.ShipDirector = shipDirector;
+            camera.RangeText = range;
+            camera.ruler = ruler;
+            ruler.m_BattleCam = camera;
+            camera.gameObject.SetActive(true);
+            ruler.gameObject.SetActive(true);
+
+            root.SetActive(true);
+            foreach (Wars_ShipLocalValue ship in UnityEngine.Object.FindObjectsOfType<Wars_ShipLocalValue>())
+            {
+                TargetingSystem.RegistLockableTarget(ship);
+            }
+        }
+}
 }

@@ -34,6 +34,15 @@ namespace Example
             {
                 sb.AppendLine("(sound)  " + string.Join(", ", sounds));
             }
+            Wars_ShipLocalValue ship = NFLSceneManager.player;
+            if (ship != null)
+            {
+                // The 3D view: the player's ship on the sea and where its guns aim.
+                sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                    "(sea)    {0}: speed {1:0.0} heading {2:0} at ({3:0}, {4:0}); orders speed {5:0.00} rudder {6:0.00}; aim {7:0} m bearing {8:0}",
+                    ship.name, ship.trueSpeed, ship.transform.eulerAngles.y, ship.transform.position.x, ship.transform.position.z,
+                    ship.objectSpeed, ship.turnAngle, ship.shootAngle, ship.faceAngle));
+            }
             foreach (GameObject root in Engine.RootObjects.Where(g => g.activeInHierarchy && g.name != "AudioController"))
             {
                 Walk(root.transform, sb);

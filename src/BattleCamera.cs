@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using VP.Global;
-using VP.Package;
-using VP.Server;
-using VP.Tutorial;
 
 public class BattleCamera : MonoBehaviour
 {

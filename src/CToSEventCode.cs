@@ -17,4 +17,6 @@ public enum CToSEventCode
     PlayerUpdateProgress_2004 = 2004,
     _2309 = 2309,
     _2313 = 2313,
+    /// <summary>The player's ship's speed and rudder orders (Req_ShipControl).</summary>
+    CToS_ShipControl = 1122,
 }

@@ -93,4 +93,20 @@ public class CommonFunc : Singleton<CommonFunc>
         string text;
         ShowMsgBox(Wars_Values.stringsDic.TryGetValue(errorCode, out text) ? text : Wars_Values.stringsDic[43]);
     }
+    /// <summary>The battle's steering scheme the player picked in the settings (the wheel at first).</summary>
+    public ShipOperateType GetCurShipOperateType()
+    {
+        return (ShipOperateType)PlayerPrefs.GetInt("NFLOperateType", (int)ShipOperateType.Rudder);
+    }
+
+    public void SetCurShipOperateType(ShipOperateType type)
+    {
+        PlayerPrefs.SetInt("NFLOperateType", (int)type);
+    }
+
+    /// <summary>The bearing from one point to another on the sea, clockwise from +Z in degrees.</summary>
+    public static float GetTargetAnlge(Vector3 from, Vector3 to)
+    {
+        return Mathf.Atan2(to.x - from.x, to.z - from.z) * Mathf.Rad2Deg;
+    }
 }

@@ -29,6 +29,12 @@ public static class EventClass
     /// <summary>The player's team has a new leader (the leader's player id).</summary>
     public static Action<int> OnChangeTeamLeader;
 
+    /// <summary>The player's speed order changed (-1 full astern .. 1 full ahead).</summary>
+    public static Action<float> OnDragUIPosChange;
+
+    /// <summary>The aircraft panel was opened (true) or closed.</summary>
+    public static Action<bool> OnBattleAircraftPanelOpen;
+
     // Listeners of the game server's frames, by event code; error listeners get the ErrorMes
     // frames that stand for the answer of their code.
     private static readonly Dictionary<SToCEventCode, List<DelegateSessionData>> m_Listeners =

@@ -16,11 +16,22 @@ public class NFLMain : MonoBehaviour
         ins = this;
         DontDestroyOnLoad(gameObject);
         EventClass.AddListener(SToCEventCode.MsgAns_Login, _receiveLogin);
+        EventClass.AddListener(SToCEventCode.StoC_BattleStart, _receiveBattleStart);
     }
 
     private void OnDestroy()
     {
         EventClass.RemoveListener(SToCEventCode.MsgAns_Login, _receiveLogin);
+        EventClass.RemoveListener(SToCEventCode.StoC_BattleStart, _receiveBattleStart);
+    }
+
+    /// <summary>The server formed the battle: its data is kept and the battle's scene loads.</summary>
+    private void _receiveBattleStart(SessionData sd)
+    {
+        Wars_Values.CombatData = sd.getData<MsgClass.Ans_BattleStart>();
+        Wars_Values.isInMap = false;
+        Wars_Values.currentMapType = BattleMapType.Ship;
+        ChangeScenePanel.ChangeScene("BattleMap01");
     }
 
     private void _receiveLogin(SessionData sd)

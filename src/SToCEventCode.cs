@@ -17,4 +17,8 @@ public enum SToCEventCode
     TransRank = 1411,
     BreakOfficerLv = 1412,
     _2315 = 2315,
+    /// <summary>The server formed the battle (Ans_BattleStart).</summary>
+    StoC_BattleStart = 1121,
+    /// <summary>A ship's orders, echoed to the battle's players (Ans_ShipControl).</summary>
+    StoC_ShipControl = 1122,
 }

@@ -16,6 +16,12 @@ public class UGUIListener : MonoBehaviour, IPointerClickHandler, IPointerDownHan
     public VoidDelegate onEnter;
     public VoidDelegate onExit;
 
+    public delegate void PointerDataDelegate(GameObject go, PointerEventData data);
+
+    /// <summary>Pointer down and up with the pointer's data (which finger).</summary>
+    public PointerDataDelegate onDownData;
+    public PointerDataDelegate onUpData;
+
     public static UGUIListener Get(GameObject go)
     {
         UGUIListener listener = go.GetComponent<UGUIListener>();
@@ -48,6 +54,10 @@ public class UGUIListener : MonoBehaviour, IPointerClickHandler, IPointerDownHan
         {
             onDown(gameObject);
         }
+        if (onDownData != null)
+        {
+            onDownData(gameObject, eventData);
+        }
     }
 
     public void OnPointerUp(PointerEventData eventData)
@@ -55,6 +65,10 @@ public class UGUIListener : MonoBehaviour, IPointerClickHandler, IPointerDownHan
         if (onUp != null)
         {
             onUp(gameObject);
+        }
+        if (onUpData != null)
+        {
+            onUpData(gameObject, eventData);
         }
     }
 

@@ -47,6 +47,13 @@ public static class Wars_Values
     /// <summary>Whether this is the first start of the game since launch.</summary>
     public static bool isFirsted = true;
 
+    /// <summary>The battle the server formed; set when it starts.</summary>
+    public static MsgClass.Ans_BattleStart CombatData;
+
+    /// <summary>Whether the battle's map is open, and which map the map button opens.</summary>
+    public static bool isInMap;
+    public static BattleMapType currentMapType = BattleMapType.Ship;
+
     /// <summary>Forgets the previous login's player.</summary>
     public static void ClearPersonalData()
     {

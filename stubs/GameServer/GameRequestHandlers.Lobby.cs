@@ -92,6 +92,7 @@ namespace GameServerStandIn
             }
             int missing = System.Math.Max(0, PlayersPerBattle - waiting);
             session.Send(SToCEventCode.StoC_EnterBattle, new Ans_EnterBattle { predictWaitTime = missing * 15, waitPlayersCount = waiting });
+            ScheduleBattle(session, req.battleID);
         }
 
         /// <summary>CToS_LeaveBattle: takes the player out of the queue.</summary>

@@ -21,6 +21,7 @@ namespace GameServerStandIn
             Register<Req_ModifyArmor>(CToSEventCode.Cmd_ModifyArmor, OnModifyArmor);
             Register<Req_EnterBattle>(CToSEventCode.CToS_EnterBattle, OnEnterBattle);
             Register<Req_LeaveBattle>(CToSEventCode.CToS_LeaveBattle, OnLeaveBattle);
+            Register<Req_ShipControl>(CToSEventCode.CToS_ShipControl, OnShipControl);
         }
 
         /// <summary>Adds the handler of a request whose body maps onto T; with needsLogin the request is

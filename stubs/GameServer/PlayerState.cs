@@ -31,6 +31,8 @@ namespace GameServerStandIn
         public bool InMatchmaking;
         /// <summary>The server whose battle the player was last in, 0 for none.</summary>
         public int LastBattleServerID;
+        /// <summary>The battle the player is in, null for none.</summary>
+        public BattleState Battle;
         public DateTime CreateTime;
     }
 

@@ -23,6 +23,8 @@ namespace Game.Tests
         {
             m_Server = GameServer.Start(0, 0);
             m_Server.Log = null;
+            // No battle forms while a test waits in the matchmaking queue, unless the test asks.
+            m_Server.Handlers.BattleFormSeconds = 600;
             GameSetting.ins.LoginWebUrl = m_Server.WebUrl;
             GameSetting.ins.IsUseOwnLogin = true;
             Application.platform = RuntimePlatform.WindowsPlayer;

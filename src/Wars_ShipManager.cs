@@ -1,0 +1,68 @@
+using UnityEngine;
+
+/// <summary>
+/// Sails a ship: it sends the player's speed and rudder orders to the server and steers the ship by
+/// the orders the server passes back (the ship's speed closes on the order, and the rudder turns the
+/// ship in proportion to the speed it makes).
+/// </summary>
+public class Wars_ShipManager : MonoBehaviour
+{
+    /// <summary>How often changed orders go to the server, in seconds.</summary>
+    public const float SendInterval = 0.1f;
+
+    /// <summary>How fast the ship gains or loses speed, world units per second per second.</summary>
+    public float m_Acceleration = 3f;
+
+    private Wars_ShipLocalValue m_Ship;
+    private float m_OrderSpeed;
+    private float m_OrderTurn;
+    private float m_SentSpeed;
+    private float m_SentTurn;
+    private float m_SendTimer;
+
+    private void Awake()
+    {
+        m_Ship = GetComponent<Wars_ShipLocalValue>();
+    }
+
+    /// <summary>The orders the server passed on for this ship.</summary>
+    public void SetOrders(float objectSpeed, float turnAngle)
+    {
+        m_OrderSpeed = Mathf.Clamp(objectSpeed, -1f, 1f);
+        m_OrderTurn = Mathf.Clamp(turnAngle, -1f, 1f);
+    }
+
+    private void Update()
+    {
+        if (m_Ship == NFLSceneManager.player)
+        {
+            SendOrders();
+        }
+        if (m_Ship.sunk || m_Ship.shipData == null)
+        {
+            m_Ship.trueSpeed = 0f;
+            return;
+        }
+        float maxSpeed = m_Ship.shipData.maxSpeed;
+        m_Ship.trueSpeed = Mathf.MoveTowards(m_Ship.trueSpeed, m_OrderSpeed * maxSpeed, m_Acceleration * Time.deltaTime);
+        if (maxSpeed > 0f)
+        {
+            float turn = m_OrderTurn * m_Ship.shipData.turnRate * (m_Ship.trueSpeed / maxSpeed) * Time.deltaTime;
+            transform.eulerAngles = new Vector3(0f, transform.eulerAngles.y + turn, 0f);
+        }
+        transform.position += transform.forward * (m_Ship.trueSpeed * Time.deltaTime);
+    }
+
+    private void SendOrders()
+    {
+        m_SendTimer -= Time.deltaTime;
+        if (m_SendTimer > 0f || (m_Ship.objectSpeed == m_SentSpeed && m_Ship.turnAngle == m_SentTurn))
+        {
+            return;
+        }
+        m_SentSpeed = m_Ship.objectSpeed;
+        m_SentTurn = m_Ship.turnAngle;
+        m_SendTimer = SendInterval;
+        NetManager.Send(new MsgClass.Req_ShipControl { objectSpeed = m_SentSpeed, turnAngle = m_SentTurn }, CToSEventCode.CToS_ShipControl, null);
+    }
+}

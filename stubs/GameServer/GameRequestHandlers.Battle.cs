@@ -1,0 +1,116 @@
+// Stand-in for the game's servers (web login service and game server): forming a battle from the matchmaking queue, and the ships' orders in it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using MsgClass;
+using NFLCfg;
+
+namespace GameServerStandIn
+{
+    public partial class GameRequestHandlers
+    {
+        /// <summary>Seconds after a player starts matchmaking until the server forms the battle with the
+        /// players then waiting on the server, filling the empty seats with ships it sails itself.</summary>
+        public double BattleFormSeconds = 3;
+
+        /// <summary>How far apart the ships of a team start, and how far the teams start from each
+        /// other (world units).</summary>
+        public const float ShipSpacing = 300f;
+        public const float TeamDistance = 2000f;
+
+        /// <summary>The server's own ships sail this class.</summary>
+        public const int ServerShipClass = 101;
+
+        private void ScheduleBattle(ClientSession session, int battleID)
+        {
+            Task.Delay(TimeSpan.FromSeconds(BattleFormSeconds)).ContinueWith(t => FormBattle(session, battleID));
+        }
+
+        /// <summary>Forms the battle if the player still waits: the waiting players of the server take the
+        /// first seats, teams alternating, the rest go to the server's ships; each player is told.</summary>
+        private void FormBattle(ClientSession session, int battleID)
+        {
+            WarsBattleCfg cfg = CfgMgr.Instance.GetFromUniqueDic<WarsBattleCfg>(CfgType.WarsBattle, battleID);
+            BattleState battle = new BattleState();
+            battle.Info = new Ans_BattleStart { battleID = battleID, battleType = (int)cfg.GameType };
+            lock (session.Hub.Store.Sync)
+            {
+                if (session.IsClosed || session.Player == null || !session.Player.InMatchmaking)
+                {
+                    return;
+                }
+                List<ClientSession> players = session.Server.Sessions
+                    .Where(s => !s.IsClosed && s.Player != null && s.Player.InMatchmaking).Take(PlayersPerBattle).ToList();
+                for (int seat = 0; seat < PlayersPerBattle; seat++)
+                {
+                    ClientSession human = seat < players.Count ? players[seat] : null;
+                    int team = seat % 2;
+                    int rank = seat / 2;
+                    BattlePlayerInfo ship = new BattlePlayerInfo
+                    {
+                        seatID = seat,
+                        team = team,
+                        playerID = human == null ? 0 : human.Player.PlayerID,
+                        playerName = human == null ? "Ship " + (seat + 1) : human.Player.Name,
+                        shipClass = human == null ? ServerShipClass : human.Player.Ships[human.Player.DockSelected].ShipClass,
+                        posX = (rank - (PlayersPerBattle / 2 - 1) / 2f) * ShipSpacing,
+                        posZ = team * TeamDistance,
+                        rotY = team * 180,
+                    };
+                    battle.Info.psInfoList.Add(ship);
+                    if (human != null)
+                    {
+                        battle.SeatOf[human] = seat;
+                        human.Player.InMatchmaking = false;
+                        human.Player.Battle = battle;
+                        human.Player.LastBattleServerID = session.Server.ServerID;
+                    }
+                }
+            }
+            session.Hub.WriteLog("server " + session.Server.ServerID + ": battle " + battleID + " formed with " + battle.SeatOf.Count + " player(s)");
+            foreach (ClientSession human in battle.SeatOf.Keys)
+            {
+                human.Send(SToCEventCode.StoC_BattleStart, battle.Info);
+            }
+        }
+
+        /// <summary>CToS_ShipControl: the player's ship's orders (held to -1..1) go to every player of the
+        /// battle, the sender included, with the ship's seat.</summary>
+        private void OnShipControl(ClientSession session, Req_ShipControl req)
+        {
+            BattleState battle;
+            List<ClientSession> receivers;
+            Ans_ShipControl echo;
+            lock (session.Hub.Store.Sync)
+            {
+                battle = session.Player.Battle;
+                if (battle == null || !battle.SeatOf.ContainsKey(session))
+                {
+                    battle = null;
+                    receivers = null;
+                    echo = null;
+                }
+                else
+                {
+                    receivers = battle.SeatOf.Keys.Where(s => !s.IsClosed).ToList();
+                    echo = new Ans_ShipControl
+                    {
+                        seatID = battle.SeatOf[session],
+                        objectSpeed = Math.Max(-1, Math.Min(1, req.objectSpeed)),
+                        turnAngle = Math.Max(-1, Math.Min(1, req.turnAngle)),
+                    };
+                }
+            }
+            if (battle == null)
+            {
+                session.SendError(SToCEventCode.StoC_ShipControl, "not in a battle");
+                return;
+            }
+            foreach (ClientSession receiver in receivers)
+            {
+                receiver.Send(SToCEventCode.StoC_ShipControl, echo);
+            }
+        }
+    }
+}

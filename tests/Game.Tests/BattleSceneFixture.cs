@@ -1,0 +1,66 @@
+using System;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// A logged-in player who started matchmaking from the lobby and is in the battle the server
+    /// formed (scene BattleMap01 as the example builds it), with helpers to read and play it.
+    /// </summary>
+    public abstract class BattleSceneTest : LoginSceneTest
+    {
+        protected PlayerState m_Player;
+
+        /// <summary>Logs a saved account in, starts matchmaking for the PvP battle and waits until the
+        /// battle's scene is built; setUp may change the stored player first.</summary>
+        protected void EnterBattle(Action<PlayerState> setUp = null)
+        {
+            Account account = MakeAccount("captain1", "secret1");
+            m_Player = m_Server.Store.GetOrCreatePlayer(account, DateTime.Now);
+            if (setUp != null)
+            {
+                setUp(m_Player);
+            }
+            m_Server.Handlers.BattleFormSeconds = 0;
+            Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", "captain1");
+            Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", "secret1");
+            StartAtLogin();
+            Login.CallForQuickLogin();
+            Until(() => Obj("UIManager/MainMenuPanel") != null, "the lobby");
+            Click("UIManager/MainMenuPanel/Battle");
+            Click("UIManager/BattleModeSelectPanel/Pvp");
+            Click("UIManager/BattleStartPanel/Start");
+            Until(() => Player != null, "the battle");
+            Engine.RunFrame(Frame);
+        }
+
+        protected static Wars_ShipLocalValue Player
+        {
+            get { return NFLSceneManager.player; }
+        }
+
+        protected static BattleCamera Camera
+        {
+            get { return BattleCamera._ins; }
+        }
+
+        /// <summary>A key held for the seconds of game time, then released.</summary>
+        protected static void HoldKey(KeyCode key, float seconds)
+        {
+            Input.PressKey(key);
+            Run(seconds);
+            Input.ReleaseKey(key);
+            Engine.RunFrame(Frame);
+        }
+
+        protected static void Key(KeyCode key)
+        {
+            Input.PressKey(key);
+            Engine.RunFrame(Frame);
+            Input.ReleaseKey(key);
+            Engine.RunFrame(Frame);
+        }
+    }
+}
