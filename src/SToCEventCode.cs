@@ -19,4 +19,8 @@ public enum SToCEventCode
     _2315 = 2315,
     /// <summary>A ship's skill enters a phase (Ans_UseSkill): the answer to CL_UseSkill.</summary>
     StoC_UseSkill = 1113,
+    /// <summary>The server formed the battle (Ans_BattleStart).</summary>
+    StoC_BattleStart = 1121,
+    /// <summary>A ship's orders, echoed to the battle's players (Ans_ShipControl).</summary>
+    StoC_ShipControl = 1122,
 }
