@@ -377,6 +377,7 @@ namespace Example
             BuildBattleSea();
             BuildBattleShips();
             BuildBattleUI();
+            BattleSkills.Build(NFLSceneManager.player, UIManager.ins.transform, BattleSkills.ShipSkills);
         }
 
         /// <summary>The sea, the scene hub and the safe zone's border.</summary>

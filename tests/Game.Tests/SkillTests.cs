@@ -325,67 +325,56 @@ namespace Game.Tests
         }
     }
 
-    /// <summary>The skills with the server stand-in: a logged-in player whose ship carries them.</summary>
-    public class SkillServerTests : LoginSceneTest
+    /// <summary>The skills in the battle the server formed: the player's ship carries the example's four.</summary>
+    public class SkillServerTests : BattleSceneTest
     {
-        private const int Seat = 3;
         private readonly List<ErrorMes> m_Refusals = new List<ErrorMes>();
-        private Wars_ShipLocalValue m_Ship;
 
-        private BattleSkillPanel EnterBattle(params int[] skills)
+        private SkillIcon[] EnterBattleWithSkills()
         {
-            MakeAccount("captain1", "secret1");
-            Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", "captain1");
-            Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", "secret1");
-            StartAtLogin();
-            Login.CallForQuickLogin();
-            Until(() => Obj("UIManager/MainMenuPanel") != null, "the lobby");
+            EnterBattle();
             EventClass.AddErrorListener(SToCEventCode.StoC_UseSkill, d => m_Refusals.Add(d.getData<ErrorMes>()));
-            m_Ship = Make("PlayerShip", null, typeof(Wars_ShipLocalValue)).GetComponent<Wars_ShipLocalValue>();
-            m_Ship.seatID = Seat;
-            NFLSceneManager.player = NFLSceneManager.observer = m_Ship;
-            return BattleSkills.Build(m_Ship, UIManager.ins.transform, skills);
+            return Obj("UIManager/Skills").GetComponentsInChildren<SkillIcon>();
         }
 
         [Fact]
         public void A_click_or_the_icons_key_asks_the_server_which_winds_up_plays_and_refuses_a_second_use()
         {
-            BattleSkillPanel panel = EnterBattle(113, 114);
-            SkillIcon filling = panel.GetComponentsInChildren<SkillIcon>()[0];
-            Program.Press(filling.gameObject, 0f);
-            Until(() => filling.CDTime.text == "62", "the wind-up");
-            SkillTrigger skill = SkillSystem.Ins.GetSkill(Seat, 113);
-            Assert.True(skill.IsInGuide());
-            Until(() => AudioController.IsPlaying("Acceleration_loading"), "the skill's play");
-            Assert.Equal(10, skill.KeepTime, 0);
+            SkillIcon[] icons = EnterBattleWithSkills();
+            Assert.Equal(BattleSkills.ShipSkills, icons.Select(i => i.Skill.ID));
+            Program.Press(icons[0].gameObject, 0f);
+            Until(() => icons[0].CDTime.text == "47", "the wind-up");
+            SkillTrigger rapid = SkillSystem.Ins.GetSkill(Player.seatID, 104);
+            Assert.True(rapid.IsInGuide());
+            Until(() => AudioController.IsPlaying("Spin"), "the skill's play");
+            Assert.Equal(10, rapid.KeepTime, 0);
 
-            Program.Press(filling.gameObject, 0f);
+            Program.Press(icons[0].gameObject, 0f);
             Assert.Equal(Str(15021), ErrorMessage.Instance.m_MsgText.text);
-            NetManager.Send(new Req_UseSkill { seatID = Seat, skillID = 113 }, CToSEventCode.CL_UseSkill, null);
-            NetManager.Send(new Req_UseSkill { seatID = Seat, skillID = 999 }, CToSEventCode.CL_UseSkill, null);
+            NetManager.Send(new Req_UseSkill { seatID = Player.seatID, skillID = 104 }, CToSEventCode.CL_UseSkill, null);
+            NetManager.Send(new Req_UseSkill { seatID = Player.seatID + 1, skillID = 113 }, CToSEventCode.CL_UseSkill, null);
             Until(() => m_Refusals.Count == 2, "the refusals");
             Assert.Equal(15021, m_Refusals[0].errorCode);
-            Assert.Contains("no skill", m_Refusals[1].message);
+            Assert.Contains("not the player's ship", m_Refusals[1].message);
 
-            Input.PressKey(KeyCode.X);
-            Engine.RunFrame(Frame);
-            Input.ReleaseKey(KeyCode.X);
-            Until(() => SkillSystem.Ins.GetSkill(Seat, 114).IsInGuide(), "the second skill's wind-up");
+            Key(KeyCode.C);
+            Until(() => SkillSystem.Ins.GetSkill(Player.seatID, 113).IsInGuide(), "the third skill's wind-up");
         }
 
         [Fact]
         public void The_surface_watch_warns_of_a_torpedo_by_its_side_and_asks_the_server_once()
         {
-            EnterBattle(115);
-            WaterSurfObserveColider watch = m_Ship.GetComponentInChildren<WaterSurfObserveColider>();
+            EnterBattleWithSkills();
+            WaterSurfObserveColider watch = Player.GetComponentInChildren<WaterSurfObserveColider>();
+            Transform ship = Player.transform;
             Wars_BulletsControl far = Make("Torpedo", null, typeof(Wars_BulletsControl)).GetComponent<Wars_BulletsControl>();
-            far.transform.position = new Vector3(0f, 0f, 200f);
+            far.transform.position = ship.position + ship.forward * 200f;
             watch.AddTorpedo(far);
             Engine.RunFrames(3, Frame);
             Assert.False(watch.IsOne);
 
             Wars_BulletsControl near = Make("Torpedo", null, typeof(Wars_BulletsControl)).GetComponent<Wars_BulletsControl>();
-            near.transform.position = new Vector3(100f, 0f, 20f);
+            near.transform.position = ship.position + ship.right * 100f + ship.forward * 20f;
             watch.AddTorpedo(near);
             Engine.RunFrame(Frame);
             Assert.True(watch.IsOne);
