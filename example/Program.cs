@@ -10,7 +10,8 @@ namespace Example
     /// <summary>
     /// The running game: starts the server stand-in at the address the game's settings name, loads
     /// the first scene, then reads the player's commands and prints what the screen shows.
-    /// Commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE | wait SECONDS | show | quit;
+    /// Commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] (held) | look DX DY (the
+    /// mouse dragged over the sea) | drag PATH DX DY (a finger dragged from the object) | wait SECONDS | show | quit;
     /// and, as the server's side, give GOODSTYPE ID NUM (the player gains goods)
     /// </summary>
     public static class Program
@@ -106,6 +107,49 @@ namespace Example
             }
         }
 
+        /// <summary>The mouse dragged over the sea (not the UI) by DX, DY pixels in ten steps.</summary>
+        public static void Look(float dx, float dy)
+        {
+            Vector3 start = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+            Input.mousePosition = start;
+            Input.PressKey(KeyCode.Mouse0);
+            Engine.RunFrame(Frame);
+            for (int i = 1; i <= 10; i++)
+            {
+                Input.mousePosition = start + new Vector3(dx, dy, 0f) * (i / 10f);
+                Engine.RunFrame(Frame);
+            }
+            Input.ReleaseKey(KeyCode.Mouse0);
+            Engine.RunFrame(Frame);
+        }
+
+        /// <summary>A finger put down 80 pixels above the object's centre and dragged by DX, DY pixels in
+        /// ten steps: the touch screen reports it, and the object gets the pointer and drag events.</summary>
+        public static void Drag(GameObject target, float dx, float dy)
+        {
+            Vector3 centre = target.transform.position;
+            Vector2 start = new Vector2(centre.x, centre.y + 80f);
+            UnityEngine.EventSystems.PointerEventData data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { pointerId = 0, position = start };
+            Engine.PointerOverGameObject = true;
+            Input.SetTouches(new Touch { fingerId = 0, position = start, phase = TouchPhase.Began });
+            UnityEngine.EventSystems.ExecuteEvents.Execute(target, data, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler);
+            UnityEngine.EventSystems.ExecuteEvents.Execute(target, data, UnityEngine.EventSystems.ExecuteEvents.beginDragHandler);
+            Engine.RunFrame(Frame);
+            for (int i = 1; i <= 10; i++)
+            {
+                data.position = new Vector2(start.x + dx * i / 10f, start.y + dy * i / 10f);
+                Input.SetTouches(new Touch { fingerId = 0, position = data.position, phase = TouchPhase.Moved });
+                UnityEngine.EventSystems.ExecuteEvents.Execute(target, data, UnityEngine.EventSystems.ExecuteEvents.dragHandler);
+                Engine.RunFrame(Frame);
+            }
+            Input.SetTouches(new Touch { fingerId = 0, position = data.position, phase = TouchPhase.Ended });
+            UnityEngine.EventSystems.ExecuteEvents.Execute(target, data, UnityEngine.EventSystems.ExecuteEvents.endDragHandler);
+            UnityEngine.EventSystems.ExecuteEvents.Execute(target, data, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
+            Engine.RunFrame(Frame);
+            Input.SetTouches();
+            Engine.PointerOverGameObject = false;
+        }
+
         private static void Run(string line)
         {
             string[] parts = line.Split(new[] { ' ' }, 3);
@@ -129,7 +173,24 @@ namespace Example
                     KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), parts[1]);
                     Input.PressKey(key);
                     Engine.RunFrame(Frame);
+                    if (parts.Length > 2)
+                    {
+                        Wait(float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture));
+                    }
                     Input.ReleaseKey(key);
+                    break;
+                case "look":
+                    string[] d = parts[1].Split(' ').Concat(parts.Skip(2)).ToArray();
+                    Look(float.Parse(d[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(d[1], System.Globalization.CultureInfo.InvariantCulture));
+                    break;
+                case "drag":
+                    if (GameObject.Find(parts[1]) == null)
+                    {
+                        Console.WriteLine("nothing to drag at " + parts[1]);
+                        break;
+                    }
+                    string[] m = parts[2].Split(' ');
+                    Drag(GameObject.Find(parts[1]), float.Parse(m[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(m[1], System.Globalization.CultureInfo.InvariantCulture));
                     break;
                 case "wait":
                     Wait(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture));
@@ -146,7 +207,7 @@ namespace Example
                     });
                     break;
                 default:
-                    Console.WriteLine("commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE | wait SECONDS | show | give GOODSTYPE ID NUM | quit");
+                    Console.WriteLine("commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] | look DX DY | drag PATH DX DY | wait SECONDS | show | give GOODSTYPE ID NUM | quit");
                     return;
             }
             Wait(0.5f);

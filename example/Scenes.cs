@@ -440,7 +440,7 @@ namespace Example
             Transform r = root.transform;
 
             GameObject targeting = UI("TargetingSystem", r, true);
-            targeting.AddComponent<TargetingSystem>();
+            targeting.AddComponent<TargetingSystem>().m_AutoAimBtn = Button("AutoAim", r, "Auto aim");
 
             MinimapPanel minimap = UI("MinimapPanel", r, false).AddComponent<MinimapPanel>();
             Label("Title", minimap.transform, "Map");
@@ -467,6 +467,7 @@ namespace Example
             ShipOperateType2 wheel = schemes[2].AddComponent<ShipOperateType2>();
             RectTransform drag = (RectTransform)UI("DragRegion", schemes[2].transform, true, typeof(Image)).transform;
             drag.sizeDelta = new Vector2(200f, 200f);
+            Label("Text", drag, "Wheel: drag to steer");
             SetField(wheel, "m_DragRegionTrans", drag);
             SetField(wheel, "m_ImageTrans", UI("Wheel", schemes[2].transform, true, typeof(Image)).transform);
             SetField(wheel, "m_BlueImageTrans", UI("CameraHeading", schemes[2].transform, true, typeof(Image)).transform);

@@ -39,9 +39,22 @@ namespace Example
             {
                 // The 3D view: the player's ship on the sea and where its guns aim.
                 sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture,
-                    "(sea)    {0}: speed {1:0.0} heading {2:0} at ({3:0}, {4:0}); orders speed {5:0.00} rudder {6:0.00}; aim {7:0} m bearing {8:0}",
+                    "(sea)    {0}: speed {1:0.0} heading {2:0} at ({3:0}, {4:0}); orders speed {5:0.00} rudder {6:0.00}; aim {7:0.00} km bearing {8:0}",
                     ship.name, ship.trueSpeed, ship.transform.eulerAngles.y, ship.transform.position.x, ship.transform.position.z,
-                    ship.objectSpeed, ship.turnAngle, ship.shootAngle, ship.faceAngle));
+                    ship.objectSpeed, ship.turnAngle, ship.shootAngle / Wars_Values.DistanceRate, ship.faceAngle));
+            }
+            if (BattleCamera._ins != null && BattleCamera._ins.cam != null)
+            {
+                Camera cam = BattleCamera._ins.cam;
+                sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                    "(camera) {0} zoom {1:0.00} fov {2:0} looking {3:0} at ({4:0}, {5:0}, {6:0}), watching {7}{8}",
+                    BattleCamera._ins.CamFocus == BattleCamera.CameraFoucsingTarget.Plane ? "aircraft" : BattleCamera._ins.CurCamState.ToString(),
+                    BattleCamera._ins.zoomValue, cam.fieldOfView, cam.transform.eulerAngles.y, cam.transform.position.x, cam.transform.position.y,
+                    cam.transform.position.z, NFLSceneManager.observer == null ? "-" : NFLSceneManager.observer.name, Cursor.visible ? "" : ", cursor locked"));
+            }
+            foreach (MeshRenderer border in Object.FindObjectsOfType<MeshRenderer>().Where(m => m.enabled && m.GetComponent<ProcessBorderVisible>() != null))
+            {
+                sb.AppendLine("(sea)    the safe zone's border is in sight");
             }
             foreach (GameObject root in Engine.RootObjects.Where(g => g.activeInHierarchy && g.name != "AudioController"))
             {

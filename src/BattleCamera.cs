@@ -619,6 +619,11 @@ public class BattleCamera : MonoBehaviour
                 c_rotY = CommonFunc.GetTargetAnlge(NFLSceneManager.observer.transform.position, _TargetPoint);
                 camOffset = 0;
             }
+            // After a ruler drag the pitch is the ruler's until the view is turned by hand.
+            if (rulerMode)
+            {
+                c_vertical = ruler_Vertical;
+            }
             if (c_vertical < c_MinVertical)
             {
                 c_vertical = c_MinVertical;
@@ -628,10 +633,10 @@ public class BattleCamera : MonoBehaviour
                 c_vertical = c_MaxVertical;
             }
 
-            if (ruler != null)
+            if (ruler != null && !rulerMode)
             {
                 // The ruler shows shot distance as a fraction of 2500, the same scale
-                // DistanceToCameraAngle uses.
+                // DistanceToCameraAngle uses; it is left alone while it sets the aim.
                 ruler.SetRulerValue(tDis / 2500f);
             }
 
@@ -1502,7 +1507,7 @@ public class BattleCamera : MonoBehaviour
                 {
                     if (MyTeamList[i].sunk == true)
                     {
-                        if (MyTeamList.Contains(MyTeamList[i]))
+                        if (SunShipList == null)
                         {
                             SunShipList = new List<Wars_ShipLocalValue>();
                         }

@@ -60,7 +60,7 @@ public class RulerControl : MonoBehaviour
 
             // The offset is normalised against the full range of m_PerPos * DistanceRate, plus
             // 0.02, which matches the lower limit used in SetRulerValue.
-            m_BattleCam.DistanceToCameraAngle((((m_PositionFirstInitY - curCanvasY)) / (m_PerPos * (1.0f / Wars_Values.DistanceRate))) + 0.02f);
+            m_BattleCam.DistanceToCameraAngle((((m_PositionFirstInitY - curCanvasY)) / (m_PerPos * Wars_Values.DistanceRate)) + 0.02f);
         }
     }
 

@@ -15,9 +15,20 @@ public class TargetingSystem : MonoBehaviour
     private Wars_ShipLocalValue m_LockedTarget;
     private bool m_IsOverRangeMax;
 
+    /// <summary>The auto-aim button: each click aims the camera at the next-nearest enemy in sight.</summary>
+    public GameObject m_AutoAimBtn;
+
     private void Awake()
     {
         _ins = this;
+        UGUIListener.Get(m_AutoAimBtn).onClick = OnClickAutoAim;
+    }
+
+    private void OnClickAutoAim(GameObject go)
+    {
+        BattleCamera._ins.IsAutoAim = true;
+        BattleCamera._ins.ResetTime();
+        BattleCamera._ins.SetAutoLockAim();
     }
 
     private void OnDestroy()

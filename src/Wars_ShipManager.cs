@@ -19,6 +19,7 @@ public class Wars_ShipManager : MonoBehaviour
     private float m_SentSpeed;
     private float m_SentTurn;
     private float m_SendTimer;
+    private bool m_SunkShown;
 
     private void Awake()
     {
@@ -40,6 +41,12 @@ public class Wars_ShipManager : MonoBehaviour
         }
         if (m_Ship.sunk || m_Ship.shipData == null)
         {
+            // The player whose ship sank watches the teammates (the spectating buttons appear).
+            if (m_Ship.sunk && !m_SunkShown && m_Ship == NFLSceneManager.player && BattleCamera._ins != null)
+            {
+                m_SunkShown = true;
+                BattleCamera._ins.ShowCutShipPanel();
+            }
             m_Ship.trueSpeed = 0f;
             return;
         }
