@@ -35,6 +35,11 @@ namespace Example
 
             BattleSkillPanel panel = Scenes.UI("Skills", uiRoot, true).AddComponent<BattleSkillPanel>();
             panel.InitSkills(ship.seatID, skillIDs);
+            // The icons' art is blank: each is named by its picture so the screen tells them apart.
+            foreach (SkillIcon icon in panel.GetComponentsInChildren<SkillIcon>())
+            {
+                icon.name = icon.Skill.Icon;
+            }
             return panel;
         }
 

@@ -88,7 +88,9 @@ namespace Example
             if (clickable)
             {
                 bool hasText = go.GetComponentsInChildren<Text>().Length > 0;
-                sb.AppendLine("[click]  " + Path(t) + "  " + (hasText || t.parent == null ? Label(go) : Label(t.parent.gameObject)));
+                IEnumerable<string> fills = go.GetComponentsInChildren<Image>().Where(i => i.type == Image.Type.Filled && i.fillAmount > 0f)
+                    .Select(i => "(fill " + i.fillAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ")");
+                sb.AppendLine("[click]  " + Path(t) + "  " + (hasText || t.parent == null ? Label(go) : Label(t.parent.gameObject)) + string.Join("", fills.Select(f => " " + f)));
                 return;
             }
             Text text = go.GetComponent<Text>();
