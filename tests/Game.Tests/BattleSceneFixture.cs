@@ -46,6 +46,30 @@ namespace Game.Tests
             get { return BattleCamera._ins; }
         }
 
+        /// <summary>The ship in the seat (the player sits in 0; even seats are the player's team).</summary>
+        protected static Wars_ShipLocalValue Ship(int seat)
+        {
+            foreach (Wars_ShipLocalValue ship in UnityEngine.Object.FindObjectsOfType<Wars_ShipLocalValue>())
+            {
+                if (ship.seatID == seat)
+                {
+                    return ship;
+                }
+            }
+            return null;
+        }
+
+        protected static bool Shown(string path)
+        {
+            return Obj(path) != null;
+        }
+
+        /// <summary>The mouse dragged over the sea by dx, dy pixels.</summary>
+        protected static void Look(float dx, float dy)
+        {
+            Example.Program.Look(dx, dy);
+        }
+
         /// <summary>A key held for the seconds of game time, then released.</summary>
         protected static void HoldKey(KeyCode key, float seconds)
         {
