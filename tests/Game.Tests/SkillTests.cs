@@ -67,21 +67,10 @@ namespace Game.Tests
             return SkillSystem.Ins.GetSkill(seat, skill);
         }
 
-        private static List<object> Listen(MesgerEvent.EventEnum evt, bool twoArgs)
+        private static List<object> Listen<T>(MesgerEvent.EventEnum evt)
         {
             List<object> got = new List<object>();
-            if (twoArgs)
-            {
-                MesgerEvent.AddEvent<int, SkillTrigger>(evt, (a, b) => got.Add(Tuple.Create(a, b)));
-            }
-            else if (evt.ToString().StartsWith("Distance") || evt.ToString().StartsWith("Rapid") || evt == MesgerEvent.EventEnum.SkillSpeedMaintain)
-            {
-                MesgerEvent.AddEvent<int>(evt, a => got.Add(a));
-            }
-            else
-            {
-                MesgerEvent.AddEvent<SkillTrigger>(evt, a => got.Add(a));
-            }
+            MesgerEvent.AddEvent<T>(evt, a => got.Add(a));
             return got;
         }
 
@@ -104,7 +93,7 @@ namespace Game.Tests
         public void A_skill_winds_up_acts_stops_and_cools_down_on_its_three_clocks()
         {
             Battle(114);
-            List<object> stops = Listen(MesgerEvent.EventEnum.Precision_shotStop, false);
+            List<object> stops = Listen<SkillTrigger>(MesgerEvent.EventEnum.Precision_shotStop);
             SkillTrigger shot = Skill(Seat, 114);
             Phase(Seat, 114, SkillPhase.Guid);
             Assert.True(shot.IsInGuide());
@@ -150,10 +139,11 @@ namespace Game.Tests
         public void Skills_of_the_players_own_ship_play_only_for_its_seat_with_event_and_sound()
         {
             Battle(113, 104, 102);
-            List<object> filling = Listen(MesgerEvent.EventEnum.Accelerated_fillingPlay, false);
-            List<object> rapid = Listen(MesgerEvent.EventEnum.RapidMercedesPlay, false);
-            List<object> rapidStop = Listen(MesgerEvent.EventEnum.RapidMercedesStop, false);
-            List<object> torpedo = Listen(MesgerEvent.EventEnum.TorpedoFilled, true);
+            List<object> filling = Listen<SkillTrigger>(MesgerEvent.EventEnum.Accelerated_fillingPlay);
+            List<object> rapid = Listen<int>(MesgerEvent.EventEnum.RapidMercedesPlay);
+            List<object> rapidStop = Listen<int>(MesgerEvent.EventEnum.RapidMercedesStop);
+            List<object> torpedo = new List<object>();
+            MesgerEvent.AddEvent<int, SkillTrigger>(MesgerEvent.EventEnum.TorpedoFilled, (seat, skill) => torpedo.Add(Tuple.Create(seat, skill)));
             foreach (int id in new[] { 113, 104, 102 })
             {
                 Phase(Seat + 1, id, SkillPhase.Guid);
@@ -184,10 +174,10 @@ namespace Game.Tests
         public void Skills_of_any_ship_send_their_events_and_sound_only_for_the_players_seat()
         {
             Battle(103, 114, 106);
-            List<object> detect = Listen(MesgerEvent.EventEnum.DistancedetectionPlay, false);
-            List<object> detectStop = Listen(MesgerEvent.EventEnum.DistancedetectionStop, false);
-            List<object> shot = Listen(MesgerEvent.EventEnum.Precision_shotPlay, false);
-            List<object> speed = Listen(MesgerEvent.EventEnum.SkillSpeedMaintain, false);
+            List<object> detect = Listen<int>(MesgerEvent.EventEnum.DistancedetectionPlay);
+            List<object> detectStop = Listen<int>(MesgerEvent.EventEnum.DistancedetectionStop);
+            List<object> shot = Listen<SkillTrigger>(MesgerEvent.EventEnum.Precision_shotPlay);
+            List<object> speed = Listen<int>(MesgerEvent.EventEnum.SkillSpeedMaintain);
             foreach (int id in new[] { 103, 114, 106 })
             {
                 Phase(Seat + 1, id, SkillPhase.Guid);
@@ -213,8 +203,8 @@ namespace Game.Tests
         public void View_boost_plays_for_the_observed_seat_and_asks_again_once_its_cooldown_ends()
         {
             Battle(101);
-            List<object> asked = Listen(MesgerEvent.EventEnum.VeiwPercepSkillIsCanPlay, false);
-            List<object> played = Listen(MesgerEvent.EventEnum.VeiwPercepSkillPlay, false);
+            List<object> asked = Listen<SkillTrigger>(MesgerEvent.EventEnum.VeiwPercepSkillIsCanPlay);
+            List<object> played = Listen<SkillTrigger>(MesgerEvent.EventEnum.VeiwPercepSkillPlay);
             Assert.False(Skill(Seat + 1, 101).IsCanPlay());
             Phase(Seat + 1, 101, SkillPhase.Play);
             Assert.Empty(played);
