@@ -17,13 +17,22 @@ namespace Game.Tests
         /// battle's scene is built; setUp may change the stored player first.</summary>
         protected void EnterBattle(Action<PlayerState> setUp = null)
         {
+            StartMatchmaking(0, setUp);
+            Until(() => Player != null, "the battle");
+            Engine.RunFrame(Frame);
+        }
+
+        /// <summary>Logs a saved account in and starts matchmaking for the PvP battle, which the server
+        /// forms after the seconds.</summary>
+        protected void StartMatchmaking(double formSeconds, Action<PlayerState> setUp = null)
+        {
             Account account = MakeAccount("captain1", "secret1");
             m_Player = m_Server.Store.GetOrCreatePlayer(account, DateTime.Now);
             if (setUp != null)
             {
                 setUp(m_Player);
             }
-            m_Server.Handlers.BattleFormSeconds = 0;
+            m_Server.Handlers.BattleFormSeconds = formSeconds;
             Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", "captain1");
             Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", "secret1");
             StartAtLogin();
@@ -32,8 +41,6 @@ namespace Game.Tests
             Click("UIManager/MainMenuPanel/Battle");
             Click("UIManager/BattleModeSelectPanel/Pvp");
             Click("UIManager/BattleStartPanel/Start");
-            Until(() => Player != null, "the battle");
-            Engine.RunFrame(Frame);
         }
 
         protected static Wars_ShipLocalValue Player

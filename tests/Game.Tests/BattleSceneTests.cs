@@ -1,3 +1,5 @@
+using System.Diagnostics;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -33,6 +35,42 @@ namespace Game.Tests
             Assert.Equal(1f, Player.turnAngle);
             Until(() => Player.transform.eulerAngles.y > 10f, "the turn to starboard");
             Assert.True(Player.transform.position.x > start.x);
+        }
+
+        [Fact]
+        public void A_player_who_left_the_queue_before_the_battle_formed_stays_in_the_lobby()
+        {
+            StartMatchmaking(2);
+            Until(() => Obj("UIManager/CountDownTimePanel") != null, "the wait panel");
+            Engine.RunSeconds(5f, Frame);
+            Click("UIManager/CountDownTimePanel/Cancel");
+            Until(() => Obj("UIManager/BattleStartPanel") != null, "the battle panel again");
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.Elapsed.TotalSeconds < 2.5)
+            {
+                Engine.RunFrame(Frame);
+                Thread.Sleep(5);
+            }
+            Assert.Equal("Menu", ChangeScenePanel.GetNowSceneName());
+            Assert.Null(m_Player.Battle);
+        }
+
+        [Fact]
+        public void A_stopped_ship_does_not_turn_and_one_going_astern_turns_the_other_way()
+        {
+            EnterBattle();
+            HoldKey(KeyCode.S, 1.25f);
+            Assert.Equal(0f, Player.objectSpeed, 2);
+            Until(() => Mathf.Abs(Player.trueSpeed) < 0.1f, "the ship to stop");
+            Key(KeyCode.E);
+            Key(KeyCode.E);
+            float heading = Player.transform.eulerAngles.y;
+            Run(1f);
+            Assert.Equal(heading, Player.transform.eulerAngles.y, 1);
+
+            HoldKey(KeyCode.S, 2f);
+            Until(() => Player.trueSpeed < -2f, "the ship going astern");
+            Assert.True(Player.transform.eulerAngles.y > 180f);
         }
 }
 }
