@@ -25,4 +25,10 @@ public enum SToCEventCode
     UpOfficer = 1415,
     /// <summary>Answer to Draw_Req (Ans_Draw).</summary>
     Draw_Ans = 1302,
+    /// <summary>A ship's skill enters a phase (Ans_UseSkill): the answer to CL_UseSkill.</summary>
+    StoC_UseSkill = 1113,
+    /// <summary>The server formed the battle (Ans_BattleStart).</summary>
+    StoC_BattleStart = 1121,
+    /// <summary>A ship's orders, echoed to the battle's players (Ans_ShipControl).</summary>
+    StoC_ShipControl = 1122,
 }

@@ -27,6 +27,8 @@ namespace GameServerStandIn
             Register<Req_ModifyOfficer>(CToSEventCode._2309, OnModifyOfficer);
             Register<Req_UpOfficer>(CToSEventCode._2313, OnUpOfficer);
             Register<Req_Draw>(CToSEventCode.Draw_Req, OnDraw);
+            Register<Req_UseSkill>(CToSEventCode.CL_UseSkill, OnUseSkill);
+            Register<Req_ShipControl>(CToSEventCode.CToS_ShipControl, OnShipControl);
         }
 
         /// <summary>Adds the handler of a request whose body maps onto T; with needsLogin the request is
