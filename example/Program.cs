@@ -11,7 +11,8 @@ namespace Example
     /// The running game: starts the server stand-in at the address the game's settings name, loads
     /// the first scene, then reads the player's commands and prints what the screen shows.
     /// Commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] (held) | look DX DY (the
-    /// mouse dragged over the sea) | drag PATH DX DY (a finger dragged from the object) | wait SECONDS | show | quit;
+    /// mouse dragged over the sea) | drag PATH DX DY [SECONDS] (a finger dragged from the
+    /// object, held there for the seconds) | wait SECONDS | show | quit;
     /// and, as the server's side, give GOODSTYPE ID NUM (the player gains goods)
     /// </summary>
     public static class Program
@@ -24,6 +25,12 @@ namespace Example
             using (GameServerStandIn.GameServer server = GameServerStandIn.GameServer.Start(web.Port, 0))
             {
                 s_Server = server;
+                if (!PlayerPrefs.HasKey("NFLSensitivity"))
+                {
+                    // The view's turning sensitivity as the game's settings save it (those settings are
+                    // not among the game's scripts); the battle camera reads it.
+                    PlayerPrefs.SetFloat("NFLSensitivity", 5f);
+                }
                 Scenes.Hook();
                 SceneManager.LoadScene(Scenes.First);
                 Wait(0.1f);
@@ -123,9 +130,10 @@ namespace Example
             Engine.RunFrame(Frame);
         }
 
-        /// <summary>A finger put down 80 pixels above the object's centre and dragged by DX, DY pixels in
-        /// ten steps: the touch screen reports it, and the object gets the pointer and drag events.</summary>
-        public static void Drag(GameObject target, float dx, float dy)
+        /// <summary>A finger put down 80 pixels above the object's centre, dragged by DX, DY pixels in ten
+        /// steps and held there for the seconds: the touch screen reports it, and the object gets the
+        /// pointer and drag events.</summary>
+        public static void Drag(GameObject target, float dx, float dy, float holdSeconds = 0f)
         {
             Vector3 centre = target.transform.position;
             Vector2 start = new Vector2(centre.x, centre.y + 80f);
@@ -141,6 +149,13 @@ namespace Example
                 Input.SetTouches(new Touch { fingerId = 0, position = data.position, phase = TouchPhase.Moved });
                 UnityEngine.EventSystems.ExecuteEvents.Execute(target, data, UnityEngine.EventSystems.ExecuteEvents.dragHandler);
                 Engine.RunFrame(Frame);
+            }
+            if (holdSeconds > 0f)
+            {
+                Input.SetTouches(new Touch { fingerId = 0, position = data.position, phase = TouchPhase.Stationary });
+                Wait(holdSeconds);
+                Console.WriteLine("(while the finger is held)");
+                Console.WriteLine(ScreenText.Describe());
             }
             Input.SetTouches(new Touch { fingerId = 0, position = data.position, phase = TouchPhase.Ended });
             UnityEngine.EventSystems.ExecuteEvents.Execute(target, data, UnityEngine.EventSystems.ExecuteEvents.endDragHandler);
@@ -176,6 +191,8 @@ namespace Example
                     if (parts.Length > 2)
                     {
                         Wait(float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture));
+                        Console.WriteLine("(while " + key + " is held)");
+                        Console.WriteLine(ScreenText.Describe());
                     }
                     Input.ReleaseKey(key);
                     break;
@@ -190,7 +207,8 @@ namespace Example
                         break;
                     }
                     string[] m = parts[2].Split(' ');
-                    Drag(GameObject.Find(parts[1]), float.Parse(m[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(m[1], System.Globalization.CultureInfo.InvariantCulture));
+                    Drag(GameObject.Find(parts[1]), float.Parse(m[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(m[1], System.Globalization.CultureInfo.InvariantCulture),
+                        m.Length > 2 ? float.Parse(m[2], System.Globalization.CultureInfo.InvariantCulture) : 0f);
                     break;
                 case "wait":
                     Wait(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture));
@@ -207,7 +225,7 @@ namespace Example
                     });
                     break;
                 default:
-                    Console.WriteLine("commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] | look DX DY | drag PATH DX DY | wait SECONDS | show | give GOODSTYPE ID NUM | quit");
+                    Console.WriteLine("commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] | look DX DY | drag PATH DX DY [SECONDS] | wait SECONDS | show | give GOODSTYPE ID NUM | quit");
                     return;
             }
             Wait(0.5f);

@@ -113,7 +113,7 @@ namespace Example
             {
                 Category("Music", "login_interface", "Menu_bgm", "Tran_ MainSceneToMatchWaiting01"),
                 Category("2D", "Click2", "Amb_port0", "Amb_sea0", "Amb_wind_normal", "Amb_sea_level0",
-                    "UI_Armor_bonus", "UI_Armor_reduction", "UI_Open_box", "UI_Close_box"),
+                    "UI_Armor_bonus", "UI_Armor_reduction", "UI_Open_box", "UI_Close_box", "UI_luff0"),
                 Category("3D", "Amb_The_flight_of_plane"),
             };
             foreach (AudioCategory category in controller.AudioCategories)

@@ -27,6 +27,7 @@ public class TargetingSystem : MonoBehaviour
     private void OnClickAutoAim(GameObject go)
     {
         BattleCamera._ins.IsAutoAim = true;
+        BattleCamera._ins.rulerMode = false;
         BattleCamera._ins.ResetTime();
         BattleCamera._ins.SetAutoLockAim();
     }
