@@ -23,10 +23,11 @@ public class BattleAircraftPanel : BaseUIClass
         }
     }
 
-    /// <summary>Shows or hides the plane map.</summary>
+    /// <summary>Shows or hides the plane map; the orbit camera holds still while the map is shown.</summary>
     public void GotoPlaneMap(bool isShowMap = false)
     {
         m_PlaneMapObj.SetActive(isShowMap);
+        BattleCamera.SetPlaneCamMovable(!isShowMap);
     }
 
     /// <summary>Back from the plane map to the aircraft view: the camera orbits again.</summary>

@@ -177,6 +177,10 @@ namespace Game.Tests
             Run(0.1f);
             Assert.Equal(OceanControlSystem.waveHeight + OceanControlSystem.waveAmplitude * 0.5f + 2f, Camera.cam.transform.position.y, 2);
 
+            panel.GotoPlaneMap(true);
+            Assert.False(Camera.plane_camMovable);
+            panel.GotoPlaneMap();
+            Assert.True(Camera.plane_camMovable);
             panel.SetVisible(false);
             Run(0.1f);
             Assert.Equal(BattleCamera.CameraFoucsingTarget.SurfaceShip, Camera.CamFocus);
