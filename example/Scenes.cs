@@ -390,10 +390,10 @@ namespace Example
 
             new GameObject("SceneManager").AddComponent<NFLSceneManager>();
 
-            // The safe zone: a border mesh centred between the two fleets.
+            // The safe zone: a border mesh centred between the two fleets' starting lines (z 0 and 2000).
             GameObject zone = new GameObject("SafeZone");
             zone.SetActive(false);
-            zone.transform.position = new Vector3(0f, 0f, GameServerStandIn.GameRequestHandlers.TeamDistance / 2f);
+            zone.transform.position = new Vector3(0f, 0f, 1000f);
             zone.transform.localScale = new Vector3(4000f, 1f, 4000f);
             zone.AddComponent<MeshRenderer>().enabled = false;
             zone.AddComponent<ProcessBorderVisible>();
