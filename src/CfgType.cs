@@ -12,5 +12,6 @@ namespace NFLCfg
         GlobalSetting,
         WarsShip,
         WarsLvLimit,
+        WarsSkill,
     }
 }
