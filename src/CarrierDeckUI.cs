@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using NFL.Definition;
-using NFL.Character;
 
 /// <summary>
 /// Deck panel for one carrier ship. It shows, per hangar, how many of the selected aircraft would
@@ -107,9 +105,9 @@ public class CarrierDeckUI : MonoBehaviour
     private void SetPlaneCount()
     {
         int remainingCount = m_currentSelectedCount;
-        bool isDisplayLanding = false;
         for (int i = 0; i < HangersUI.Length; i++)
         {
+            bool isDisplayLanding = false;
             if (m_availableHangers.Contains(i))
             {              
                 if (remainingCount > 0)

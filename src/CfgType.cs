@@ -13,5 +13,10 @@ namespace NFLCfg
         WarsShip,
         WarsLvLimit,
         WarsSkill,
+        WarsPlane,
+        WarsPlaneWeapon,
+        WarsCarrier,
+        WarsCarrierRunway,
+        WarsCarrierHanger,
     }
 }

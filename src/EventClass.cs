@@ -15,6 +15,9 @@ public static class EventClass
     /// <summary>Raised once a new scene has loaded.</summary>
     public static Action OnChangeScene;
 
+    /// <summary>The launch panel's choice changed: plane type id and number of planes.</summary>
+    public static Action<int, int> OnPlaneCountCallback;
+
     /// <summary>The sign-in SDK's results; the SDK fills Wars_Values.playerSDKInfo first.</summary>
     public static Action OnSdkLogin;
     public static Action OnSdkLoginError;

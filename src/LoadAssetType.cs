@@ -5,4 +5,5 @@ public enum LoadAssetType
 {
     icons,
     effects,
+    Ships,
 }

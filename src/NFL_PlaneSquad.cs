@@ -283,9 +283,9 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
 
     public float MaxSpeed { get { return m_MaxSpeed * 1.12f; } }
     public float MaxAngular { get { return m_MaxAngular * 1.12f; } }
-    public float Acceleration { get { return m_MaxSpeed; } }
+    public float Acceleration { get { return m_Acc; } }
     public float AngularResist { get { return m_AngularResist; } }
-    public float AngularAcc { get { return m_MaxAngular; } }
+    public float AngularAcc { get { return m_AngularAcc; } }
     public float ClimbRate { get { return m_ClimbRate * 1.5f; } }
     public float TrueAngular { get { return m_TrueAngular; } }
     public Vector3 TargetPosition { get { return m_TargetPos; } }
@@ -396,7 +396,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                 m_AngularAcc -= w_Data == null ? 0 : w_Data.WeaponReduceAngularAcc;
                 m_currentWeaponType = (int)w_Data.WeaponType;
             }
-            if (w_Data != PlaneData)
+            if (w_Data != WeaponData)
             {
                 m_diveChangingDis = 0;
                 // Dive pitch in degrees from dive rate over max speed; clamped to [-1, 1] so Asin
@@ -1601,7 +1601,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                     }
                     
                     m_ClimbRate = m_DiveRate;
-                    m_TargetHeight = WeaponData.FlyingHeight;
+                    m_TargetHeight = WeaponData.DropHeight;
                     if (m_Pos.y <= WeaponData.DropHeight + OceanControlSystem.waveHeight)
                     {
                         Target = shipValue.transform;
@@ -1695,9 +1695,8 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
             case MoveType.ReturningToBase:
                 {
                     // Landing always uses runway 0 for its approach position.
-                    SquadInfo.landingRunwayID = 0;
                     MinTurningRadius = Mathf.Max((m_MaxSpeed) / m_MaxAngular * Mathf.Rad2Deg * 1.5f, PlaneData.CirclingRadius);
-                    m_TargetPos = The_Hanger.GetLandingPos(SquadInfo.landingRunwayID) + Target.forward * -1 * MinTurningRadius;
+                    m_TargetPos = The_Hanger.GetLandingPos(0) + Target.forward * -1 * MinTurningRadius;
                     m_Temp_TargetPos = m_TargetPos;
                     // Circles the carrier on a ring of MinTurningRadius; CircleTimer is the angle
                     // in degrees on the ring and moves faster while the squad is far from its
@@ -1736,7 +1735,6 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                 }
             case MoveType.Landing:
                 {
-                    SquadInfo.landingRunwayID = 0;
                     MinTurningRadius = Mathf.Max((m_MaxSpeed) / m_MaxAngular * Mathf.Rad2Deg * 1.5f, PlaneData.CirclingRadius);
                     m_TargetPos = The_Hanger.GetLandingPos(SquadInfo.landingRunwayID) + Target.forward * -1 * MinTurningRadius;
                     m_Temp_TargetPos = m_TargetPos;
@@ -2379,7 +2377,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
             for (int j = 0; j < maxWeaponPerCount; j++)
             {
                 // count falls by one per weapon; when it runs out, later weapons are skipped.
-                if (count >= 0)
+                if (count > 0)
                 {
                     if (i == 0)
                     {

@@ -14,5 +14,21 @@ namespace NFLCfg
         public int armorSellBelt;
         public int armorCostDeck;
         public int armorSellDeck;
+
+        private WarsCarrierCfg[] m_PlaneData;
+
+        /// <summary>A carrier's flight deck (from WarsCarrier); empty for a ship that carries no planes.</summary>
+        public WarsCarrierCfg[] planeData
+        {
+            get
+            {
+                if (m_PlaneData == null)
+                {
+                    System.Collections.Generic.List<WarsCarrierCfg> rows = CfgMgr.Instance.GetFromMultipleDic<WarsCarrierCfg>(CfgType.WarsCarrier, ID);
+                    m_PlaneData = rows == null ? new WarsCarrierCfg[0] : rows.ToArray();
+                }
+                return m_PlaneData;
+            }
+        }
     }
 }

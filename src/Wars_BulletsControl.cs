@@ -1,8 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// A shell or torpedo in flight.
+/// A shell or torpedo in flight, moved by NFL_BehaviourUpdateManager once it is registered there.
 /// </summary>
 public class Wars_BulletsControl : MonoBehaviour
 {
+    public virtual void BehaviourUpdate()
+    {
+    }
+
+    public virtual void BehaviourFixedUpdate()
+    {
+    }
+
+    public virtual void BehaviourLateUpdate()
+    {
+    }
 }

@@ -55,4 +55,16 @@ public static class Wars_Values
     {
         p_data = new PlayerData();
     }
+
+    /// <summary>A bundle's asset by name (read through ab_handler); null when there is none.</summary>
+    public static UnityEngine.Object LoadObject(LoadAssetType type, string name)
+    {
+        return ab_handler.LoadObject(type, name, false) as UnityEngine.Object;
+    }
+
+    /// <summary>The plane type's data from the plane table; null for an unknown id.</summary>
+    public static NFL_PlaneData PlaneInfo(int planeID)
+    {
+        return CfgMgr.Instance.GetFromUniqueDic<NFL_PlaneData>(CfgType.WarsPlane, planeID);
+    }
 }

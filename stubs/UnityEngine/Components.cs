@@ -213,7 +213,7 @@ namespace UnityEngine
 
         public bool isVisible
         {
-            get { return m_RendererEnabled && gameObject != null && gameObject.activeInHierarchy; }
+            get { return m_RendererEnabled && gameObject != null && gameObject.activeInHierarchy && LODGroup.Draws(this); }
         }
 
         // The mesh's box in local space; a unit cube unless the host sets it.
@@ -444,6 +444,46 @@ namespace UnityEngine
     public class LODGroup : Component
     {
         private LOD[] m_LODs = new LOD[0];
+        // Each renderer of a level, with its group, wherever the renderer is moved to.
+        private static readonly Dictionary<Renderer, LODGroup> s_Groups = new Dictionary<Renderer, LODGroup>();
+
+        /// <summary>The group's size in world units, from which its height on screen is taken.</summary>
+        public float size { get; set; } = 1f;
+
+        /// <summary>The level the main camera draws: the first whose transition height the group's
+        /// height on screen reaches; -1 when it is smaller than all (culled) or there is no camera.</summary>
+        public int CurrentLevel
+        {
+            get
+            {
+                Camera cam = Camera.main;
+                if (cam == null)
+                {
+                    return -1;
+                }
+                float distance = Vector3.Distance(cam.transform.position, transform.position);
+                float height = size / (2f * Mathf.Max(distance, 0.001f) * Mathf.Tan(cam.fieldOfView * 0.5f * Mathf.Deg2Rad));
+                for (int i = 0; i < m_LODs.Length; i++)
+                {
+                    if (height >= m_LODs[i].screenRelativeTransitionHeight)
+                    {
+                        return i;
+                    }
+                }
+                return -1;
+            }
+        }
+
+        internal static bool Draws(Renderer r)
+        {
+            LODGroup group;
+            if (!s_Groups.TryGetValue(r, out group) || group == null)
+            {
+                return true;
+            }
+            int level = group.CurrentLevel;
+            return level >= 0 && Array.IndexOf(group.m_LODs[level].renderers, r) >= 0;
+        }
 
         public int lodCount
         {
@@ -472,6 +512,10 @@ namespace UnityEngine
             {
                 Renderer[] r = lods[i].renderers;
                 m_LODs[i] = new LOD(lods[i].screenRelativeTransitionHeight, r == null ? new Renderer[0] : (Renderer[])r.Clone());
+                foreach (Renderer renderer in m_LODs[i].renderers)
+                {
+                    s_Groups[renderer] = this;
+                }
             }
         }
     }

@@ -1361,6 +1361,14 @@ namespace UnityEngine
                         Call(c, "LateUpdate");
                     }
                 }
+                // Rendering: each camera's scripts get OnPreCull before it draws.
+                foreach (Component c in live)
+                {
+                    if (Runs(c) && Started.Contains(c) && c.GetComponent<Camera>() != null)
+                    {
+                        Call(c, "OnPreCull");
+                    }
+                }
                 RunCoroutines(true);
                 Input.EndFrame();
             }

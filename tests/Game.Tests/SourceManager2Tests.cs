@@ -121,9 +121,10 @@ namespace Game.Tests
         {
             Wars_ShipLocalValue carrier = Make("Carrier", null, typeof(Wars_ShipLocalValue)).GetComponent<Wars_ShipLocalValue>();
             carrier.seatID = 5;
-            GameObject squad = Make("Squad", null, typeof(NFL_PlaneMovement));
+            Make("Formation", null, typeof(NFL_PlaneFormation)).tag = "PlaneFormation";
+            GameObject squad = Make("Squad", null, typeof(NFL_PlaneSquad));
             squad.transform.position = new Vector3(800, 100, 0);
-            carrier.FlyingSquads.Add(squad.GetComponent<NFL_PlaneMovement>());
+            carrier.FlyingSquads.Add(squad.GetComponent<NFL_PlaneSquad>());
 
             Engine.RunFrame(Frame);
             GameObject loop = PlayingCopies("Sound/Plane").Single();
