@@ -11,7 +11,8 @@ namespace Example
     /// The running game: starts the server stand-in at the address the game's settings name, loads
     /// the first scene, then reads the player's commands and prints what the screen shows.
     /// Commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE | wait SECONDS | show | quit;
-    /// and, as the server's side, give GOODSTYPE ID NUM (the player gains goods)
+    /// and, as the server's side, give GOODSTYPE ID NUM (the player gains goods) and dock N (the
+    /// player's dock selection)
     /// </summary>
     public static class Program
     {
@@ -149,8 +150,17 @@ namespace Example
                         new MsgClass.GoodsInfo { goodsType = (int)type, goodsID = int.Parse(g[1]), goodsNum = int.Parse(g[2]) },
                     });
                     break;
+                case "dock":
+                    // The server's side: the logged-in player's dock selection, the ship the next battle
+                    // forms with (dock 1 holds the carrier), e.g. "dock 1".
+                    lock (s_Server.Store.Sync)
+                    {
+                        s_Server.Store.FindPlayer(Wars_Values.p_data.id).DockSelected = int.Parse(parts[1]);
+                    }
+                    Wars_Values.p_data.dockSelected = int.Parse(parts[1]);
+                    break;
                 default:
-                    Console.WriteLine("commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE | wait SECONDS | show | give GOODSTYPE ID NUM | quit");
+                    Console.WriteLine("commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE | wait SECONDS | show | give GOODSTYPE ID NUM | dock N | quit");
                     return;
             }
             Wait(0.5f);

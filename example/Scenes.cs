@@ -434,6 +434,7 @@ namespace Example
             BuildBattleSea();
             BuildBattleShips();
             BuildBattleUI();
+            BattleCarrier.Build();
         }
 
         /// <summary>The sea, the scene hub and the safe zone's border.</summary>

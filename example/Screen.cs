@@ -43,6 +43,19 @@ namespace Example
                     ship.name, ship.trueSpeed, ship.transform.eulerAngles.y, ship.transform.position.x, ship.transform.position.z,
                     ship.objectSpeed, ship.turnAngle, ship.shootAngle, ship.faceAngle));
             }
+            if (ship != null)
+            {
+                // The squads in the air and on deck, and the ships the server reported hits on.
+                foreach (NFL_PlaneSquad squad in ship.FlyingSquads.Where(s => s.m_CurrentMoveType != NFL_PlaneSquad.MoveType.FinishLanding))
+                {
+                    sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "(air)    squad {0}: {1}, {2} planes, {3} weapons at ({4:0}, {5:0}, {6:0})",
+                        squad.sqID, squad.m_CurrentMoveType, squad.RemainPlanes, squad.RemainWeapons, squad.transform.position.x, squad.transform.position.y, squad.transform.position.z));
+                }
+                foreach (Wars_ShipLocalValue hit in Object.FindObjectsOfType<Wars_ShipLocalValue>().Where(s => s.HP >= 0))
+                {
+                    sb.AppendLine("(hit)    " + hit.name + ": HP " + hit.HP + (hit.sunk ? ", sunk" : ""));
+                }
+            }
             foreach (GameObject root in Engine.RootObjects.Where(g => g.activeInHierarchy && g.name != "AudioController"))
             {
                 Walk(root.transform, sb);

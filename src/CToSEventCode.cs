@@ -19,4 +19,13 @@ public enum CToSEventCode
     _2313 = 2313,
     /// <summary>The player's ship's speed and rudder orders (Req_ShipControl).</summary>
     CToS_ShipControl = 1122,
+    /// <summary>A carrier's squad gets ready on deck (Req_PlanePrepare).</summary>
+    CToS_PlanePrepare = 1131,
+    /// <summary>A squad's takeoff, landing and landing finished (Req_PlaneSquadAction).</summary>
+    CToS_PlaneTakeoff = 1132,
+    CToS_PlaneLanding = 1133,
+    CToS_PlaneLandingFinished = 1134,
+    /// <summary>A squad attacks a squad or drops on the sea (Req_PlaneAttack).</summary>
+    CToS_PlaneAttackAir = 1135,
+    CToS_PlaneAttackGround = 1136,
 }

@@ -23,4 +23,9 @@ public enum SToCEventCode
     StoC_BattleStart = 1121,
     /// <summary>A ship's orders, echoed to the battle's players (Ans_ShipControl).</summary>
     StoC_ShipControl = 1122,
+    /// <summary>A squad's state as the server keeps it (Ans_PlaneSquadStatus): the answer to the squad
+    /// requests but the attacks.</summary>
+    StoC_PlaneSquadStatus = 1131,
+    /// <summary>A squad's attack and what it hit (Ans_PlaneAttack).</summary>
+    StoC_PlaneAttack = 1132,
 }

@@ -34,6 +34,8 @@ public class Wars_ShipLocalValue : MonoBehaviour
 
     /// <summary>Whether this client sails the ship (and flies its squads).</summary>
     public bool isOwner;
+    /// <summary>Hit points the server last reported for the ship, -1 before its first hit.</summary>
+    public int HP = -1;
     public Vector3 ShipForward { get { return transform.forward; } }
 
     // A carrier's deck: its hangar animation, deck panel, the planes and weapons it carries (by slot)

@@ -24,6 +24,12 @@ namespace GameServerStandIn
             Register<Req_UpdatePlayerProgress>(CToSEventCode.PlayerUpdateProgress_2004, OnUpdatePlayerProgress);
             Register<Req_UseSkill>(CToSEventCode.CL_UseSkill, OnUseSkill);
             Register<Req_ShipControl>(CToSEventCode.CToS_ShipControl, OnShipControl);
+            Register<Req_PlanePrepare>(CToSEventCode.CToS_PlanePrepare, OnPlanePrepare);
+            Register<Req_PlaneSquadAction>(CToSEventCode.CToS_PlaneTakeoff, OnPlaneTakeoff);
+            Register<Req_PlaneSquadAction>(CToSEventCode.CToS_PlaneLanding, OnPlaneLanding);
+            Register<Req_PlaneSquadAction>(CToSEventCode.CToS_PlaneLandingFinished, OnPlaneLandingFinished);
+            Register<Req_PlaneAttack>(CToSEventCode.CToS_PlaneAttackAir, OnPlaneAttackAir);
+            Register<Req_PlaneAttack>(CToSEventCode.CToS_PlaneAttackGround, OnPlaneAttackGround);
         }
 
         /// <summary>Adds the handler of a request whose body maps onto T; with needsLogin the request is

@@ -25,8 +25,8 @@ namespace GameServerStandIn
         /// <summary>Unix seconds of the last win, 0 for none.</summary>
         public long LastWinTime;
         public int DockSelected;
-        /// <summary>A new player's fleet: one destroyer in dock 0.</summary>
-        public List<ShipState> Ships = new List<ShipState> { new ShipState { ShipClass = 101, Displacement = 1400, Armor = new[] { 100, 100, 100, 60, 60, 60 } } };
+        /// <summary>A new player's fleet: a destroyer in dock 0 and a carrier (with its planes) in dock 1.</summary>
+        public List<ShipState> Ships = new List<ShipState> { new ShipState { ShipClass = 101, Displacement = 1400, Armor = new[] { 100, 100, 100, 60, 60, 60 } }, new ShipState { ShipClass = 201, Displacement = 2400, Armor = new[] { 80, 80, 80, 40, 40, 40 } } };
         /// <summary>Whether the player waits for a battle.</summary>
         public bool InMatchmaking;
         /// <summary>The server whose battle the player was last in, 0 for none.</summary>

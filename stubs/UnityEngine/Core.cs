@@ -336,6 +336,23 @@ namespace UnityEngine
             {
                 return null;
             }
+            // A [Serializable] class or struct of the game's is serialized by value: the copy gets its
+            // own instance, with its fields copied as a component's are.
+            Type vt = value == null ? null : value.GetType();
+            if (vt != null && vt.IsDefined(typeof(SerializableAttribute), false) && vt.Assembly != typeof(object).Assembly
+                && vt.Assembly != typeof(Object).Assembly && !vt.IsEnum && !(value is Delegate))
+            {
+                object copy = vt.IsValueType ? value : (vt.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(vt, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt));
+                foreach (FieldInfo f in vt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (Serialized(f, false))
+                    {
+                        f.SetValue(copy, Remap(f.GetValue(value), map, false));
+                    }
+                }
+                return copy;
+            }
             return value;
         }
     }
