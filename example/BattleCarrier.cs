@@ -219,7 +219,7 @@ namespace Example
                     WaitingPos = slots,
                     HangarTakeoffPrepare = new[] { Node(0f, 10f, 16f), Node(0f, 10f, 20f, 1) },
                     TakeOffPos = new[] { Node(0f, 10f, 60f), Node(0f, 10f, 60f, 1) },
-                    TakeoffDelay = 3f,
+                    TakeoffDelay = 1.5f,
                     TakeoffSpeed = 330f,
                 };
             }
@@ -238,7 +238,7 @@ namespace Example
                 new NFL_PlaneSetup.StageData { AnimateData = new[] { new NFL_PlaneSetup.StageAnimateData() } },
             };
             setup.PlaneRotateSpeed = 180f;
-            setup.PlaneTranslateSpeed = 8f;
+            setup.PlaneTranslateSpeed = 12f;
             setup.MinLandingDistance = 30f;
             NFL_HangerAnimation hangar = deck.AddComponent<NFL_HangerAnimation>();
             hangar.shipValue = ship;
