@@ -171,14 +171,22 @@ namespace Example
             return go;
         }
 
-        /// <summary>Two levels of detail: the full hull near, a simple one far, none beyond.</summary>
+        /// <summary>Two levels of detail, hull and bridge: the full ones near, simple ones far, none
+        /// beyond.</summary>
         private static void Lods(Wars_ShipLocalValue ship)
         {
-            Renderer near = Part("Hull_LOD0", ship.transform, Vector3.zero, typeof(MeshRenderer)).GetComponent<Renderer>();
-            Renderer far = Part("Hull_LOD1", ship.transform, Vector3.zero, typeof(MeshRenderer)).GetComponent<Renderer>();
+            LOD[] levels = new LOD[2];
+            for (int i = 0; i < levels.Length; i++)
+            {
+                levels[i] = new LOD(i == 0 ? 0.3f : 0.03f, new[]
+                {
+                    Part("Hull_LOD" + i, ship.transform, Vector3.zero, typeof(MeshRenderer)).GetComponent<Renderer>(),
+                    Part("Bridge_LOD" + i, ship.transform, new Vector3(0f, 8f, 0f), typeof(MeshRenderer)).GetComponent<Renderer>(),
+                });
+            }
             LODGroup group = ship.gameObject.AddComponent<LODGroup>();
             group.size = 100f;
-            group.SetLODs(new[] { new LOD(0.3f, new[] { near }), new LOD(0.03f, new[] { far }) });
+            group.SetLODs(levels);
             ship.gameObject.AddComponent<NFL_MovingObjectLodHandler>().InitializeLodHandler(group);
         }
 
