@@ -113,7 +113,7 @@ namespace Example
             {
                 Category("Music", "login_interface", "Menu_bgm", "Tran_ MainSceneToMatchWaiting01"),
                 Category("2D", "Click2", "Amb_port0", "Amb_sea0", "Amb_wind_normal", "Amb_sea_level0",
-                    "UI_Armor_bonus", "UI_Armor_reduction", "UI_Open_box", "UI_Close_box", "New_Function",
+                    "UI_Armor_bonus", "UI_Armor_reduction", "UI_Open_box", "UI_Close_box", "New_Function", "UI_luff0",
                     "Acceleration_loading", "Super_detection", "Precision_shooting", "Pull_cigarette", "Spin", "Torpedo_loading"),
                 Category("3D", "Amb_The_flight_of_plane"),
             };
@@ -449,10 +449,10 @@ namespace Example
 
             new GameObject("SceneManager").AddComponent<NFLSceneManager>();
 
-            // The safe zone: a border mesh centred between the two fleets.
+            // The safe zone: a border mesh centred between the two fleets' starting lines (z 0 and 2000).
             GameObject zone = new GameObject("SafeZone");
             zone.SetActive(false);
-            zone.transform.position = new Vector3(0f, 0f, GameServerStandIn.GameRequestHandlers.TeamDistance / 2f);
+            zone.transform.position = new Vector3(0f, 0f, 1000f);
             zone.transform.localScale = new Vector3(4000f, 1f, 4000f);
             zone.AddComponent<MeshRenderer>().enabled = false;
             zone.AddComponent<ProcessBorderVisible>();
@@ -499,7 +499,7 @@ namespace Example
             Transform r = root.transform;
 
             GameObject targeting = UI("TargetingSystem", r, true);
-            targeting.AddComponent<TargetingSystem>();
+            targeting.AddComponent<TargetingSystem>().m_AutoAimBtn = Button("AutoAim", r, "Auto aim");
 
             MinimapPanel minimap = UI("MinimapPanel", r, false).AddComponent<MinimapPanel>();
             Label("Title", minimap.transform, "Map");
@@ -526,6 +526,7 @@ namespace Example
             ShipOperateType2 wheel = schemes[2].AddComponent<ShipOperateType2>();
             RectTransform drag = (RectTransform)UI("DragRegion", schemes[2].transform, true, typeof(Image)).transform;
             drag.sizeDelta = new Vector2(200f, 200f);
+            Label("Text", drag, "Wheel: drag to steer");
             SetField(wheel, "m_DragRegionTrans", drag);
             SetField(wheel, "m_ImageTrans", UI("Wheel", schemes[2].transform, true, typeof(Image)).transform);
             SetField(wheel, "m_BlueImageTrans", UI("CameraHeading", schemes[2].transform, true, typeof(Image)).transform);
