@@ -69,6 +69,10 @@ namespace Game.Tests
             Assert.Equal(4, squad.RemainWeapons);
             RunUntil(() => squad.CheckReadyToTakeoff(), 5, "the squad ready");
             RunUntil(() => squad.m_allplanes.All(p => p.Plane.m_currentStage == NFL_PlaneAnimation.PlaneStage.Prepare), 30, "the planes at their waiting slots");
+            Run(1.5f);
+            NFL_PlaneSetup model = squad.m_allplanes[3].Plane.PlaneElement;
+            Assert.Equal(0f, model.AnimatedParts[0].AnimatedPart.transform.localEulerAngles.z, 2);
+            Assert.True(model.PropellorBlur.gameObject.activeSelf);
 
             Click("UIManager/LaunchPanel/Takeoff");
             RunUntil(() => squad.m_CurrentMoveType == MoveType.EscortTarget, 60, "every plane off the deck");
@@ -90,7 +94,10 @@ namespace Game.Tests
             NFLSceneManager.RequestPlaneSquadLanding(Player.seatID, 0, 5);
             Until(() => !squad._cmdSend, "the refusal");
 
-            RunUntil(() => squad.m_CurrentMoveType == MoveType.FinishLanding, 300, "the squad landed");
+            RunUntil(() => Player.RunwayLanding[0], 200, "the landing granted");
+            Engine.RunFrame(Frame);
+            Assert.Equal(NFL_HangerAnimation.CarrierStage.Working, Player.HangerAnimationManager.CurrentStage);
+            RunUntil(() => squad.m_CurrentMoveType == MoveType.FinishLanding, 200, "the squad landed");
             Assert.Equal(8, Player.RemainPlaneCount[0]);
             Assert.False(Player.RunwayLanding[0]);
             Assert.Null(squad.m_allplanes);
