@@ -269,7 +269,7 @@ namespace Example
             System.Action show = () =>
             {
                 NFL_PlaneData plane = carrier.CarriedPlaneData[slot];
-                choice.text = plane.name + " x" + count + " (" + carrier.RemainPlaneCount[slot] + " on board)";
+                choice.text = plane.name + " x" + count;
                 if (EventClass.OnPlaneCountCallback != null)
                 {
                     EventClass.OnPlaneCountCallback(plane.PlaneID, count);
