@@ -647,6 +647,7 @@ namespace Example
             BuildBattleShips();
             BuildBattleUI();
             BattleSkills.Build(NFLSceneManager.player, UIManager.ins.transform, BattleSkills.ShipSkills);
+            BattleCarrier.Build();
         }
 
         /// <summary>The sea, the scene hub and the safe zone's border.</summary>

@@ -21,5 +21,10 @@ namespace NFLCfg
         WarsDraw,
         WarsRandomPackageGoods,
         WarsStore,
+        WarsPlane,
+        WarsPlaneWeapon,
+        WarsCarrier,
+        WarsCarrierRunway,
+        WarsCarrierHanger,
     }
 }

@@ -14,6 +14,22 @@ namespace NFLCfg
         public int armorSellBelt;
         public int armorCostDeck;
         public int armorSellDeck;
+
+        private WarsCarrierCfg[] m_PlaneData;
+
+        /// <summary>A carrier's flight deck (from WarsCarrier); empty for a ship that carries no planes.</summary>
+        public WarsCarrierCfg[] planeData
+        {
+            get
+            {
+                if (m_PlaneData == null)
+                {
+                    System.Collections.Generic.List<WarsCarrierCfg> rows = CfgMgr.Instance.GetFromMultipleDic<WarsCarrierCfg>(CfgType.WarsCarrier, ID);
+                    m_PlaneData = rows == null ? new WarsCarrierCfg[0] : rows.ToArray();
+                }
+                return m_PlaneData;
+            }
+        }
         /// <summary>Top speed (world units per second), rudder turn at top speed (degrees per second)
         /// and gun range (km).</summary>
         public float maxSpeed;

@@ -24,6 +24,7 @@ public class Wars_ShipManager : MonoBehaviour
     private void Awake()
     {
         m_Ship = GetComponent<Wars_ShipLocalValue>();
+        NFL_BehaviourUpdateManager.RegisterShipUpdate(this);
     }
 
     /// <summary>The orders the server passed on for this ship.</summary>
@@ -33,7 +34,7 @@ public class Wars_ShipManager : MonoBehaviour
         m_OrderTurn = Mathf.Clamp(turnAngle, -1f, 1f);
     }
 
-    private void Update()
+    public void BehaviourUpdate()
     {
         if (m_Ship == NFLSceneManager.player)
         {
@@ -58,6 +59,14 @@ public class Wars_ShipManager : MonoBehaviour
             transform.eulerAngles = new Vector3(0f, transform.eulerAngles.y + turn, 0f);
         }
         transform.position += transform.forward * (m_Ship.trueSpeed * Time.deltaTime);
+    }
+
+    public void BehaviourFixedUpdate()
+    {
+    }
+
+    public void BehaviourLateUpdate()
+    {
     }
 
     private void SendOrders()

@@ -124,6 +124,7 @@ namespace Game.Tests
         {
             Wars_ShipLocalValue carrier = Make("Carrier", null, typeof(Wars_ShipLocalValue)).GetComponent<Wars_ShipLocalValue>();
             carrier.seatID = 7;
+            Make("Formation", null, typeof(NFL_PlaneFormation)).tag = "PlaneFormation";
             GameObject squad = Make("Squad", null, typeof(NFL_PlaneSquad));
             squad.transform.position = new Vector3(1000, 100, 0);
             carrier.FlyingSquads.Add(squad.GetComponent<NFL_PlaneSquad>());
