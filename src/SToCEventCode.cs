@@ -15,10 +15,18 @@ public enum SToCEventCode
     StoC_EnterBattle = 1104,
     StoC_LeaveBattle = 1105,
     TransRank = 1411,
-    BreakOfficerLv = 1412,
+    /// <summary>The level-break answer (Ans_BreakOfficerLv) under both its names.</summary>
+    BreakOfficerLv = 2315,
     _2315 = 2315,
     /// <summary>The server formed the battle (Ans_BattleStart).</summary>
     StoC_BattleStart = 1121,
     /// <summary>A ship's orders, echoed to the battle's players (Ans_ShipControl).</summary>
     StoC_ShipControl = 1122,
+    /// <summary>The player's officers, items, tickets or silver changed (Ans_OfficerInfoChg).</summary>
+    OfficerInfoChg = 1413,
+    /// <summary>Answers to CToSEventCode._2309 and _2313 (Ans_NormalReturn).</summary>
+    ModifyOfficer = 1414,
+    UpOfficer = 1415,
+    /// <summary>Answer to Draw_Req (Ans_Draw).</summary>
+    Draw_Ans = 1302,
 }
