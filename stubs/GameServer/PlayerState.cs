@@ -48,6 +48,8 @@ namespace GameServerStandIn
         public Dictionary<int, int> Items = new Dictionary<int, int> { { 5001, 3 } };
         /// <summary>Recruit tickets by draw type: two normal ones.</summary>
         public Dictionary<int, int> Tickets = new Dictionary<int, int> { { 1, 2 } };
+        /// <summary>When each skill (by skill ID) may be used again.</summary>
+        public Dictionary<int, DateTime> SkillReadyTime = new Dictionary<int, DateTime>();
     }
 
     /// <summary>
