@@ -12,7 +12,7 @@ namespace Example
     /// the first scene, then reads the player's commands and prints what the screen shows.
     /// Commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] (held) | look DX DY (the
     /// mouse dragged over the sea) | drag PATH DX DY (a finger dragged from the object) | wait SECONDS | show | quit;
-    /// and, as the server's side, give GOODSTYPE ID NUM (the player gains goods)
+    /// and, as the server's side, give GOODSTYPE ID NUM (the player gains goods), hit SEAT SEAT DAMAGE (a ship of the battle hits another)
     /// </summary>
     public static class Program
     {
@@ -210,8 +210,18 @@ namespace Example
                         new MsgClass.GoodsInfo { goodsType = (int)type, goodsID = int.Parse(g[1]), goodsNum = int.Parse(g[2]) },
                     });
                     break;
+                case "hit":
+                    // The server's side: in the player's battle the ship in one seat hits another, e.g.
+                    // "hit 0 5 4000" (the player sits in seat 0; odd seats are the enemies).
+                    string[] h = line.Split(' ');
+                    GameServerStandIn.PlayerState me = s_Server.FindPlayer(Wars_Values.p_data.id);
+                    if (me == null || me.Battle == null || !s_Server.Handlers.HitShip(s_Server, me.Battle, int.Parse(h[1]), int.Parse(h[2]), int.Parse(h[3])))
+                    {
+                        Console.WriteLine("no such hit in a battle");
+                    }
+                    break;
                 default:
-                    Console.WriteLine("commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] | look DX DY | drag PATH DX DY | wait SECONDS | show | give GOODSTYPE ID NUM | quit");
+                    Console.WriteLine("commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] | look DX DY | drag PATH DX DY | wait SECONDS | show | give GOODSTYPE ID NUM | hit SEAT SEAT DAMAGE | quit");
                     return;
             }
             Wait(0.5f);

@@ -436,6 +436,7 @@ namespace Example
             BuildBattleShips();
             BuildBattleUI();
             BattleSkills.Build(NFLSceneManager.player, UIManager.ins.transform, BattleSkills.ShipSkills);
+            BattleResults.Build(UIManager.ins.transform);
         }
 
         /// <summary>The sea, the scene hub and the safe zone's border.</summary>
@@ -464,7 +465,7 @@ namespace Example
         /// player and the observed ship. All are lockable targets.</summary>
         private static void BuildBattleShips()
         {
-            foreach (MsgClass.BattlePlayerInfo info in Wars_Values.CombatData.psInfoList)
+            foreach (MsgClass.Ans_PlayerBattleInfo info in Wars_Values.CombatData.psInfoList)
             {
                 GameObject go = new GameObject(info.playerName);
                 go.SetActive(false);
@@ -473,7 +474,7 @@ namespace Example
                 Wars_ShipLocalValue ship = go.AddComponent<Wars_ShipLocalValue>();
                 ship.seatID = info.seatID;
                 ship.playerTeam = info.team;
-                ship.shipData = NFLCfg.CfgMgr.Instance.GetFromUniqueDic<NFLCfg.WarsShipCfg>(NFLCfg.CfgType.WarsShip, info.shipClass);
+                ship.shipData = NFLCfg.CfgMgr.Instance.GetFromUniqueDic<NFLCfg.WarsShipCfg>(NFLCfg.CfgType.WarsShip, info.shipInfo.shipClass);
                 go.AddComponent<Wars_ShipManager>();
                 for (int i = 0; i < 2; i++)
                 {

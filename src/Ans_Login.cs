@@ -14,6 +14,7 @@ namespace MsgClass
         public int level;
         public int moneyG;
         public int moneyN;
+        public int medal;
         public long lastWinTime;
         public int dockSelected;
         public System.Collections.Generic.List<ShipInfo> ships;

@@ -21,5 +21,10 @@ namespace NFLCfg
         WarsDraw,
         WarsRandomPackageGoods,
         WarsStore,
+        Money,
+        WarsItem,
+        WarsMission,
+        WarsMultiPvp,
+        WarsWinCondition,
     }
 }

@@ -109,4 +109,24 @@ public class CommonFunc : Singleton<CommonFunc>
     {
         return Mathf.Atan2(to.x - from.x, to.z - from.z) * Mathf.Rad2Deg;
     }
+
+    /// <summary>A name that fits a result row: longer than 10 characters, it is cut to 8 and "..".</summary>
+    public string GetShortName(string name)
+    {
+        return name.Length <= 10 ? name : name.Substring(0, 8) + "..";
+    }
+
+    /// <summary>The win condition as the player reads it; a time limit is told in minutes.</summary>
+    public string GetWinConditionStr(NFLCfg.WarsWinConditionCfg cfg)
+    {
+        return GamePlayUtility.StringReplaceDigit(cfg.TextID, (cfg.Value / 60).ToString());
+    }
+
+    /// <summary>A copy just put under its parent sits at the parent's origin, unturned and unscaled.</summary>
+    public void NormalizeTrans(RectTransform trans)
+    {
+        trans.localPosition = Vector3.zero;
+        trans.localRotation = Quaternion.identity;
+        trans.localScale = Vector3.one;
+    }
 }

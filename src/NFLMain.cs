@@ -18,6 +18,7 @@ public class NFLMain : MonoBehaviour
         EventClass.AddListener(SToCEventCode.MsgAns_Login, _receiveLogin);
         EventClass.AddListener(SToCEventCode.StoC_BattleStart, _receiveBattleStart);
         EventClass.AddListener(SToCEventCode.OfficerInfoChg, _receiveOfficerInfoChg);
+        EventClass.AddListener(SToCEventCode.StoC_PlayerBattleInfo, ReceiveDataHandler.ReceivePlayerBattleInfo);
     }
 
     private void OnDestroy()
@@ -25,12 +26,14 @@ public class NFLMain : MonoBehaviour
         EventClass.RemoveListener(SToCEventCode.MsgAns_Login, _receiveLogin);
         EventClass.RemoveListener(SToCEventCode.StoC_BattleStart, _receiveBattleStart);
         EventClass.RemoveListener(SToCEventCode.OfficerInfoChg, _receiveOfficerInfoChg);
+        EventClass.RemoveListener(SToCEventCode.StoC_PlayerBattleInfo, ReceiveDataHandler.ReceivePlayerBattleInfo);
     }
 
     /// <summary>The server formed the battle: its data is kept and the battle's scene loads.</summary>
     private void _receiveBattleStart(SessionData sd)
     {
         Wars_Values.CombatData = sd.getData<MsgClass.Ans_BattleStart>();
+        ReceiveDataHandler.SetBattleStart(Wars_Values.CombatData);
         Wars_Values.isInMap = false;
         Wars_Values.currentMapType = BattleMapType.Ship;
         ChangeScenePanel.ChangeScene("BattleMap01");
@@ -72,6 +75,7 @@ public class NFLMain : MonoBehaviour
         p.SetLevel(msg.level);
         p.p_moneyG = msg.moneyG;
         p.p_moneyN = msg.moneyN;
+        p.p_Medal = msg.medal;
         p.lastWinTime = msg.lastWinTime;
         p.dockSelected = msg.dockSelected;
         p.p_ships.Clear();

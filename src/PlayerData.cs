@@ -21,6 +21,7 @@ public class PlayerData
     public int p_level;
     public int p_moneyG;
     public int p_moneyN;
+    public int p_Medal;
     /// <summary>Unix seconds of the last win; 0 or less when there is none.</summary>
     public long lastWinTime;
     public List<PLAYERSHIP> p_ships = new List<PLAYERSHIP>();

@@ -18,6 +18,7 @@ public class ResultMemberItem : MonoBehaviour
     public Text m_LeftNum;
     public Text m_LeftPlayerName;
     public Text m_LeftShipTypeName;
+    public Image m_LeftShipIcon;
     public Text m_LeftHurtValue;
     public Text m_LeftKill;
     public Text m_LeftScore;
@@ -28,6 +29,7 @@ public class ResultMemberItem : MonoBehaviour
     public Text m_RightNum;
     public Text m_RightPlayerName;
     public Text m_RightShipTypeNme;
+    public Image m_RightShipIcon;
     public Text m_RightHurtValue;
     public Text m_RightKill;
     public Text m_RightScore;
@@ -77,6 +79,7 @@ public class ResultMemberItem : MonoBehaviour
             m_LeftObj.SetActive(true);
             m_LeftPlayerName.text = Singleton<CommonFunc>.Instance.GetShortName(playerName);
             m_LeftShipTypeName.text = Singleton<CommonFunc>.Instance.GetShortName(Wars_Values.ShipInfo(info.startInfo.shipInfo.shipClass).objectName);
+            m_LeftShipIcon.sprite = m_ShipTypesImageList[shipType - 1].sprite;
             m_LeftHurtValue.text = damageToken.ToString();
             m_LeftKill.text = shipSunk.ToString() + "/" + beSunked.ToString();
             // Mission mode shows "--" in place of the battle grade, since no grade is ranked
@@ -127,6 +130,7 @@ public class ResultMemberItem : MonoBehaviour
             m_RightObj.SetActive(true);
             m_RightPlayerName.text = Singleton<CommonFunc>.Instance.GetShortName(playerName);
             m_RightShipTypeNme.text = Singleton<CommonFunc>.Instance.GetShortName(Wars_Values.ShipInfo(info.startInfo.shipInfo.shipClass).objectName);
+            m_RightShipIcon.sprite = m_ShipTypesImageList[shipType - 1].sprite;
             m_RightHurtValue.text = damageToken.ToString();
             m_RightKill.text = shipSunk.ToString() + "/" + beSunked.ToString();
             if (isMission)

@@ -31,4 +31,8 @@ public enum SToCEventCode
     UpOfficer = 1415,
     /// <summary>Answer to Draw_Req (Ans_Draw).</summary>
     Draw_Ans = 1302,
+    /// <summary>A ship's battle data changed (Ans_PlayerBattleInfo).</summary>
+    StoC_PlayerBattleInfo = 1141,
+    /// <summary>The battle ended (Ans_BattleOver).</summary>
+    StoC_BattleOver = 1142,
 }

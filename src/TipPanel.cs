@@ -11,6 +11,7 @@ public class TipPanel : BaseUIClass
 
     public Text m_NameText;
     public Text m_DescText;
+    public RawImage m_Icon;
 
     private void Awake()
     {
@@ -30,6 +31,16 @@ public class TipPanel : BaseUIClass
     {
         m_NameText.text = skill.SkillName;
         m_DescText.text = skill.SkillDesc;
+        transform.position = item.position;
+        SetVisible(true);
+    }
+
+    /// <summary>Shows an item's name, description and icon at the item.</summary>
+    public void SetItemInfo(string name, string desc, string icon, RectTransform item)
+    {
+        m_NameText.text = name;
+        m_DescText.text = desc;
+        m_Icon.texture = GamePlayUtility.LoadIcon(GamePlayUtility.LoadIconType.Item, icon);
         transform.position = item.position;
         SetVisible(true);
     }

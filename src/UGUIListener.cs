@@ -15,6 +15,14 @@ public class UGUIListener : MonoBehaviour, IPointerClickHandler, IPointerDownHan
     public VoidDelegate onUp;
     public VoidDelegate onEnter;
     public VoidDelegate onExit;
+    /// <summary>The pointer stayed down LongPressSeconds; onLongPressUp when it then comes up.</summary>
+    public VoidDelegate onLongPress;
+    public VoidDelegate onLongPressUp;
+
+    public const float LongPressSeconds = 0.5f;
+    private bool m_IsPressed;
+    private bool m_IsLongPressed;
+    private float m_PressTime;
 
     public delegate void PointerDataDelegate(GameObject go, PointerEventData data);
 
@@ -50,6 +58,8 @@ public class UGUIListener : MonoBehaviour, IPointerClickHandler, IPointerDownHan
 
     public void OnPointerDown(PointerEventData eventData)
     {
+        m_IsPressed = true;
+        m_PressTime = Time.time;
         if (onDown != null)
         {
             onDown(gameObject);
@@ -62,6 +72,15 @@ public class UGUIListener : MonoBehaviour, IPointerClickHandler, IPointerDownHan
 
     public void OnPointerUp(PointerEventData eventData)
     {
+        m_IsPressed = false;
+        if (m_IsLongPressed)
+        {
+            m_IsLongPressed = false;
+            if (onLongPressUp != null)
+            {
+                onLongPressUp(gameObject);
+            }
+        }
         if (onUp != null)
         {
             onUp(gameObject);
@@ -69,6 +88,18 @@ public class UGUIListener : MonoBehaviour, IPointerClickHandler, IPointerDownHan
         if (onUpData != null)
         {
             onUpData(gameObject, eventData);
+        }
+    }
+
+    private void Update()
+    {
+        if (m_IsPressed && !m_IsLongPressed && Time.time - m_PressTime >= LongPressSeconds)
+        {
+            m_IsLongPressed = true;
+            if (onLongPress != null)
+            {
+                onLongPress(gameObject);
+            }
         }
     }
 

@@ -21,6 +21,7 @@ namespace NFLCfg
         public List<float> Property;
         public List<float> GrowUpRate;
         public List<int> SkillID;
+        public string MiniIconID;
 
         private WarsOfficerInfo m_OfficerData;
 

@@ -38,6 +38,7 @@ namespace NFLCfg
         public List<float> Property = new List<float>();
         public List<float> GrowUpRate = new List<float>();
         public List<int> SkillID = new List<int>();
+        public string MiniIconID;
 
         /// <summary>
         /// Takes the config officer's data and the given state; an unknown config officer leaves
@@ -63,6 +64,7 @@ namespace NFLCfg
             Property = cfg.Property;
             GrowUpRate = cfg.GrowUpRate;
             SkillID = cfg.SkillID;
+            MiniIconID = cfg.MiniIconID;
             ServerID = serverID;
             Lv = lv;
             Exp = exp;

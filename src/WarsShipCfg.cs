@@ -40,5 +40,7 @@ namespace NFLCfg
         public float zoom_MaxHeight;
         public float zoom_MinRadius;
         public float zoom_MaxRadius;
+        /// <summary>The ship type, from 1 (destroyer, cruiser ...).</summary>
+        public int Type;
     }
 }

@@ -8,6 +8,8 @@ public class Wars_ObjectData
     public string objectName;
     public WarsShipCfg[] shipData;
     public CommonType commonType;
+    /// <summary>The ship type, from 1.</summary>
+    public int type;
 
     public enum CommonType
     {

@@ -40,7 +40,7 @@ public static class Wars_Values
     public static Wars_ObjectData ShipInfo(int shipClass)
     {
         WarsShipCfg row = CfgMgr.Instance.GetFromUniqueDic<WarsShipCfg>(CfgType.WarsShip, shipClass);
-        return row == null ? null : new Wars_ObjectData { objectName = row.Name, shipData = new[] { row } };
+        return row == null ? null : new Wars_ObjectData { objectName = row.Name, shipData = new[] { row }, type = row.Type };
     }
 
     private static Dictionary<int, string> _typesShipNameDic;

@@ -12,5 +12,8 @@ namespace GameServerStandIn
     {
         public Ans_BattleStart Info;
         public readonly Dictionary<ClientSession, int> SeatOf = new Dictionary<ClientSession, int>();
+        /// <summary>What each seat's ship has left before it sinks; whether the battle has ended.</summary>
+        public int[] Health;
+        public bool IsOver;
     }
 }

@@ -47,13 +47,13 @@ namespace GameServerStandIn
                     ClientSession human = seat < players.Count ? players[seat] : null;
                     int team = seat % 2;
                     int rank = seat / 2;
-                    BattlePlayerInfo ship = new BattlePlayerInfo
+                    Ans_PlayerBattleInfo ship = new Ans_PlayerBattleInfo
                     {
                         seatID = seat,
                         team = team,
                         playerID = human == null ? 0 : human.Player.PlayerID,
                         playerName = human == null ? "Ship " + (seat + 1) : human.Player.Name,
-                        shipClass = human == null ? ServerShipClass : human.Player.Ships[human.Player.DockSelected].ShipClass,
+                        shipInfo = new ShipInfo { shipClass = human == null ? ServerShipClass : human.Player.Ships[human.Player.DockSelected].ShipClass },
                         posX = (rank - (PlayersPerBattle / 2 - 1) / 2f) * ShipSpacing,
                         posZ = team * TeamDistance,
                         rotY = team * 180,
@@ -69,6 +69,7 @@ namespace GameServerStandIn
                 }
             }
             session.Hub.WriteLog("server " + session.Server.ServerID + ": battle " + battleID + " formed with " + battle.SeatOf.Count + " player(s)");
+            StartBattleClock(session.Hub, battle);
             foreach (ClientSession human in battle.SeatOf.Keys)
             {
                 human.Send(SToCEventCode.StoC_BattleStart, battle.Info);

@@ -112,6 +112,7 @@ namespace GameServerStandIn
                         level = player.Level,
                         moneyG = player.Gold,
                         moneyN = player.Silver,
+                        medal = player.Medal,
                         lastWinTime = player.LastWinTime,
                         dockSelected = player.DockSelected,
                         ships = player.Ships.ConvertAll(ShipOf),

@@ -22,6 +22,9 @@ namespace GameServerStandIn
         public int Level = StartLevel;
         public int Gold = StartGold;
         public int Silver = StartSilver;
+        /// <summary>Medals and exp won in battles.</summary>
+        public int Medal;
+        public int Exp;
         /// <summary>Unix seconds of the last win, 0 for none.</summary>
         public long LastWinTime;
         public int DockSelected;
