@@ -14,7 +14,7 @@ namespace Example
         public static void Build(Transform uiRoot)
         {
             new GameObject("SceneManage").AddComponent<Wars_SceneManage>();
-            Transform prefabs = Scenes.UI("ResultPrefabs", null, false).transform;
+            Transform prefabs = s_Prefabs = Scenes.UI("ResultPrefabs", null, false).transform;
             Sprite[] shipTypes = { Sprite("ShipType_Destroyer"), Sprite("ShipType_Cruiser") };
 
             Scenes.Button("Statistics", uiRoot, "Scoreboard (Tab)").AddComponent<BattleStatisticsBtn>();
@@ -52,6 +52,8 @@ namespace Example
             result.SetVisible(false);
         }
 
+        private static Transform s_Prefabs;
+
         private static Sprite Sprite(string name)
         {
             return Resources.Load<Sprite>("UI/" + name);
@@ -61,7 +63,7 @@ namespace Example
         {
             return System.Array.ConvertAll(sprites, s =>
             {
-                Image image = new GameObject(s.name, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+                Image image = Icon(s.name, s_Prefabs);
                 image.sprite = s;
                 return image;
             });

@@ -100,6 +100,12 @@ namespace Example
             }
             Engine.RunFrame(Frame);
             Wait(seconds);
+            if (seconds > 0f)
+            {
+                // What a long press shows lasts only while the finger is down.
+                Console.WriteLine("(still held)");
+                Console.WriteLine(ScreenText.Describe());
+            }
             bool clicked = Engine.Click(target);
             Input.ReleaseKey(KeyCode.Mouse0);
             Engine.RunFrame(Frame);

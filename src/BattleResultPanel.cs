@@ -105,6 +105,7 @@ public class BattleResultPanel : BaseUIClass
         for (int i = 0; i < count; i++)
         {
             GameObject item = (GameObject)GameObject.Instantiate(prefab);
+            item.name = prefab.name + i;
             item.transform.SetParent(grid);
             Singleton<CommonFunc>.Instance.NormalizeTrans(item.GetComponent<RectTransform>());
             item.SetActive(true);
