@@ -66,11 +66,11 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// A ship hits another of the other team: the damage it deals (no more than the target has
+        /// A ship afloat hits one of the other team: the damage it deals (no more than the target has
         /// left) counts to its damage, a target brought to 0 sinks (a sinking for the shooter, a death
         /// for the target), both grades follow, and every player of the battle is told. The battle ends
         /// when the target's team has no ship afloat. False when the hit cannot be: the battle is over,
-        /// a seat is unknown, the ships are of one team or the target has sunk.
+        /// a seat is unknown, the ships are of one team or either has sunk.
         /// </summary>
         public bool HitShip(GameServer hub, BattleState battle, int fromSeat, int toSeat, int damage)
         {
@@ -81,7 +81,7 @@ namespace GameServerStandIn
             lock (battle)
             {
                 if (battle.IsOver || fromSeat < 0 || toSeat < 0 || fromSeat >= ships.Count || toSeat >= ships.Count
-                    || ships[fromSeat].team == ships[toSeat].team || battle.Health[toSeat] <= 0 || damage <= 0)
+                    || ships[fromSeat].team == ships[toSeat].team || battle.Health[fromSeat] <= 0 || battle.Health[toSeat] <= 0 || damage <= 0)
                 {
                     return false;
                 }
