@@ -22,6 +22,7 @@ namespace GameServerStandIn
             Register<Req_EnterBattle>(CToSEventCode.CToS_EnterBattle, OnEnterBattle);
             Register<Req_LeaveBattle>(CToSEventCode.CToS_LeaveBattle, OnLeaveBattle);
             Register<Req_UpdatePlayerProgress>(CToSEventCode.PlayerUpdateProgress_2004, OnUpdatePlayerProgress);
+            Register<Req_UseSkill>(CToSEventCode.CL_UseSkill, OnUseSkill);
             Register<Req_ShipControl>(CToSEventCode.CToS_ShipControl, OnShipControl);
         }
 

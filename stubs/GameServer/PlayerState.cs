@@ -34,6 +34,8 @@ namespace GameServerStandIn
         /// <summary>The battle the player is in, null for none.</summary>
         public BattleState Battle;
         public DateTime CreateTime;
+        /// <summary>When each skill (by skill ID) may be used again.</summary>
+        public Dictionary<int, DateTime> SkillReadyTime = new Dictionary<int, DateTime>();
     }
 
     /// <summary>
