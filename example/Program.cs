@@ -12,7 +12,8 @@ namespace Example
     /// the first scene, then reads the player's commands and prints what the screen shows.
     /// Commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] (held) | look DX DY (the
     /// mouse dragged over the sea) | drag PATH DX DY (a finger dragged from the object) | wait SECONDS | show | quit;
-    /// and, as the server's side, give GOODSTYPE ID NUM (the player gains goods)
+    /// and, as the server's side, give GOODSTYPE ID NUM (the player gains goods), chat SEAT CHANNEL TEXT and
+    /// hit SHOOTERSEAT TARGETSEAT HITTYPE [sink] (what the other ships of the player's battle do)
     /// </summary>
     public static class Program
     {
@@ -210,8 +211,22 @@ namespace Example
                         new MsgClass.GoodsInfo { goodsType = (int)type, goodsID = int.Parse(g[1]), goodsNum = int.Parse(g[2]) },
                     });
                     break;
+                case "chat":
+                case "hit":
+                    // The server's side, in the player's battle: the ship at a seat (-1: the admin)
+                    // says a line, e.g. "chat 1 6 Hello", or hits another, e.g. "hit 1 0 OnFire sink".
+                    string[] a = parts[2].Split(new[] { ' ' }, 3);
+                    string refusal = parts[0] == "chat"
+                        ? s_Server.Handlers.BattleChat(s_Server, Wars_Values.p_data.id, int.Parse(parts[1]), int.Parse(a[0]), parts[2].Substring(a[0].Length).Trim())
+                        : s_Server.Handlers.ShipHit(s_Server, Wars_Values.p_data.id, int.Parse(parts[1]), int.Parse(a[0]),
+                            (int)Enum.Parse(typeof(KillMessageSlot.HitType), a[1]), a.Length > 2 && a[2] == "sink");
+                    if (refusal != null)
+                    {
+                        Console.WriteLine("server: " + refusal);
+                    }
+                    break;
                 default:
-                    Console.WriteLine("commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] | look DX DY | drag PATH DX DY | wait SECONDS | show | give GOODSTYPE ID NUM | quit");
+                    Console.WriteLine("commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] | look DX DY | drag PATH DX DY | wait SECONDS | show | give GOODSTYPE ID NUM | chat SEAT CHANNEL TEXT | hit SEAT SEAT HITTYPE [sink] | quit");
                     return;
             }
             Wait(0.5f);

@@ -88,7 +88,9 @@ namespace Example
             if (clickable)
             {
                 bool hasText = go.GetComponentsInChildren<Text>().Length > 0;
-                sb.AppendLine("[click]  " + Path(t) + "  " + (hasText || t.parent == null ? Label(go) : Label(t.parent.gameObject)));
+                Image look = go.GetComponent<Image>();
+                sb.AppendLine("[click]  " + Path(t) + "  " + (hasText || t.parent == null ? Label(go) : Label(t.parent.gameObject))
+                    + (look != null && look.sprite != null ? " <" + look.sprite.name + ">" : ""));
                 return;
             }
             Text text = go.GetComponent<Text>();

@@ -16,6 +16,7 @@ namespace MsgClass
         public int moneyN;
         public long lastWinTime;
         public int dockSelected;
+        public double chatBanTimeStamp;
         public System.Collections.Generic.List<ShipInfo> ships;
     }
 

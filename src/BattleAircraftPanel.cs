@@ -37,4 +37,10 @@ public class BattleAircraftPanel : BaseUIClass
             EventClass.OnBattleAircraftPanelOpen(true);
         }
     }
+
+    /// <summary>The camera follows the ship again, not a squad.</summary>
+    public void ResetToLookShip()
+    {
+        CurSelectSquadIndex = -1;
+    }
 }

@@ -31,7 +31,7 @@ public class BattleRemainTime : MonoBehaviour {
     {
         TimeSystem.AlarmClock battleRemainTimeClock = new TimeSystem.AlarmClock();
         battleRemainTimeClock.TickType = TimeSystem.AlarmClock.AlarmTickType.BySec;             //every 1 second call once
-        battleRemainTimeClock.AlarmTime = remainTime;
+        battleRemainTimeClock.CountSeconds = remainTime;
         battleRemainTimeClock.TickCallback = TimerCallBack;
         // The same callback handles each tick and time-up, so the label also draws the final
         // value.

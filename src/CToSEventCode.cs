@@ -19,4 +19,8 @@ public enum CToSEventCode
     _2313 = 2313,
     /// <summary>The player's ship's speed and rudder orders (Req_ShipControl).</summary>
     CToS_ShipControl = 1122,
+    /// <summary>A chat line (Req_Chat).</summary>
+    CToS_Chat = 1131,
+    /// <summary>The gun sets switch ammo (Req_ChangeAmmoSet).</summary>
+    CToS_ChangeAmmoSet = 1132,
 }

@@ -13,9 +13,10 @@ public class ChangeBulletType : MonoBehaviour
     }
     void OnClickBtn(GameObject obj)
     {
-        // The request is built for gun set 1 and the player's seat.
+        // The request is built for gun set 1 and the player's seat, and sent.
         MsgClass.Req_ChangeAmmoSet info = new MsgClass.Req_ChangeAmmoSet();
         info.gunSetID.Add(1);
         info.seatID = ReceiveDataHandler.GetPlayerSeatId();
+        NetManager.Send(info, CToSEventCode.CToS_ChangeAmmoSet, null);
     }
 }

@@ -33,4 +33,26 @@ public static class GamePlayUtility
     {
         return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(timeStamp).ToLocalTime();
     }
+
+    /// <summary>Where an icon's art lies under Resources.</summary>
+    public enum LoadIconType
+    {
+        None,
+        Skill,
+        Item,
+    }
+
+    /// <summary>The icon's texture (Resources/Icon/&lt;type&gt;/&lt;name&gt;).</summary>
+    public static UnityEngine.Texture LoadIcon(LoadIconType type, string name)
+    {
+        return UnityEngine.Resources.Load<UnityEngine.Texture>("Icon/" + type + "/" + name);
+    }
+
+    /// <summary>The UI string with {0}, {1} ... replaced by the values.</summary>
+    public static string StringReplaceString(int msgId, params string[] values)
+    {
+        string text;
+        Wars_Values.stringsDic.TryGetValue(msgId, out text);
+        return string.Format(text ?? string.Empty, values);
+    }
 }

@@ -15,4 +15,10 @@ public class MinimapPanel : BaseUIClass
     public void StopAutoNavigation()
     {
     }
+
+    /// <summary>The revive countdown's end (server unix seconds) and length, and whether the player
+    /// may pick a deploy point on the map.</summary>
+    public double ReBornTimeStamp;
+    public double RemainTime;
+    public bool isAllowDeploy;
 }

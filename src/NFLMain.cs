@@ -43,6 +43,7 @@ public class NFLMain : MonoBehaviour
         p.p_moneyN = msg.moneyN;
         p.lastWinTime = msg.lastWinTime;
         p.dockSelected = msg.dockSelected;
+        p.ChatBanTimeStamp = msg.chatBanTimeStamp;
         p.p_ships.Clear();
         foreach (MsgClass.ShipInfo ship in msg.ships ?? new System.Collections.Generic.List<MsgClass.ShipInfo>())
         {

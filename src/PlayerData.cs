@@ -27,6 +27,8 @@ public class PlayerData
     public int dockSelected;
     public TeamInfo teamInfo;
     public bool IsShowingPvpWaitTime;
+    /// <summary>The chat ban from the server: chat is sent only while it is 0 or -2 .. -6 (BottomCtrl).</summary>
+    public double ChatBanTimeStamp;
 
     /// <summary>A level change or tutorial check that came before anyone listened (LvLimitPanel replays it).</summary>
     public bool NeedChgHandler;

@@ -268,7 +268,7 @@ public class ReviveTimePanel : MonoBehaviour
         }
 
         if (minimapanel != null)
-            minimapanel.isAllowDeploy = false;
+            minimapanel.isAllowDeploy = true;
 
         if (UIManager.ins != null && UIManager.ins.GetCompByName<MapOpenBtnCtrl>("MapBtn") != null)
         {

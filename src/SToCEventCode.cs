@@ -23,4 +23,10 @@ public enum SToCEventCode
     StoC_BattleStart = 1121,
     /// <summary>A ship's orders, echoed to the battle's players (Ans_ShipControl).</summary>
     StoC_ShipControl = 1122,
+    /// <summary>A chat line passed on by the server (Ans_Chat).</summary>
+    StoC_Chat = 1133,
+    /// <summary>Answer to RefreshRemainTime (Ans_RefreshRemainTime).</summary>
+    StoC_RefreshRemainTime = 1134,
+    /// <summary>A ship of the battle was damaged or sunk (Ans_ShipHit).</summary>
+    StoC_ShipHit = 1135,
 }

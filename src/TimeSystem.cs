@@ -29,6 +29,11 @@ public class TimeSystem : MonoSingleton<TimeSystem>
         public float CountSeconds;
         public Action<double, object> TickCallback;
         public Action<int> RemoveAlarmCallback;
+        /// <summary>The server time (unix seconds) the countdown ends at; when set, it is counted down
+        /// to instead of CountSeconds.</summary>
+        public double AlarmTime;
+        /// <summary>Called with the seconds left (0) when the countdown ends, before RemoveAlarmCallback.</summary>
+        public Action<double, object> TimeUpCallback;
 
         internal int m_Id;
         internal double m_TimeLeft;
@@ -42,7 +47,7 @@ public class TimeSystem : MonoSingleton<TimeSystem>
     public int AddAlarmClock(ref AlarmClock clock)
     {
         clock.m_Id = ++m_LastClockId;
-        clock.m_TimeLeft = clock.CountSeconds;
+        clock.m_TimeLeft = clock.AlarmTime > 0 ? clock.AlarmTime - GetServerTime() : clock.CountSeconds;
         clock.m_SinceTick = 0;
         m_Clocks.Add(clock);
         return clock.m_Id;
@@ -68,6 +73,10 @@ public class TimeSystem : MonoSingleton<TimeSystem>
             {
                 // Dropped before the callback, which may add or remove clocks itself.
                 m_Clocks.Remove(clock);
+                if (clock.TimeUpCallback != null)
+                {
+                    clock.TimeUpCallback(0, null);
+                }
                 if (clock.RemoveAlarmCallback != null)
                 {
                     clock.RemoveAlarmCallback(clock.m_Id);
@@ -78,7 +87,8 @@ public class TimeSystem : MonoSingleton<TimeSystem>
                 clock.m_SinceTick -= 1;
                 if (clock.TickCallback != null)
                 {
-                    clock.TickCallback(clock.m_TimeLeft, null);
+                    // Whole seconds stay whole: the frames' float steps do not add up to exactly 1.
+                    clock.TickCallback(Math.Round(clock.m_TimeLeft, 3), null);
                 }
             }
         }

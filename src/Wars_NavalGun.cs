@@ -6,4 +6,6 @@ using UnityEngine;
 public class Wars_NavalGun : MonoBehaviour
 {
     public Wars_ShipLocalValue shipValue;
+    /// <summary>The gun set (weapon button) the gun fires with.</summary>
+    public int gunSetIndex;
 }

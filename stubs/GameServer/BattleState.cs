@@ -1,4 +1,5 @@
 // Stand-in for the game's servers (web login service and game server): a battle the game server formed.
+using System;
 using System.Collections.Generic;
 using MsgClass;
 
@@ -12,5 +13,8 @@ namespace GameServerStandIn
     {
         public Ans_BattleStart Info;
         public readonly Dictionary<ClientSession, int> SeatOf = new Dictionary<ClientSession, int>();
+        /// <summary>When the battle ends; the sunk ships' seats and when each may deploy again.</summary>
+        public DateTime EndTime;
+        public readonly Dictionary<int, DateTime> SunkUntil = new Dictionary<int, DateTime>();
     }
 }

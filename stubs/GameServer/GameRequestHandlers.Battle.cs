@@ -34,6 +34,7 @@ namespace GameServerStandIn
             WarsBattleCfg cfg = CfgMgr.Instance.GetFromUniqueDic<WarsBattleCfg>(CfgType.WarsBattle, battleID);
             BattleState battle = new BattleState();
             battle.Info = new Ans_BattleStart { battleID = battleID, battleType = (int)cfg.GameType };
+            battle.EndTime = session.Hub.Now.AddSeconds(BattleSeconds);
             lock (session.Hub.Store.Sync)
             {
                 if (session.IsClosed || session.Player == null || !session.Player.InMatchmaking)

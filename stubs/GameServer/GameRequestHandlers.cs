@@ -24,6 +24,9 @@ namespace GameServerStandIn
             Register<Req_UpdatePlayerProgress>(CToSEventCode.PlayerUpdateProgress_2004, OnUpdatePlayerProgress);
             Register<Req_UseSkill>(CToSEventCode.CL_UseSkill, OnUseSkill);
             Register<Req_ShipControl>(CToSEventCode.CToS_ShipControl, OnShipControl);
+            Register<Req_Chat>(CToSEventCode.CToS_Chat, OnChat);
+            Register<Req_RefreshRemainTime>(CToSEventCode.RefreshRemainTime, OnRefreshRemainTime);
+            Register<Req_ChangeAmmoSet>(CToSEventCode.CToS_ChangeAmmoSet, OnChangeAmmoSet);
         }
 
         /// <summary>Adds the handler of a request whose body maps onto T; with needsLogin the request is
@@ -109,6 +112,7 @@ namespace GameServerStandIn
                         moneyN = player.Silver,
                         lastWinTime = player.LastWinTime,
                         dockSelected = player.DockSelected,
+                        chatBanTimeStamp = player.ChatBanTimeStamp,
                         ships = player.Ships.ConvertAll(ShipOf),
                         // Server clock minus the client's: the client runs on this machine (the
                         // stand-in listens on 127.0.0.1 only), so its clock is the machine clock.

@@ -36,6 +36,10 @@ namespace GameServerStandIn
         public DateTime CreateTime;
         /// <summary>When each skill (by skill ID) may be used again.</summary>
         public Dictionary<int, DateTime> SkillReadyTime = new Dictionary<int, DateTime>();
+        /// <summary>The chat ban the client is told at login (0: none; -1: for ever); a banned player's chat is refused.</summary>
+        public double ChatBanTimeStamp;
+        /// <summary>The gun sets whose guns fire their other ammo.</summary>
+        public List<int> ChangedAmmoGunSets = new List<int>();
     }
 
     /// <summary>

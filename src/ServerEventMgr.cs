@@ -1,0 +1,85 @@
+using System;
+
+/// <summary>
+/// Hands the battle's server events to the battle screen: chat lines (updateChatChannel), the
+/// battle's remaining time (BattleRemainTime), and ships damaged or sunk (KillMessage and, when the
+/// player's ship sinks, ReviveTimePanel). It listens from its creation on.
+/// </summary>
+public class ServerEventMgr
+{
+    /// <summary>A chat line arrived.</summary>
+    public Action<MsgClass.Ans_Chat> updateChatChannel;
+
+    /// <summary>The string of a hit in the hit streak, of a kill by another ship.</summary>
+    public const int HitMsg = 2224;
+    public const int KillMsg = 2222;
+
+    public ServerEventMgr()
+    {
+        EventClass.AddListener(SToCEventCode.StoC_Chat, _receiveChat);
+        EventClass.AddListener(SToCEventCode.StoC_RefreshRemainTime, _receiveRemainTime);
+        EventClass.AddListener(SToCEventCode.StoC_ShipHit, _receiveShipHit);
+    }
+
+    private void _receiveChat(SessionData sd)
+    {
+        if (updateChatChannel != null)
+        {
+            updateChatChannel(sd.getData<MsgClass.Ans_Chat>());
+        }
+    }
+
+    private void _receiveRemainTime(SessionData sd)
+    {
+        BattleRemainTime remainTime = UIManager.ins == null ? null : UIManager.ins.GetCompByName<BattleRemainTime>("BattleRemainTime");
+        if (remainTime != null)
+        {
+            remainTime.Show(sd.getData<MsgClass.Ans_RefreshRemainTime>().remainTime);
+        }
+    }
+
+    /// <summary>
+    /// The player's hits count in the hit streaks; fire and flooding on the player's ship are shown;
+    /// a sinking is a kill line for everyone (friend or enemy by the shooter's team), a kill prompt
+    /// for its shooter and the revive countdown for its target.
+    /// </summary>
+    private void _receiveShipHit(SessionData sd)
+    {
+        MsgClass.Ans_ShipHit hit = sd.getData<MsgClass.Ans_ShipHit>();
+        if (KillMessage.Instance == null || NFLSceneManager.player == null)
+        {
+            return;
+        }
+        int mySeat = NFLSceneManager.player.seatID;
+        KillMessageSlot.HitType type = (KillMessageSlot.HitType)hit.hitType;
+        if (hit.shooterSeat == mySeat && (type == KillMessageSlot.HitType.Normal || type == KillMessageSlot.HitType.HitPlane))
+        {
+            KillMessage.Instance.SetHitMsg(HitMsg, type);
+        }
+        if (hit.targetSeat == mySeat && type == KillMessageSlot.HitType.OnFire)
+        {
+            KillMessage.Instance.SetOnFireMsg(type);
+        }
+        if (hit.targetSeat == mySeat && type == KillMessageSlot.HitType.Flooding)
+        {
+            KillMessage.Instance.SetFloodingMsg(type);
+        }
+        if (!hit.sunk)
+        {
+            return;
+        }
+        MsgClass.BattlePlayerInfo shooter = Wars_Values.CombatData.psInfoList.Find(p => p.seatID == hit.shooterSeat);
+        MsgClass.BattlePlayerInfo target = Wars_Values.CombatData.psInfoList.Find(p => p.seatID == hit.targetSeat);
+        KillMessage.CampType camp = shooter.team == NFLSceneManager.player.playerTeam ? KillMessage.CampType.Friend : KillMessage.CampType.Enemy;
+        KillMessage.Instance.SetKillMsg(shooter.playerName, target.playerName, hit.shooterSeat == mySeat ? KillMessage.YouKillMsg : KillMsg, camp);
+        if (hit.shooterSeat == mySeat)
+        {
+            KillMessage.Instance.SetKillPrompt();
+        }
+        ReviveTimePanel revive = UIManager.ins == null ? null : UIManager.ins.GetCompByName<ReviveTimePanel>("ReviveTimePanel");
+        if (hit.targetSeat == mySeat && revive != null)
+        {
+            revive.SetReviveTime(hit.reviveTime);
+        }
+    }
+}
