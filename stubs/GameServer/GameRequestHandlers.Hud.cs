@@ -68,7 +68,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>The server's side: in the player's battle, the ship at the seat (seat -1: the admin
-        /// "GM") says the text on the channel. Null, or why it was not said.</summary>
+        /// "GM") says the text on the channel (the private channel: to the player). Null, or why it was
+        /// not said.</summary>
         public string BattleChat(GameServer hub, int playerID, int seat, int channel, string text)
         {
             PlayerState player = hub.FindPlayer(playerID);
@@ -78,7 +79,7 @@ namespace GameServerStandIn
             {
                 return "no seat " + seat + " in the player's battle";
             }
-            return Say(battle, ship == null ? "GM" : ship.playerName, channel, text, null, null);
+            return Say(battle, ship == null ? "GM" : ship.playerName, channel, text, player.Name, null);
         }
 
         /// <summary>RefreshRemainTime: the whole seconds left of the player's battle.</summary>
