@@ -17,6 +17,7 @@ namespace MsgClass
         public int medal;
         public long lastWinTime;
         public int dockSelected;
+        public double chatBanTimeStamp;
         public System.Collections.Generic.List<ShipInfo> ships;
     }
 

@@ -78,6 +78,7 @@ public class NFLMain : MonoBehaviour
         p.p_Medal = msg.medal;
         p.lastWinTime = msg.lastWinTime;
         p.dockSelected = msg.dockSelected;
+        p.ChatBanTimeStamp = msg.chatBanTimeStamp;
         p.p_ships.Clear();
         foreach (MsgClass.ShipInfo ship in msg.ships ?? new System.Collections.Generic.List<MsgClass.ShipInfo>())
         {

@@ -31,4 +31,11 @@ public static class ReceiveDataHandler
             ship.battleData = msg.battleData;
         }
     }
+
+    /// <summary>The player's seat in the battle the server formed; -1 when not in it.</summary>
+    public static int GetPlayerSeatId()
+    {
+        MsgClass.Ans_PlayerBattleInfo me = Wars_Values.CombatData.psInfoList.Find(p => p.playerID == Wars_Values.p_data.id);
+        return me == null ? -1 : me.seatID;
+    }
 }

@@ -35,4 +35,10 @@ public enum SToCEventCode
     StoC_PlayerBattleInfo = 1141,
     /// <summary>The battle ended (Ans_BattleOver).</summary>
     StoC_BattleOver = 1142,
+    /// <summary>A chat line passed on by the server (Ans_Chat).</summary>
+    StoC_Chat = 1133,
+    /// <summary>Answer to RefreshRemainTime (Ans_RefreshRemainTime).</summary>
+    StoC_RefreshRemainTime = 1134,
+    /// <summary>A ship of the battle was damaged or sunk (Ans_ShipHit).</summary>
+    StoC_ShipHit = 1135,
 }

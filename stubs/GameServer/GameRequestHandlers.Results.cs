@@ -1,4 +1,4 @@
-// Stand-in for the game's servers (web login service and game server): each battle's win conditions and clock, the ships' battle data (damage, sinkings, deaths), the battle's end and its rewards.
+// Stand-in for the game's servers (web login service and game server): the ships' battle data (damage, sinkings, deaths) from the hits, the battle's end by a sunk team or by time, and its rewards.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,8 +10,8 @@ namespace GameServerStandIn
 {
     public partial class GameRequestHandlers
     {
-        /// <summary>A ship sinks when the damage it took reaches this.</summary>
-        public const int ShipHealth = 10000;
+        /// <summary>The damage a hit deals.</summary>
+        public const int HitDamage = 1000;
 
         /// <summary>The trainee officer the best player of the winning team recruits.</summary>
         public const int MvpOfficerID = 1900;
@@ -19,36 +19,20 @@ namespace GameServerStandIn
         /// <summary>The item each enemy ship sunk drops: a level-break manual.</summary>
         public const int SinkDropItemID = 5001;
 
-        /// <summary>Seconds a battle lasts when above 0 (tests); else its time-limit win condition's.</summary>
-        public double BattleSecondsOverride;
-
-        /// <summary>The formed battle's win conditions (the mission's, or its PvP scene's) and clock:
-        /// every ship afloat, and the battle ends by time when its time limit is up.</summary>
+        /// <summary>The formed battle's win conditions (the mission's, or its PvP scene's), and its end
+        /// by time when EndTime comes.</summary>
         private void StartBattleClock(GameServer hub, BattleState battle)
         {
             Ans_BattleStart info = battle.Info;
-            List<int> conditions;
             if (info.battleType == (int)BattleMode.Mission)
             {
                 info.MissionID = info.battleID;
-                conditions = CfgMgr.Instance.GetFromUniqueDic<WarsMissionCfg>(CfgType.WarsMission, info.battleID).WinConIDList;
             }
             else
             {
                 info.BattleSceneID = info.battleID;
-                conditions = CfgMgr.Instance.GetFromUniqueDic<WarsMultiPvpCfg>(CfgType.WarsMultiPvp, info.battleID).WinCondition;
             }
-            double seconds = BattleSecondsOverride;
-            foreach (int id in conditions)
-            {
-                WarsWinConditionCfg cfg = CfgMgr.Instance.GetFromUniqueDic<WarsWinConditionCfg>(CfgType.WarsWinCondition, id);
-                if (cfg.Type == 2 && seconds <= 0)
-                {
-                    seconds = cfg.Value;
-                }
-            }
-            battle.Health = info.psInfoList.Select(s => ShipHealth).ToArray();
-            Task.Delay(TimeSpan.FromSeconds(seconds)).ContinueWith(t => EndBattle(hub, battle, TimeUpWinner(battle)));
+            Task.Delay(battle.EndTime - hub.Now).ContinueWith(t => EndBattle(hub, battle, TimeUpWinner(battle)));
         }
 
         /// <summary>When time is up the team that dealt more damage wins; -1 for a draw.</summary>
@@ -66,49 +50,43 @@ namespace GameServerStandIn
         }
 
         /// <summary>
-        /// A ship afloat hits one of the other team: the damage it deals (no more than the target has
-        /// left) counts to its damage, a target brought to 0 sinks (a sinking for the shooter, a death
-        /// for the target), both grades follow, and every player of the battle is told. The battle ends
-        /// when the target's team has no ship afloat. False when the hit cannot be: the battle is over,
-        /// a seat is unknown, the ships are of one team or either has sunk.
+        /// A hit the battle's players were told of goes into the battle data: against the other team
+        /// the shooter deals HitDamage, and a sinking counts for it; the sunk target counts a death.
+        /// Both grades follow and every player of the battle is told. The battle ends when every ship
+        /// of the target's team is sunk at once.
         /// </summary>
-        public bool HitShip(GameServer hub, BattleState battle, int fromSeat, int toSeat, int damage)
+        private void RecordHit(GameServer hub, BattleState battle, int shooterSeat, int targetSeat, bool sink)
         {
-            List<Ans_PlayerBattleInfo> ships = battle.Info.psInfoList;
-            Ans_PlayerBattleInfo from;
-            Ans_PlayerBattleInfo to;
+            Ans_PlayerBattleInfo shooter = battle.Info.psInfoList.Find(s => s.seatID == shooterSeat);
+            Ans_PlayerBattleInfo target = battle.Info.psInfoList.Find(s => s.seatID == targetSeat);
+            DateTime now = hub.Now;
             bool teamSunk;
             lock (battle)
             {
-                if (battle.IsOver || fromSeat < 0 || toSeat < 0 || fromSeat >= ships.Count || toSeat >= ships.Count
-                    || ships[fromSeat].team == ships[toSeat].team || battle.Health[fromSeat] <= 0 || battle.Health[toSeat] <= 0 || damage <= 0)
+                if (shooter.team != target.team)
                 {
-                    return false;
+                    shooter.battleData.damageToken += HitDamage;
+                    shooter.battleData.shipSunk += sink ? 1 : 0;
                 }
-                from = ships[fromSeat];
-                to = ships[toSeat];
-                int dealt = Math.Min(damage, battle.Health[toSeat]);
-                battle.Health[toSeat] -= dealt;
-                from.battleData.damageToken += dealt;
-                if (battle.Health[toSeat] == 0)
-                {
-                    from.battleData.shipSunk++;
-                    to.battleData.beSunked++;
-                }
-                from.battleData.battleGrade = Grade(from.battleData);
-                to.battleData.battleGrade = Grade(to.battleData);
-                teamSunk = ships.Where(s => s.team == to.team).All(s => battle.Health[s.seatID] == 0);
+                target.battleData.beSunked += sink ? 1 : 0;
+                shooter.battleData.battleGrade = Grade(shooter.battleData);
+                target.battleData.battleGrade = Grade(target.battleData);
+            }
+            lock (hub.Store.Sync)
+            {
+                DateTime until;
+                teamSunk = battle.Info.psInfoList.Where(s => s.team == target.team)
+                    .All(s => battle.SunkUntil.TryGetValue(s.seatID, out until) && until > now);
             }
             foreach (ClientSession session in battle.SeatOf.Keys.Where(s => !s.IsClosed))
             {
-                session.Send(SToCEventCode.StoC_PlayerBattleInfo, from);
-                session.Send(SToCEventCode.StoC_PlayerBattleInfo, to);
+                session.Send(SToCEventCode.StoC_PlayerBattleInfo, shooter);
+                session.Send(SToCEventCode.StoC_PlayerBattleInfo, target);
             }
             if (teamSunk)
             {
-                EndBattle(hub, battle, from.team);
+                EndBattle(hub, battle, 1 - target.team);
             }
-            return true;
         }
 
         /// <summary>The grade (0-10): a point for each 2000 damage and two for each ship sunk.</summary>

@@ -29,6 +29,9 @@ namespace GameServerStandIn
             Register<Req_ModifyOfficer>(CToSEventCode._2309, OnModifyOfficer);
             Register<Req_UpOfficer>(CToSEventCode._2313, OnUpOfficer);
             Register<Req_Draw>(CToSEventCode.Draw_Req, OnDraw);
+            Register<Req_Chat>(CToSEventCode.CToS_Chat, OnChat);
+            Register<Req_RefreshRemainTime>(CToSEventCode.RefreshRemainTime, OnRefreshRemainTime);
+            Register<Req_ChangeAmmoSet>(CToSEventCode.CToS_ChangeAmmoSet, OnChangeAmmoSet);
         }
 
         /// <summary>Adds the handler of a request whose body maps onto T; with needsLogin the request is
@@ -115,6 +118,7 @@ namespace GameServerStandIn
                         medal = player.Medal,
                         lastWinTime = player.LastWinTime,
                         dockSelected = player.DockSelected,
+                        chatBanTimeStamp = player.ChatBanTimeStamp,
                         ships = player.Ships.ConvertAll(ShipOf),
                         // Server clock minus the client's: the client runs on this machine (the
                         // stand-in listens on 127.0.0.1 only), so its clock is the machine clock.

@@ -20,9 +20,9 @@ namespace Game.Tests
             m_Battle = m_Player.Battle;
         }
 
-        private bool Hit(int fromSeat, int toSeat, int damage)
+        private bool Hit(int fromSeat, int toSeat, bool sink)
         {
-            return m_Server.Handlers.HitShip(m_Server, m_Battle, fromSeat, toSeat, damage);
+            return m_Server.Handlers.ShipHit(m_Server, m_Player.PlayerID, fromSeat, toSeat, (int)KillMessageSlot.HitType.Normal, sink) == null;
         }
 
         /// <summary>The player's ship sinks every enemy; the result screen shows.</summary>
@@ -30,7 +30,7 @@ namespace Game.Tests
         {
             foreach (int seat in new[] { 1, 3, 5, 7, 9 })
             {
-                Assert.True(Hit(0, seat, GameRequestHandlers.ShipHealth));
+                Assert.True(Hit(0, seat, true));
             }
             Until(() => Obj("UIManager/BattleResultPanel") != null, "the result");
             Engine.RunFrame(Frame);
@@ -61,7 +61,7 @@ namespace Game.Tests
         public void Scoreboard_opens_by_click_with_both_teams_their_sinkings_the_win_conditions_and_capture_points_and_closes()
         {
             Enter();
-            Assert.True(Hit(0, 1, GameRequestHandlers.ShipHealth));
+            Assert.True(Hit(0, 1, true));
             Until(() => Wars_Values.CombatData.psInfoList[0].battleData.shipSunk == 1, "the sinking");
 
             Click("UIManager/Statistics");
@@ -115,7 +115,7 @@ namespace Game.Tests
             Assert.Equal(m_Player.Name, Text(row + "Left/Name"));
             Assert.Equal("Destroyer", Text(row + "Left/Ship"));
             Assert.Equal("ShipType_Destroyer", Sprite(row + "Left/ShipType"));
-            Assert.Equal("50000", Text(row + "Left/Damage"));
+            Assert.Equal("5000", Text(row + "Left/Damage"));
             Assert.Equal("5/0", Text(row + "Left/SunkDeaths"));
             Assert.Equal("10.0", Text(row + "Left/Grade"));
             Assert.Equal("MVP", Sprite(row + "Left/Mvp"));
@@ -137,8 +137,8 @@ namespace Game.Tests
         {
             Enter();
             SinkEnemies();
-            Assert.Equal("1560", Text(Result + "Rewards/Reward0/Amount/Value"));
-            Assert.Equal("3200", Text(Result + "Rewards/Reward1/Amount/Value"));
+            Assert.Equal("660", Text(Result + "Rewards/Reward0/Amount/Value"));
+            Assert.Equal("1400", Text(Result + "Rewards/Reward1/Amount/Value"));
             Assert.Equal("1", Text(Result + "Rewards/Reward2/Amount/Value"));
             Assert.Equal("5", Text(Result + "Rewards/Reward3/Amount/Value"));
             Assert.Null(Obj(Result + "Rewards/Reward4/Amount"));
@@ -167,15 +167,15 @@ namespace Game.Tests
         {
             Enter();
             SinkEnemies();
-            // The gunner on the ship: level 5 with 120 exp gains 1560 and passes levels 5 and 6.
+            // The gunner on the ship: level 5 with 120 exp gains 660 and passes level 5.
             string officer = Result + "Officers/Officer0/";
-            Assert.Equal("Lv.7", Text(officer + "Level"));
-            Assert.Equal("580/700", Text(officer + "Exp"));
-            Assert.Equal(580f / 700f, Obj(officer + "ExpBar").GetComponent<Image>().fillAmount, 3);
+            Assert.Equal("Lv.6", Text(officer + "Level"));
+            Assert.Equal("280/600", Text(officer + "Exp"));
+            Assert.Equal(280f / 600f, Obj(officer + "ExpBar").GetComponent<Image>().fillAmount, 3);
             Assert.Equal("36/100", Text(officer + "Skillful"));
 
             Obj(Result + "Officers/Officer0").GetComponent<ResultOfficerItem>().Show(new MsgClass.OfficerSettleInfo { dataID = 999, level = 3 }, 0);
-            Assert.Equal("Lv.7", Text(officer + "Level"));
+            Assert.Equal("Lv.6", Text(officer + "Level"));
             Assert.Contains(Debug.Messages, m => m.Key == LogType.Error && m.Value.Contains("ID: 999"));
         }
 
@@ -186,6 +186,7 @@ namespace Game.Tests
             {
                 p.Medal = 10;
                 p.Officers.First(o => o.dock == 0).level = 9;
+                p.Officers.First(o => o.dock == 0).exp = 800;
             });
             SinkEnemies();
             Assert.Equal("MAX", Text(Result + "Rewards/Reward2/Amount/Value"));
@@ -203,21 +204,21 @@ namespace Game.Tests
             Until(() => Obj("UIManager/MainMenuPanel") != null, "the lobby");
             Assert.Equal("Menu", ChangeScenePanel.GetNowSceneName());
             PlayerData p = Wars_Values.p_data;
-            Assert.Equal(4200, p.p_moneyN);
+            Assert.Equal(2400, p.p_moneyN);
             Assert.Equal(1, p.p_Medal);
             Assert.Equal(8, p.GetItemCount(GameRequestHandlers.SinkDropItemID));
             Assert.Contains(p.OfficerDic.Values, o => o.ID == GameRequestHandlers.MvpOfficerID && o.ServerID == 5);
-            Assert.Equal(7, p.OfficerDic[4].Lv);
-            Assert.Equal(4200, m_Player.Silver);
+            Assert.Equal(6, p.OfficerDic[4].Lv);
+            Assert.Equal(2400, m_Player.Silver);
             Assert.Null(m_Player.Battle);
         }
 
         [Fact]
         public void When_time_is_up_the_team_that_dealt_more_damage_wins()
         {
-            m_Server.Handlers.BattleSecondsOverride = 2;
+            m_Server.Handlers.BattleSeconds = 2;
             Enter();
-            Assert.True(Hit(1, 0, 500));
+            Assert.True(Hit(1, 0, false));
             Until(() => Obj("UIManager/BattleResultPanel") != null, "the time-up result");
             Engine.RunFrame(Frame);
             Assert.Equal(Str(2304), Text(Result + "Title"));
@@ -225,34 +226,33 @@ namespace Game.Tests
             Assert.Equal("100", Text(Result + "Rewards/Reward1/Amount/Value"));
             Assert.Equal("0", Text(Result + "Rewards/Reward2/Amount/Value"));
             Assert.Equal("0/0", Text(Result + "Members/Row0/Left/SunkDeaths"));
-            Assert.Equal("500", Text(Result + "Members/Row0/Right/Damage"));
+            Assert.Equal("1000", Text(Result + "Members/Row0/Right/Damage"));
         }
 
         [Fact]
-        public void Hits_count_only_between_ships_afloat_of_both_teams_never_past_the_health_and_not_after_the_battle()
+        public void Hits_count_for_the_shooter_only_against_the_other_team_and_a_team_must_be_sunk_at_once()
         {
+            m_Server.Handlers.ReviveSeconds = 0.5;
             Enter();
-            Assert.False(Hit(0, 2, 100));
-            Assert.False(Hit(0, 10, 100));
-            Assert.True(Hit(0, 1, GameRequestHandlers.ShipHealth + 5000));
-            Assert.False(Hit(0, 1, 100));
-            Assert.Equal(GameRequestHandlers.ShipHealth, m_Battle.Info.psInfoList[0].battleData.damageToken);
-            Assert.Equal(1, m_Battle.Info.psInfoList[1].battleData.beSunked);
+            var ships = m_Battle.Info.psInfoList;
+            Assert.True(Hit(0, 2, false));
+            Assert.Equal(0, ships[0].battleData.damageToken);
+            Assert.True(Hit(0, 1, true));
+            Assert.Equal(GameRequestHandlers.HitDamage, ships[0].battleData.damageToken);
+            Assert.Equal(1, ships[0].battleData.shipSunk);
+            Assert.Equal(1, ships[1].battleData.beSunked);
+            Assert.Equal(2.5f, ships[0].battleData.battleGrade);
 
-            Assert.False(Hit(1, 0, 100));
-            Assert.True(Hit(3, 0, 2000));
-            Assert.Equal(1f, m_Battle.Info.psInfoList[3].battleData.battleGrade);
-            SinkRest();
-            Assert.False(Hit(2, 3, 100));
-        }
-
-        private void SinkRest()
-        {
+            // Seat 1 is back at sea before the last enemy sinks: the battle goes on until it sinks again.
+            System.Threading.Thread.Sleep(600);
             foreach (int seat in new[] { 3, 5, 7, 9 })
             {
-                Assert.True(Hit(0, seat, GameRequestHandlers.ShipHealth));
+                Assert.True(Hit(0, seat, true));
             }
+            Assert.False(m_Battle.IsOver);
+            Assert.True(Hit(0, 1, true));
             Assert.True(m_Battle.IsOver);
+            Assert.False(Hit(2, 3, false));
         }
     }
 }
