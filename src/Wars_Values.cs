@@ -43,6 +43,19 @@ public static class Wars_Values
         return row == null ? null : new Wars_ObjectData { objectName = row.Name, shipData = new[] { row }, type = row.Type };
     }
 
+    public static SDKPlayerInfo playerSDKInfo = new SDKPlayerInfo();
+
+    public static string resourceVer = "1.0.0";
+
+    /// <summary>Whether this is the first start of the game since launch.</summary>
+    public static bool isFirsted = true;
+
+    /// <summary>Forgets the previous login's player.</summary>
+    public static void ClearPersonalData()
+    {
+        p_data = new PlayerData();
+    }
+
     private static Dictionary<int, string> _typesShipNameDic;
 
     /// <summary>The ship classes' names, from the ship table.</summary>
@@ -62,23 +75,10 @@ public static class Wars_Values
         }
     }
 
-    public static SDKPlayerInfo playerSDKInfo = new SDKPlayerInfo();
-
-    public static string resourceVer = "1.0.0";
-
-    /// <summary>Whether this is the first start of the game since launch.</summary>
-    public static bool isFirsted = true;
-
     /// <summary>The battle the server formed; set when it starts.</summary>
     public static MsgClass.Ans_BattleStart CombatData;
 
     /// <summary>Whether the battle's map is open, and which map the map button opens.</summary>
     public static bool isInMap;
     public static BattleMapType currentMapType = BattleMapType.Ship;
-
-    /// <summary>Forgets the previous login's player.</summary>
-    public static void ClearPersonalData()
-    {
-        p_data = new PlayerData();
-    }
 }
