@@ -32,7 +32,7 @@ namespace GameServerStandIn
             {
                 info.BattleSceneID = info.battleID;
             }
-            Task.Delay(battle.EndTime - hub.Now).ContinueWith(t => EndBattle(hub, battle, TimeUpWinner(battle)));
+            Task.Delay(TimeSpan.FromSeconds(Math.Max(0, (battle.EndTime - hub.Now).TotalSeconds))).ContinueWith(t => EndBattle(hub, battle, TimeUpWinner(battle)));
         }
 
         /// <summary>When time is up the team that dealt more damage wins; -1 for a draw.</summary>
