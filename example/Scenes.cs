@@ -111,10 +111,10 @@ namespace Example
             AudioController controller = audio.AddComponent<AudioController>();
             controller.AudioCategories = new[]
             {
-                Category("Music", "login_interface", "Menu_bgm", "Tran_ MainSceneToMatchWaiting01"),
+                Category("Music", "login_interface", "Menu_bgm", "Tran_ MainSceneToMatchWaiting01", "HeavyFighting05"),
                 Category("2D", "Click2", "Amb_port0", "Amb_sea0", "Amb_wind_normal", "Amb_sea_level0",
                     "UI_Armor_bonus", "UI_Armor_reduction", "UI_Open_box", "UI_Close_box", "New_Function", "UI_luff0",
-                    "Acceleration_loading", "Super_detection", "Precision_shooting", "Pull_cigarette", "Spin", "Torpedo_loading"),
+                    "Acceleration_loading", "Super_detection", "Precision_shooting", "Pull_cigarette", "Spin", "Torpedo_loading", "Countdown"),
                 Category("3D", "Amb_The_flight_of_plane"),
             };
             foreach (AudioCategory category in controller.AudioCategories)
@@ -648,6 +648,8 @@ namespace Example
             BuildBattleUI();
             BattleSkills.Build(NFLSceneManager.player, UIManager.ins.transform, BattleSkills.ShipSkills);
             BattleCarrier.Build();
+            BattleHud.Build(NFLSceneManager.player, UIManager.ins.transform);
+            BattleResults.Build(UIManager.ins.transform);
         }
 
         /// <summary>The sea, the scene hub and the safe zone's border.</summary>
@@ -676,7 +678,7 @@ namespace Example
         /// player and the observed ship. All are lockable targets.</summary>
         private static void BuildBattleShips()
         {
-            foreach (MsgClass.BattlePlayerInfo info in Wars_Values.CombatData.psInfoList)
+            foreach (MsgClass.Ans_PlayerBattleInfo info in Wars_Values.CombatData.psInfoList)
             {
                 GameObject go = new GameObject(info.playerName);
                 go.SetActive(false);
@@ -685,7 +687,7 @@ namespace Example
                 Wars_ShipLocalValue ship = go.AddComponent<Wars_ShipLocalValue>();
                 ship.seatID = info.seatID;
                 ship.playerTeam = info.team;
-                ship.shipData = NFLCfg.CfgMgr.Instance.GetFromUniqueDic<NFLCfg.WarsShipCfg>(NFLCfg.CfgType.WarsShip, info.shipClass);
+                ship.shipData = NFLCfg.CfgMgr.Instance.GetFromUniqueDic<NFLCfg.WarsShipCfg>(NFLCfg.CfgType.WarsShip, info.shipInfo.shipClass);
                 go.AddComponent<Wars_ShipManager>();
                 for (int i = 0; i < 2; i++)
                 {

@@ -14,8 +14,10 @@ namespace MsgClass
         public int level;
         public int moneyG;
         public int moneyN;
+        public int medal;
         public long lastWinTime;
         public int dockSelected;
+        public double chatBanTimeStamp;
         public System.Collections.Generic.List<ShipInfo> ships;
     }
 

@@ -20,12 +20,16 @@ public enum CToSEventCode
     /// <summary>The player's ship's speed and rudder orders (Req_ShipControl).</summary>
     CToS_ShipControl = 1122,
     /// <summary>A carrier's squad gets ready on deck (Req_PlanePrepare).</summary>
-    CToS_PlanePrepare = 1131,
+    CToS_PlanePrepare = 1161,
     /// <summary>A squad's takeoff, landing and landing finished (Req_PlaneSquadAction).</summary>
-    CToS_PlaneTakeoff = 1132,
-    CToS_PlaneLanding = 1133,
-    CToS_PlaneLandingFinished = 1134,
+    CToS_PlaneTakeoff = 1162,
+    CToS_PlaneLanding = 1163,
+    CToS_PlaneLandingFinished = 1164,
     /// <summary>A squad attacks a squad or drops on the sea (Req_PlaneAttack).</summary>
-    CToS_PlaneAttackAir = 1135,
-    CToS_PlaneAttackGround = 1136,
+    CToS_PlaneAttackAir = 1165,
+    CToS_PlaneAttackGround = 1166,
+    /// <summary>A chat line (Req_Chat).</summary>
+    CToS_Chat = 1131,
+    /// <summary>The gun sets switch ammo (Req_ChangeAmmoSet).</summary>
+    CToS_ChangeAmmoSet = 1132,
 }

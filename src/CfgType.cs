@@ -26,5 +26,10 @@ namespace NFLCfg
         WarsCarrier,
         WarsCarrierRunway,
         WarsCarrierHanger,
+        Money,
+        WarsItem,
+        WarsMission,
+        WarsMultiPvp,
+        WarsWinCondition,
     }
 }

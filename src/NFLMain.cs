@@ -16,15 +16,27 @@ public class NFLMain : MonoBehaviour
         ins = this;
         DontDestroyOnLoad(gameObject);
         EventClass.AddListener(SToCEventCode.MsgAns_Login, _receiveLogin);
-        EventClass.AddListener(SToCEventCode.OfficerInfoChg, _receiveOfficerInfoChg);
         EventClass.AddListener(SToCEventCode.StoC_BattleStart, _receiveBattleStart);
+        EventClass.AddListener(SToCEventCode.OfficerInfoChg, _receiveOfficerInfoChg);
+        EventClass.AddListener(SToCEventCode.StoC_PlayerBattleInfo, ReceiveDataHandler.ReceivePlayerBattleInfo);
     }
 
     private void OnDestroy()
     {
         EventClass.RemoveListener(SToCEventCode.MsgAns_Login, _receiveLogin);
-        EventClass.RemoveListener(SToCEventCode.OfficerInfoChg, _receiveOfficerInfoChg);
         EventClass.RemoveListener(SToCEventCode.StoC_BattleStart, _receiveBattleStart);
+        EventClass.RemoveListener(SToCEventCode.OfficerInfoChg, _receiveOfficerInfoChg);
+        EventClass.RemoveListener(SToCEventCode.StoC_PlayerBattleInfo, ReceiveDataHandler.ReceivePlayerBattleInfo);
+    }
+
+    /// <summary>The server formed the battle: its data is kept and the battle's scene loads.</summary>
+    private void _receiveBattleStart(SessionData sd)
+    {
+        Wars_Values.CombatData = sd.getData<MsgClass.Ans_BattleStart>();
+        ReceiveDataHandler.SetBattleStart(Wars_Values.CombatData);
+        Wars_Values.isInMap = false;
+        Wars_Values.currentMapType = BattleMapType.Ship;
+        ChangeScenePanel.ChangeScene("BattleMap01");
     }
 
     /// <summary>
@@ -56,15 +68,6 @@ public class NFLMain : MonoBehaviour
         p.p_moneyN = msg.moneyN;
     }
 
-    /// <summary>The server formed the battle: its data is kept and the battle's scene loads.</summary>
-    private void _receiveBattleStart(SessionData sd)
-    {
-        Wars_Values.CombatData = sd.getData<MsgClass.Ans_BattleStart>();
-        Wars_Values.isInMap = false;
-        Wars_Values.currentMapType = BattleMapType.Ship;
-        ChangeScenePanel.ChangeScene("BattleMap01");
-    }
-
     private void _receiveLogin(SessionData sd)
     {
         MsgClass.Ans_Login msg = sd.getData<MsgClass.Ans_Login>();
@@ -72,8 +75,10 @@ public class NFLMain : MonoBehaviour
         p.SetLevel(msg.level);
         p.p_moneyG = msg.moneyG;
         p.p_moneyN = msg.moneyN;
+        p.p_Medal = msg.medal;
         p.lastWinTime = msg.lastWinTime;
         p.dockSelected = msg.dockSelected;
+        p.ChatBanTimeStamp = msg.chatBanTimeStamp;
         p.p_ships.Clear();
         foreach (MsgClass.ShipInfo ship in msg.ships ?? new System.Collections.Generic.List<MsgClass.ShipInfo>())
         {

@@ -21,12 +21,15 @@ public class PlayerData
     public int p_level;
     public int p_moneyG;
     public int p_moneyN;
+    public int p_Medal;
     /// <summary>Unix seconds of the last win; 0 or less when there is none.</summary>
     public long lastWinTime;
     public List<PLAYERSHIP> p_ships = new List<PLAYERSHIP>();
     public int dockSelected;
     public TeamInfo teamInfo;
     public bool IsShowingPvpWaitTime;
+    /// <summary>The chat ban from the server: chat is sent only while it is 0 or -2 .. -6 (BottomCtrl).</summary>
+    public double ChatBanTimeStamp;
 
     /// <summary>A level change or tutorial check that came before anyone listened (LvLimitPanel replays it).</summary>
     public bool NeedChgHandler;

@@ -33,7 +33,17 @@ public enum SToCEventCode
     StoC_ShipControl = 1122,
     /// <summary>A squad's state as the server keeps it (Ans_PlaneSquadStatus): the answer to the squad
     /// requests but the attacks.</summary>
-    StoC_PlaneSquadStatus = 1131,
+    StoC_PlaneSquadStatus = 1161,
     /// <summary>A squad's attack and what it hit (Ans_PlaneAttack).</summary>
-    StoC_PlaneAttack = 1132,
+    StoC_PlaneAttack = 1162,
+    /// <summary>A ship's battle data changed (Ans_PlayerBattleInfo).</summary>
+    StoC_PlayerBattleInfo = 1141,
+    /// <summary>The battle ended (Ans_BattleOver).</summary>
+    StoC_BattleOver = 1142,
+    /// <summary>A chat line passed on by the server (Ans_Chat).</summary>
+    StoC_Chat = 1133,
+    /// <summary>Answer to RefreshRemainTime (Ans_RefreshRemainTime).</summary>
+    StoC_RefreshRemainTime = 1134,
+    /// <summary>A ship of the battle was damaged or sunk (Ans_ShipHit).</summary>
+    StoC_ShipHit = 1135,
 }

@@ -56,5 +56,7 @@ namespace NFLCfg
         public float zoom_MaxHeight;
         public float zoom_MinRadius;
         public float zoom_MaxRadius;
+        /// <summary>The ship type, from 1 (destroyer, cruiser ...).</summary>
+        public int Type;
     }
 }

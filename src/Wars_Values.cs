@@ -40,7 +40,7 @@ public static class Wars_Values
     public static Wars_ObjectData ShipInfo(int shipClass)
     {
         WarsShipCfg row = CfgMgr.Instance.GetFromUniqueDic<WarsShipCfg>(CfgType.WarsShip, shipClass);
-        return row == null ? null : new Wars_ObjectData { objectName = row.Name, shipData = new[] { row } };
+        return row == null ? null : new Wars_ObjectData { objectName = row.Name, shipData = new[] { row }, type = row.Type };
     }
 
     public static SDKPlayerInfo playerSDKInfo = new SDKPlayerInfo();
@@ -49,13 +49,6 @@ public static class Wars_Values
 
     /// <summary>Whether this is the first start of the game since launch.</summary>
     public static bool isFirsted = true;
-
-    /// <summary>The battle the server formed; set when it starts.</summary>
-    public static MsgClass.Ans_BattleStart CombatData;
-
-    /// <summary>Whether the battle's map is open, and which map the map button opens.</summary>
-    public static bool isInMap;
-    public static BattleMapType currentMapType = BattleMapType.Ship;
 
     /// <summary>Forgets the previous login's player.</summary>
     public static void ClearPersonalData()
@@ -93,4 +86,10 @@ public static class Wars_Values
     {
         return CfgMgr.Instance.GetFromUniqueDic<NFL_PlaneData>(CfgType.WarsPlane, planeID);
     }
+    /// <summary>The battle the server formed; set when it starts.</summary>
+    public static MsgClass.Ans_BattleStart CombatData;
+
+    /// <summary>Whether the battle's map is open, and which map the map button opens.</summary>
+    public static bool isInMap;
+    public static BattleMapType currentMapType = BattleMapType.Ship;
 }

@@ -34,6 +34,7 @@ namespace GameServerStandIn
             WarsBattleCfg cfg = CfgMgr.Instance.GetFromUniqueDic<WarsBattleCfg>(CfgType.WarsBattle, battleID);
             BattleState battle = new BattleState();
             battle.Info = new Ans_BattleStart { battleID = battleID, battleType = (int)cfg.GameType };
+            battle.EndTime = session.Hub.Now.AddSeconds(BattleSeconds);
             lock (session.Hub.Store.Sync)
             {
                 if (session.IsClosed || session.Player == null || !session.Player.InMatchmaking)
@@ -47,13 +48,13 @@ namespace GameServerStandIn
                     ClientSession human = seat < players.Count ? players[seat] : null;
                     int team = seat % 2;
                     int rank = seat / 2;
-                    BattlePlayerInfo ship = new BattlePlayerInfo
+                    Ans_PlayerBattleInfo ship = new Ans_PlayerBattleInfo
                     {
                         seatID = seat,
                         team = team,
                         playerID = human == null ? 0 : human.Player.PlayerID,
                         playerName = human == null ? "Ship " + (seat + 1) : human.Player.Name,
-                        shipClass = human == null ? ServerShipClass : human.Player.Ships[human.Player.DockSelected].ShipClass,
+                        shipInfo = new ShipInfo { shipClass = human == null ? ServerShipClass : human.Player.Ships[human.Player.DockSelected].ShipClass },
                         posX = (rank - (PlayersPerBattle / 2 - 1) / 2f) * ShipSpacing,
                         posZ = team * TeamDistance,
                         rotY = team * 180,
@@ -69,6 +70,7 @@ namespace GameServerStandIn
                 }
             }
             session.Hub.WriteLog("server " + session.Server.ServerID + ": battle " + battleID + " formed with " + battle.SeatOf.Count + " player(s)");
+            StartBattleClock(session.Hub, battle);
             foreach (ClientSession human in battle.SeatOf.Keys)
             {
                 human.Send(SToCEventCode.StoC_BattleStart, battle.Info);

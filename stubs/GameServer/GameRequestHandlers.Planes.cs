@@ -51,7 +51,7 @@ namespace GameServerStandIn
             CarrierState carrier;
             if (!carriers.TryGetValue(seat, out carrier))
             {
-                WarsShipCfg ship = CfgMgr.Instance.GetFromUniqueDic<WarsShipCfg>(CfgType.WarsShip, battle.Info.psInfoList[seat].shipClass);
+                WarsShipCfg ship = CfgMgr.Instance.GetFromUniqueDic<WarsShipCfg>(CfgType.WarsShip, battle.Info.psInfoList[seat].shipInfo.shipClass);
                 if (ship == null || ship.planeData.Length == 0)
                 {
                     session.SendError(SToCEventCode.StoC_PlaneSquadStatus, "the ship carries no planes");
@@ -276,7 +276,7 @@ namespace GameServerStandIn
                         posX = req.posX, posY = req.posY, posZ = req.posZ, rotY = req.rotY,
                         hitID = ++m_LastHitID, count = count, randomID = m_PlaneRandom.Next(10000),
                     };
-                    List<BattlePlayerInfo> ships = battle.Info.psInfoList;
+                    List<Ans_PlayerBattleInfo> ships = battle.Info.psInfoList;
                     if (req.targetSeatID >= 0 && req.targetSeatID < ships.Count && ships[req.targetSeatID].team != ships[req.seatID].team)
                     {
                         Dictionary<int, int> hp;

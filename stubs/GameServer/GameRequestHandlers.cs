@@ -35,6 +35,9 @@ namespace GameServerStandIn
             Register<Req_PlaneSquadAction>(CToSEventCode.CToS_PlaneLandingFinished, OnPlaneLandingFinished);
             Register<Req_PlaneAttack>(CToSEventCode.CToS_PlaneAttackAir, OnPlaneAttackAir);
             Register<Req_PlaneAttack>(CToSEventCode.CToS_PlaneAttackGround, OnPlaneAttackGround);
+            Register<Req_Chat>(CToSEventCode.CToS_Chat, OnChat);
+            Register<Req_RefreshRemainTime>(CToSEventCode.RefreshRemainTime, OnRefreshRemainTime);
+            Register<Req_ChangeAmmoSet>(CToSEventCode.CToS_ChangeAmmoSet, OnChangeAmmoSet);
         }
 
         /// <summary>Adds the handler of a request whose body maps onto T; with needsLogin the request is
@@ -118,8 +121,10 @@ namespace GameServerStandIn
                         level = player.Level,
                         moneyG = player.Gold,
                         moneyN = player.Silver,
+                        medal = player.Medal,
                         lastWinTime = player.LastWinTime,
                         dockSelected = player.DockSelected,
+                        chatBanTimeStamp = player.ChatBanTimeStamp,
                         ships = player.Ships.ConvertAll(ShipOf),
                         // Server clock minus the client's: the client runs on this machine (the
                         // stand-in listens on 127.0.0.1 only), so its clock is the machine clock.

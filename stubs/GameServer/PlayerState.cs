@@ -22,6 +22,9 @@ namespace GameServerStandIn
         public int Level = StartLevel;
         public int Gold = StartGold;
         public int Silver = StartSilver;
+        /// <summary>Medals and exp won in battles.</summary>
+        public int Medal;
+        public int Exp;
         /// <summary>Unix seconds of the last win, 0 for none.</summary>
         public long LastWinTime;
         public int DockSelected;
@@ -50,6 +53,10 @@ namespace GameServerStandIn
         public Dictionary<int, int> Tickets = new Dictionary<int, int> { { 1, 2 } };
         /// <summary>When each skill (by skill ID) may be used again.</summary>
         public Dictionary<int, DateTime> SkillReadyTime = new Dictionary<int, DateTime>();
+        /// <summary>The chat ban the client is told at login (0: none; -1: for ever); a banned player's chat is refused.</summary>
+        public double ChatBanTimeStamp;
+        /// <summary>The gun sets whose guns fire their other ammo.</summary>
+        public List<int> ChangedAmmoGunSets = new List<int>();
     }
 
     /// <summary>
