@@ -2,8 +2,8 @@ using System;
 
 /// <summary>
 /// Hands the battle's server events to the battle screen: chat lines (updateChatChannel), the
-/// battle's remaining time (BattleRemainTime), and ships damaged or sunk (KillMessage and, when the
-/// player's ship sinks, ReviveTimePanel). It listens from its creation on.
+/// battle's remaining time (BattleRemainTime), and ships damaged or sunk (hit effects, KillMessage
+/// and, when the player's ship sinks, ReviveTimePanel). It listens from its creation on.
 /// </summary>
 public class ServerEventMgr
 {
@@ -39,9 +39,10 @@ public class ServerEventMgr
     }
 
     /// <summary>
-    /// The player's hits count in the hit streaks; fire and flooding on the player's ship are shown;
-    /// a sinking is a kill line for everyone (friend or enemy by the shooter's team), a kill prompt
-    /// for its shooter and the revive countdown for its target.
+    /// A shell or torpedo hit shows the hit effect at the target ship; the player's hits count in the
+    /// hit streaks; fire and flooding on the player's ship are shown; a sinking is a kill line for
+    /// everyone (friend or enemy by the shooter's team), a kill prompt for its shooter and the revive
+    /// countdown for its target.
     /// </summary>
     private void _receiveShipHit(SessionData sd)
     {
@@ -52,6 +53,16 @@ public class ServerEventMgr
         }
         int mySeat = NFLSceneManager.player.seatID;
         KillMessageSlot.HitType type = (KillMessageSlot.HitType)hit.hitType;
+        if (type == KillMessageSlot.HitType.Normal || type == KillMessageSlot.HitType.Torpedo)
+        {
+            foreach (Wars_ShipLocalValue ship in UnityEngine.Object.FindObjectsOfType<Wars_ShipLocalValue>())
+            {
+                if (ship.seatID == hit.targetSeat)
+                {
+                    HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Ship, "effectobj_shiphit").EmitParticlesWithPos(ship.transform.position);
+                }
+            }
+        }
         if (hit.shooterSeat == mySeat && (type == KillMessageSlot.HitType.Normal || type == KillMessageSlot.HitType.HitPlane))
         {
             KillMessage.Instance.SetHitMsg(HitMsg, type);

@@ -237,6 +237,8 @@ namespace Game.Tests
             Assert.False(Shown(feed + "/Hits/Tens"));
             Assert.Equal("Digit1", Sprite(feed + "/PlaneHits/Ones"));
             Assert.False(Shown(feed + "/OnFire"));
+            Vector3 target = GameObject.Find("Ship 2").transform.position;
+            Assert.Equal(3, Object.FindObjectsOfType<Wars_HitParticles>().Count(e => e.transform.position == target));
 
             Hit(1, 0, KillMessageSlot.HitType.OnFire);
             Hit(3, 0, KillMessageSlot.HitType.Flooding);
