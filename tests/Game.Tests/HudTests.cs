@@ -258,6 +258,7 @@ namespace Game.Tests
         {
             EnterBattle();
             KillMessage kills = KillMessage.Instance;
+            kills.KillPromptLength = 5f;
             Hit(0, 1, KillMessageSlot.HitType.Normal, true);
             Hit(0, 3, KillMessageSlot.HitType.Normal, true);
             Hit(5, 2, KillMessageSlot.HitType.Normal, true);
@@ -275,7 +276,7 @@ namespace Game.Tests
                 Engine.RunFrame(Frame);
                 promptSeconds += Frame;
             }
-            Assert.InRange(promptSeconds, 2.1f, 4.1f);
+            Assert.InRange(promptSeconds, 5.5f, 10.1f);
             Assert.Empty(shown());
         }
     }
