@@ -237,6 +237,8 @@ namespace Game.Tests
             Assert.False(Shown(feed + "/Hits/Tens"));
             Assert.Equal("Digit1", Sprite(feed + "/PlaneHits/Ones"));
             Assert.False(Shown(feed + "/OnFire"));
+            Vector3 target = GameObject.Find("Ship 2").transform.position;
+            Assert.Equal(3, Object.FindObjectsOfType<Wars_HitParticles>().Count(e => e.transform.position == target));
 
             Hit(1, 0, KillMessageSlot.HitType.OnFire);
             Hit(3, 0, KillMessageSlot.HitType.Flooding);
@@ -256,6 +258,7 @@ namespace Game.Tests
         {
             EnterBattle();
             KillMessage kills = KillMessage.Instance;
+            kills.KillPromptLength = 5f;
             Hit(0, 1, KillMessageSlot.HitType.Normal, true);
             Hit(0, 3, KillMessageSlot.HitType.Normal, true);
             Hit(5, 2, KillMessageSlot.HitType.Normal, true);
@@ -273,7 +276,7 @@ namespace Game.Tests
                 Engine.RunFrame(Frame);
                 promptSeconds += Frame;
             }
-            Assert.InRange(promptSeconds, 2.1f, 4.1f);
+            Assert.InRange(promptSeconds, 5.5f, 10.1f);
             Assert.Empty(shown());
         }
     }
