@@ -24,6 +24,11 @@ public class MainMenuPanel : BaseUIClass
 
     private void Start()
     {
+        // A lobby newly loaded (after a battle too) starts its music again.
+        if (SourceManager3.ins != null)
+        {
+            SourceManager3.ins.MenuMusicName = string.Empty;
+        }
         SetVisible(true);
     }
 

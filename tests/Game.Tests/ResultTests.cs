@@ -203,6 +203,7 @@ namespace Game.Tests
             Click(Result + "Close");
             Until(() => Obj("UIManager/MainMenuPanel") != null, "the lobby");
             Assert.Equal("Menu", ChangeScenePanel.GetNowSceneName());
+            Assert.True(AudioController.IsPlaying("Menu_bgm"));
             PlayerData p = Wars_Values.p_data;
             Assert.Equal(2400, p.p_moneyN);
             Assert.Equal(1, p.p_Medal);
