@@ -21,6 +21,7 @@ namespace Example
             BuildTimers(uiRoot);
             BuildWeapons(uiRoot);
             BuildKillFeed(uiRoot);
+            BuildOfficerFeed(uiRoot);
         }
 
         private static List<Sprite> Sprites(string name, int count)
@@ -158,6 +159,18 @@ namespace Example
             feed.KillPromptObj.SetActive(false);
             feed.KillPromptObj.AddComponent<Animator>();
             feed.KillPromptLength = 2f;
+            feed.gameObject.SetActive(true);
+        }
+
+        /// <summary>The officer-down icons: the rows show under the grid, cloned from its hidden row.</summary>
+        private static void BuildOfficerFeed(Transform r)
+        {
+            KillOfficerMessage feed = Scenes.UI("KillOfficerMessage", r, false).AddComponent<KillOfficerMessage>();
+            KillOfficerMessageSlot slot = Scenes.UI("Row", Scenes.UI("Grid", feed.transform, true).transform, false, typeof(CanvasGroup)).AddComponent<KillOfficerMessageSlot>();
+            Scenes.SetField(slot, "_canvasGroup", slot.GetComponent<CanvasGroup>());
+            slot.Icon = Scenes.Card("Officer", slot.transform);
+            slot.Message = Scenes.Label("Text", slot.transform, "").GetComponent<Text>();
+            feed.MessagePrototype = slot;
             feed.gameObject.SetActive(true);
         }
 

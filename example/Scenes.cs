@@ -437,7 +437,7 @@ namespace Example
         }
 
         /// <summary>An officer card (inactive until it shows an officer).</summary>
-        private static OfficerIcon Card(string name, Transform parent)
+        internal static OfficerIcon Card(string name, Transform parent)
         {
             GameObject go = UI(name, parent, false, typeof(Image));
             OfficerIcon icon = go.AddComponent<OfficerIcon>();

@@ -1,9 +1,11 @@
+using System.Collections.Generic;
+
 namespace MsgClass
 {
     /// <summary>
     /// A ship was damaged: the seats of the shooter and the target, the hit's type
     /// (KillMessageSlot.HitType), whether the target sank and, if so, the server time (unix
-    /// seconds) at which it may deploy again.
+    /// seconds) at which it may deploy again, and the officers aboard who went down with it.
     /// </summary>
     public class Ans_ShipHit
     {
@@ -12,5 +14,6 @@ namespace MsgClass
         public int hitType;
         public bool sunk;
         public double reviveTime;
+        public List<OfficerInfo> downOfficers = new List<OfficerInfo>();
     }
 }

@@ -33,6 +33,7 @@ public class KillOfficerMessage : MonoBehaviour
         {
             //有消息
             message = _messageQueue.Dequeue();
+            message.transform.SetParent(MessagePrototype.transform.parent);
         }
         //如果没有消息,那就实例化一个新的消息
         else
@@ -63,9 +64,10 @@ public class KillOfficerMessage : MonoBehaviour
                 _timerList[i] -= Time.deltaTime;
                 if (_timerList[i] <= 0.0001f)
                 {
-                    // Expired slots go up one level in the hierarchy and are hidden; they are not
-                    // added back to _messageQueue.
+                    // Expired slots go up one level in the hierarchy, are hidden and go back to
+                    // _messageQueue.
                     _messageList[i].transform.SetParent(MessagePrototype.transform.parent.parent);
+                    _messageQueue.Enqueue(_messageList[i]);
                     _messageList[i].gameObject.SetActive(false);
                     _timerList.RemoveAt(i);
                     _messageList.RemoveAt(i);

@@ -2,8 +2,9 @@ using System;
 
 /// <summary>
 /// Hands the battle's server events to the battle screen: chat lines (updateChatChannel), the
-/// battle's remaining time (BattleRemainTime), and ships damaged or sunk (hit effects, KillMessage
-/// and, when the player's ship sinks, ReviveTimePanel). It listens from its creation on.
+/// battle's remaining time (BattleRemainTime), and ships damaged or sunk (hit effects, KillMessage,
+/// KillOfficerMessage and, when the player's ship sinks, ReviveTimePanel). It listens from its
+/// creation on.
 /// </summary>
 public class ServerEventMgr
 {
@@ -41,8 +42,8 @@ public class ServerEventMgr
     /// <summary>
     /// A shell or torpedo hit shows the hit effect at the target ship; the player's hits count in the
     /// hit streaks; fire and flooding on the player's ship are shown; a sinking is a kill line for
-    /// everyone (friend or enemy by the shooter's team), a kill prompt for its shooter and the revive
-    /// countdown for its target.
+    /// everyone (friend or enemy by the shooter's team) with the icons of the officers who went down,
+    /// a kill prompt for its shooter and the revive countdown for its target.
     /// </summary>
     private void _receiveShipHit(SessionData sd)
     {
@@ -86,6 +87,12 @@ public class ServerEventMgr
         if (hit.shooterSeat == mySeat)
         {
             KillMessage.Instance.SetKillPrompt();
+        }
+        foreach (MsgClass.OfficerInfo o in hit.downOfficers)
+        {
+            NFLCfg.WarsOfficerInfo info = new NFLCfg.WarsOfficerInfo();
+            info.SetItem(o.officerID, o.dataID, o.level, o.exp, o.upType, o.skilful, o.dock, o.lastShipClass, o.nowLvBreak, o.sets);
+            KillOfficerMessage.Instance.SetKillOfficerIcon(info);
         }
         ReviveTimePanel revive = UIManager.ins == null ? null : UIManager.ins.GetCompByName<ReviveTimePanel>("ReviveTimePanel");
         if (hit.targetSeat == mySeat && revive != null)

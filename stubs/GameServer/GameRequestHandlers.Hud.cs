@@ -120,8 +120,9 @@ namespace GameServerStandIn
 
         /// <summary>The server's side: in the player's battle the ship at the shooter's seat hits the one
         /// at the target's seat (hitType: KillMessageSlot.HitType), sinking it if sink; every player of
-        /// the battle is told. A sunk ship neither shoots nor is hit until it may deploy again,
-        /// ReviveSeconds later. Null, or why there was no hit.</summary>
+        /// the battle is told, a sinking with the officers aboard the target (a player's, on the ship of
+        /// the dock it took; the server's ships carry none). A sunk ship neither shoots nor is hit until
+        /// it may deploy again, ReviveSeconds later. Null, or why there was no hit.</summary>
         public string ShipHit(GameServer hub, int playerID, int shooterSeat, int targetSeat, int hitType, bool sink)
         {
             PlayerState player = hub.FindPlayer(playerID);
@@ -147,6 +148,11 @@ namespace GameServerStandIn
                 {
                     battle.SunkUntil[targetSeat] = now.AddSeconds(ReviveSeconds);
                     hit.reviveTime = (battle.SunkUntil[targetSeat] - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+                    PlayerState target = hub.FindPlayer(battle.Info.psInfoList.Find(p => p.seatID == targetSeat).playerID);
+                    if (target != null)
+                    {
+                        hit.downOfficers = target.Officers.Where(o => o.dock == target.DockSelected).ToList();
+                    }
                 }
                 receivers = battle.SeatOf.Keys.Where(s => !s.IsClosed).ToList();
             }

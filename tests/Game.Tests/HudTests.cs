@@ -7,7 +7,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>The battle screen's HUD in the example's battle scene: chat, remaining time, revive
-    /// countdown, weapons and ammo, and the kill feed, with what the server says of the battle.</summary>
+    /// countdown, weapons and ammo, the kill feed and the officer-down icons, with what the server
+    /// says of the battle.</summary>
     public class HudTests : BattleSceneTest
     {
         private const string Chat = "UIManager/SendMsgPanel2/Chat";
@@ -278,6 +279,27 @@ namespace Game.Tests
             }
             Assert.InRange(promptSeconds, 5.5f, 10.1f);
             Assert.Empty(shown());
+        }
+
+        [Fact]
+        public void A_sunk_player_s_officers_aboard_show_down_and_fade_and_their_rows_serve_again()
+        {
+            m_Server.Handlers.ReviveSeconds = 0;
+            EnterBattle(p => p.Officers[0].dock = 0);
+            Transform feed = Obj("UIManager/KillOfficerMessage").transform;
+            System.Func<KillOfficerMessageSlot[]> shown = () => feed.Find("Grid").GetComponentsInChildren<KillOfficerMessageSlot>();
+            Hit(1, 0, KillMessageSlot.HitType.Normal, true);
+            Until(() => shown().Length == 2, "the officers down");
+            Assert.Equal(new[] { 1001, 1002 }, shown().Select(r => r.Icon.GetOfficerID()).ToArray());
+            Assert.Equal(new[] { Str(2266), Str(2266) }, shown().Select(r => r.Message.text).ToArray());
+            Run(2.5f);
+            Assert.InRange(shown()[0].GetComponent<CanvasGroup>().alpha, 0.2f, 0.8f);
+            Run(0.6f);
+            Assert.Empty(shown());
+
+            Hit(1, 0, KillMessageSlot.HitType.Normal, true);
+            Until(() => shown().Length == 2, "the officers down again");
+            Assert.Equal(3, feed.GetComponentsInChildren<KillOfficerMessageSlot>(true).Length);
         }
     }
 }
