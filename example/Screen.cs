@@ -34,6 +34,28 @@ namespace Example
             {
                 sb.AppendLine("(sound)  " + string.Join(", ", sounds));
             }
+            Wars_ShipLocalValue ship = NFLSceneManager.player;
+            if (ship != null)
+            {
+                // The 3D view: the player's ship on the sea and where its guns aim.
+                sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                    "(sea)    {0}: speed {1:0.0} heading {2:0} at ({3:0}, {4:0}); orders speed {5:0.00} rudder {6:0.00}; aim {7:0.00} km bearing {8:0}",
+                    ship.name, ship.trueSpeed, ship.transform.eulerAngles.y, ship.transform.position.x, ship.transform.position.z,
+                    ship.objectSpeed, ship.turnAngle, ship.shootAngle / Wars_Values.DistanceRate, ship.faceAngle));
+            }
+            if (BattleCamera._ins != null && BattleCamera._ins.cam != null)
+            {
+                Camera cam = BattleCamera._ins.cam;
+                sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture,
+                    "(camera) {0} zoom {1:0.00} fov {2:0} looking {3:0} at ({4:0}, {5:0}, {6:0}), watching {7}{8}",
+                    BattleCamera._ins.CamFocus == BattleCamera.CameraFoucsingTarget.Plane ? "aircraft" : BattleCamera._ins.CurCamState.ToString(),
+                    BattleCamera._ins.zoomValue, cam.fieldOfView, cam.transform.eulerAngles.y, cam.transform.position.x, cam.transform.position.y,
+                    cam.transform.position.z, NFLSceneManager.observer == null ? "-" : NFLSceneManager.observer.name, Cursor.visible ? "" : ", cursor locked"));
+            }
+            foreach (MeshRenderer border in Object.FindObjectsOfType<MeshRenderer>().Where(m => m.enabled && m.GetComponent<ProcessBorderVisible>() != null))
+            {
+                sb.AppendLine("(sea)    the safe zone's border is in sight");
+            }
             foreach (GameObject root in Engine.RootObjects.Where(g => g.activeInHierarchy && g.name != "AudioController"))
             {
                 Walk(root.transform, sb);
@@ -66,7 +88,9 @@ namespace Example
             if (clickable)
             {
                 bool hasText = go.GetComponentsInChildren<Text>().Length > 0;
-                sb.AppendLine("[click]  " + Path(t) + "  " + (hasText || t.parent == null ? Label(go) : Label(t.parent.gameObject)));
+                IEnumerable<string> fills = go.GetComponentsInChildren<Image>().Where(i => i.type == Image.Type.Filled && i.fillAmount > 0f)
+                    .Select(i => "(fill " + i.fillAmount.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ")");
+                sb.AppendLine("[click]  " + Path(t) + "  " + (hasText || t.parent == null ? Label(go) : Label(t.parent.gameObject)) + string.Join("", fills.Select(f => " " + f)));
                 return;
             }
             Text text = go.GetComponent<Text>();

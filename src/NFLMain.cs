@@ -17,12 +17,14 @@ public class NFLMain : MonoBehaviour
         DontDestroyOnLoad(gameObject);
         EventClass.AddListener(SToCEventCode.MsgAns_Login, _receiveLogin);
         EventClass.AddListener(SToCEventCode.OfficerInfoChg, _receiveOfficerInfoChg);
+        EventClass.AddListener(SToCEventCode.StoC_BattleStart, _receiveBattleStart);
     }
 
     private void OnDestroy()
     {
         EventClass.RemoveListener(SToCEventCode.MsgAns_Login, _receiveLogin);
         EventClass.RemoveListener(SToCEventCode.OfficerInfoChg, _receiveOfficerInfoChg);
+        EventClass.RemoveListener(SToCEventCode.StoC_BattleStart, _receiveBattleStart);
     }
 
     /// <summary>
@@ -52,6 +54,15 @@ public class NFLMain : MonoBehaviour
             p.DrawInfoDic[draw.drawType] = draw;
         }
         p.p_moneyN = msg.moneyN;
+    }
+
+    /// <summary>The server formed the battle: its data is kept and the battle's scene loads.</summary>
+    private void _receiveBattleStart(SessionData sd)
+    {
+        Wars_Values.CombatData = sd.getData<MsgClass.Ans_BattleStart>();
+        Wars_Values.isInMap = false;
+        Wars_Values.currentMapType = BattleMapType.Ship;
+        ChangeScenePanel.ChangeScene("BattleMap01");
     }
 
     private void _receiveLogin(SessionData sd)

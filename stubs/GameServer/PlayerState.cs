@@ -31,6 +31,8 @@ namespace GameServerStandIn
         public bool InMatchmaking;
         /// <summary>The server whose battle the player was last in, 0 for none.</summary>
         public int LastBattleServerID;
+        /// <summary>The battle the player is in, null for none.</summary>
+        public BattleState Battle;
         public DateTime CreateTime;
         /// <summary>A new player's officers: a captain to promote, break and board (skillful from a
         /// cruiser), two cards to promote it with, and a gunner on the destroyer.</summary>
@@ -46,6 +48,8 @@ namespace GameServerStandIn
         public Dictionary<int, int> Items = new Dictionary<int, int> { { 5001, 3 } };
         /// <summary>Recruit tickets by draw type: two normal ones.</summary>
         public Dictionary<int, int> Tickets = new Dictionary<int, int> { { 1, 2 } };
+        /// <summary>When each skill (by skill ID) may be used again.</summary>
+        public Dictionary<int, DateTime> SkillReadyTime = new Dictionary<int, DateTime>();
     }
 
     /// <summary>
