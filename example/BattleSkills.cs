@@ -23,6 +23,7 @@ namespace Example
             Transform prefabs = Scenes.UI("SkillPrefabs", null, false).transform;
             Resources.Add("Prefabs/SkillPrefab/SkillIcon", IconPrefab(prefabs));
             Resources.Add("Prefabs/SkillPrefab/PullSmoke", SmokePrefab(prefabs));
+            Resources.Add("Prefabs/SkillPrefab/GuidProcess", GuidProcessPrefab(prefabs));
 
             if (uiRoot.Find("SendMsgPanel2") == null)
             {
@@ -64,6 +65,17 @@ namespace Example
             particles.transform.SetParent(prefab.transform, false);
             particles.GetComponent<Renderer>().localBounds = new Bounds(Vector3.zero, new Vector3(60f, 8f, 40f));
             prefab.AddComponent<PullSmoke>().Partical = particles.GetComponent<ParticleSystem>();
+            return prefab;
+        }
+    
+
+        /// <summary>The wind-up bar: the skill's name over a slider.</summary>
+        private static GameObject GuidProcessPrefab(Transform holder)
+        {
+            GameObject prefab = Scenes.UI("GuidProcess", holder, true);
+            SKillGuidProcess process = prefab.AddComponent<SKillGuidProcess>();
+            process.Process = Scenes.UI("Process", prefab.transform, true, typeof(Slider)).GetComponent<Slider>();
+            process.SkillName = Scenes.Label("SkillName", prefab.transform, "").GetComponent<Text>();
             return prefab;
         }
     }

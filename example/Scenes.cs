@@ -38,6 +38,7 @@ namespace Example
                     BuildCommonUI();
                     BuildMenu();
                     break;
+                case "Tutorial": BuildCommonUI(); Tutorial.Build(); break;
                 case "BattleMap01":
                     BuildCommonUI();
                     BuildBattle();
@@ -704,7 +705,7 @@ namespace Example
 
         /// <summary>The battle screen: the panels UIManager finds, the map button, the steering wheel,
         /// the camera's scope, ruler and spectating buttons, and the keyboard shortcuts.</summary>
-        private static void BuildBattleUI()
+        internal static void BuildBattleUI()
         {
             GameObject root = UI("UIManager", null, false, typeof(Canvas));
             root.AddComponent<UIManager>();

@@ -98,6 +98,11 @@ namespace Example
             {
                 sb.AppendLine("         " + Path(t) + ": " + Plain(text.text));
             }
+            Slider slider = go.GetComponent<Slider>();
+            if (slider != null)
+            {
+                sb.AppendLine("         " + Path(t) + ": " + slider.value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+            }
             Image image = go.GetComponent<Image>();
             if (image != null && image.sprite != null)
             {

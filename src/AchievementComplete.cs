@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDataEditor;
 
 /// <summary>
 /// AchievementComplete is a cinema step that, when it starts, reports the tutorial task as done to

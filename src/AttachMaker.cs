@@ -57,8 +57,7 @@ public class AttachMaker : CinemaPlayer {
 
     public override void ProcessCinema()
     {
-        // The dictionary indexer throws if this ship was never registered in StartCinema.
-        TargetMarker TM = TargetingSystem._ins._targets[CL1.GetShipComp()];
+        TargetMarker TM = CL1.GetShipComp() == null ? null : TargetingSystem.GetTarGetMarker(CL1.GetShipComp());
         if (TM != null && !TM.HPBAR.gameObject.activeSelf)
         {
             TM.HPBAR.gameObject.SetActive(true);

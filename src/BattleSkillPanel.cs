@@ -10,6 +10,7 @@ using MsgClass;
 public class BattleSkillPanel : MonoBehaviour
 {
     private readonly Dictionary<int, SkillIcon> m_Icons = new Dictionary<int, SkillIcon>();
+    private readonly Dictionary<SkillTrigger, SKillGuidProcess> m_Processes = new Dictionary<SkillTrigger, SKillGuidProcess>();
 
     /// <summary>
     /// Makes the icons of the seat's skills (Z, X, C, V on PC, in this order) and sets up the
@@ -70,10 +71,16 @@ public class BattleSkillPanel : MonoBehaviour
                 if (NFLSceneManager.player != null && ans.seatID == NFLSceneManager.player.seatID && m_Icons.TryGetValue(ans.skillID, out icon))
                 {
                     icon.ShowPlay(skill);
+                    StartCoroutine(_guidProcess(skill).SetProcess());
                 }
                 break;
             case SkillPhase.Play:
                 SkillSystem.Ins.Play(skill);
+                SKillGuidProcess process;
+                if (m_Processes.TryGetValue(skill, out process))
+                {
+                    process.HideProcess();
+                }
                 break;
             case SkillPhase.CD:
                 SkillSystem.Ins.StopSkill(skill);
@@ -82,6 +89,18 @@ public class BattleSkillPanel : MonoBehaviour
                 SkillSystem.Ins.StopCD(skill);
                 break;
         }
+    }
+
+    /// <summary>The wind-up bar of the player's skill, made under the bar on its first wind-up.</summary>
+    private SKillGuidProcess _guidProcess(SkillTrigger skill)
+    {
+        SKillGuidProcess process;
+        if (!m_Processes.TryGetValue(skill, out process))
+        {
+            process = SKillGuidProcess.CreatProcess(skill, transform);
+            m_Processes[skill] = process;
+        }
+        return process;
     }
 
     private void OnTorpedoFilledIsCanPlay(int seatID, SkillTrigger skill)

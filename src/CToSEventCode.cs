@@ -19,4 +19,6 @@ public enum CToSEventCode
     _2313 = 2313,
     /// <summary>The player's ship's speed and rudder orders (Req_ShipControl).</summary>
     CToS_ShipControl = 1122,
+    /// <summary>An achievement (task) done (Req_AchieveCompleted).</summary>
+    CToS_AchieveCompleted = 2005,
 }

@@ -88,7 +88,9 @@ public class NFLMain : MonoBehaviour
         }
         p.CheckGuide();
         MessageBox.GotoNext(MessageBoxType.Login);
-        ChangeScenePanel.ChangeScene("Menu");
+        // Below 2 (where the menu tutorial's progress starts) the battle tutorial is not done yet: a
+        // new player plays it before the lobby.
+        ChangeScenePanel.ChangeScene(msg.progress < 2 ? "Tutorial" : "Menu");
     }
 
     /// <summary>

@@ -31,4 +31,6 @@ public enum SToCEventCode
     StoC_BattleStart = 1121,
     /// <summary>A ship's orders, echoed to the battle's players (Ans_ShipControl).</summary>
     StoC_ShipControl = 1122,
+    /// <summary>The achievement recorded, with the progress stored (Ans_AchieveCompleted).</summary>
+    AchieveCompleted = 2005,
 }

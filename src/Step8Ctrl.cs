@@ -86,10 +86,8 @@ public class Step8Ctrl : MonoBehaviour
     {
         foreach (var ship in ships)
         {
-            // return, not continue: one missing ship stops updates for every ship listed after it
-            // this frame.
             if (ship == null)
-                return;
+                continue;
             
             // Reads the player each frame, so it assumes the player is still set while ships are
             // listed.

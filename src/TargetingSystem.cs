@@ -145,4 +145,10 @@ public class TargetingSystem : MonoBehaviour
             _ins.m_IsOverRangeMax = true;
         }
     }
+
+    /// <summary>No ship is a lockable target any more.</summary>
+    public void ClearTargets()
+    {
+        _targets.Clear();
+    }
 }

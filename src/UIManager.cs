@@ -24,6 +24,15 @@ public class UIManager : MonoBehaviour
     public T GetCompByName<T>(string name) where T : Component
     {
         Transform panel = transform.Find(name);
+        // A hint inside a group (the tutorial's finger) is found further down.
+        Transform[] all = panel == null ? GetComponentsInChildren<Transform>(true) : new Transform[0];
+        foreach (Transform child in all)
+        {
+            if (panel == null && child.name == name)
+            {
+                panel = child;
+            }
+        }
         return panel == null ? null : panel.GetComponent<T>();
     }
 
@@ -59,5 +68,28 @@ public class UIManager : MonoBehaviour
     public void SetUIVisible(BaseUIClass panel, bool isVisible)
     {
         SetUIVisible<BaseUIClass>(panel.name, isVisible);
+    }
+
+    /// <summary>The tutorial's officer tells the prompt: the officer and the dialog show prompt
+    /// "Prompt" + prompt in place of the last one.</summary>
+    public void ShowOfficerPrompt(int prompt, int lastPrompt)
+    {
+        GetCompByName<TutorialOffiecrCtrl>("Officer").gameObject.SetActive(true);
+        TutorialDialog dialog = GetCompByName<TutorialDialog>("Dialog");
+        dialog.gameObject.SetActive(true);
+        Transform last = dialog.transform.Find("Prompt" + lastPrompt);
+        if (last != null)
+        {
+            last.gameObject.SetActive(false);
+        }
+        dialog.transform.Find("Prompt" + prompt).gameObject.SetActive(true);
+    }
+
+    /// <summary>The tutorial's finger hint points at the screen position.</summary>
+    public void ShowFinger(Vector3 position)
+    {
+        TutorialFingerCtrl finger = GetCompByName<TutorialFingerCtrl>("Finger");
+        finger.transform.parent.gameObject.SetActive(true);
+        finger.transform.position = position;
     }
 }

@@ -72,4 +72,19 @@ public class Wars_ShipManager : MonoBehaviour
         m_SendTimer = SendInterval;
         NetManager.Send(new MsgClass.Req_ShipControl { objectSpeed = m_SentSpeed, turnAngle = m_SentTurn }, CToSEventCode.CToS_ShipControl, null);
     }
+
+    /// <summary>The ship takes the speed order.</summary>
+    public void ChangeShipSpeed(float objectSpeed)
+    {
+        m_Ship.objectSpeed = objectSpeed;
+    }
+
+    /// <summary>The ship steers toward the target at the target's speed order.</summary>
+    public void FollowTargetShip(Wars_ShipLocalValue target)
+    {
+        Vector3 to = target.transform.position - transform.position;
+        float angle = Mathf.DeltaAngle(transform.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
+        m_Ship.turnAngle = Mathf.Clamp(angle / 45f, -1f, 1f);
+        m_Ship.objectSpeed = target.objectSpeed;
+    }
 }

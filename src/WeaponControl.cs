@@ -15,4 +15,11 @@ public class WeaponControl : MonoBehaviour
         }
         return NFLSceneManager.player.shipData.gunRange * Wars_Values.DistanceRate;
     }
+
+    public int m_CurrentWeapon;
+
+    public void ChangeCurrentWeapon(int gunSet)
+    {
+        m_CurrentWeapon = gunSet;
+    }
 }

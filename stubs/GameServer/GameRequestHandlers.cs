@@ -29,6 +29,7 @@ namespace GameServerStandIn
             Register<Req_Draw>(CToSEventCode.Draw_Req, OnDraw);
             Register<Req_UseSkill>(CToSEventCode.CL_UseSkill, OnUseSkill);
             Register<Req_ShipControl>(CToSEventCode.CToS_ShipControl, OnShipControl);
+            Register<Req_AchieveCompleted>(CToSEventCode.CToS_AchieveCompleted, OnAchieveCompleted);
         }
 
         /// <summary>Adds the handler of a request whose body maps onto T; with needsLogin the request is

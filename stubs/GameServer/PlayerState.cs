@@ -50,6 +50,8 @@ namespace GameServerStandIn
         public Dictionary<int, int> Tickets = new Dictionary<int, int> { { 1, 2 } };
         /// <summary>When each skill (by skill ID) may be used again.</summary>
         public Dictionary<int, DateTime> SkillReadyTime = new Dictionary<int, DateTime>();
+        /// <summary>The tasks (TaskType) the player has done.</summary>
+        public HashSet<int> Achievements = new HashSet<int>();
     }
 
     /// <summary>

@@ -19,6 +19,7 @@ public class GameAnalysticsHandler
         NFLLoginWebServer,
         NFLRegAccountSuccess,
         NFLLoginGameServer,
+        NewPlayerFinishTutorial,
     }
 
     public enum BattleModeEnum

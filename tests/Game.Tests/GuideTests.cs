@@ -124,7 +124,7 @@ namespace Game.Tests
             Assert.Contains("MissionEnd:4", GameAnalysticsHandler._ins.Events);
             Thread.Sleep(200);
             Engine.RunFrames(5, Frame);
-            Assert.Equal(0, m_Player.Progress);
+            Assert.Equal(GameRequestHandlers.TutorialDoneProgress, m_Player.Progress);
         }
 
         [Fact]
@@ -143,7 +143,8 @@ namespace Game.Tests
         [Fact]
         public void With_the_menu_tutorial_done_the_check_starts_the_war_tutorial_and_below_two_nothing()
         {
-            EnterLobby(p => { p.Level = 2; p.Progress = 1; });
+            EnterLobby(p => p.Level = 2);
+            Wars_Values.p_data.progress = 1;
             WarGuidePlayManager war = Obj("Guide/WarGuidePlayManager").GetComponent<WarGuidePlayManager>();
             GuideBase step = Make("MissionStep", war.transform, typeof(GuideBase)).GetComponent<GuideBase>();
             step.MsgID = 5105;

@@ -70,7 +70,8 @@ namespace Game.Tests
             Assert.Contains(Str(45) + name, Box);
             Assert.NotNull(m_Server.FindAccount(name));
             Click("MessageBox/Root/Ok");
-            Until(() => SceneManager.GetActiveScene().name == "Menu", "the menu");
+            // A new player plays the battle tutorial first.
+            Until(() => SceneManager.GetActiveScene().name == "Tutorial", "the battle tutorial");
         }
 
         [Fact]

@@ -98,9 +98,12 @@ namespace Game.Tests
             return GamePlayUtility.MD5Encrypt(GamePlayUtility.MD5Encrypt(password) + Secret);
         }
 
+        /// <summary>An account whose player has played the battle tutorial (and so logs in to the lobby).</summary>
         protected Account MakeAccount(string name, string password)
         {
-            return m_Server.Store.CreateAccount(name, Hash(password), DateTime.Now);
+            Account account = m_Server.Store.CreateAccount(name, Hash(password), DateTime.Now);
+            m_Server.Store.GetOrCreatePlayer(account, DateTime.Now).Progress = GameRequestHandlers.TutorialDoneProgress;
+            return account;
         }
 
         /// <summary>Opens the login part from the start screen, logs in and waits for the server list.</summary>

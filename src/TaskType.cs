@@ -1,0 +1,7 @@
+/// <summary>
+/// The achievements (tasks) the client reports done to the server.
+/// </summary>
+public enum TaskType
+{
+    Tutorial,
+}

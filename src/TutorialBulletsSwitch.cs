@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The tutorial's ammo switch ("BulletsSwitch").
+/// </summary>
+public class TutorialBulletsSwitch : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The tutorial's telescope button ("TelescopeBut").
+/// </summary>
+public class TutorialTelescopeButCtrl : MonoBehaviour
+{
+}
