@@ -112,10 +112,11 @@ namespace Example
             AudioController controller = audio.AddComponent<AudioController>();
             controller.AudioCategories = new[]
             {
-                Category("Music", "login_interface", "Menu_bgm", "Tran_ MainSceneToMatchWaiting01"),
+                Category("Music", "login_interface", "Menu_bgm", "Tran_ MainSceneToMatchWaiting01", "HeavyFighting05"),
                 Category("2D", "Click2", "Amb_port0", "Amb_sea0", "Amb_wind_normal", "Amb_sea_level0",
                     "UI_Armor_bonus", "UI_Armor_reduction", "UI_Open_box", "UI_Close_box", "New_Function",
-                    "Acceleration_loading", "Super_detection", "Precision_shooting", "Pull_cigarette", "Spin", "Torpedo_loading"),
+                    "Acceleration_loading", "Super_detection", "Precision_shooting", "Pull_cigarette", "Spin", "Torpedo_loading", "Countdown",
+                    "UI_luff0"),
                 Category("3D", "Amb_The_flight_of_plane"),
             };
             foreach (AudioCategory category in controller.AudioCategories)
@@ -648,6 +649,7 @@ namespace Example
             BuildBattleShips();
             BuildBattleUI();
             BattleSkills.Build(NFLSceneManager.player, UIManager.ins.transform, BattleSkills.ShipSkills);
+            BattleHud.Build(NFLSceneManager.player, UIManager.ins.transform);
         }
 
         /// <summary>The sea, the scene hub and the safe zone's border.</summary>
@@ -662,10 +664,10 @@ namespace Example
 
             new GameObject("SceneManager").AddComponent<NFLSceneManager>();
 
-            // The safe zone: a border mesh centred between the two fleets.
+            // The safe zone: a border mesh centred between the two fleets' starting lines (z 0 and 2000).
             GameObject zone = new GameObject("SafeZone");
             zone.SetActive(false);
-            zone.transform.position = new Vector3(0f, 0f, GameServerStandIn.GameRequestHandlers.TeamDistance / 2f);
+            zone.transform.position = new Vector3(0f, 0f, 1000f);
             zone.transform.localScale = new Vector3(4000f, 1f, 4000f);
             zone.AddComponent<MeshRenderer>().enabled = false;
             zone.AddComponent<ProcessBorderVisible>();

@@ -79,6 +79,7 @@ namespace Example
             // The manager wakes first: it hands the camera the player's ship before the camera moves.
             managerObj.SetActive(true);
             Scenes.BuildBattleUI();
+            BattleHud.Build(manager.FriendShips[0].ShipPrefab.GetComponent<Wars_ShipLocalValue>(), UIManager.ins.transform);
             BuildTutorialUI(UIManager.ins.transform, camera);
         }
 
@@ -132,11 +133,6 @@ namespace Example
         private static void BuildTutorialUI(Transform r, GameObject camera)
         {
             GameObject ctrl = r.Find("CtrlUI").gameObject;
-            if (ctrl.GetComponent<WeaponControl>() == null)
-            {
-                ctrl.SetActive(false);
-                ctrl.AddComponent<WeaponControl>();
-            }
             ctrl.SetActive(false);
             Scenes.Button("Reload", ctrl.transform, "Reload").SetActive(false);
             Scenes.Button("FireButton", ctrl.transform, "Fire").SetActive(false);
@@ -156,7 +152,7 @@ namespace Example
             Scenes.Label("PerspectivePrompt", r, "Swipe to look around").AddComponent<TutorialPerspectivePrompt>();
             Scenes.Label("GunDirPrompt", r, "Turn the guns to the enemy").AddComponent<TutorialGunDirPrompt>();
             Scenes.Label("TelescopeBut", r, "Telescope").AddComponent<TutorialTelescopeButCtrl>();
-            Scenes.Label("WeaponIcon", r, "Guns").AddComponent<TutorialWeaponSwtich>();
+            r.Find("WeaponIcon").gameObject.AddComponent<TutorialWeaponSwtich>();
             Scenes.Label("BulletsSwitch", r, "Ammo: AP").AddComponent<TutorialBulletsSwitch>();
             GameObject hint = Scenes.UI("FingerHint", r, false);
             Scenes.Label("Finger", hint.transform, "(finger) here").AddComponent<TutorialFingerCtrl>();

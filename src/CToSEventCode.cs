@@ -21,4 +21,8 @@ public enum CToSEventCode
     CToS_ShipControl = 1122,
     /// <summary>An achievement (task) done (Req_AchieveCompleted).</summary>
     CToS_AchieveCompleted = 2005,
+    /// <summary>A chat line (Req_Chat).</summary>
+    CToS_Chat = 1131,
+    /// <summary>The gun sets switch ammo (Req_ChangeAmmoSet).</summary>
+    CToS_ChangeAmmoSet = 1132,
 }

@@ -33,4 +33,10 @@ public enum SToCEventCode
     StoC_ShipControl = 1122,
     /// <summary>The achievement recorded, with the progress stored (Ans_AchieveCompleted).</summary>
     AchieveCompleted = 2005,
+    /// <summary>A chat line passed on by the server (Ans_Chat).</summary>
+    StoC_Chat = 1133,
+    /// <summary>Answer to RefreshRemainTime (Ans_RefreshRemainTime).</summary>
+    StoC_RefreshRemainTime = 1134,
+    /// <summary>A ship of the battle was damaged or sunk (Ans_ShipHit).</summary>
+    StoC_ShipHit = 1135,
 }
