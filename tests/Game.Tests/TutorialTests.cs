@@ -149,5 +149,107 @@ namespace Game.Tests
             Assert.Equal(2, Wars_Values.p_data.progress);
             Assert.Contains("NewPlayerFinishTutorial", GameAnalysticsHandler._ins.Events);
         }
+    
+
+        /// <summary>Enters the tutorial and lets its opening run to step 2 (the friends at sea).</summary>
+        private void EnterTutorialAtStep2()
+        {
+            EnterTutorial();
+            Run(7.6f);
+            Assert.Equal(Step.Step2, Now);
+        }
+
+        [Fact]
+        public void The_battle_tutorial_reported_done_again_keeps_a_higher_progress_and_sends_no_first_time_event()
+        {
+            EnterTutorialAtStep2();
+            m_Player.Progress = 5;
+            Wars_Values.p_data.progress = 5;
+            Manager.CurrentStep = Step.Step17;
+            Until(() => Obj("UIManager/MainMenuPanel") != null, "the lobby");
+            Assert.Equal(5, m_Player.Progress);
+            Assert.Equal(5, Wars_Values.p_data.progress);
+            Assert.DoesNotContain("NewPlayerFinishTutorial", GameAnalysticsHandler._ins.Events);
+        }
+
+        [Fact]
+        public void A_player_who_has_done_the_battle_tutorial_logs_in_to_the_lobby()
+        {
+            Account account = MakeAccount("captain1", "secret1");
+            Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", "captain1");
+            Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", "secret1");
+            StartAtLogin();
+            Login.CallForQuickLogin();
+            Until(() => Obj("UIManager/MainMenuPanel") != null, "the lobby");
+            Assert.Null(Manager);
+        }
+
+        [Fact]
+        public void AttachMaker_leaves_ChangLiang_the_only_target_with_its_HP_bar_while_step_12_lasts()
+        {
+            EnterTutorialAtStep2();
+            Manager.CurrentStep = Step.Step9;
+            Assert.True(TargetingSystem._ins._targets.Count > 1);
+            Manager.CurrentStep = Step.Step12;
+            Engine.RunFrame(Frame);
+            Wars_ShipLocalValue changLiang = Ship("ChangLiang(JAPAN)");
+            Assert.Equal(new[] { changLiang }, TargetingSystem._ins._targets.Keys);
+            Assert.True(Shown(changLiang.name + "/HPBAR"));
+            Assert.Same(changLiang, TargetingSystem.GetLockedTarget());
+        }
+
+        [Fact]
+        public void AttachMaker_without_a_player_registers_nothing_and_runs_on()
+        {
+            EnterTutorialAtStep2();
+            Manager.CurrentStep = Step.Step6;
+            Engine.RunFrame(Frame);
+            Manager.CurrentStep = Step.Step9;
+            NFLSceneManager.player = null;
+            Manager.CurrentStep = Step.Step12;
+            Engine.RunFrames(3, Frame);
+            Assert.Empty(TargetingSystem._ins._targets);
+        }
+
+        [Fact]
+        public void Step_8_hands_WoErKe_control_and_the_camera_its_heading_and_the_fleet_follows_its_orders()
+        {
+            EnterTutorialAtStep2();
+            Wars_ShipLocalValue woErKe = Ship("WoErKe(USA)");
+            woErKe.transform.eulerAngles = new Vector3(0f, 90f, 0f);
+            Manager.CurrentStep = Step.Step8;
+            Engine.RunFrames(2, Frame);
+            Assert.Same(woErKe, NFLSceneManager.player);
+            Assert.Same(woErKe, NFLSceneManager.observer);
+            Assert.Equal(90f, Camera.main.transform.eulerAngles.y, 0);
+            UnityEngine.Object.Destroy(Ship("GeWen(USA)").gameObject);
+            Engine.RunFrame(Frame);
+            woErKe.objectSpeed = 0.5f;
+            woErKe.turnAngle = -1f;
+            Engine.RunFrame(Frame);
+            Assert.Equal(0.5f, Ship("NanDe(USA)").objectSpeed);
+            Assert.Equal(-1f, Ship("BenHaMu(USA)").turnAngle);
+        }
+}
+
+    /// <summary>The skill wind-up bar under the battle's skill bar.</summary>
+    public class SkillGuidProcessTests : BattleSceneTest
+    {
+        private const string Bar = "UIManager/Skills/GuidProcess(Clone)";
+
+        [Fact]
+        public void A_skills_wind_up_shows_its_name_and_a_draining_bar_hidden_when_it_plays()
+        {
+            EnterBattle();
+            Key(KeyCode.Z);
+            Until(() => Obj(Bar) != null, "the wind-up bar");
+            Assert.Equal("Rapid Reload", Obj(Bar + "/SkillName").GetComponent<Text>().text);
+            Slider slider = Obj(Bar + "/Process").GetComponent<Slider>();
+            float first = slider.value;
+            Run(0.5f);
+            Assert.InRange(slider.value, 0.1f, first - 0.1f);
+            Until(() => Obj(Bar) == null, "the skill's play");
+            Assert.True(SkillSystem.Ins.GetSkill(Player.seatID, 104).KeepTime > 0f);
+        }
     }
 }
