@@ -157,9 +157,38 @@ namespace Example
             GameObject hint = Scenes.UI("FingerHint", r, false);
             Scenes.Label("Finger", hint.transform, "(finger) here").AddComponent<TutorialFingerCtrl>();
 
+            Scenes.UI("Sight", r, true, typeof(Text)).AddComponent<Sight>();
+
             TutorialCamera tutorialCamera = Scenes.UI("TutorialCamera", r, true).AddComponent<TutorialCamera>();
             tutorialCamera.Transition = Scenes.UI("Transition", r, true, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
             tutorialCamera.Transition.alpha = 1f;
+        }
+
+        /// <summary>What the player sees of the enemy ships through the crosshair (the scene's picture
+        /// in words): where each shows on screen from the crosshair, in pixels.</summary>
+        public class Sight : MonoBehaviour
+        {
+            private void Update()
+            {
+                TutorialManager manager = NFLSceneManager._instance as TutorialManager;
+                Transform crosshair = UIManager.ins.transform.Find("Crosshair_Main");
+                string text = "";
+                foreach (string name in new[] { "NeiChuan(JAPAN)(Clone)", "ChangLiang(JAPAN)(Clone)", "WuDao(JAPAN)(Clone)" })
+                {
+                    Wars_ShipLocalValue ship = manager.GetShip(name);
+                    if (ship != null && crosshair.gameObject.activeInHierarchy)
+                    {
+                        Vector3 p = Camera.main.WorldToScreenPoint(ship.transform.position) - crosshair.position;
+                        text += p.z < 0f ? name + " behind " : string.Format("{0} at {1:0} {2:0} from the crosshair ", name, p.x, p.y);
+                    }
+                    else if (ship != null)
+                    {
+                        Vector3 p = Camera.main.WorldToScreenPoint(ship.transform.position);
+                        text += p.z < 0f ? name + " behind " : string.Format("{0} on screen at {1:0} {2:0} ", name, p.x, p.y);
+                    }
+                }
+                GetComponent<Text>().text = text;
+            }
         }
     }
 }
