@@ -16,7 +16,7 @@ namespace Example
         /// with gun set 1, and the weapon buttons are built from its sets.</summary>
         public static void Build(Wars_ShipLocalValue ship, Transform uiRoot)
         {
-            ship.GetComponentsInChildren<Wars_NavalGun>()[1].gunSetIndex = 1;
+            ship.GetComponentsInChildren<Wars_NavalGun>(true)[1].gunSetIndex = 1;
             BuildChat(uiRoot);
             BuildTimers(uiRoot);
             BuildWeapons(uiRoot);

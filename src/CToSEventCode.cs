@@ -28,6 +28,8 @@ public enum CToSEventCode
     /// <summary>A squad attacks a squad or drops on the sea (Req_PlaneAttack).</summary>
     CToS_PlaneAttackAir = 1165,
     CToS_PlaneAttackGround = 1166,
+    /// <summary>An achievement (task) done (Req_AchieveCompleted).</summary>
+    CToS_AchieveCompleted = 2005,
     /// <summary>A chat line (Req_Chat).</summary>
     CToS_Chat = 1131,
     /// <summary>The gun sets switch ammo (Req_ChangeAmmoSet).</summary>

@@ -40,6 +40,8 @@ public enum SToCEventCode
     StoC_PlayerBattleInfo = 1141,
     /// <summary>The battle ended (Ans_BattleOver).</summary>
     StoC_BattleOver = 1142,
+    /// <summary>The achievement recorded, with the progress stored (Ans_AchieveCompleted).</summary>
+    AchieveCompleted = 2005,
     /// <summary>A chat line passed on by the server (Ans_Chat).</summary>
     StoC_Chat = 1133,
     /// <summary>Answer to RefreshRemainTime (Ans_RefreshRemainTime).</summary>

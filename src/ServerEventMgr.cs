@@ -100,4 +100,10 @@ public class ServerEventMgr
             revive.SetReviveTime(hit.reviveTime);
         }
     }
+
+    /// <summary>Tells the server the player has done the task.</summary>
+    public void RequestAchieveCompleted(TaskType type)
+    {
+        NetManager.Send(new MsgClass.Req_AchieveCompleted { taskType = (int)type }, CToSEventCode.CToS_AchieveCompleted, null);
+    }
 }

@@ -35,6 +35,7 @@ namespace GameServerStandIn
             Register<Req_PlaneSquadAction>(CToSEventCode.CToS_PlaneLandingFinished, OnPlaneLandingFinished);
             Register<Req_PlaneAttack>(CToSEventCode.CToS_PlaneAttackAir, OnPlaneAttackAir);
             Register<Req_PlaneAttack>(CToSEventCode.CToS_PlaneAttackGround, OnPlaneAttackGround);
+            Register<Req_AchieveCompleted>(CToSEventCode.CToS_AchieveCompleted, OnAchieveCompleted);
             Register<Req_Chat>(CToSEventCode.CToS_Chat, OnChat);
             Register<Req_RefreshRemainTime>(CToSEventCode.RefreshRemainTime, OnRefreshRemainTime);
             Register<Req_ChangeAmmoSet>(CToSEventCode.CToS_ChangeAmmoSet, OnChangeAmmoSet);
