@@ -825,5 +825,5 @@ namespace Example
                 TargetingSystem.RegistLockableTarget(ship);
             }
         }
-}
+    }
 }
