@@ -11,8 +11,6 @@ namespace Game.Tests
     /// </summary>
     public abstract class BattleSceneTest : LoginSceneTest
     {
-        protected PlayerState m_Player;
-
         /// <summary>Logs a saved account in, starts matchmaking for the PvP battle and waits until the
         /// battle's scene is built; setUp may change the stored player first.</summary>
         protected void EnterBattle(Action<PlayerState> setUp = null)
@@ -26,18 +24,8 @@ namespace Game.Tests
         /// forms after the seconds.</summary>
         protected void StartMatchmaking(double formSeconds, Action<PlayerState> setUp = null)
         {
-            Account account = MakeAccount("captain1", "secret1");
-            m_Player = m_Server.Store.GetOrCreatePlayer(account, DateTime.Now);
-            if (setUp != null)
-            {
-                setUp(m_Player);
-            }
             m_Server.Handlers.BattleFormSeconds = formSeconds;
-            Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", "captain1");
-            Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", "secret1");
-            StartAtLogin();
-            Login.CallForQuickLogin();
-            Until(() => Obj("UIManager/MainMenuPanel") != null, "the lobby");
+            EnterLobby(setUp);
             Click("UIManager/MainMenuPanel/Battle");
             Click("UIManager/BattleModeSelectPanel/Pvp");
             Click("UIManager/BattleStartPanel/Start");

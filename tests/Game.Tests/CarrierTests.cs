@@ -36,11 +36,6 @@ namespace Game.Tests
             }
         }
 
-        private static string Text(string path)
-        {
-            return Obj(path).GetComponent<UnityEngine.UI.Text>().text;
-        }
-
         /// <summary>A squad of the slot's planes put in the air at a point, as a client joining the
         /// battle finds it (the server's state and its position), with a full load.</summary>
         private static NFL_PlaneSquad Airborne(int sqID, int slot, int planes, Vector3 at)

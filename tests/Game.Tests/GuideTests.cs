@@ -15,22 +15,11 @@ namespace Game.Tests
         private const string Officer = "Guide/OfficerComment";
         private const WarsLvLimitType Armor = (WarsLvLimitType)1;
         private const WarsLvLimitType Officers = (WarsLvLimitType)3;
-        private PlayerState m_Player;
 
-        private void EnterLobby(Action<PlayerState> setUp = null)
+        /// <summary>The lobby, two frames after it loaded.</summary>
+        private void EnterLobbyAndSettle(Action<PlayerState> setUp = null)
         {
-            GameAnalysticsHandler._ins.Events.Clear();
-            Account account = MakeAccount("captain1", "secret1");
-            m_Player = m_Server.Store.GetOrCreatePlayer(account, DateTime.Now);
-            if (setUp != null)
-            {
-                setUp(m_Player);
-            }
-            Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", "captain1");
-            Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", "secret1");
-            StartAtLogin();
-            Login.CallForQuickLogin();
-            Until(() => Obj("UIManager/MainMenuPanel") != null, "the lobby");
+            EnterLobby(setUp);
             Engine.RunFrames(2, Frame);
         }
 
@@ -58,7 +47,7 @@ namespace Game.Tests
         [Fact]
         public void Entering_the_lobby_shows_the_levels_unlocks_and_dismissing_starts_its_tutorial()
         {
-            EnterLobby();
+            EnterLobbyAndSettle();
             Assert.Equal(Str(2177), Obj(Notice + "Title").GetComponent<Text>().text);
             Assert.Equal("Dock: armor", Obj(Notice + "Items/Item(Clone)/Text").GetComponent<Text>().text);
             Assert.Equal(2, Obj(Notice + "Items").transform.childCount - 1);
@@ -80,7 +69,7 @@ namespace Game.Tests
         [Fact]
         public void The_tutorial_is_clicked_through_with_progress_stored_on_the_server_and_in_analytics()
         {
-            EnterLobby();
+            EnterLobbyAndSettle();
             Click(Notice + "Close");
             Click(Officer);
             Assert.True(Obj("Guide/Background").activeSelf);
@@ -110,7 +99,7 @@ namespace Game.Tests
         [Fact]
         public void Jumps_to_a_paragraph_or_step_and_NoSendProgress_steps_keep_progress_off_the_server()
         {
-            EnterLobby();
+            EnterLobbyAndSettle();
             Click(Notice + "Confirm");
             Manager.GoSpecificGuide(2);
             Assert.Equal(Str(5103), Narration);
@@ -130,7 +119,7 @@ namespace Game.Tests
         [Fact]
         public void A_due_check_resumes_by_the_stored_progress_once_the_menu_is_up()
         {
-            EnterLobby(p => p.Progress = 3);
+            EnterLobbyAndSettle(p => p.Progress = 3);
             Assert.Equal(3, Wars_Values.p_data.progress);
             Click("UIManager/MainMenuPanel/Armor");
             Wars_Values.p_data.CheckGuide();
@@ -143,7 +132,7 @@ namespace Game.Tests
         [Fact]
         public void With_the_menu_tutorial_done_the_check_starts_the_war_tutorial_and_below_two_nothing()
         {
-            EnterLobby(p => p.Level = 2);
+            EnterLobbyAndSettle(p => p.Level = 2);
             Wars_Values.p_data.progress = 1;
             WarGuidePlayManager war = Obj("Guide/WarGuidePlayManager").GetComponent<WarGuidePlayManager>();
             GuideBase step = Make("MissionStep", war.transform, typeof(GuideBase)).GetComponent<GuideBase>();
@@ -166,7 +155,7 @@ namespace Game.Tests
         [Fact]
         public void Starting_a_level_without_a_tutorial_leaves_no_tutorial_running()
         {
-            EnterLobby(p => p.Level = 2);
+            EnterLobbyAndSettle(p => p.Level = 2);
             Assert.Null(Obj(Notice + "Title"));
             Limit.StartGuide();
             Assert.False(Manager.IsInGuide());
@@ -176,7 +165,7 @@ namespace Game.Tests
         [Fact]
         public void The_level_gate_answers_with_or_without_its_message_and_a_level_up_shows_its_unlocks()
         {
-            EnterLobby();
+            EnterLobbyAndSettle();
             Click(Notice + "Close");
             Assert.True(LvLimitPanel.IsLevelEnough(Armor));
             Assert.False(LvLimitPanel.IsLevelEnoughNoMsg(Officers));
@@ -193,7 +182,7 @@ namespace Game.Tests
         [Fact]
         public void A_step_skips_missing_narration_and_once_ended_its_button_no_longer_advances_the_tutorial()
         {
-            EnterLobby();
+            EnterLobbyAndSettle();
             GuideBase first = Manager.LvGuideList[0].ParagraphList[0].PlayList[0];
             first.MsgID = -1;
             first.TargetUI = null;
@@ -211,7 +200,7 @@ namespace Game.Tests
         [Fact]
         public void A_mission_step_waits_for_the_tasks_panels_reward_button()
         {
-            EnterLobby();
+            EnterLobbyAndSettle();
             GameObject tasks = Make("TasksPanel", Obj("UIManager").transform, typeof(TasksPanel));
             GameObject reward = Example.Scenes.Button("Reward", tasks.transform, "Reward");
             reward.SetActive(false);
@@ -234,7 +223,7 @@ namespace Game.Tests
         [Fact]
         public void A_message_box_step_puts_the_finger_on_the_boxs_confirm_button_or_ends_at_once()
         {
-            EnterLobby();
+            EnterLobbyAndSettle();
             Click(Notice + "Confirm");
             Manager.GoSpecificParagraph(1);
             Click(Officer);
@@ -253,7 +242,7 @@ namespace Game.Tests
         [Fact]
         public void The_special_play_starts_the_return_step_away_from_the_menu_and_else_goes_on()
         {
-            EnterLobby();
+            EnterLobbyAndSettle();
             Click(Notice + "Confirm");
             Manager.SpecialPlay();
             Assert.Equal(Str(5102), Narration);

@@ -25,12 +25,6 @@ namespace Game.Tests
             return image.sprite == null ? null : image.sprite.name;
         }
 
-        private static bool Shown(string path)
-        {
-            GameObject go = Obj(path);
-            return go != null && go.activeInHierarchy;
-        }
-
         /// <summary>The server's side: what another ship of the battle does.</summary>
         private void Hit(int shooter, int target, KillMessageSlot.HitType type, bool sink = false)
         {

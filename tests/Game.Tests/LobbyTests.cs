@@ -15,33 +15,10 @@ namespace Game.Tests
     public class LobbyTests : LoginSceneTest
     {
         private const string Armor = "UIManager/ArmorPanel/";
-        private PlayerState m_Player;
-
-        /// <summary>Logs a saved account in with quick start and waits for the lobby.</summary>
-        private void EnterLobby(Action<PlayerState> setUp = null)
-        {
-            Account account = MakeAccount("captain1", "secret1");
-            m_Player = m_Server.Store.GetOrCreatePlayer(account, DateTime.Now);
-            if (setUp != null)
-            {
-                setUp(m_Player);
-            }
-            Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", "captain1");
-            Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", "secret1");
-            StartAtLogin();
-            Click("UIRoot/StartGamePanel/Main/StartGame/QuickLoginSet/QuickStart".Replace("QuickLoginSet/QuickStart", "AccountLogin"));
-            Login.CallForQuickLogin();
-            Until(() => Obj("UIManager/MainMenuPanel") != null, "the lobby");
-        }
 
         private static void Tap(string path)
         {
             Example.Program.Press(Obj(path), 0f);
-        }
-
-        private static string Text(string path)
-        {
-            return Obj(path).GetComponent<Text>().text;
         }
 
         private void OpenArmor()

@@ -18,6 +18,8 @@ namespace Game.Tests
     {
         protected const string Secret = "YOUR_SECRET_KEY";
         protected readonly GameServer m_Server;
+        /// <summary>The stored player that QuickLogin logs in.</summary>
+        protected PlayerState m_Player;
 
         protected LoginSceneTest()
         {
@@ -55,6 +57,12 @@ namespace Game.Tests
         protected static GameObject Obj(string path)
         {
             return GameObject.Find(path);
+        }
+
+        /// <summary>What the Text at the path shows.</summary>
+        protected static string Text(string path)
+        {
+            return Obj(path).GetComponent<Text>().text;
         }
 
         protected static void Click(string path)
@@ -104,6 +112,28 @@ namespace Game.Tests
             Account account = m_Server.Store.CreateAccount(name, Hash(password), DateTime.Now);
             m_Server.Store.GetOrCreatePlayer(account, DateTime.Now).Progress = GameRequestHandlers.TutorialDoneProgress;
             return account;
+        }
+
+        /// <summary>Logs a saved account in with quick start; setUp may change the stored player first.</summary>
+        protected void QuickLogin(Action<PlayerState> setUp = null)
+        {
+            Account account = MakeAccount("captain1", "secret1");
+            m_Player = m_Server.Store.GetOrCreatePlayer(account, DateTime.Now);
+            if (setUp != null)
+            {
+                setUp(m_Player);
+            }
+            Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", "captain1");
+            Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", "secret1");
+            StartAtLogin();
+            Login.CallForQuickLogin();
+        }
+
+        /// <summary>QuickLogin, then waits for the lobby.</summary>
+        protected void EnterLobby(Action<PlayerState> setUp = null)
+        {
+            QuickLogin(setUp);
+            Until(() => Obj("UIManager/MainMenuPanel") != null, "the lobby");
         }
 
         /// <summary>Opens the login part from the start screen, logs in and waits for the server list.</summary>

@@ -15,26 +15,12 @@ namespace Game.Tests
         private const string Card = "UIManager/IDCardPanel/Body/";
         private const string Select = "UIManager/IDCardPanel/SelectMaterial/";
         private const string Pool = "UIManager/OfficerPoolPanel/";
-        private PlayerState m_Player;
 
-        private void EnterLobby(Action<PlayerState> setUp = null)
+        /// <summary>The lobby, once the player's officers have arrived.</summary>
+        private void EnterLobbyWithOfficers(Action<PlayerState> setUp = null)
         {
-            Account account = MakeAccount("captain1", "secret1");
-            m_Player = m_Server.Store.GetOrCreatePlayer(account, DateTime.Now);
-            if (setUp != null)
-            {
-                setUp(m_Player);
-            }
-            Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", "captain1");
-            Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", "secret1");
-            StartAtLogin();
-            Login.CallForQuickLogin();
-            Until(() => Obj("UIManager/MainMenuPanel") != null && Wars_Values.p_data.OfficerDic.Count > 0, "the lobby");
-        }
-
-        private static string Text(string path)
-        {
-            return Obj(path).GetComponent<Text>().text;
+            EnterLobby(setUp);
+            Until(() => Wars_Values.p_data.OfficerDic.Count > 0, "the officers");
         }
 
         private static string Toast
@@ -62,7 +48,7 @@ namespace Game.Tests
         [Fact]
         public void The_card_shows_the_officer_switches_tabs_and_closes()
         {
-            EnterLobby();
+            EnterLobbyWithOfficers();
             OpenCard(0);
             Assert.Equal("Level: <color=yellow>10</color><color=white>/10</color>", Text(Card + "Detail/Level"));
             Assert.Equal("900/900", Text(Card + "Detail/Exp"));
@@ -93,7 +79,7 @@ namespace Game.Tests
         [Fact]
         public void Promotion_uses_the_chosen_material_and_silver_and_reopens_the_promoted_officer()
         {
-            EnterLobby();
+            EnterLobbyWithOfficers();
             OpenCard(0);
             Click(Card + "UpgradeTab");
             Click(Card + "Upgrade/Confirm");
@@ -118,7 +104,7 @@ namespace Game.Tests
         [Fact]
         public void Promotion_checks_owned_material_then_silver_before_asking_the_server()
         {
-            EnterLobby(p => p.Officers.RemoveAll(o => o.dataID == 2 || o.dataID == 3));
+            EnterLobbyWithOfficers(p => p.Officers.RemoveAll(o => o.dataID == 2 || o.dataID == 3));
             OpenCard(0);
             Click(Card + "UpgradeTab");
             Click(Card + "Upgrade/Confirm");
@@ -140,7 +126,7 @@ namespace Game.Tests
         [Fact]
         public void Material_picker_lists_candidates_and_toggles_up_to_the_required_number()
         {
-            EnterLobby(p => p.Officers.Add(new OfficerInfo { dataID = 8, officerID = 1001, level = 1, dock = 0, sets = 2 }));
+            EnterLobbyWithOfficers(p => p.Officers.Add(new OfficerInfo { dataID = 8, officerID = 1001, level = 1, dock = 0, sets = 2 }));
             OpenCard(0);
             Click(Card + "UpgradeTab");
             Click(Card + "Upgrade/Material0");
@@ -171,7 +157,7 @@ namespace Game.Tests
         [Fact]
         public void Without_owned_material_the_picker_shows_the_officers_that_would_qualify()
         {
-            EnterLobby(p => p.Officers.RemoveAll(o => o.dataID == 2 || o.dataID == 3));
+            EnterLobbyWithOfficers(p => p.Officers.RemoveAll(o => o.dataID == 2 || o.dataID == 3));
             OpenCard(0);
             Click(Card + "UpgradeTab");
             Click(Card + "Upgrade/Material0");
@@ -185,7 +171,7 @@ namespace Game.Tests
         [Fact]
         public void A_level_break_uses_items_and_silver_closes_its_box_and_reopens_the_card()
         {
-            EnterLobby();
+            EnterLobbyWithOfficers();
             OpenCard(0);
             Click(Card + "LvBreakTab");
             Click(Card + "LvBreak/Confirm");
@@ -206,7 +192,7 @@ namespace Game.Tests
         [Fact]
         public void A_level_break_below_the_cap_is_refused_on_the_card()
         {
-            EnterLobby(p => Officer(1).level = 9);
+            EnterLobbyWithOfficers(p => Officer(1).level = 9);
             OpenCard(0);
             Click(Card + "LvBreakTab");
             Assert.Equal("<color=red>9</color>/10", Text(Card + "LvBreak/Level"));
@@ -217,7 +203,7 @@ namespace Game.Tests
         [Fact]
         public void An_empty_slot_boards_an_officer_from_another_ship_keeping_its_skillful_for_silver()
         {
-            EnterLobby();
+            EnterLobbyWithOfficers();
             Click("UIManager/MainMenuPanel/ShipOfficers");
             Assert.Equal("Destroyer", Text("UIManager/ShipOfficerPanel/Ship"));
             Assert.Null(Obj("UIManager/ShipOfficerPanel/Slot1/Info"));
@@ -242,7 +228,7 @@ namespace Game.Tests
         [Fact]
         public void Boarding_without_keeping_the_skillful_resets_it_for_free()
         {
-            EnterLobby();
+            EnterLobbyWithOfficers();
             Click("UIManager/MainMenuPanel/ShipOfficers");
             Click("UIManager/ShipOfficerPanel/Slot2");
             Click("UIManager/OfficerInventoryPanel/Grid/Card0");
@@ -256,7 +242,7 @@ namespace Game.Tests
         [Fact]
         public void A_filled_slot_removes_and_inspects_its_officer()
         {
-            EnterLobby();
+            EnterLobbyWithOfficers();
             Click("UIManager/MainMenuPanel/ShipOfficers");
             Assert.Equal("Level: <color=white>5/10</color>", Text("UIManager/ShipOfficerPanel/Slot0/Info/Lv"));
             Assert.Equal("120/500", Text("UIManager/ShipOfficerPanel/Slot0/Info/Exp"));
@@ -280,7 +266,7 @@ namespace Game.Tests
         [Fact]
         public void An_officer_on_a_ship_goes_to_its_ship()
         {
-            EnterLobby();
+            EnterLobbyWithOfficers();
             OpenCard(3);
             Click(Card + "Detail/GoShip");
             Assert.Null(Obj(Card.TrimEnd('/')));
@@ -291,7 +277,7 @@ namespace Game.Tests
         [Fact]
         public void A_level_break_redraws_only_the_slot_of_its_officer()
         {
-            EnterLobby(p =>
+            EnterLobbyWithOfficers(p =>
             {
                 Officer(4).level = 10;
                 Officer(1).dock = 0;
@@ -312,7 +298,7 @@ namespace Game.Tests
         [Fact]
         public void The_store_shows_a_pool_draws_from_it_and_shows_the_pool_again()
         {
-            EnterLobby();
+            EnterLobbyWithOfficers();
             Click("UIManager/MainMenuPanel/Store");
             Assert.Equal("2", Text("UIManager/GameStorePanel/Tickets"));
             Click("UIManager/GameStorePanel/Pool");
@@ -341,7 +327,7 @@ namespace Game.Tests
         [Fact]
         public void A_pool_officer_opens_on_the_card_without_actions()
         {
-            EnterLobby();
+            EnterLobbyWithOfficers();
             Click("UIManager/MainMenuPanel/Store");
             Click("UIManager/GameStorePanel/Pool");
             Assert.True(Engine.Click(Cards(Pool + "Grid")[1].gameObject));
@@ -353,7 +339,7 @@ namespace Game.Tests
         [Fact]
         public void Drawing_again_without_tickets_offers_them_and_the_store_answers_unpaid()
         {
-            EnterLobby(p => p.Tickets[1] = 1);
+            EnterLobbyWithOfficers(p => p.Tickets[1] = 1);
             Click("UIManager/MainMenuPanel/Store");
             Click("UIManager/GameStorePanel/Draw");
             Until(() => Obj(Pool + "Bottom") != null, "the draw's result");
@@ -375,7 +361,7 @@ namespace Game.Tests
         [Fact]
         public void Drawing_again_with_tickets_draws_and_closing_with_full_quarters_says_so()
         {
-            EnterLobby(p =>
+            EnterLobbyWithOfficers(p =>
             {
                 p.Tickets[1] = 2;
                 p.Officers.Add(new OfficerInfo { dataID = 5, officerID = 1002, level = 1, dock = -1, sets = -1 });

@@ -36,11 +36,6 @@ namespace Game.Tests
             Engine.RunFrame(Frame);
         }
 
-        private static string Text(string path)
-        {
-            return Obj(path).GetComponent<Text>().text;
-        }
-
         private static string Sprite(string path)
         {
             return Obj(path).GetComponent<Image>().sprite.name;

@@ -17,6 +17,7 @@ namespace Game.Tests
             Engine.Reset();
             PlayerPrefs.DeleteAll();
             Debug.Messages.Clear();
+            GameAnalysticsHandler._ins.Events.Clear();
         }
 
         public virtual void Dispose()

@@ -10,11 +10,6 @@ namespace Game.Tests
     {
         private const string Wheel = "UIManager/ShipOperateType2/";
 
-        private static string Text(string path)
-        {
-            return Obj(path).GetComponent<Text>().text;
-        }
-
         [Fact]
         public void Dragging_the_ruler_sets_the_aim_distance_and_then_the_ruler_follows_the_camera()
         {

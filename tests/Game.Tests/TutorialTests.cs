@@ -11,19 +11,11 @@ namespace Game.Tests
     public class TutorialTests : LoginSceneTest
     {
         private const string UI = "UIManager/";
-        private PlayerState m_Player;
 
         /// <summary>Logs a player with the stored progress in and waits for the tutorial scene.</summary>
         private void EnterTutorial(int progress = 0)
         {
-            GameAnalysticsHandler._ins.Events.Clear();
-            Account account = MakeAccount("captain1", "secret1");
-            m_Player = m_Server.Store.GetOrCreatePlayer(account, DateTime.Now);
-            m_Player.Progress = progress;
-            Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", "captain1");
-            Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", "secret1");
-            StartAtLogin();
-            Login.CallForQuickLogin();
+            QuickLogin(p => p.Progress = progress);
             Until(() => Manager != null, "the tutorial");
             Engine.RunFrame(Frame);
         }
@@ -175,12 +167,7 @@ namespace Game.Tests
         [Fact]
         public void A_player_who_has_done_the_battle_tutorial_logs_in_to_the_lobby()
         {
-            Account account = MakeAccount("captain1", "secret1");
-            Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", "captain1");
-            Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", "secret1");
-            StartAtLogin();
-            Login.CallForQuickLogin();
-            Until(() => Obj("UIManager/MainMenuPanel") != null, "the lobby");
+            EnterLobby();
             Assert.Null(Manager);
         }
 
