@@ -49,9 +49,7 @@ public class NFLMain : MonoBehaviour
         PlayerData p = Wars_Values.p_data;
         foreach (MsgClass.OfficerInfo o in msg.officers)
         {
-            NFLCfg.WarsOfficerInfo info = new NFLCfg.WarsOfficerInfo();
-            info.SetItem(o.officerID, o.dataID, o.level, o.exp, o.upType, o.skilful, o.dock, o.lastShipClass, o.nowLvBreak, o.sets);
-            p.OfficerDic[o.dataID] = info;
+            p.OfficerDic[o.dataID] = o.ToOfficerInfo();
         }
         foreach (int id in msg.removedIDs)
         {

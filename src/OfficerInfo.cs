@@ -15,5 +15,13 @@ namespace MsgClass
         public int lastShipClass;
         public int nowLvBreak;
         public int sets;
+
+        /// <summary>The officer as the panels read it.</summary>
+        public NFLCfg.WarsOfficerInfo ToOfficerInfo()
+        {
+            NFLCfg.WarsOfficerInfo info = new NFLCfg.WarsOfficerInfo();
+            info.SetItem(officerID, dataID, level, exp, upType, skilful, dock, lastShipClass, nowLvBreak, sets);
+            return info;
+        }
     }
 }

@@ -90,9 +90,7 @@ public class ServerEventMgr
         }
         foreach (MsgClass.OfficerInfo o in hit.downOfficers)
         {
-            NFLCfg.WarsOfficerInfo info = new NFLCfg.WarsOfficerInfo();
-            info.SetItem(o.officerID, o.dataID, o.level, o.exp, o.upType, o.skilful, o.dock, o.lastShipClass, o.nowLvBreak, o.sets);
-            KillOfficerMessage.Instance.SetKillOfficerIcon(info);
+            KillOfficerMessage.Instance.SetKillOfficerIcon(o.ToOfficerInfo());
         }
         ReviveTimePanel revive = UIManager.ins == null ? null : UIManager.ins.GetCompByName<ReviveTimePanel>("ReviveTimePanel");
         if (hit.targetSeat == mySeat && revive != null)
