@@ -69,11 +69,6 @@ namespace Example
             });
         }
 
-        private static Text Value(string name, Transform parent)
-        {
-            return Scenes.Label(name, parent, "").GetComponent<Text>();
-        }
-
         private static Image Icon(string name, Transform parent)
         {
             return Scenes.UI(name, parent, true, typeof(Image)).GetComponent<Image>();
@@ -87,16 +82,16 @@ namespace Example
             item.m_ShipTypesImageList = Images(shipTypes);
             item.m_LeftObj = Scenes.UI("Left", row.transform, false);
             item.m_LeftBlackBK = Scenes.UI("Stripe", item.m_LeftObj.transform, false);
-            item.m_LeftPlayerName = Value("Name", item.m_LeftObj.transform);
+            item.m_LeftPlayerName = Scenes.Value("Name", item.m_LeftObj.transform);
             item.m_LeftShipIcon = Icon("ShipType", item.m_LeftObj.transform);
-            item.m_LeftShipName = Value("Ship", item.m_LeftObj.transform);
-            item.m_LeftKill = Value("Kills", item.m_LeftObj.transform);
+            item.m_LeftShipName = Scenes.Value("Ship", item.m_LeftObj.transform);
+            item.m_LeftKill = Scenes.Value("Kills", item.m_LeftObj.transform);
             item.m_RightObj = Scenes.UI("Right", row.transform, false);
             item.m_RightBlackBK = Scenes.UI("Stripe", item.m_RightObj.transform, false);
-            item.m_RightPlayerName = Value("Name", item.m_RightObj.transform);
+            item.m_RightPlayerName = Scenes.Value("Name", item.m_RightObj.transform);
             item.m_RightShipIcon = Icon("ShipType", item.m_RightObj.transform);
-            item.m_RightShipName = Value("Ship", item.m_RightObj.transform);
-            item.m_RightKill = Value("Kills", item.m_RightObj.transform);
+            item.m_RightShipName = Scenes.Value("Ship", item.m_RightObj.transform);
+            item.m_RightKill = Scenes.Value("Kills", item.m_RightObj.transform);
             return row;
         }
 
@@ -113,24 +108,24 @@ namespace Example
             Transform left = (item.m_LeftObj = Scenes.UI("Left", row.transform, false)).transform;
             item.m_LeftBlackBK = Scenes.UI("Stripe", left, false);
             item.m_LeftNumIcon = Icon("PlaceIcon", left);
-            item.m_LeftNum = Value("Place", left);
-            item.m_LeftPlayerName = Value("Name", left);
+            item.m_LeftNum = Scenes.Value("Place", left);
+            item.m_LeftPlayerName = Scenes.Value("Name", left);
             item.m_LeftShipIcon = Icon("ShipType", left);
-            item.m_LeftShipTypeName = Value("Ship", left);
-            item.m_LeftHurtValue = Value("Damage", left);
-            item.m_LeftKill = Value("SunkDeaths", left);
-            item.m_LeftScore = Value("Grade", left);
+            item.m_LeftShipTypeName = Scenes.Value("Ship", left);
+            item.m_LeftHurtValue = Scenes.Value("Damage", left);
+            item.m_LeftKill = Scenes.Value("SunkDeaths", left);
+            item.m_LeftScore = Scenes.Value("Grade", left);
             item.m_LeftMvpImage = Icon("Mvp", left);
             Transform right = (item.m_RightObj = Scenes.UI("Right", row.transform, false)).transform;
             item.m_RightBlackBK = Scenes.UI("Stripe", right, false);
             item.m_RightNumIcon = Icon("PlaceIcon", right);
-            item.m_RightNum = Value("Place", right);
-            item.m_RightPlayerName = Value("Name", right);
+            item.m_RightNum = Scenes.Value("Place", right);
+            item.m_RightPlayerName = Scenes.Value("Name", right);
             item.m_RightShipIcon = Icon("ShipType", right);
-            item.m_RightShipTypeNme = Value("Ship", right);
-            item.m_RightHurtValue = Value("Damage", right);
-            item.m_RightKill = Value("SunkDeaths", right);
-            item.m_RightScore = Value("Grade", right);
+            item.m_RightShipTypeNme = Scenes.Value("Ship", right);
+            item.m_RightHurtValue = Scenes.Value("Damage", right);
+            item.m_RightKill = Scenes.Value("SunkDeaths", right);
+            item.m_RightScore = Scenes.Value("Grade", right);
             item.m_RightMvpImage = Icon("Mvp", right);
             return row;
         }
@@ -146,7 +141,7 @@ namespace Example
             item.m_Icon = Scenes.UI("Icon", item.m_KuangImage.transform, true, typeof(RawImage)).GetComponent<RawImage>();
             item.m_IconTrans = (RectTransform)item.m_Icon.transform;
             item.m_AmountObj = Scenes.UI("Amount", tile.transform, false);
-            item.m_AmountValueText = Value("Value", item.m_AmountObj.transform);
+            item.m_AmountValueText = Scenes.Value("Value", item.m_AmountObj.transform);
             item.m_StarGridObj = Scenes.UI("Stars", tile.transform, false);
             item.m_StarImages = new Image[5];
             for (int i = 0; i < 5; i++)
@@ -166,7 +161,7 @@ namespace Example
             ResultOfficerItem item = tile.AddComponent<ResultOfficerItem>();
             item.m_KuangImage = Icon("Frame", tile.transform);
             item.m_Icon = Scenes.UI("Icon", tile.transform, true, typeof(RawImage)).GetComponent<RawImage>();
-            item.m_LevelText = Value("Level", tile.transform);
+            item.m_LevelText = Scenes.Value("Level", tile.transform);
             item.m_StarImages = new Image[5];
             for (int i = 0; i < 5; i++)
             {
@@ -174,10 +169,10 @@ namespace Example
             }
             item.m_ExpPercentImage = Icon("ExpBar", tile.transform);
             item.m_ExpPercentImage.type = Image.Type.Filled;
-            item.m_ExpText = Value("Exp", tile.transform);
+            item.m_ExpText = Scenes.Value("Exp", tile.transform);
             item.m_SkillPercentImage = Icon("SkillfulBar", tile.transform);
             item.m_SkillPercentImage.type = Image.Type.Filled;
-            item.m_SkillText = Value("Skillful", tile.transform);
+            item.m_SkillText = Scenes.Value("Skillful", tile.transform);
             item.m_BrightStar = Sprite("Star_Bright");
             item.m_GrayStar = Sprite("Star_Gray");
             item.m_RankColors = new[] { Color.white, Color.green, new Color(0.2f, 0.4f, 1f), new Color(0.6f, 0.2f, 0.8f), Color.yellow };

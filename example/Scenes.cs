@@ -432,7 +432,7 @@ namespace Example
             return button.transform.Find("Text").GetComponent<Text>();
         }
 
-        private static Text Value(string name, Transform parent)
+        internal static Text Value(string name, Transform parent)
         {
             return Label(name, parent, "").GetComponent<Text>();
         }
