@@ -68,7 +68,8 @@ public class NFLSceneManager : SYRITRASceneManager
         NetManager.Send(new MsgClass.Req_PlaneAttack { seatID = shooterID, setID = setID, targetSeatID = target, targetSetID = -1, posX = pos.x, posY = pos.y, posZ = pos.z, rotY = rotY }, CToSEventCode.CToS_PlaneAttackGround, null);
     }
 
-    private static Wars_ShipLocalValue FindShip(int seatID)
+    /// <summary>The battle's ship in the seat; null when none sits there.</summary>
+    public static Wars_ShipLocalValue FindShip(int seatID)
     {
         foreach (Wars_ShipLocalValue ship in FindObjectsOfType<Wars_ShipLocalValue>())
         {

@@ -56,12 +56,10 @@ public class ServerEventMgr
         KillMessageSlot.HitType type = (KillMessageSlot.HitType)hit.hitType;
         if (type == KillMessageSlot.HitType.Normal || type == KillMessageSlot.HitType.Torpedo)
         {
-            foreach (Wars_ShipLocalValue ship in UnityEngine.Object.FindObjectsOfType<Wars_ShipLocalValue>())
+            Wars_ShipLocalValue targetShip = NFLSceneManager.FindShip(hit.targetSeat);
+            if (targetShip != null)
             {
-                if (ship.seatID == hit.targetSeat)
-                {
-                    HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Ship, "effectobj_shiphit").EmitParticlesWithPos(ship.transform.position);
-                }
+                HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Ship, "effectobj_shiphit").EmitParticlesWithPos(targetShip.transform.position);
             }
         }
         if (hit.shooterSeat == mySeat && (type == KillMessageSlot.HitType.Normal || type == KillMessageSlot.HitType.HitPlane))

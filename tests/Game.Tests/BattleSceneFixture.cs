@@ -44,14 +44,7 @@ namespace Game.Tests
         /// <summary>The ship in the seat (the player sits in 0; even seats are the player's team).</summary>
         protected static Wars_ShipLocalValue Ship(int seat)
         {
-            foreach (Wars_ShipLocalValue ship in UnityEngine.Object.FindObjectsOfType<Wars_ShipLocalValue>())
-            {
-                if (ship.seatID == seat)
-                {
-                    return ship;
-                }
-            }
-            return null;
+            return NFLSceneManager.FindShip(seat);
         }
 
         protected static bool Shown(string path)
