@@ -26,12 +26,10 @@ public class NFLSceneManager : SYRITRASceneManager
     private void _receiveShipControl(SessionData sd)
     {
         MsgClass.Ans_ShipControl msg = sd.getData<MsgClass.Ans_ShipControl>();
-        foreach (Wars_ShipManager ship in FindObjectsOfType<Wars_ShipManager>())
+        Wars_ShipLocalValue ship = FindShip(msg.seatID);
+        if (ship != null)
         {
-            if (ship.GetComponent<Wars_ShipLocalValue>().seatID == msg.seatID)
-            {
-                ship.SetOrders((float)msg.objectSpeed, (float)msg.turnAngle);
-            }
+            ship.GetComponent<Wars_ShipManager>().SetOrders((float)msg.objectSpeed, (float)msg.turnAngle);
         }
     }
 
