@@ -24,13 +24,16 @@ public class UIManager : MonoBehaviour
     public T GetCompByName<T>(string name) where T : Component
     {
         Transform panel = transform.Find(name);
-        // A hint inside a group (the tutorial's finger) is found further down.
-        Transform[] all = panel == null ? GetComponentsInChildren<Transform>(true) : new Transform[0];
-        foreach (Transform child in all)
+        if (panel == null)
         {
-            if (panel == null && child.name == name)
+            // A hint inside a group (the tutorial's finger) is found further down.
+            foreach (Transform child in GetComponentsInChildren<Transform>(true))
             {
-                panel = child;
+                if (child.name == name)
+                {
+                    panel = child;
+                    break;
+                }
             }
         }
         return panel == null ? null : panel.GetComponent<T>();
