@@ -82,37 +82,27 @@ namespace GameServerStandIn
         private void OnShipControl(ClientSession session, Req_ShipControl req)
         {
             BattleState battle;
-            List<ClientSession> receivers;
-            Ans_ShipControl echo;
+            Ans_ShipControl echo = null;
             lock (session.Hub.Store.Sync)
             {
                 battle = session.Player.Battle;
-                if (battle == null || !battle.SeatOf.ContainsKey(session))
+                int seat;
+                if (battle != null && battle.SeatOf.TryGetValue(session, out seat))
                 {
-                    battle = null;
-                    receivers = null;
-                    echo = null;
-                }
-                else
-                {
-                    receivers = battle.SeatOf.Keys.Where(s => !s.IsClosed).ToList();
                     echo = new Ans_ShipControl
                     {
-                        seatID = battle.SeatOf[session],
+                        seatID = seat,
                         objectSpeed = Math.Max(-1, Math.Min(1, req.objectSpeed)),
                         turnAngle = Math.Max(-1, Math.Min(1, req.turnAngle)),
                     };
                 }
             }
-            if (battle == null)
+            if (echo == null)
             {
                 session.SendError(SToCEventCode.StoC_ShipControl, "not in a battle");
                 return;
             }
-            foreach (ClientSession receiver in receivers)
-            {
-                receiver.Send(SToCEventCode.StoC_ShipControl, echo);
-            }
+            SendToBattle(battle, SToCEventCode.StoC_ShipControl, echo);
         }
     }
 }

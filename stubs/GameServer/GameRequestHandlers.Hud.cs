@@ -129,7 +129,6 @@ namespace GameServerStandIn
             BattleState battle = player == null ? null : player.Battle;
             DateTime now = hub.Now;
             Ans_ShipHit hit = new Ans_ShipHit { shooterSeat = shooterSeat, targetSeat = targetSeat, hitType = hitType, sunk = sink };
-            List<ClientSession> receivers;
             lock (hub.Store.Sync)
             {
                 if (battle == null || battle.Info.psInfoList.Count(p => p.seatID == shooterSeat || p.seatID == targetSeat) != 2)
@@ -154,12 +153,8 @@ namespace GameServerStandIn
                         hit.downOfficers = target.Officers.Where(o => o.dock == target.DockSelected).ToList();
                     }
                 }
-                receivers = battle.SeatOf.Keys.Where(s => !s.IsClosed).ToList();
             }
-            foreach (ClientSession receiver in receivers)
-            {
-                receiver.Send(SToCEventCode.StoC_ShipHit, hit);
-            }
+            SendToBattle(battle, SToCEventCode.StoC_ShipHit, hit);
             RecordHit(hub, battle, shooterSeat, targetSeat, sink);
             return null;
         }
