@@ -25,6 +25,19 @@ namespace GameServerStandIn
             public int[] PlanesLeft;
             public int[] WeaponsLeft;
             public readonly Dictionary<int, Ans_PlaneSquadStatus> Squads = new Dictionary<int, Ans_PlaneSquadStatus>();
+
+            /// <summary>The plane type of one of its squads.</summary>
+            public NFL_PlaneData PlaneOf(Ans_PlaneSquadStatus squad)
+            {
+                return Wars_Values.PlaneInfo(Deck.PlaneID[squad.shipPlaneIndex]);
+            }
+
+            /// <summary>The planes one of its squads has left: its HP in whole planes, rounded up.</summary>
+            public int PlanesIn(Ans_PlaneSquadStatus squad)
+            {
+                int maxHP = PlaneOf(squad).PlaneMaxHP;
+                return (squad.HP + maxHP - 1) / maxHP;
+            }
         }
 
         private readonly Dictionary<BattleState, Dictionary<int, CarrierState>> m_Carriers = new Dictionary<BattleState, Dictionary<int, CarrierState>>();
@@ -202,7 +215,7 @@ namespace GameServerStandIn
                     return "squad " + req.setID + " is not ready to take off";
                 }
                 squad.status = 2;
-                squad.endFlyTime = now + (int)Wars_Values.PlaneInfo(carrier.Deck.PlaneID[squad.shipPlaneIndex]).FlightTime;
+                squad.endFlyTime = now + (int)carrier.PlaneOf(squad).FlightTime;
                 return null;
             });
         }
@@ -237,8 +250,7 @@ namespace GameServerStandIn
                 {
                     return "squad " + req.setID + " is not landing";
                 }
-                NFL_PlaneData plane = Wars_Values.PlaneInfo(carrier.Deck.PlaneID[squad.shipPlaneIndex]);
-                carrier.PlanesLeft[squad.shipPlaneIndex] += (squad.HP + plane.PlaneMaxHP - 1) / plane.PlaneMaxHP;
+                carrier.PlanesLeft[squad.shipPlaneIndex] += carrier.PlanesIn(squad);
                 squad.status = 0;
                 return null;
             });
@@ -265,10 +277,8 @@ namespace GameServerStandIn
                 }
                 else
                 {
-                    NFL_PlaneData plane = Wars_Values.PlaneInfo(carrier.Deck.PlaneID[squad.shipPlaneIndex]);
                     NFL_PlaneWeapon weapon = CfgMgr.Instance.GetFromUniqueDic<NFL_PlaneWeapon>(CfgType.WarsPlaneWeapon, carrier.Deck.PlaneWeaponID[squad.shipPlaneWeaponIndex]);
-                    int planes = (squad.HP + plane.PlaneMaxHP - 1) / plane.PlaneMaxHP;
-                    int count = Math.Min(squad.shipPlaneWeaponCount, planes * WeaponsPerPlane(plane, weapon.PlaneWeaponID));
+                    int count = Math.Min(squad.shipPlaneWeaponCount, carrier.PlanesIn(squad) * WeaponsPerPlane(carrier.PlaneOf(squad), weapon.PlaneWeaponID));
                     squad.shipPlaneWeaponCount -= count;
                     attack = new Ans_PlaneAttack
                     {
@@ -328,9 +338,7 @@ namespace GameServerStandIn
                     && enemy.Squads.TryGetValue(req.targetSetID, out target) && (target.status == 2 || target.status == 3)
                     && battle.Info.psInfoList[req.targetSeatID].team != battle.Info.psInfoList[req.seatID].team)
                 {
-                    int maxHP = Wars_Values.PlaneInfo(carrier.Deck.PlaneID[squad.shipPlaneIndex]).PlaneMaxHP;
-                    int targetMaxHP = Wars_Values.PlaneInfo(enemy.Deck.PlaneID[target.shipPlaneIndex]).PlaneMaxHP;
-                    int damage = Math.Min(target.HP, (squad.HP + maxHP - 1) / maxHP * GunDamagePerPlane);
+                    int damage = Math.Min(target.HP, carrier.PlanesIn(squad) * GunDamagePerPlane);
                     target.HP -= damage;
                     if (target.HP == 0)
                     {
@@ -340,7 +348,7 @@ namespace GameServerStandIn
                     attack = new Ans_PlaneAttack
                     {
                         seatID = req.seatID, setID = req.setID, targetSeatID = req.targetSeatID, targetSetID = req.targetSetID,
-                        damage = damage, targetHP = target.HP, remainPlanes = (target.HP + targetMaxHP - 1) / targetMaxHP,
+                        damage = damage, targetHP = target.HP, remainPlanes = enemy.PlanesIn(target),
                     };
                 }
             }
