@@ -685,18 +685,7 @@ namespace Example
                 go.SetActive(false);
                 go.transform.position = new Vector3((float)info.posX, 0f, (float)info.posZ);
                 go.transform.eulerAngles = new Vector3(0f, (float)info.rotY, 0f);
-                Wars_ShipLocalValue ship = go.AddComponent<Wars_ShipLocalValue>();
-                ship.seatID = info.seatID;
-                ship.playerTeam = info.team;
-                ship.shipData = NFLCfg.CfgMgr.Instance.GetFromUniqueDic<NFLCfg.WarsShipCfg>(NFLCfg.CfgType.WarsShip, info.shipInfo.shipClass);
-                go.AddComponent<Wars_ShipManager>();
-                for (int i = 0; i < 2; i++)
-                {
-                    GameObject gun = new GameObject("Gun" + i);
-                    gun.transform.SetParent(go.transform, false);
-                    gun.transform.localPosition = new Vector3(0f, 3f, i == 0 ? 20f : -20f);
-                    gun.AddComponent<Wars_NavalGun>().shipValue = ship;
-                }
+                Wars_ShipLocalValue ship = Ship(go, info.seatID, info.team, info.shipInfo.shipClass);
                 go.SetActive(true);
                 if (info.playerID == Wars_Values.p_data.id)
                 {
@@ -704,6 +693,25 @@ namespace Example
                     NFLSceneManager.observer = ship;
                 }
             }
+        }
+
+        /// <summary>Makes the object a ship of the seat, team and class: its values, its manager and its
+        /// two guns (fore and aft).</summary>
+        internal static Wars_ShipLocalValue Ship(GameObject go, int seat, int team, int shipClass)
+        {
+            Wars_ShipLocalValue ship = go.AddComponent<Wars_ShipLocalValue>();
+            ship.seatID = seat;
+            ship.playerTeam = team;
+            ship.shipData = NFLCfg.CfgMgr.Instance.GetFromUniqueDic<NFLCfg.WarsShipCfg>(NFLCfg.CfgType.WarsShip, shipClass);
+            go.AddComponent<Wars_ShipManager>();
+            for (int i = 0; i < 2; i++)
+            {
+                GameObject gun = new GameObject("Gun" + i);
+                gun.transform.SetParent(go.transform, false);
+                gun.transform.localPosition = new Vector3(0f, 3f, i == 0 ? 20f : -20f);
+                gun.AddComponent<Wars_NavalGun>().shipValue = ship;
+            }
+            return ship;
         }
 
         /// <summary>The battle screen: the panels UIManager finds, the map button, the steering wheel,

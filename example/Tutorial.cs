@@ -89,18 +89,7 @@ namespace Example
         {
             GameObject prefab = new GameObject(name);
             prefab.transform.SetParent(holder, false);
-            Wars_ShipLocalValue ship = prefab.AddComponent<Wars_ShipLocalValue>();
-            ship.seatID = seat;
-            ship.playerTeam = team;
-            ship.shipData = NFLCfg.CfgMgr.Instance.GetFromUniqueDic<NFLCfg.WarsShipCfg>(NFLCfg.CfgType.WarsShip, 101);
-            prefab.AddComponent<Wars_ShipManager>();
-            for (int i = 0; i < 2; i++)
-            {
-                GameObject gun = new GameObject("Gun" + i);
-                gun.transform.SetParent(prefab.transform, false);
-                gun.transform.localPosition = new Vector3(0f, 3f, i == 0 ? 20f : -20f);
-                gun.AddComponent<Wars_NavalGun>().shipValue = ship;
-            }
+            Wars_ShipLocalValue ship = Scenes.Ship(prefab, seat, team, 101);
             GameObject hp = Scenes.Label("HPBAR", prefab.transform, "HP " + name);
             hp.SetActive(false);
             if (name == "WoErKe(USA)")
