@@ -1,6 +1,7 @@
 using System;
 using GameServerStandIn;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -47,9 +48,11 @@ namespace Game.Tests
             return NFLSceneManager.FindShip(seat);
         }
 
-        protected static bool Shown(string path)
+        /// <summary>The name of the sprite the Image at the path shows, or null when it shows none.</summary>
+        protected static string Sprite(string path)
         {
-            return Obj(path) != null;
+            Image image = Obj(path).GetComponent<Image>();
+            return image.sprite == null ? null : image.sprite.name;
         }
 
         /// <summary>The mouse dragged over the sea by dx, dy pixels.</summary>

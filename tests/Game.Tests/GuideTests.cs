@@ -36,20 +36,15 @@ namespace Game.Tests
         /// <summary>The officer's narration, or null when none is on show.</summary>
         private static string Narration
         {
-            get { return Obj(Officer) == null ? null : Obj(Officer + "/Text").GetComponent<Text>().text; }
-        }
-
-        private static void Tap(string path)
-        {
-            Example.Program.Press(Obj(path), 0f);
+            get { return Obj(Officer) == null ? null : Text(Officer + "/Text"); }
         }
 
         [Fact]
         public void Entering_the_lobby_shows_the_levels_unlocks_and_dismissing_starts_its_tutorial()
         {
             EnterLobbyAndSettle();
-            Assert.Equal(Str(2177), Obj(Notice + "Title").GetComponent<Text>().text);
-            Assert.Equal("Dock: armor", Obj(Notice + "Items/Item(Clone)/Text").GetComponent<Text>().text);
+            Assert.Equal(Str(2177), Text(Notice + "Title"));
+            Assert.Equal("Dock: armor", Text(Notice + "Items/Item(Clone)/Text"));
             Assert.Equal(2, Obj(Notice + "Items").transform.childCount - 1);
             Assert.True(AudioController.IsPlaying("New_Function"));
             Assert.Null(Narration);
@@ -79,7 +74,7 @@ namespace Game.Tests
             Click(Officer);
             Tap("UIManager/ArmorPanel/BeltFore/Add");
             Assert.Equal(Str(5103), Narration);
-            Assert.Equal("10.1 Inch", Obj("UIManager/ArmorPanel/BeltFore/Value").GetComponent<Text>().text);
+            Assert.Equal("10.1 Inch", Text("UIManager/ArmorPanel/BeltFore/Value"));
             Click(Officer);
             Click("UIManager/ArmorPanel/Close");
             Assert.Equal(3, Wars_Values.p_data.progress);
@@ -175,7 +170,7 @@ namespace Game.Tests
 
             Wars_Values.p_data.SetLevel(3);
             Engine.RunFrame(Frame);
-            Assert.Equal("Officers", Obj(Notice + "Items/Item(Clone)/Text").GetComponent<Text>().text);
+            Assert.Equal("Officers", Text(Notice + "Items/Item(Clone)/Text"));
             Assert.True(LvLimitPanel.IsLevelEnough(Officers));
         }
 

@@ -19,12 +19,6 @@ namespace Game.Tests
             get { return Obj(Chat + "/Lines").GetComponentsInChildren<BattleInfoCtrl>().Select(l => l.text.text).ToArray(); }
         }
 
-        private static string Sprite(string path)
-        {
-            Image image = Obj(path).GetComponent<Image>();
-            return image.sprite == null ? null : image.sprite.name;
-        }
-
         /// <summary>The server's side: what another ship of the battle does.</summary>
         private void Hit(int shooter, int target, KillMessageSlot.HitType type, bool sink = false)
         {
@@ -42,12 +36,12 @@ namespace Game.Tests
             EnterBattle();
             Say(2, 2, "Close up");
             Until(() => Obj("UIManager/SMSPanelForBattle2/ChatBtn/Tips") != null, "the unread mark");
-            Assert.Equal("1", Obj("UIManager/SMSPanelForBattle2/ChatBtn/Tips").GetComponent<Text>().text);
+            Assert.Equal("1", Text("UIManager/SMSPanelForBattle2/ChatBtn/Tips"));
 
             Click("UIManager/SMSPanelForBattle2/ChatBtn");
             Assert.False(Shown("UIManager/SMSPanelForBattle2"));
             Assert.Equal(new[] { "<color=#36F697FF>Ship 3:</color>Close up" }, Lines);
-            Assert.Equal("[" + Str(5501) + "]", Obj(Bottom + "/Channel").GetComponent<Text>().text);
+            Assert.Equal("[" + Str(5501) + "]", Text(Bottom + "/Channel"));
             Assert.True(Shown(Bottom + "/Send/World"));
 
             Type(Bottom + "/Input", "Hello fleet");
@@ -95,7 +89,7 @@ namespace Game.Tests
             Click("UIManager/SMSPanelForBattle2/ChatBtn");
             Type(Bottom + "/Input", "psst");
             Click(Chat + "/Groups/" + Str(5505));
-            Assert.Equal("[" + Str(5505) + "]", Obj(Bottom + "/Channel").GetComponent<Text>().text);
+            Assert.Equal("[" + Str(5505) + "]", Text(Bottom + "/Channel"));
             Assert.False(Shown(Bottom + "/Input"));
             Assert.Equal("psst", Obj(Bottom + "/PrivateInput").GetComponent<InputField>().text);
             Assert.True(Shown(Bottom + "/Send/Other"));
@@ -104,7 +98,7 @@ namespace Game.Tests
             Type(Bottom + "/InputPlayerName/Name", "Ship 2");
             Click(Bottom + "/InputPlayerName/Ok");
             Assert.False(Shown(Bottom + "/InputPlayerName"));
-            Assert.Equal("Ship 2", Obj(Bottom + "/PlayerName").GetComponent<Text>().text);
+            Assert.Equal("Ship 2", Text(Bottom + "/PlayerName"));
             Click(Bottom + "/Send");
             Until(() => Lines.Length == 1, "the private line");
             Assert.Equal(m_Player.Name + "psst", Lines[0]);
@@ -144,7 +138,7 @@ namespace Game.Tests
             Until(() => Shown("UIManager/ReviveTimePanel"), "the revive countdown");
             Assert.True(Shown("UIManager/ReviveTimePanel/ClockBg1"));
             Assert.False(Shown("UIManager/ReviveTimePanel/Deploy"));
-            Assert.Equal(Str(2144), Obj("UIManager/ReviveTimePanel/Label").GetComponent<Text>().text);
+            Assert.Equal(Str(2144), Text("UIManager/ReviveTimePanel/Label"));
             Run(1.1f);
             Assert.Equal("Number0", Sprite("UIManager/ReviveTimePanel/Tens"));
             Assert.Equal("Number1", Sprite("UIManager/ReviveTimePanel/Ones"));

@@ -16,11 +16,6 @@ namespace Game.Tests
     {
         private const string Armor = "UIManager/ArmorPanel/";
 
-        private static void Tap(string path)
-        {
-            Example.Program.Press(Obj(path), 0f);
-        }
-
         private void OpenArmor()
         {
             Click("UIManager/MainMenuPanel/Armor");

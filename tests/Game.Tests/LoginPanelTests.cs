@@ -158,17 +158,17 @@ namespace Game.Tests
             Image state = Obj(Servers + "Server4/Temp/State").GetComponent<Image>();
             Assert.Same(Obj("UIRoot/LoginPanel/SelectServer").transform.Find("ServerStates/0").GetComponent<Image>().sprite, state.sprite);
 
-            Assert.StartsWith("<color=#FFFFFFFF>", Obj(Servers + "Server1/Temp/Name").GetComponent<Text>().text);
+            Assert.StartsWith("<color=#FFFFFFFF>", Text(Servers + "Server1/Temp/Name"));
             Assert.StartsWith("<color=#2EF400FF>", Login.m_CurSelectName.text);
 
             Click(Servers + "Server4/Temp/ClickBK");
-            Assert.StartsWith("<color=#A7AFB3FF>", Obj(Servers + "Server1/Temp/Name").GetComponent<Text>().text);
+            Assert.StartsWith("<color=#A7AFB3FF>", Text(Servers + "Server1/Temp/Name"));
             Assert.StartsWith("<color=#C0BFC0FF>", Login.m_CurSelectName.text);
 
             Input.PressKey(KeyCode.Tab);
             Engine.RunFrame(Frame);
             Input.ReleaseKey(KeyCode.Tab);
-            Assert.StartsWith("<color=#FFFFFFFF>", Obj(Servers + "Server1/Temp/Name").GetComponent<Text>().text);
+            Assert.StartsWith("<color=#FFFFFFFF>", Text(Servers + "Server1/Temp/Name"));
         }
 
         [Fact]
@@ -230,8 +230,8 @@ namespace Game.Tests
 
             GameObject okClicked = null;
             Login.ShowTips("Stay", "Go", "Logged in elsewhere", null, go => okClicked = go);
-            Assert.Equal("Logged in elsewhere", Obj("UIRoot/LoginPanel/Tips/Content").GetComponent<Text>().text);
-            Assert.Equal("Go", Obj("UIRoot/LoginPanel/Tips/OK/Text").GetComponent<Text>().text);
+            Assert.Equal("Logged in elsewhere", Text("UIRoot/LoginPanel/Tips/Content"));
+            Assert.Equal("Go", Text("UIRoot/LoginPanel/Tips/OK/Text"));
             Click("UIRoot/LoginPanel/Tips/OK");
             Assert.Same(Login.m_TipsOKBtn, okClicked);
         }

@@ -59,6 +59,12 @@ namespace Game.Tests
             return GameObject.Find(path);
         }
 
+        /// <summary>Whether an active object is at the path.</summary>
+        protected static bool Shown(string path)
+        {
+            return Obj(path) != null;
+        }
+
         /// <summary>What the Text at the path shows.</summary>
         protected static string Text(string path)
         {
@@ -71,6 +77,12 @@ namespace Game.Tests
             Assert.True(go != null, "not on screen: " + path);
             Assert.True(Engine.Click(go), "not clickable: " + path);
             Engine.RunFrame(Frame);
+        }
+
+        /// <summary>The mouse pressed on the object at the path and released, as the example's click command does.</summary>
+        protected static void Tap(string path)
+        {
+            Example.Program.Press(Obj(path), 0f);
         }
 
         protected static void Type(string path, string text)

@@ -36,11 +36,6 @@ namespace Game.Tests
             Engine.RunFrame(Frame);
         }
 
-        private static string Sprite(string path)
-        {
-            return Obj(path).GetComponent<Image>().sprite.name;
-        }
-
         private static Transform Row(Transform grid, int i)
         {
             return grid.GetChild(i);

@@ -35,11 +35,6 @@ namespace Game.Tests
             return Manager.GetShip(name + "(Clone)");
         }
 
-        private static bool Shown(string path)
-        {
-            return Obj(path) != null;
-        }
-
         /// <summary>The ship's place on screen.</summary>
         private static Vector3 OnScreen(Wars_ShipLocalValue ship)
         {
@@ -230,7 +225,7 @@ namespace Game.Tests
             EnterBattle();
             Key(KeyCode.Z);
             Until(() => Obj(Bar) != null, "the wind-up bar");
-            Assert.Equal("Rapid Reload", Obj(Bar + "/SkillName").GetComponent<Text>().text);
+            Assert.Equal("Rapid Reload", Text(Bar + "/SkillName"));
             Slider slider = Obj(Bar + "/Process").GetComponent<Slider>();
             float first = slider.value;
             Run(0.5f);
