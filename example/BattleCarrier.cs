@@ -107,7 +107,7 @@ namespace Example
                 Transform hangar = Scenes.UI("Hangar" + i, go.transform, true).transform;
                 deck.HangersUI[i] = new CarrierDeckUI.FlightDeckElement
                 {
-                    HangerCountText = Scenes.Label("Count", hangar, "").GetComponent<Text>(),
+                    HangerCountText = Scenes.Value("Count", hangar),
                     LandingText = Scenes.Label("Landing", hangar, "Landing").GetComponent<Text>(),
                 };
                 deck.HangersUI[i].LandingText.gameObject.SetActive(false);
@@ -264,8 +264,8 @@ namespace Example
             Transform panel = Scenes.UI("LaunchPanel", ui, true).transform;
             int slot = 0;
             int count = 4;
-            Text choice = Scenes.Label("Choice", panel, "").GetComponent<Text>();
-            Text result = Scenes.Label("Result", panel, "").GetComponent<Text>();
+            Text choice = Scenes.Value("Choice", panel);
+            Text result = Scenes.Value("Result", panel);
             System.Action show = () =>
             {
                 NFL_PlaneData plane = carrier.CarriedPlaneData[slot];

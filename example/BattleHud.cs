@@ -63,7 +63,7 @@ namespace Example
 
             BottomCtrl bottom = Scenes.UI("Bottom", chat.transform, false).AddComponent<BottomCtrl>();
             Transform b = bottom.transform;
-            bottom.ChannelType = Scenes.Label("Channel", b, "").GetComponent<Text>();
+            bottom.ChannelType = Scenes.Value("Channel", b);
             bottom.PlayerName = Scenes.Label("PlayerName", b, "(pick a player)").GetComponent<Text>();
             bottom.InputField_Private = Scenes.Input("PrivateInput", b);
             bottom.InputField_Private.gameObject.SetActive(false);
@@ -85,7 +85,7 @@ namespace Example
         private static void BuildTimers(Transform r)
         {
             BattleRemainTime remain = Scenes.UI("BattleRemainTime", r, false).AddComponent<BattleRemainTime>();
-            remain.m_TimeText = Scenes.Label("Time", remain.transform, "").GetComponent<Text>();
+            remain.m_TimeText = Scenes.Value("Time", remain.transform);
             remain.gameObject.SetActive(true);
 
             ReviveTimePanel revive = Scenes.UI("ReviveTimePanel", r, false).AddComponent<ReviveTimePanel>();
@@ -93,7 +93,7 @@ namespace Example
             revive.Bg = Scenes.UI("Bg", v, false, typeof(Image));
             revive.ClockBg1 = Scenes.Label("ClockBg1", v, "Back to sea in");
             revive.ClockBg2 = Scenes.Label("ClockBg2", v, "Deploy in");
-            revive.ReviveTimeText = Scenes.Label("Label", v, "").GetComponent<Text>();
+            revive.ReviveTimeText = Scenes.Value("Label", v);
             revive.DigitTens = Scenes.UI("Tens", v, true, typeof(Image)).GetComponent<Image>();
             revive.DigitOnes = Scenes.UI("Ones", v, true, typeof(Image)).GetComponent<Image>();
             revive.NumberList = Sprites("Number", 10);
@@ -169,7 +169,7 @@ namespace Example
             KillOfficerMessageSlot slot = Scenes.UI("Row", Scenes.UI("Grid", feed.transform, true).transform, false, typeof(CanvasGroup)).AddComponent<KillOfficerMessageSlot>();
             Scenes.SetField(slot, "_canvasGroup", slot.GetComponent<CanvasGroup>());
             slot.Icon = Scenes.Card("Officer", slot.transform);
-            slot.Message = Scenes.Label("Text", slot.transform, "").GetComponent<Text>();
+            slot.Message = Scenes.Value("Text", slot.transform);
             feed.MessagePrototype = slot;
             feed.gameObject.SetActive(true);
         }

@@ -24,7 +24,7 @@ namespace Example
             board.m_ConditionTextList = new Text[2];
             for (int i = 0; i < 2; i++)
             {
-                board.m_ConditionTextList[i] = Scenes.Label("Text", Scenes.UI("Condition" + i, board.transform, false).transform, "").GetComponent<Text>();
+                board.m_ConditionTextList[i] = Scenes.Value("Text", Scenes.UI("Condition" + i, board.transform, false).transform);
             }
             board.pointsDetail = Scenes.Label("PointsDetail", board.transform, "Capture points: hold them to win");
             board.m_ItemPrefab = StatisticsRow(prefabs, shipTypes);
@@ -33,7 +33,7 @@ namespace Example
 
             BattleResultPanel result = Scenes.UI("BattleResultPanel", uiRoot, false).AddComponent<BattleResultPanel>();
             Transform r = result.transform;
-            result.m_TitleText = Scenes.Label("Title", r, "").GetComponent<Text>();
+            result.m_TitleText = Scenes.Value("Title", r);
             result.m_MemberGrid = Scenes.UI("Members", r, true).transform;
             result.m_GoodsGrid = Scenes.UI("Rewards", r, true).transform;
             result.m_OfficerGrid = Scenes.UI("Officers", r, true).transform;
@@ -43,8 +43,8 @@ namespace Example
             GameObject halfBody = Scenes.UI("OfficerPic", r, false, typeof(Image));
             result.m_OfficerHalfBodyPic = halfBody.AddComponent<OfficerIcon>();
             result.m_OfficerHalfBodyPic.m_Icon = halfBody.AddComponent<RawImage>();
-            result.m_OfficerHalfBodyPic.m_NameText = Scenes.Label("Name", halfBody.transform, "").GetComponent<Text>();
-            result.m_OfficerHalfBodyPic.m_LvText = Scenes.Label("Lv", halfBody.transform, "").GetComponent<Text>();
+            result.m_OfficerHalfBodyPic.m_NameText = Scenes.Value("Name", halfBody.transform);
+            result.m_OfficerHalfBodyPic.m_LvText = Scenes.Value("Lv", halfBody.transform);
             result.m_OfficerHalfBodyPic.m_SelectedObj = Scenes.UI("Selected", halfBody.transform, false);
             result.m_CloseBtn = Scenes.Button("Close", r, "Back to the lobby");
             // Woken once so that it hears the battle's end while hidden.

@@ -30,8 +30,8 @@ namespace Example
                 Scenes.UI("SendMsgPanel2", uiRoot, false).AddComponent<SendMsgPanel2>();
             }
             TipPanel tip = Scenes.UI("TipPanel", uiRoot, true).AddComponent<TipPanel>();
-            tip.m_NameText = Scenes.Label("Name", tip.transform, "").GetComponent<Text>();
-            tip.m_DescText = Scenes.Label("Desc", tip.transform, "").GetComponent<Text>();
+            tip.m_NameText = Scenes.Value("Name", tip.transform);
+            tip.m_DescText = Scenes.Value("Desc", tip.transform);
             tip.SetVisible(false);
 
             BattleSkillPanel panel = Scenes.UI("Skills", uiRoot, true).AddComponent<BattleSkillPanel>();
@@ -52,7 +52,7 @@ namespace Example
             icon.Icon = Scenes.UI("Icon", prefab.transform, true, typeof(RawImage)).GetComponent<RawImage>();
             icon.TimeLeftBg = Scenes.UI("TimeLeftBg", prefab.transform, true, typeof(Image)).GetComponent<Image>();
             icon.TimeLeftBg.type = Image.Type.Filled;
-            icon.CDTime = Scenes.Label("CDTime", prefab.transform, "").GetComponent<Text>();
+            icon.CDTime = Scenes.Value("CDTime", prefab.transform);
             return prefab;
         }
 
@@ -75,7 +75,7 @@ namespace Example
             GameObject prefab = Scenes.UI("GuidProcess", holder, true);
             SKillGuidProcess process = prefab.AddComponent<SKillGuidProcess>();
             process.Process = Scenes.UI("Process", prefab.transform, true, typeof(Slider)).GetComponent<Slider>();
-            process.SkillName = Scenes.Label("SkillName", prefab.transform, "").GetComponent<Text>();
+            process.SkillName = Scenes.Value("SkillName", prefab.transform);
             return prefab;
         }
     }

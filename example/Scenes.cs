@@ -83,8 +83,8 @@ namespace Example
         public static InputField Input(string name, Transform parent)
         {
             GameObject go = UI(name, parent, true, typeof(Image));
-            Text text = Label("Text", go.transform, "").GetComponent<Text>();
-            Text placeholder = Label("Placeholder", go.transform, "").GetComponent<Text>();
+            Text text = Value("Text", go.transform);
+            Text placeholder = Value("Placeholder", go.transform);
             InputField field = go.AddComponent<InputField>();
             field.textComponent = text;
             field.placeholder = placeholder;
@@ -154,11 +154,11 @@ namespace Example
             box.m_RootObj = UI("Root", boxObj.transform, true, typeof(Image));
             Transform root = box.m_RootObj.transform;
             box.m_BigWinObj = UI("BigWin", root, false, typeof(Image));
-            box.m_ContentText = Label("Content", root, "").GetComponent<Text>();
+            box.m_ContentText = Value("Content", root);
             box.m_InputRoot = UI("Input", root, false);
             box.m_InputField = Input("InputField", box.m_InputRoot.transform);
             box.m_PlaceholderText = (Text)box.m_InputField.placeholder;
-            box.m_InputTipsText = Label("Tips", box.m_InputRoot.transform, "").GetComponent<Text>();
+            box.m_InputTipsText = Value("Tips", box.m_InputRoot.transform);
             box.m_OkBtn = Button("Ok", root, "OK");
             box.m_CancelBtn = Button("Cancel", root, "Cancel");
             box.m_CancelText = box.m_CancelBtn.transform.Find("Text").GetComponent<Text>();
@@ -167,7 +167,7 @@ namespace Example
             GameObject toastObj = UI("ErrorMessage", null, false);
             ErrorMessage toast = toastObj.AddComponent<ErrorMessage>();
             toast.m_RootObj = UI("Root", toastObj.transform, false, typeof(Image));
-            toast.m_MsgText = Label("Text", toast.m_RootObj.transform, "").GetComponent<Text>();
+            toast.m_MsgText = Value("Text", toast.m_RootObj.transform);
             toastObj.SetActive(true);
         }
 
@@ -226,7 +226,7 @@ namespace Example
             login.m_ForgetCodeBtn.SetActive(false);
             login.m_ReturnBtn = Button("Return", lp, "Back");
             login.m_SDKBtn = Button("SDK", lp, "Sign in with SDK");
-            login.m_CurrentAccountText = Label("CurrentAccount", lp, "").GetComponent<Text>();
+            login.m_CurrentAccountText = Value("CurrentAccount", lp);
 
             login.m_RegisterNewRoot = UI("RegisterNew", l, false);
             Transform rn = login.m_RegisterNewRoot.transform;
@@ -242,7 +242,7 @@ namespace Example
             login.m_SelectServerObj.AddComponent<SelectServerPart>();
             GameObject cur = UI("CurSelect", ss, false);
             login.m_CurSelectState = UI("State", cur.transform, true, typeof(Image)).GetComponent<Image>();
-            login.m_CurSelectName = Label("Name", cur.transform, "").GetComponent<Text>();
+            login.m_CurSelectName = Value("Name", cur.transform);
             login.m_GotoGameBtn = Button("GotoGame", ss, "Enter game");
             login.m_SelectServerReturnBtn = Button("Return", ss, "Back");
             GameObject scroll = UI("ScrollView", ss, true);
@@ -268,7 +268,7 @@ namespace Example
             login.m_ServerItemPrefab = item;
 
             login.m_TipsRoot = UI("Tips", l, false);
-            login.m_TipsContentText = Label("Content", login.m_TipsRoot.transform, "").GetComponent<Text>();
+            login.m_TipsContentText = Value("Content", login.m_TipsRoot.transform);
             login.m_TipsCancelBtn = Button("Cancel", login.m_TipsRoot.transform, "");
             login.m_TipsCancelText = login.m_TipsCancelBtn.transform.Find("Text").GetComponent<Text>();
             login.m_TipsOKBtn = Button("OK", login.m_TipsRoot.transform, "");
@@ -302,14 +302,14 @@ namespace Example
                 armor.m_AddBtnObjs[i] = Button("Add", zone.transform, "+");
                 if (i < 6)
                 {
-                    armor.m_ValueTexts[i] = Label("Value", zone.transform, "").GetComponent<Text>();
+                    armor.m_ValueTexts[i] = Value("Value", zone.transform);
                     armor.Lines[i] = UI("Line", zone.transform, false, typeof(Image));
                 }
             }
-            armor.GoldCoinText = Label("Gold", a, "").GetComponent<Text>();
-            armor.SilverCoinText = Label("Silver", a, "").GetComponent<Text>();
-            armor.m_DisplacementText = Label("Displacement", a, "").GetComponent<Text>();
-            armor.m_ChangeCostText = Label("Cost", a, "").GetComponent<Text>();
+            armor.GoldCoinText = Value("Gold", a);
+            armor.SilverCoinText = Value("Silver", a);
+            armor.m_DisplacementText = Value("Displacement", a);
+            armor.m_ChangeCostText = Value("Cost", a);
             armor.m_UpdateSetObj = Button("Apply", a, "Apply");
             armor.m_ResetObj = Button("Reset", a, "Reset");
             armor.m_CloseBtn = Button("Close", a, "Close");
@@ -321,25 +321,25 @@ namespace Example
             mode.m_MissionBtn = Button("Mission", m, "Mission");
             mode.m_PvpBtn = Button("Pvp", m, "PvP");
             mode.m_ReturnBtn = Button("Return", m, "Back");
-            mode.m_GoldValue = Label("Gold", m, "").GetComponent<Text>();
-            mode.m_SilverValue = Label("Silver", m, "").GetComponent<Text>();
+            mode.m_GoldValue = Value("Gold", m);
+            mode.m_SilverValue = Value("Silver", m);
             mode.FirstReward = Label("FirstReward", m, "First win of the day: double reward");
             mode.m_FastGoldBtn = Button("FastGold", m, "Buy gold");
             mode.m_FastSilverBtn = Button("FastSilver", m, "Buy silver");
 
             BattleStartPanel start = UI("BattleStartPanel", r, false).AddComponent<BattleStartPanel>();
-            start.m_BattleNameText = Label("BattleName", start.transform, "").GetComponent<Text>();
+            start.m_BattleNameText = Value("BattleName", start.transform);
             start.m_StartBtn = Button("Start", start.transform, "Start matchmaking");
             start.m_ReturnBtn = Button("Return", start.transform, "Back");
 
             CountDownTimePanel wait = UI("CountDownTimePanel", r, false).AddComponent<CountDownTimePanel>();
             Transform w = wait.transform;
-            wait.m_BattleNameText = Label("BattleName", w, "").GetComponent<Text>();
-            wait.m_PredictTimeText = Label("PredictTime", w, "").GetComponent<Text>();
-            wait.m_HasWaitTimeText = Label("HasWaitTime", w, "").GetComponent<Text>();
+            wait.m_BattleNameText = Value("BattleName", w);
+            wait.m_PredictTimeText = Value("PredictTime", w);
+            wait.m_HasWaitTimeText = Value("HasWaitTime", w);
             GameObject cancel = UI("Cancel", w, true, typeof(Image));
             wait.m_CancelBtnImage = cancel.GetComponent<Image>();
-            wait.m_CancelText = Label("Text", cancel.transform, "").GetComponent<Text>();
+            wait.m_CancelText = Value("Text", cancel.transform);
             GameObject looks = UI("ButtonLooks", w, false);
             wait.m_BtnGrayImage = UI("Gray", looks.transform, true, typeof(Image)).GetComponent<Image>();
             wait.m_BtnGrayImage.sprite = Resources.Load<Sprite>("UI/Button_Gray");
@@ -351,15 +351,15 @@ namespace Example
             GetItemTipsPanel tips = UI("GetItemTipsPanel", r, true).AddComponent<GetItemTipsPanel>();
             tips.UIBody = UI("Body", tips.transform, false, typeof(Image));
             Transform b = tips.UIBody.transform;
-            tips.TitleText = Label("Title", b, "").GetComponent<Text>();
-            tips.InventoryText = Label("Inventory", b, "").GetComponent<Text>();
-            tips.ContinueText = Label("Continue", b, "").GetComponent<Text>();
+            tips.TitleText = Value("Title", b);
+            tips.InventoryText = Value("Inventory", b);
+            tips.ContinueText = Value("Continue", b);
             GameObject content = UI("Content", b, true);
             GameObject icon = UI("Icon", content.transform, true);
             AttachmentIcon attachment = icon.AddComponent<AttachmentIcon>();
             attachment.m_Icon = icon.AddComponent<RawImage>();
-            attachment.m_NameText = Label("Name", icon.transform, "").GetComponent<Text>();
-            attachment.m_NumText = Label("Num", icon.transform, "").GetComponent<Text>();
+            attachment.m_NameText = Value("Name", icon.transform);
+            attachment.m_NumText = Value("Num", icon.transform);
             tips.ItemIconProtoType = icon;
             tips.LeftButton = Label("Left", b, "<");
             tips.RightButton = Label("Right", b, ">");
@@ -378,9 +378,9 @@ namespace Example
             LvLimitPanel limit = UI("LvLimitPanel", r, true).AddComponent<LvLimitPanel>();
             limit.UIBody = UI("Body", limit.transform, false, typeof(Image));
             Transform b = limit.UIBody.transform;
-            limit.TitleText = Label("Title", b, "").GetComponent<Text>();
+            limit.TitleText = Value("Title", b);
             GameObject item = UI("Item", UI("Items", b, true).transform, false);
-            item.AddComponent<ReleasedItem>().m_ContentText = Label("Text", item.transform, "").GetComponent<Text>();
+            item.AddComponent<ReleasedItem>().m_ContentText = Value("Text", item.transform);
             limit.ReleasedItemProtoType = item;
             limit.CloseBtn = Button("Close", b, "X");
             limit.ConfirmBtn = Button("Confirm", b, "");
@@ -432,6 +432,7 @@ namespace Example
             return button.transform.Find("Text").GetComponent<Text>();
         }
 
+        /// <summary>An empty Text under the parent, which the game fills.</summary>
         internal static Text Value(string name, Transform parent)
         {
             return Label(name, parent, "").GetComponent<Text>();
@@ -784,20 +785,20 @@ namespace Example
             RectTransform director = (RectTransform)UI("Director", directors.transform, true, typeof(Image)).transform;
             RectTransform shipDirector = (RectTransform)UI("ShipDirector", directors.transform, true, typeof(Image)).transform;
             Button("ScopeBtn", ctrl.transform, "Scope").AddComponent<TelescopeControl>();
-            Text range = Label("RangeText", ctrl.transform, "").GetComponent<Text>();
+            Text range = Value("RangeText", ctrl.transform);
             range.gameObject.SetActive(false);
             GameObject cutShip = UI("CutShip", ctrl.transform, false);
-            Text shipName = Label("ShipName", cutShip.transform, "").GetComponent<Text>();
+            Text shipName = Value("ShipName", cutShip.transform);
             Image left = Button("Left", cutShip.transform, "<").GetComponent<Image>();
             Image right = Button("Right", cutShip.transform, ">").GetComponent<Image>();
 
             RulerControl ruler = UI("Ruler", ctrl.transform, false).AddComponent<RulerControl>();
             ruler.m_ClickRegionObj = UI("ClickRegion", ruler.transform, true, typeof(Image));
             ruler.m_PosRectTrans = (RectTransform)UI("Marker", ruler.transform, true, typeof(Image)).transform;
-            ruler.m_CurValueText = Label("Value", ruler.transform, "").GetComponent<Text>();
+            ruler.m_CurValueText = Value("Value", ruler.transform);
 
             ArmorSystem armor = UI("ArmorSystem", ctrl.transform, false).AddComponent<ArmorSystem>();
-            armor.m_ShipNameText = Label("Ship", armor.transform, "").GetComponent<Text>();
+            armor.m_ShipNameText = Value("Ship", armor.transform);
             armor.gameObject.SetActive(true);
 
             BattlePCKeyEventHandler keys = UI("PCKeys", r, false).AddComponent<BattlePCKeyEventHandler>();
