@@ -146,7 +146,7 @@ namespace Example
             GameObject hint = Scenes.UI("FingerHint", r, false);
             Scenes.Label("Finger", hint.transform, "(finger) here").AddComponent<TutorialFingerCtrl>();
 
-            Scenes.UI("Sight", r, true, typeof(Text)).AddComponent<Sight>();
+            Scenes.UI("Sight", r, true, typeof(Text)).AddComponent<Sight>().Crosshair = crosshair.transform;
 
             TutorialCamera tutorialCamera = Scenes.UI("TutorialCamera", r, true).AddComponent<TutorialCamera>();
             tutorialCamera.Transition = Scenes.UI("Transition", r, true, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
@@ -157,17 +157,25 @@ namespace Example
         /// in words): where each shows on screen from the crosshair, in pixels.</summary>
         public class Sight : MonoBehaviour
         {
+            /// <summary>The battle screen's crosshair, set by the scene's builder.</summary>
+            public Transform Crosshair;
+            private Text m_Text;
+
+            private void Awake()
+            {
+                m_Text = GetComponent<Text>();
+            }
+
             private void Update()
             {
                 TutorialManager manager = NFLSceneManager._instance as TutorialManager;
-                Transform crosshair = UIManager.ins.transform.Find("Crosshair_Main");
                 string text = "";
                 foreach (string name in new[] { "NeiChuan(JAPAN)(Clone)", "ChangLiang(JAPAN)(Clone)", "WuDao(JAPAN)(Clone)" })
                 {
                     Wars_ShipLocalValue ship = manager.GetShip(name);
-                    if (ship != null && crosshair.gameObject.activeInHierarchy)
+                    if (ship != null && Crosshair.gameObject.activeInHierarchy)
                     {
-                        Vector3 p = Camera.main.WorldToScreenPoint(ship.transform.position) - crosshair.position;
+                        Vector3 p = Camera.main.WorldToScreenPoint(ship.transform.position) - Crosshair.position;
                         text += p.z < 0f ? name + " behind " : string.Format("{0} at {1:0} {2:0} from the crosshair ", name, p.x, p.y);
                     }
                     else if (ship != null)
@@ -176,7 +184,7 @@ namespace Example
                         text += p.z < 0f ? name + " behind " : string.Format("{0} on screen at {1:0} {2:0} ", name, p.x, p.y);
                     }
                 }
-                GetComponent<Text>().text = text;
+                m_Text.text = text;
             }
         }
     }
