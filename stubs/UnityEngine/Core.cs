@@ -1261,7 +1261,7 @@ namespace UnityEngine
         internal static readonly List<Component> Live = new List<Component>();
         private static readonly HashSet<Component> Started = new HashSet<Component>();
         private static readonly List<KeyValuePair<Object, double>> PendingDestroy = new List<KeyValuePair<Object, double>>();
-        private static readonly Dictionary<string, MethodInfo> MethodCache = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> MethodCache = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Raised at the start of every frame, before Start and Update (the main thread's queue).</summary>
         public static event Action BeforeUpdate;
@@ -1282,7 +1282,7 @@ namespace UnityEngine
 
         internal static MethodInfo FindMethod(Type type, string name)
         {
-            string key = type.FullName + "::" + name;
+            (Type, string) key = (type, name);
             MethodInfo m;
             if (!MethodCache.TryGetValue(key, out m))
             {
