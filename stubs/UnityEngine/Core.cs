@@ -1299,7 +1299,11 @@ namespace UnityEngine
 
         internal static void Call(Component c, string method)
         {
-            MethodInfo m = FindMethod(c.GetType(), method);
+            Call(c, FindMethod(c.GetType(), method));
+        }
+
+        private static void Call(Component c, MethodInfo m)
+        {
             if (m != null && m.GetParameters().Length == 0)
             {
                 try
@@ -1321,6 +1325,20 @@ namespace UnityEngine
         private static bool Runs(Component c)
         {
             return !c.m_Destroyed && c.m_Enabled && c.gameObject != null && c.gameObject.activeInHierarchy;
+        }
+
+        // One of the frame's messages to each started component of the list that has the method and
+        // still runs (only those on a camera's object when cameraOnly); the cheap method lookup comes first.
+        private static void CallStarted(List<Component> live, string method, bool cameraOnly)
+        {
+            foreach (Component c in live)
+            {
+                MethodInfo m = FindMethod(c.GetType(), method);
+                if (m != null && Runs(c) && Started.Contains(c) && (!cameraOnly || c.GetComponent<Camera>() != null))
+                {
+                    Call(c, m);
+                }
+            }
         }
 
         /// <summary>Runs one frame: time moves by dt, then Start, Update, invokes, coroutines,
@@ -1354,38 +1372,14 @@ namespace UnityEngine
                 s_FixedTime += Time.deltaTime;
                 for (; s_FixedTime >= Time.fixedDeltaTime; s_FixedTime -= Time.fixedDeltaTime)
                 {
-                    foreach (Component c in live)
-                    {
-                        if (Runs(c) && Started.Contains(c))
-                        {
-                            Call(c, "FixedUpdate");
-                        }
-                    }
+                    CallStarted(live, "FixedUpdate", false);
                 }
-                foreach (Component c in live)
-                {
-                    if (Runs(c) && Started.Contains(c))
-                    {
-                        Call(c, "Update");
-                    }
-                }
+                CallStarted(live, "Update", false);
                 RunInvokes();
                 RunCoroutines(false);
-                foreach (Component c in live)
-                {
-                    if (Runs(c) && Started.Contains(c))
-                    {
-                        Call(c, "LateUpdate");
-                    }
-                }
+                CallStarted(live, "LateUpdate", false);
                 // Rendering: each camera's scripts get OnPreCull before it draws.
-                foreach (Component c in live)
-                {
-                    if (Runs(c) && Started.Contains(c) && c.GetComponent<Camera>() != null)
-                    {
-                        Call(c, "OnPreCull");
-                    }
-                }
+                CallStarted(live, "OnPreCull", true);
                 RunCoroutines(true);
                 Input.EndFrame();
             }
