@@ -198,7 +198,7 @@ namespace UnityEngine
             {
                 clone.transform.SetParent(parent, worldStays);
             }
-            clone.ActivateTree(null);
+            clone.ActivateTree();
             return map[original];
         }
 
@@ -231,7 +231,7 @@ namespace UnityEngine
     {
         internal static GameObject CloneHierarchy(GameObject source, Dictionary<Object, Object> map)
         {
-            GameObject clone = new GameObject(source.name, true);
+            GameObject clone = new GameObject(source.name);
             clone.m_ActiveSelf = source.m_ActiveSelf;
             clone.layer = source.layer;
             clone.tag = source.tag;
@@ -368,11 +368,7 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name) : this(name, false)
-        {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
+        public GameObject(string name, params Type[] components) : this(name)
         {
             foreach (Type t in components)
             {
@@ -380,7 +376,7 @@ namespace UnityEngine
             }
         }
 
-        internal GameObject(string name, bool cloning)
+        public GameObject(string name)
         {
             this.name = name;
             m_Transform = new Transform();
@@ -585,7 +581,7 @@ namespace UnityEngine
             bool nowActive = activeInHierarchy;
             if (!wasActive && nowActive)
             {
-                ActivateTree(null);
+                ActivateTree();
             }
             else if (wasActive && !nowActive)
             {
@@ -594,7 +590,7 @@ namespace UnityEngine
         }
 
         // Awake then OnEnable for every component of the now active subtree, as Unity does.
-        internal void ActivateTree(object unused)
+        internal void ActivateTree()
         {
             if (!activeInHierarchy)
             {
@@ -609,7 +605,7 @@ namespace UnityEngine
             }
             foreach (Transform child in m_Transform.m_Children.ToList())
             {
-                child.gameObject.ActivateTree(null);
+                child.gameObject.ActivateTree();
             }
         }
 

@@ -219,7 +219,7 @@ namespace UnityEngine
             bool nowActive = gameObject.activeInHierarchy;
             if (!wasActive && nowActive)
             {
-                gameObject.ActivateTree(null);
+                gameObject.ActivateTree();
             }
             else if (wasActive && !nowActive)
             {
