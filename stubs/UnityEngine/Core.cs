@@ -578,6 +578,12 @@ namespace UnityEngine
             }
             bool wasActive = activeInHierarchy;
             m_ActiveSelf = value;
+            ActiveChanged(wasActive);
+        }
+
+        // After a change that may move the object into or out of the active hierarchy.
+        internal void ActiveChanged(bool wasActive)
+        {
             bool nowActive = activeInHierarchy;
             if (!wasActive && nowActive)
             {

@@ -216,15 +216,7 @@ namespace UnityEngine
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
                 m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
-            bool nowActive = gameObject.activeInHierarchy;
-            if (!wasActive && nowActive)
-            {
-                gameObject.ActivateTree();
-            }
-            else if (wasActive && !nowActive)
-            {
-                gameObject.DeactivateTree();
-            }
+            gameObject.ActiveChanged(wasActive);
         }
 
         internal void SetParentRaw(Transform p)
