@@ -198,7 +198,7 @@ namespace UnityEngine
             {
                 clone.transform.SetParent(parent, worldStays);
             }
-            clone.ActivateTree(null);
+            clone.ActivateTree();
             return map[original];
         }
 
@@ -231,7 +231,7 @@ namespace UnityEngine
     {
         internal static GameObject CloneHierarchy(GameObject source, Dictionary<Object, Object> map)
         {
-            GameObject clone = new GameObject(source.name, true);
+            GameObject clone = new GameObject(source.name);
             clone.m_ActiveSelf = source.m_ActiveSelf;
             clone.layer = source.layer;
             clone.tag = source.tag;
@@ -368,11 +368,7 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name) : this(name, false)
-        {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
+        public GameObject(string name, params Type[] components) : this(name)
         {
             foreach (Type t in components)
             {
@@ -380,7 +376,7 @@ namespace UnityEngine
             }
         }
 
-        internal GameObject(string name, bool cloning)
+        public GameObject(string name)
         {
             this.name = name;
             m_Transform = new Transform();
@@ -582,10 +578,16 @@ namespace UnityEngine
             }
             bool wasActive = activeInHierarchy;
             m_ActiveSelf = value;
+            ActiveChanged(wasActive);
+        }
+
+        // After a change that may move the object into or out of the active hierarchy.
+        internal void ActiveChanged(bool wasActive)
+        {
             bool nowActive = activeInHierarchy;
             if (!wasActive && nowActive)
             {
-                ActivateTree(null);
+                ActivateTree();
             }
             else if (wasActive && !nowActive)
             {
@@ -594,7 +596,7 @@ namespace UnityEngine
         }
 
         // Awake then OnEnable for every component of the now active subtree, as Unity does.
-        internal void ActivateTree(object unused)
+        internal void ActivateTree()
         {
             if (!activeInHierarchy)
             {
@@ -609,7 +611,7 @@ namespace UnityEngine
             }
             foreach (Transform child in m_Transform.m_Children.ToList())
             {
-                child.gameObject.ActivateTree(null);
+                child.gameObject.ActivateTree();
             }
         }
 
@@ -1261,7 +1263,7 @@ namespace UnityEngine
         internal static readonly List<Component> Live = new List<Component>();
         private static readonly HashSet<Component> Started = new HashSet<Component>();
         private static readonly List<KeyValuePair<Object, double>> PendingDestroy = new List<KeyValuePair<Object, double>>();
-        private static readonly Dictionary<string, MethodInfo> MethodCache = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> MethodCache = new Dictionary<(Type, string), MethodInfo>();
 
         /// <summary>Raised at the start of every frame, before Start and Update (the main thread's queue).</summary>
         public static event Action BeforeUpdate;
@@ -1282,7 +1284,7 @@ namespace UnityEngine
 
         internal static MethodInfo FindMethod(Type type, string name)
         {
-            string key = type.FullName + "::" + name;
+            (Type, string) key = (type, name);
             MethodInfo m;
             if (!MethodCache.TryGetValue(key, out m))
             {
@@ -1299,7 +1301,11 @@ namespace UnityEngine
 
         internal static void Call(Component c, string method)
         {
-            MethodInfo m = FindMethod(c.GetType(), method);
+            Call(c, FindMethod(c.GetType(), method));
+        }
+
+        private static void Call(Component c, MethodInfo m)
+        {
             if (m != null && m.GetParameters().Length == 0)
             {
                 try
@@ -1321,6 +1327,20 @@ namespace UnityEngine
         private static bool Runs(Component c)
         {
             return !c.m_Destroyed && c.m_Enabled && c.gameObject != null && c.gameObject.activeInHierarchy;
+        }
+
+        // One of the frame's messages to each started component of the list that has the method and
+        // still runs (only those on a camera's object when cameraOnly); the cheap method lookup comes first.
+        private static void CallStarted(List<Component> live, string method, bool cameraOnly)
+        {
+            foreach (Component c in live)
+            {
+                MethodInfo m = FindMethod(c.GetType(), method);
+                if (m != null && Runs(c) && Started.Contains(c) && (!cameraOnly || c.GetComponent<Camera>() != null))
+                {
+                    Call(c, m);
+                }
+            }
         }
 
         /// <summary>Runs one frame: time moves by dt, then Start, Update, invokes, coroutines,
@@ -1354,38 +1374,14 @@ namespace UnityEngine
                 s_FixedTime += Time.deltaTime;
                 for (; s_FixedTime >= Time.fixedDeltaTime; s_FixedTime -= Time.fixedDeltaTime)
                 {
-                    foreach (Component c in live)
-                    {
-                        if (Runs(c) && Started.Contains(c))
-                        {
-                            Call(c, "FixedUpdate");
-                        }
-                    }
+                    CallStarted(live, "FixedUpdate", false);
                 }
-                foreach (Component c in live)
-                {
-                    if (Runs(c) && Started.Contains(c))
-                    {
-                        Call(c, "Update");
-                    }
-                }
+                CallStarted(live, "Update", false);
                 RunInvokes();
                 RunCoroutines(false);
-                foreach (Component c in live)
-                {
-                    if (Runs(c) && Started.Contains(c))
-                    {
-                        Call(c, "LateUpdate");
-                    }
-                }
+                CallStarted(live, "LateUpdate", false);
                 // Rendering: each camera's scripts get OnPreCull before it draws.
-                foreach (Component c in live)
-                {
-                    if (Runs(c) && Started.Contains(c) && c.GetComponent<Camera>() != null)
-                    {
-                        Call(c, "OnPreCull");
-                    }
-                }
+                CallStarted(live, "OnPreCull", true);
                 RunCoroutines(true);
                 Input.EndFrame();
             }
