@@ -14,7 +14,7 @@ namespace Example
     /// mouse dragged over the sea) | drag PATH DX DY [SECONDS] (a finger dragged from the
     /// object, held there for the seconds) | wait SECONDS | show | quit;
     /// and, as the server's side, give GOODSTYPE ID NUM (the player gains goods), dock N (the
-    /// player's dock selection), chat SEAT CHANNEL TEXT and hit SHOOTERSEAT TARGETSEAT HITTYPE [sink]
+    /// player's dock selection), mail ACCOUNT ADDRESS (the account's bound mail), chat SEAT CHANNEL TEXT and hit SHOOTERSEAT TARGETSEAT HITTYPE [sink]
     /// (what the other ships of the player's battle do)
     /// </summary>
     public static class Program
@@ -184,7 +184,7 @@ namespace Example
             {
                 case "click":
                 case "hold":
-                    GameObject target = GameObject.Find(parts[1]);
+                    GameObject target = ScreenText.Find(parts[1]);
                     if (target == null)
                     {
                         Console.WriteLine("nothing to click at " + parts[1]);
@@ -193,7 +193,7 @@ namespace Example
                     Press(target, parts[0] == "hold" ? float.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture) : 0f);
                     break;
                 case "type":
-                    GameObject field = GameObject.Find(parts[1]);
+                    GameObject field = ScreenText.Find(parts[1]);
                     Engine.Type(field.GetComponent<InputField>(), parts.Length > 2 ? parts[2] : "");
                     break;
                 case "key":
@@ -213,13 +213,13 @@ namespace Example
                     Look(float.Parse(d[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(d[1], System.Globalization.CultureInfo.InvariantCulture));
                     break;
                 case "drag":
-                    if (GameObject.Find(parts[1]) == null)
+                    if (ScreenText.Find(parts[1]) == null)
                     {
                         Console.WriteLine("nothing to drag at " + parts[1]);
                         break;
                     }
                     string[] m = parts[2].Split(' ');
-                    Drag(GameObject.Find(parts[1]), float.Parse(m[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(m[1], System.Globalization.CultureInfo.InvariantCulture),
+                    Drag(ScreenText.Find(parts[1]), float.Parse(m[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(m[1], System.Globalization.CultureInfo.InvariantCulture),
                         m.Length > 2 ? float.Parse(m[2], System.Globalization.CultureInfo.InvariantCulture) : 0f);
                     break;
                 case "wait":
@@ -245,6 +245,14 @@ namespace Example
                     }
                     Wars_Values.p_data.dockSelected = int.Parse(parts[1]);
                     break;
+                case "mail":
+                    // The server's side: the account's bound mail address, where password mails go,
+                    // e.g. "mail captain1 captain1@fleet.test".
+                    if (!s_Server.BindEmail(parts[1], parts.Length > 2 ? parts[2] : ""))
+                    {
+                        Console.WriteLine("server: no account " + parts[1]);
+                    }
+                    break;
                 case "chat":
                 case "hit":
                     // The server's side, in the player's battle: the ship at a seat (-1: the admin)
@@ -260,7 +268,7 @@ namespace Example
                     }
                     break;
                 default:
-                    Console.WriteLine("commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] | look DX DY | drag PATH DX DY [SECONDS] | wait SECONDS | show | give GOODSTYPE ID NUM | dock N | chat SEAT CHANNEL TEXT | hit SEAT SEAT HITTYPE [sink] | quit");
+                    Console.WriteLine("commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] | look DX DY | drag PATH DX DY [SECONDS] | wait SECONDS | show | give GOODSTYPE ID NUM | dock N | mail ACCOUNT ADDRESS | chat SEAT CHANNEL TEXT | hit SEAT SEAT HITTYPE [sink] | quit");
                     return;
             }
             Wait(0.5f);

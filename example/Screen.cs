@@ -13,9 +13,37 @@ namespace Example
     /// </summary>
     public static class ScreenText
     {
+        /// <summary>The object's path from its root; the second and later of active siblings that share a
+        /// name are told apart as Name[N] (N from 1).</summary>
         public static string Path(Transform t)
         {
-            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+            int n = Siblings(t).TakeWhile(s => s != t).Count(s => s.name == t.name) + 1;
+            string name = n > 1 ? t.name + "[" + n + "]" : t.name;
+            return t.parent == null ? name : Path(t.parent) + "/" + name;
+        }
+
+        /// <summary>The active object at a path as Path prints it, or null.</summary>
+        public static GameObject Find(string path)
+        {
+            Transform found = null;
+            foreach (string part in path.Split('/'))
+            {
+                Match indexed = Regex.Match(part, @"^(.*)\[(\d+)\]$");
+                string name = indexed.Success ? indexed.Groups[1].Value : part;
+                int n = indexed.Success ? int.Parse(indexed.Groups[2].Value) : 1;
+                IEnumerable<Transform> level = found == null ? Engine.RootObjects.Select(g => g.transform) : found.Cast<Transform>();
+                found = level.Where(s => s.gameObject.activeInHierarchy && s.name == name).Skip(n - 1).FirstOrDefault();
+                if (found == null)
+                {
+                    return null;
+                }
+            }
+            return found.gameObject;
+        }
+
+        private static IEnumerable<Transform> Siblings(Transform t)
+        {
+            return (t.parent == null ? Engine.RootObjects.Select(g => g.transform) : t.parent.Cast<Transform>()).Where(s => s.gameObject.activeInHierarchy);
         }
 
         private static string Plain(string text)

@@ -68,8 +68,6 @@ public class LvLimitPanel : BaseUIClass
                 _ShowItemList[i].gameObject.SetActive(false);
             }
         }
-        // Cleared after display, so the next level change starts with an empty list.
-        _ShowStringList.Clear();
     }
 
     public bool IsNowInGuide()
@@ -197,6 +195,8 @@ public class LvLimitPanel : BaseUIClass
     {
         SetVisible(false);//設置指引者(指引段落)為false隱藏起來
         _needShow = false;//是否顯示指引者
+        // Cleared once the notice is closed, so the next level change starts with an empty list.
+        _ShowStringList.Clear();
         // Starts the current level's tutorial only after the unlock notice has been closed.
         StartGuide();//開啟當前等級的指引段落
     }

@@ -70,7 +70,9 @@ public class NFLMain : MonoBehaviour
     {
         MsgClass.Ans_Login msg = sd.getData<MsgClass.Ans_Login>();
         PlayerData p = Wars_Values.p_data;
-        p.SetLevel(msg.level);
+        // The player's level, not one reached now: no unlock notice; the tutorial check below resumes
+        // by the stored progress.
+        p.p_level = msg.level;
         p.p_moneyG = msg.moneyG;
         p.p_moneyN = msg.moneyN;
         p.p_Medal = msg.medal;

@@ -32,6 +32,22 @@ public class OfficerInventoryPanel : BaseUIClass
     private int m_FilterNation = -1;
     private readonly List<OfficerIcon> m_Icons = new List<OfficerIcon>();
 
+    /// <summary>While open, the list follows the server's changes of officers (kept first by NFLMain).</summary>
+    private void OnEnable()
+    {
+        EventClass.AddListener(SToCEventCode.OfficerInfoChg, _receiveOfficerInfoChg);
+    }
+
+    private void OnDisable()
+    {
+        EventClass.RemoveListener(SToCEventCode.OfficerInfoChg, _receiveOfficerInfoChg);
+    }
+
+    private void _receiveOfficerInfoChg(SessionData sd)
+    {
+        _fill();
+    }
+
     public void SetType(OpenFromType type)
     {
         m_Type = type;

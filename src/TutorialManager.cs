@@ -281,11 +281,13 @@ public class TutorialManager : NFLSceneManager
         }
     }
 
-    /// <summary>The server recorded the tutorial done: the player goes on to the lobby.</summary>
+    /// <summary>The server recorded the tutorial done: the player reaches its level (the lobby shows
+    /// what the level unlocks) and goes on to the lobby.</summary>
     private void _receiveAchieveCompleted(SessionData sd)
     {
         MsgClass.Ans_AchieveCompleted msg = sd.getData<MsgClass.Ans_AchieveCompleted>();
         Wars_Values.p_data.progress = msg.progress;
+        Wars_Values.p_data.SetLevel(msg.level);
         ChangeScenePanel.ChangeScene("Menu");
     }
 }

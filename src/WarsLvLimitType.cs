@@ -5,5 +5,8 @@ namespace NFLCfg
     /// </summary>
     public enum WarsLvLimitType
     {
+        DockArmor = 1,
+        BattleMission = 2,
+        Officers = 3,
     }
 }

@@ -11,8 +11,9 @@ namespace GameServerStandIn
     public partial class GameRequestHandlers
     {
         /// <summary>Seconds after a player starts matchmaking until the server forms the battle with the
-        /// players then waiting on the server, filling the empty seats with ships it sails itself.</summary>
-        public double BattleFormSeconds = 3;
+        /// players then waiting on the server, filling the empty seats with ships it sails itself; longer
+        /// than the client's cancel countdown (global setting 2), so a waiting player may still cancel.</summary>
+        public double BattleFormSeconds = 10;
 
         /// <summary>How far apart the ships of a team start, and how far the teams start from each
         /// other (world units).</summary>

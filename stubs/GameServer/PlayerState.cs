@@ -10,6 +10,7 @@ namespace GameServerStandIn
     /// </summary>
     public class PlayerState
     {
+        /// <summary>The level the battle tutorial reaches; a new player is below it until then.</summary>
         public const int StartLevel = 1;
         public const int StartGold = 100;
         public const int StartSilver = 1000;
@@ -19,7 +20,7 @@ namespace GameServerStandIn
         public string Name;
         /// <summary>Tutorial progress; 0 for a new player.</summary>
         public int Progress;
-        public int Level = StartLevel;
+        public int Level;
         public int Gold = StartGold;
         public int Silver = StartSilver;
         /// <summary>Medals and exp won in battles.</summary>

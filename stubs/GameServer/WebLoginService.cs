@@ -252,7 +252,8 @@ namespace GameServerStandIn
         }
 
         /// <summary>/account/mobileLogin: an SDK user (Ret, userId, time, key as the SDK signed them);
-        /// finds or creates the account of that SDK user. regStatus is 1 when it was created now.</summary>
+        /// finds or creates the account of that SDK user. regStatus is 1 when it was created now, and the
+        /// answer then carries userInfo.Password and mPwd as a registration's does.</summary>
         private JsonData MobileLogin(Dictionary<string, string> form, string ip)
         {
             int check = CheckClient(form);
@@ -285,7 +286,7 @@ namespace GameServerStandIn
                 {
                     return Error(-4);
                 }
-                JsonData answer = LoginAnswer(account, ip, false);
+                JsonData answer = LoginAnswer(account, ip, created);
                 answer["regStatus"] = created ? 1 : 0;
                 return answer;
             }

@@ -53,6 +53,9 @@ namespace Game.Tests
             }
             Assert.Equal("Menu", ChangeScenePanel.GetNowSceneName());
             Assert.Null(m_Player.Battle);
+
+            Click("UIManager/BattleStartPanel/Start");
+            Until(() => Player != null, "the battle after starting again");
         }
 
         [Fact]

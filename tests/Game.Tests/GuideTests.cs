@@ -13,13 +13,23 @@ namespace Game.Tests
     {
         private const string Notice = "UIManager/LvLimitPanel/Body/";
         private const string Officer = "Guide/OfficerComment";
-        private const WarsLvLimitType Armor = (WarsLvLimitType)1;
-        private const WarsLvLimitType Officers = (WarsLvLimitType)3;
 
         /// <summary>The lobby, two frames after it loaded.</summary>
         private void EnterLobbyAndSettle(Action<PlayerState> setUp = null)
         {
             EnterLobby(setUp);
+            Engine.RunFrames(2, Frame);
+        }
+
+        /// <summary>A new player's first lobby: the battle tutorial's last step reports it done, and the
+        /// server's answer brings level 1, whose unlocks the lobby shows.</summary>
+        private void EnterFirstLobby()
+        {
+            QuickLogin(p => { p.Progress = 0; p.Level = 0; });
+            Until(() => NFLSceneManager._instance is TutorialManager, "the tutorial");
+            Engine.RunFrame(Frame);
+            ((TutorialManager)NFLSceneManager._instance).CurrentStep = Step.Step17;
+            Until(() => Obj("UIManager/MainMenuPanel") != null, "the lobby");
             Engine.RunFrames(2, Frame);
         }
 
@@ -42,7 +52,7 @@ namespace Game.Tests
         [Fact]
         public void Entering_the_lobby_shows_the_levels_unlocks_and_dismissing_starts_its_tutorial()
         {
-            EnterLobbyAndSettle();
+            EnterFirstLobby();
             Assert.Equal(Str(2177), Text(Notice + "Title"));
             Assert.Equal("Dock: armor", Text(Notice + "Items/Item(Clone)/Text"));
             Assert.Equal(2, Obj(Notice + "Items").transform.childCount - 1);
@@ -55,6 +65,7 @@ namespace Game.Tests
 
             Click("UIManager/ArmorPanel/Close");
             Engine.RunFrame(Frame);
+            Assert.Equal("Dock: armor", Text(Notice + "Items/Item(Clone)/Text"));
             Click(Notice + "Confirm");
             Assert.Null(Obj(Notice + "Title"));
             Assert.Equal(Str(5101), Narration);
@@ -64,7 +75,7 @@ namespace Game.Tests
         [Fact]
         public void The_tutorial_is_clicked_through_with_progress_stored_on_the_server_and_in_analytics()
         {
-            EnterLobbyAndSettle();
+            EnterFirstLobby();
             Click(Notice + "Close");
             Click(Officer);
             Assert.True(Obj("Guide/Background").activeSelf);
@@ -94,7 +105,7 @@ namespace Game.Tests
         [Fact]
         public void Jumps_to_a_paragraph_or_step_and_NoSendProgress_steps_keep_progress_off_the_server()
         {
-            EnterLobbyAndSettle();
+            EnterFirstLobby();
             Click(Notice + "Confirm");
             Manager.GoSpecificGuide(2);
             Assert.Equal(Str(5103), Narration);
@@ -112,16 +123,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A_due_check_resumes_by_the_stored_progress_once_the_menu_is_up()
+        public void A_returning_player_resumes_by_the_stored_progress_without_the_notice_and_a_due_check_waits_for_the_menu()
         {
             EnterLobbyAndSettle(p => p.Progress = 3);
-            Assert.Equal(3, Wars_Values.p_data.progress);
+            Assert.Equal(Str(5104), Narration);
+            Assert.Null(Obj(Notice + "Title"));
+            Click(Officer);
             Click("UIManager/MainMenuPanel/Armor");
             Wars_Values.p_data.CheckGuide();
             Assert.Null(Narration);
             Click("UIManager/ArmorPanel/Close");
             Engine.RunFrame(Frame);
             Assert.Equal(Str(5104), Narration);
+        }
+
+        [Fact]
+        public void A_player_who_finished_the_menu_tutorial_meets_neither_the_notice_nor_the_tutorial()
+        {
+            EnterLobbyAndSettle(p => p.Progress = 4);
+            Assert.Null(Obj(Notice + "Title"));
+            Assert.Null(Narration);
+            Assert.False(Limit.IsNowInGuide());
+            Assert.Equal(4, m_Player.Progress);
         }
 
         [Fact]
@@ -160,24 +183,24 @@ namespace Game.Tests
         [Fact]
         public void The_level_gate_answers_with_or_without_its_message_and_a_level_up_shows_its_unlocks()
         {
-            EnterLobbyAndSettle();
+            EnterFirstLobby();
             Click(Notice + "Close");
-            Assert.True(LvLimitPanel.IsLevelEnough(Armor));
-            Assert.False(LvLimitPanel.IsLevelEnoughNoMsg(Officers));
+            Assert.True(LvLimitPanel.IsLevelEnough(WarsLvLimitType.DockArmor));
+            Assert.False(LvLimitPanel.IsLevelEnoughNoMsg(WarsLvLimitType.Officers));
             Assert.False(ErrorMessage.Instance.m_RootObj.activeSelf);
-            Assert.False(LvLimitPanel.IsLevelEnough(Officers));
+            Assert.False(LvLimitPanel.IsLevelEnough(WarsLvLimitType.Officers));
             Assert.Equal("Reach level 3 to unlock this.", ErrorMessage.Instance.m_MsgText.text);
 
             Wars_Values.p_data.SetLevel(3);
             Engine.RunFrame(Frame);
             Assert.Equal("Officers", Text(Notice + "Items/Item(Clone)/Text"));
-            Assert.True(LvLimitPanel.IsLevelEnough(Officers));
+            Assert.True(LvLimitPanel.IsLevelEnough(WarsLvLimitType.Officers));
         }
 
         [Fact]
         public void A_step_skips_missing_narration_and_once_ended_its_button_no_longer_advances_the_tutorial()
         {
-            EnterLobbyAndSettle();
+            EnterFirstLobby();
             GuideBase first = Manager.LvGuideList[0].ParagraphList[0].PlayList[0];
             first.MsgID = -1;
             first.TargetUI = null;
@@ -195,7 +218,7 @@ namespace Game.Tests
         [Fact]
         public void A_mission_step_waits_for_the_tasks_panels_reward_button()
         {
-            EnterLobbyAndSettle();
+            EnterFirstLobby();
             GameObject tasks = Make("TasksPanel", Obj("UIManager").transform, typeof(TasksPanel));
             GameObject reward = Example.Scenes.Button("Reward", tasks.transform, "Reward");
             reward.SetActive(false);
@@ -218,7 +241,7 @@ namespace Game.Tests
         [Fact]
         public void A_message_box_step_puts_the_finger_on_the_boxs_confirm_button_or_ends_at_once()
         {
-            EnterLobbyAndSettle();
+            EnterFirstLobby();
             Click(Notice + "Confirm");
             Manager.GoSpecificParagraph(1);
             Click(Officer);
@@ -237,7 +260,7 @@ namespace Game.Tests
         [Fact]
         public void The_special_play_starts_the_return_step_away_from_the_menu_and_else_goes_on()
         {
-            EnterLobbyAndSettle();
+            EnterFirstLobby();
             Click(Notice + "Confirm");
             Manager.SpecialPlay();
             Assert.Equal(Str(5102), Narration);

@@ -214,6 +214,7 @@ namespace Game.Tests
             Click("UIRoot/StartGamePanel/Main/StartGame/AccountLogin");
             Click(LoginPart + "SDK");
             Until(() => Obj("UIRoot/LoginPanel/SelectServer") != null, "the server list");
+            Assert.Null(Box);
             Assert.Null(Obj(LoginPart.TrimEnd('/')));
             Assert.Equal("", Singleton<NFLDataMgr>.Instance.GetString("NFLAcount"));
             Assert.Equal(Wars_Values.playerSDKInfo.userId, m_Server.Store.FindSdkAccount(Wars_Values.playerSDKInfo.userId).PlatID);

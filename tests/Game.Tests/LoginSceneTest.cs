@@ -122,7 +122,9 @@ namespace Game.Tests
         protected Account MakeAccount(string name, string password)
         {
             Account account = m_Server.Store.CreateAccount(name, Hash(password), DateTime.Now);
-            m_Server.Store.GetOrCreatePlayer(account, DateTime.Now).Progress = GameRequestHandlers.TutorialDoneProgress;
+            PlayerState player = m_Server.Store.GetOrCreatePlayer(account, DateTime.Now);
+            player.Progress = GameRequestHandlers.TutorialDoneProgress;
+            player.Level = PlayerState.StartLevel;
             return account;
         }
 

@@ -99,6 +99,7 @@ namespace Game.Tests
             Assert.False(Wars_Values.p_data.OfficerDic.ContainsKey(2));
             Assert.Equal("Rapid Fire", Text(Card + "Detail/Skill/Name"));
             Assert.Null(Obj(Card + "UpgradeTab"));
+            Assert.Equal(new[] { 1002, 1101, 1900 }, Cards("UIManager/OfficerInventoryPanel/Grid").Select(c => c.GetOfficerID()).OrderBy(id => id));
         }
 
         [Fact]
