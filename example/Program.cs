@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -9,10 +10,10 @@ namespace Example
 {
     /// <summary>
     /// The running game: starts the server stand-in at the address the game's settings name, loads
-    /// the first scene, then reads the player's commands and prints what the screen shows.
-    /// Commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] (held) | look DX DY (the
+    /// the first scene, then reads the player's commands and prints what the screen shows; the game runs
+    /// on at real-time pace while the player types. Commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] (held) | look DX DY (the
     /// mouse dragged over the sea) | drag PATH DX DY [SECONDS] (a finger dragged from the
-    /// object, held there for the seconds) | wait SECONDS | show | quit;
+    /// object, held there for the seconds) | wait SECONDS (lets time pass) | show | quit;
     /// and, as the server's side, give GOODSTYPE ID NUM (the player gains goods), dock N (the
     /// player's dock selection), mail ACCOUNT ADDRESS (the account's bound mail), chat SEAT CHANNEL TEXT and hit SHOOTERSEAT TARGETSEAT HITTYPE [sink]
     /// (what the other ships of the player's battle do)
@@ -37,8 +38,9 @@ namespace Example
                 SceneManager.LoadScene(Scenes.First);
                 Wait(0.1f);
                 Console.WriteLine(ScreenText.Describe());
+                BlockingCollection<string> lines = ReadLines();
                 string line;
-                while ((line = Console.ReadLine()) != null)
+                while ((line = NextLine(lines)) != null)
                 {
                     line = line.Trim();
                     if (line.Length == 0 || line.StartsWith("#"))
@@ -81,6 +83,41 @@ namespace Example
                     }
                 }
             }
+        }
+
+        /// <summary>The player's lines as they are typed, read beside the game.</summary>
+        private static BlockingCollection<string> ReadLines()
+        {
+            BlockingCollection<string> lines = new BlockingCollection<string>();
+            Thread reader = new Thread(() =>
+            {
+                string typed;
+                while ((typed = Console.ReadLine()) != null)
+                {
+                    lines.Add(typed);
+                }
+                lines.CompleteAdding();
+            });
+            reader.IsBackground = true;
+            reader.Start();
+            return lines;
+        }
+
+        /// <summary>The next line typed, null at the input's end; until it comes, the game runs frames at
+        /// real-time pace, as a running game does.</summary>
+        private static string NextLine(BlockingCollection<string> lines)
+        {
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            string line;
+            for (float t = 0f; !lines.TryTake(out line, Math.Max(0, (int)(t * 1000f - watch.ElapsedMilliseconds))); t += Frame)
+            {
+                if (lines.IsCompleted)
+                {
+                    return null;
+                }
+                Engine.RunFrame(Frame);
+            }
+            return line;
         }
 
         /// <summary>Lets game time pass, a frame at a time, as fast as real time (the server's clock runs

@@ -92,6 +92,10 @@ namespace Example
                     sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "(air)    squad {0}: {1}, {2} planes, {3} weapons at ({4:0}, {5:0}, {6:0})",
                         squad.sqID, squad.m_CurrentMoveType, squad.RemainPlanes, squad.RemainWeapons, squad.transform.position.x, squad.transform.position.y, squad.transform.position.z));
                 }
+                foreach (PullSmoke smoke in Object.FindObjectsOfType<PullSmoke>())
+                {
+                    sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "(smoke)  a smoke screen at ({0:0}, {1:0})", smoke.transform.position.x, smoke.transform.position.z));
+                }
                 foreach (Wars_ShipLocalValue hit in Object.FindObjectsOfType<Wars_ShipLocalValue>().Where(s => s.HP >= 0))
                 {
                     sb.AppendLine("(hit)    " + hit.name + ": HP " + hit.HP + (hit.sunk ? ", sunk" : ""));

@@ -4,8 +4,8 @@ using MsgClass;
 
 /// <summary>
 /// The battle's skill bar: one SkillIcon per skill of the player's ship. It hands the server's word
-/// on a skill (Ans_UseSkill) to the ship's skill handler and icon, and answers the skills' can-play
-/// questions from the player's ship.
+/// on a skill (Ans_UseSkill) to the ship's skill handler and icon, answers the skills' can-play
+/// questions from the player's ship, and lays and clears the smoke screens.
 /// </summary>
 public class BattleSkillPanel : MonoBehaviour
 {
@@ -41,6 +41,8 @@ public class BattleSkillPanel : MonoBehaviour
         EventClass.AddListener(SToCEventCode.StoC_UseSkill, OnUseSkill);
         MesgerEvent.AddEvent<int, SkillTrigger>(MesgerEvent.EventEnum.TorpedoFilledIsCanPlay, OnTorpedoFilledIsCanPlay);
         MesgerEvent.AddEvent<SkillTrigger>(MesgerEvent.EventEnum.SkillSpeedIsCanPlay, AnswerFromShip);
+        MesgerEvent.AddEvent<int, PullSmoke>(MesgerEvent.EventEnum.PullsmokePlay, OnPullsmokePlay);
+        MesgerEvent.AddEvent<SkillTrigger, PullSmoke>(MesgerEvent.EventEnum.PullsmokeStop, OnPullsmokeStop);
     }
 
     private void OnDisable()
@@ -48,6 +50,8 @@ public class BattleSkillPanel : MonoBehaviour
         EventClass.RemoveListener(SToCEventCode.StoC_UseSkill, OnUseSkill);
         MesgerEvent.RemoveEvent<int, SkillTrigger>(MesgerEvent.EventEnum.TorpedoFilledIsCanPlay, OnTorpedoFilledIsCanPlay);
         MesgerEvent.RemoveEvent<SkillTrigger>(MesgerEvent.EventEnum.SkillSpeedIsCanPlay, AnswerFromShip);
+        MesgerEvent.RemoveEvent<int, PullSmoke>(MesgerEvent.EventEnum.PullsmokePlay, OnPullsmokePlay);
+        MesgerEvent.RemoveEvent<SkillTrigger, PullSmoke>(MesgerEvent.EventEnum.PullsmokeStop, OnPullsmokeStop);
     }
 
     private void OnUseSkill(SessionData data)
@@ -106,6 +110,23 @@ public class BattleSkillPanel : MonoBehaviour
     private void OnTorpedoFilledIsCanPlay(int seatID, SkillTrigger skill)
     {
         AnswerFromShip(skill);
+    }
+
+    /// <summary>The smoke screen lies where the seat's ship lays it, with its trigger box.</summary>
+    private void OnPullsmokePlay(int seatID, PullSmoke smoke)
+    {
+        Wars_ShipLocalValue ship = NFLSceneManager.FindShip(seatID);
+        if (ship != null)
+        {
+            smoke.transform.position = ship.transform.position;
+            smoke.SetBox(ship);
+        }
+    }
+
+    /// <summary>The smoke screen clears when its skill stops.</summary>
+    private void OnPullsmokeStop(SkillTrigger skill, PullSmoke smoke)
+    {
+        Destroy(smoke.gameObject);
     }
 
     /// <summary>The player's ship answers for its own skills: it may use them while afloat.</summary>

@@ -67,7 +67,6 @@ public class ChatPanel : MonoBehaviour
     void OnCloseClick(GameObject go)
     {
         UIManager.ins.GetCompByName<SendMsgPanel2>("SendMsgPanel2").SetVisible(false);
-        UIManager.ins.GetCompByName<SMSPanel2>("SMSPanelForBattle2").SetVisible(true);
     }
 
     /// <summary>Says the text on the group's channel (to the private target in the private group);

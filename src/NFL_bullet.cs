@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// A bomb or torpedo a plane released. It falls from the release point with the speed the plane gave
 /// it; a bomb ends where it meets the sea, a torpedo (bullet type 2) then runs along the surface at
-/// its speed until it has covered its range. What it hits the server tells.
+/// its speed until it has covered its range; while it runs, a torpedo of the other team is under the
+/// player's surface watch. What it hits the server tells.
 /// </summary>
 public class NFL_bullet : Wars_BulletsControl
 {
@@ -71,6 +72,10 @@ public class NFL_bullet : Wars_BulletsControl
             if (bulletType == TorpedoBulletType)
             {
                 m_Running = true;
+                if (WaterSurfObserveColider._ins != null && team != NFLSceneManager.player.playerTeam)
+                {
+                    WaterSurfObserveColider._ins.AddTorpedo(this);
+                }
             }
             else
             {
@@ -84,6 +89,10 @@ public class NFL_bullet : Wars_BulletsControl
 
     private void Stop()
     {
+        if (WaterSurfObserveColider._ins != null)
+        {
+            WaterSurfObserveColider._ins.RemoveTorpedo(this);
+        }
         m_Flying = false;
         gameObject.SetActive(false);
     }

@@ -43,7 +43,8 @@ public class ServerEventMgr
     /// A shell or torpedo hit shows the hit effect at the target ship; the player's hits count in the
     /// hit streaks; fire and flooding on the player's ship are shown; a sinking is a kill line for
     /// everyone (friend or enemy by the shooter's team) with the icons of the officers who went down,
-    /// a kill prompt for its shooter and the revive countdown for its target.
+    /// a kill prompt for its shooter and the revive countdown for its target, which is sunk until the
+    /// server's revive time is over and it is back at sea.
     /// </summary>
     private void _receiveShipHit(SessionData sd)
     {
@@ -54,9 +55,9 @@ public class ServerEventMgr
         }
         int mySeat = NFLSceneManager.player.seatID;
         KillMessageSlot.HitType type = (KillMessageSlot.HitType)hit.hitType;
+        Wars_ShipLocalValue targetShip = NFLSceneManager.FindShip(hit.targetSeat);
         if (type == KillMessageSlot.HitType.Normal || type == KillMessageSlot.HitType.Torpedo)
         {
-            Wars_ShipLocalValue targetShip = NFLSceneManager.FindShip(hit.targetSeat);
             if (targetShip != null)
             {
                 HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Ship, "effectobj_shiphit").EmitParticlesWithPos(targetShip.transform.position);
@@ -77,6 +78,12 @@ public class ServerEventMgr
         if (!hit.sunk)
         {
             return;
+        }
+        if (targetShip != null)
+        {
+            targetShip.sunk = true;
+            TimeSystem.AlarmClock backAtSea = new TimeSystem.AlarmClock { AlarmTime = hit.reviveTime, TimeUpCallback = (left, arg) => targetShip.sunk = false };
+            MonoSingleton<TimeSystem>.Instance.AddAlarmClock(ref backAtSea);
         }
         MsgClass.Ans_PlayerBattleInfo shooter = Wars_Values.CombatData.psInfoList.Find(p => p.seatID == hit.shooterSeat);
         MsgClass.Ans_PlayerBattleInfo target = Wars_Values.CombatData.psInfoList.Find(p => p.seatID == hit.targetSeat);

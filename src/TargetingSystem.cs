@@ -74,13 +74,14 @@ public class TargetingSystem : MonoBehaviour
         SetIsOverRange();
     }
 
-    /// <summary>The living ships of the other team than the player's.</summary>
+    /// <summary>The ships of the other team than the player's, sunk or afloat (the camera keeps the list
+    /// and passes over the sunk ones itself).</summary>
     public static List<Wars_ShipLocalValue> GetEnimyPlayerTargetList()
     {
         List<Wars_ShipLocalValue> list = new List<Wars_ShipLocalValue>();
         foreach (Wars_ShipLocalValue ship in _ins._targets.Keys)
         {
-            if (ship.playerTeam != NFLSceneManager.player.playerTeam && !ship.sunk)
+            if (ship.playerTeam != NFLSceneManager.player.playerTeam)
             {
                 list.Add(ship);
             }

@@ -40,6 +40,14 @@ public class Wars_ShipManager : MonoBehaviour
         {
             SendOrders();
         }
+        if (m_SunkShown && !m_Ship.sunk)
+        {
+            // Back at sea: the player watches and commands the own ship again.
+            m_SunkShown = false;
+            BattleCamera._ins.HideCutShipPanel();
+            NFLSceneManager.observer = m_Ship;
+            ArmorSystem.UpdateArmorSystem();
+        }
         if (m_Ship.sunk || m_Ship.shipData == null)
         {
             // The player whose ship sank watches the teammates (the spectating buttons appear).

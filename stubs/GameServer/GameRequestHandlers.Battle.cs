@@ -21,7 +21,7 @@ namespace GameServerStandIn
         public const float TeamDistance = 2000f;
 
         /// <summary>The server's own ships sail this class.</summary>
-        public const int ServerShipClass = 101;
+        public int ServerShipClass = 101;
 
         private void ScheduleBattle(ClientSession session, int battleID)
         {

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -141,13 +142,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A_sunk_player_watches_living_teammates_by_buttons_and_brackets()
+        public void A_player_the_server_sinks_stops_watches_living_teammates_and_is_back_at_sea_after_the_revive_time()
         {
+            m_Server.Handlers.ReviveSeconds = 3;
             EnterBattle();
             Assert.False(Shown(Ctrl + "CutShip"));
-            Ship(2).sunk = true;
-            Player.sunk = true;
+            Hit(1, 2, KillMessageSlot.HitType.Normal, true);
+            Hit(3, 0, KillMessageSlot.HitType.Normal, true);
+            Until(() => Player.sunk, "the sinking");
             Run(0.1f);
+            Assert.Equal(0f, Player.trueSpeed);
             Assert.Equal(Player.name, Obj(Ctrl + "CutShip/ShipName").GetComponent<UnityEngine.UI.Text>().text);
 
             Click(Ctrl + "CutShip/Right");
@@ -159,6 +163,31 @@ namespace Game.Tests
             Assert.Same(Ship(8), NFLSceneManager.observer);
             Key(KeyCode.RightBracket);
             Assert.Same(Ship(4), NFLSceneManager.observer);
+
+            Run(3f);
+            Assert.False(Player.sunk);
+            Assert.Same(Player, NFLSceneManager.observer);
+            Assert.False(Shown(Ctrl + "CutShip"));
+            Run(1f);
+            Assert.True(Player.trueSpeed > 0f);
+        }
+
+        [Fact]
+        public void Auto_aim_passes_over_an_enemy_the_server_sinks_until_it_is_back_at_sea()
+        {
+            m_Server.Handlers.ReviveSeconds = 2;
+            EnterBattle();
+            Hit(0, 1, KillMessageSlot.HitType.Normal, true);
+            Until(() => Ship(1).sunk, "the sinking");
+            Assert.DoesNotContain(Ship(1), AutoAimCycle());
+            Run(2f);
+            Assert.Contains(Ship(1), AutoAimCycle());
+        }
+
+        /// <summary>The targets auto-aim locks on five clicks (as many as the enemies).</summary>
+        private static Wars_ShipLocalValue[] AutoAimCycle()
+        {
+            return Enumerable.Range(0, 5).Select(i => { Click("UIManager/AutoAim"); return TargetingSystem.GetLockedTarget(); }).ToArray();
         }
 
         [Fact]

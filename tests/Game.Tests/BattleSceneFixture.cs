@@ -32,6 +32,12 @@ namespace Game.Tests
             Click("UIManager/BattleStartPanel/Start");
         }
 
+        /// <summary>The server's side: what another ship of the battle does.</summary>
+        protected void Hit(int shooter, int target, KillMessageSlot.HitType type, bool sink = false)
+        {
+            Assert.Null(m_Server.Handlers.ShipHit(m_Server, m_Player.PlayerID, shooter, target, (int)type, sink));
+        }
+
         protected static Wars_ShipLocalValue Player
         {
             get { return NFLSceneManager.player; }

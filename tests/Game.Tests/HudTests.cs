@@ -19,12 +19,6 @@ namespace Game.Tests
             get { return Obj(Chat + "/Lines").GetComponentsInChildren<BattleInfoCtrl>().Select(l => l.text.text).ToArray(); }
         }
 
-        /// <summary>The server's side: what another ship of the battle does.</summary>
-        private void Hit(int shooter, int target, KillMessageSlot.HitType type, bool sink = false)
-        {
-            Assert.Null(m_Server.Handlers.ShipHit(m_Server, m_Player.PlayerID, shooter, target, (int)type, sink));
-        }
-
         private void Say(int seat, int channel, string text)
         {
             Assert.Null(m_Server.Handlers.BattleChat(m_Server, m_Player.PlayerID, seat, channel, text));
@@ -67,6 +61,11 @@ namespace Game.Tests
 
             Click(Chat + "/Close");
             Assert.True(Shown("UIManager/SMSPanelForBattle2"));
+            Key(KeyCode.Y);
+            Assert.False(Shown("UIManager/SMSPanelForBattle2"));
+            Key(KeyCode.Escape);
+            Assert.False(Shown(Chat));
+            Assert.True(Shown("UIManager/SMSPanelForBattle2/ChatBtn"));
         }
 
         [Fact]

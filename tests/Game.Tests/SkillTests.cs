@@ -231,22 +231,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Smoke_screen_spawns_one_smoke_whose_trigger_box_follows_its_particles()
+        public void Smoke_screen_lays_one_smoke_at_the_ship_whose_trigger_box_follows_its_particles_until_the_skill_stops()
         {
             Battle(105);
-            PullSmoke smoke = null;
-            MesgerEvent.AddEvent<int, PullSmoke>(MesgerEvent.EventEnum.PullsmokePlay, (seat, s) => smoke = s);
-            List<object> stopped = new List<object>();
-            MesgerEvent.AddEvent<SkillTrigger, PullSmoke>(MesgerEvent.EventEnum.PullsmokeStop, (skill, s) => stopped.Add(s));
+            m_Ship.transform.position = new Vector3(100f, 0f, 50f);
             Phase(Seat, 105, SkillPhase.Guid);
             Run(1f);
             Phase(Seat, 105, SkillPhase.Play);
-            Assert.NotNull(smoke);
+            PullSmoke smoke = Assert.Single(UnityEngine.Object.FindObjectsOfType<PullSmoke>());
             Assert.True(AudioController.IsPlaying("Pull_cigarette"));
-
-            // What the smoke's listener does: it puts the smoke at the ship and raises its box.
-            smoke.transform.position = new Vector3(100f, 0f, 50f);
-            smoke.SetBox(m_Ship);
             Run(0.1f);
             BoxCollider box = GameObject.Find("BoxColliderSmole").GetComponent<BoxCollider>();
             Assert.True(box.isTrigger);
@@ -258,9 +251,8 @@ namespace Game.Tests
             Phase(Seat, 105, SkillPhase.Play);
             Assert.Single(UnityEngine.Object.FindObjectsOfType<PullSmoke>());
             Phase(Seat, 105, SkillPhase.CD);
-            Assert.Same(smoke, Assert.Single(stopped));
-            UnityEngine.Object.Destroy(smoke.gameObject);
             Run(0.1f);
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<PullSmoke>());
             Assert.Null(GameObject.Find("BoxColliderSmole"));
         }
 
@@ -320,6 +312,11 @@ namespace Game.Tests
     {
         private readonly List<ErrorMes> m_Refusals = new List<ErrorMes>();
 
+        private static void Dispatch(SToCEventCode code, object message)
+        {
+            EventClass.Dispatch(new SessionData(code, JsonMapper.ToJson(message)));
+        }
+
         private SkillIcon[] EnterBattleWithSkills()
         {
             EnterBattle();
@@ -352,22 +349,23 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void The_surface_watch_warns_of_a_torpedo_by_its_side_and_asks_the_server_once()
+        public void An_enemy_torpedo_running_at_the_ship_comes_under_the_surface_watch_which_asks_the_server_once_and_names_its_side()
         {
+            m_Server.Handlers.ServerShipClass = 201;
             EnterBattleWithSkills();
             WaterSurfObserveColider watch = Player.GetComponentInChildren<WaterSurfObserveColider>();
+            // The server passes on an enemy carrier's torpedo squad in the air, and its drop 160 to the
+            // player's starboard, heading for the ship (out of the watch's 150, its torpedo runs 100).
             Transform ship = Player.transform;
-            Wars_BulletsControl far = Make("Torpedo", null, typeof(Wars_BulletsControl)).GetComponent<Wars_BulletsControl>();
-            far.transform.position = ship.position + ship.forward * 200f;
-            watch.AddTorpedo(far);
+            Vector3 drop = ship.position + ship.right * 160f + Vector3.up * 8f;
+            NFL_PlaneSquad squad = Ship(1).FlyingSquads[0];
+            squad.SetSyncPositionInfo(drop, 0f);
+            Dispatch(SToCEventCode.StoC_PlaneSquadStatus, new Ans_PlaneSquadStatus { seatID = 1, setID = 0, status = 2, HP = 240, shipPlaneIndex = 1, shipPlaneCount = 2, shipPlaneWeaponIndex = 1, shipPlaneWeaponCount = 2, endFlyTime = int.MaxValue, planePreparationInfos = { new PlanePreparationInfo { planeCount = 2 } } });
+            float towardShip = Mathf.Atan2(-ship.right.x, -ship.right.z) * Mathf.Rad2Deg;
+            Dispatch(SToCEventCode.StoC_PlaneAttack, new Ans_PlaneAttack { seatID = 1, setID = 0, targetSeatID = 0, posX = drop.x, posY = drop.y, posZ = drop.z, rotY = towardShip, hitID = 1, count = 1, targetHP = 1000 });
             Engine.RunFrames(3, Frame);
             Assert.False(watch.IsOne);
-
-            Wars_BulletsControl near = Make("Torpedo", null, typeof(Wars_BulletsControl)).GetComponent<Wars_BulletsControl>();
-            near.transform.position = ship.position + ship.right * 100f + ship.forward * 20f;
-            watch.AddTorpedo(near);
-            Engine.RunFrame(Frame);
-            Assert.True(watch.IsOne);
+            Until(() => watch.IsOne, "the torpedo in range");
             Assert.Equal(WaterSurfObserveColider.Directtion.Right, watch.Dir);
             Until(() => ErrorMessage.Instance.m_MsgText.text == Str(15028), "the warning");
             Program.Wait(0.5f);
