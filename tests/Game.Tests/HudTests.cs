@@ -130,7 +130,8 @@ namespace Game.Tests
         [Fact]
         public void A_sunk_player_counts_down_to_redeploy_and_the_panel_closes_at_time_up()
         {
-            m_Server.Handlers.ReviveSeconds = 3;
+            // Half a second off the whole seconds, so a tick's digits do not hang on the network's delay.
+            m_Server.Handlers.ReviveSeconds = 3.5;
             EnterBattle();
             ReviveTimePanel panel = UIManager.ins.GetCompByName<ReviveTimePanel>("ReviveTimePanel");
             Hit(1, 0, KillMessageSlot.HitType.Normal, true);
@@ -140,7 +141,7 @@ namespace Game.Tests
             Assert.Equal(Str(2144), Text("UIManager/ReviveTimePanel/Label"));
             Run(1.1f);
             Assert.Equal("Number0", Sprite("UIManager/ReviveTimePanel/Tens"));
-            Assert.Equal("Number1", Sprite("UIManager/ReviveTimePanel/Ones"));
+            Assert.Equal("Number2", Sprite("UIManager/ReviveTimePanel/Ones"));
             Assert.True(AudioController.IsPlaying("Countdown"));
             Until(() => !panel.gameObject.activeSelf, "time up");
             Assert.Equal("Number0", panel.DigitOnes.sprite.name);
