@@ -92,6 +92,9 @@ namespace Example
             Transform v = revive.transform;
             revive.Bg = Scenes.UI("Bg", v, false, typeof(Image));
             revive.ClockBg1 = Scenes.Label("ClockBg1", v, "Back to sea in");
+            Image clock = Scenes.UI("Clock", revive.ClockBg1.transform, true, typeof(Image)).GetComponent<Image>();
+            clock.sprite = Resources.Load<Sprite>("UI/Clock");
+            clock.gameObject.AddComponent<FlashUI>().TargetImage = clock;
             revive.ClockBg2 = Scenes.Label("ClockBg2", v, "Deploy in");
             revive.ReviveTimeText = Scenes.Value("Label", v);
             revive.DigitTens = Scenes.UI("Tens", v, true, typeof(Image)).GetComponent<Image>();

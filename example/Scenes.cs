@@ -715,8 +715,9 @@ namespace Example
             return ship;
         }
 
-        /// <summary>The battle screen: the panels UIManager finds, the map button, the steering wheel,
-        /// the camera's scope, ruler and spectating buttons, and the keyboard shortcuts.</summary>
+        /// <summary>The battle screen: the panels UIManager finds, the map (a marker kept over each ship
+        /// through the map's camera, which looks down on the sea) and its button, the steering wheel, the
+        /// camera's scope, ruler and spectating buttons, and the keyboard shortcuts.</summary>
         internal static void BuildBattleUI()
         {
             GameObject root = UI("UIManager", null, false, typeof(Canvas));
@@ -829,9 +830,15 @@ namespace Example
             ruler.gameObject.SetActive(true);
 
             root.SetActive(true);
+            Camera mapCamera = new GameObject("MapCamera").AddComponent<Camera>();
+            mapCamera.orthographic = true;
+            mapCamera.orthographicSize = 2000f;
+            mapCamera.transform.position = new Vector3(0f, 1000f, 1000f);
+            mapCamera.transform.eulerAngles = new Vector3(90f, 0f, 0f);
             foreach (Wars_ShipLocalValue ship in UnityEngine.Object.FindObjectsOfType<Wars_ShipLocalValue>())
             {
                 TargetingSystem.RegistLockableTarget(ship);
+                UI(ship.name, minimap.transform, false).AddComponent<MiniPromptSelfCtrl>().SetMapPrompt(ship.gameObject, mapCamera);
             }
         }
     }

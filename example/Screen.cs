@@ -101,6 +101,11 @@ namespace Example
                     sb.AppendLine("(hit)    " + hit.name + ": HP " + hit.HP + (hit.sunk ? ", sunk" : ""));
                 }
             }
+            foreach (MiniPromptSelfCtrl marker in Object.FindObjectsOfType<MiniPromptSelfCtrl>())
+            {
+                // The open map: where each ship's marker shows on it, in pixels.
+                sb.AppendLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "(map)    {0} at {1:0} {2:0}", marker.name, marker.transform.position.x, marker.transform.position.y));
+            }
             foreach (GameObject root in Engine.RootObjects.Where(g => g.activeInHierarchy && g.name != "AudioController"))
             {
                 Walk(root.transform, sb);
@@ -153,7 +158,9 @@ namespace Example
             Image image = go.GetComponent<Image>();
             if (image != null && image.sprite != null)
             {
-                sb.AppendLine("         " + Path(t) + ": <" + image.sprite.name + ">");
+                // A blinking image tells whether it shows now.
+                string blink = go.GetComponent<FlashUI>() == null ? "" : image.color.a > 0f ? " (shown)" : " (hidden)";
+                sb.AppendLine("         " + Path(t) + ": <" + image.sprite.name + ">" + blink);
             }
             if (go.name == "Mask" && go.GetComponentInParent<UIMask>() != null)
             {

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -56,6 +57,21 @@ namespace Game.Tests
 
             Click("UIManager/BattleStartPanel/Start");
             Until(() => Player != null, "the battle after starting again");
+        }
+
+        [Fact]
+        public void The_open_map_shows_every_ship_with_a_marker_that_follows_it()
+        {
+            EnterBattle();
+            Click("UIManager/MapBtn");
+            MiniPromptSelfCtrl[] markers = Obj("UIManager/MinimapPanel").GetComponentsInChildren<MiniPromptSelfCtrl>();
+            Assert.Equal(10, markers.Length);
+            Transform mine = markers.Single(m => m.name == Player.name).transform;
+            Vector3 before = mine.position;
+            Run(2f);
+            Vector3 onMap = Obj("MapCamera").GetComponent<UnityEngine.Camera>().WorldToScreenPoint(Player.transform.position);
+            Assert.Equal(new Vector3(onMap.x, onMap.y, 0f), mine.position);
+            Assert.True(mine.position.y > before.y);
         }
 
         [Fact]

@@ -128,7 +128,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A_sunk_player_counts_down_to_redeploy_and_the_panel_closes_at_time_up()
+        public void A_sunk_player_counts_down_to_redeploy_by_a_blinking_clock_and_the_panel_closes_at_time_up()
         {
             // Half a second off the whole seconds, so a tick's digits do not hang on the network's delay.
             m_Server.Handlers.ReviveSeconds = 3.5;
@@ -139,7 +139,12 @@ namespace Game.Tests
             Assert.True(Shown("UIManager/ReviveTimePanel/ClockBg1"));
             Assert.False(Shown("UIManager/ReviveTimePanel/Deploy"));
             Assert.Equal(Str(2144), Text("UIManager/ReviveTimePanel/Label"));
-            Run(1.1f);
+            Image clock = Obj("UIManager/ReviveTimePanel/ClockBg1/Clock").GetComponent<Image>();
+            Run(0.25f);
+            Assert.Equal(1f, clock.color.a);
+            Run(0.5f);
+            Assert.Equal(0f, clock.color.a);
+            Run(0.35f);
             Assert.Equal("Number0", Sprite("UIManager/ReviveTimePanel/Tens"));
             Assert.Equal("Number2", Sprite("UIManager/ReviveTimePanel/Ones"));
             Assert.True(AudioController.IsPlaying("Countdown"));

@@ -66,31 +66,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MiniPromptSelfCtrl_keeps_the_marker_over_the_projected_object()
-        {
-            Screen.width = 800;
-            Screen.height = 600;
-            GameObject camObj = Make("MinimapCamera", null, typeof(Camera));
-            camObj.transform.position = new Vector3(0, 100, 0);
-            camObj.transform.rotation = Quaternion.Euler(90, 0, 0);
-            Camera cam = camObj.GetComponent<Camera>();
-            GameObject ship = Make("Ship");
-            GameObject marker = Make("Marker", null, typeof(RectTransform));
-            marker.SetActive(false);
-            MiniPromptSelfCtrl prompt = marker.AddComponent<MiniPromptSelfCtrl>();
-
-            prompt.SetMapPrompt(ship, cam);
-            Assert.True(marker.activeSelf);
-            Assert.True(Vector3.Distance(new Vector3(400, 300, 0), marker.GetComponent<RectTransform>().position) < 0.01f);
-
-            ship.transform.position = new Vector3(10, 0, 0);
-            Engine.RunFrame(Frame);
-            Vector3 expected = cam.WorldToScreenPoint(ship.transform.position);
-            Assert.True(expected.x > 400);
-            Assert.True(Vector3.Distance(new Vector3(expected.x, expected.y, 0), marker.GetComponent<RectTransform>().position) < 0.01f);
-        }
-
-        [Fact]
         public void SourceCtrl_destroys_silent_objects_and_counts_down_a_clip()
         {
             GameObject bare = Make("NoSource");
