@@ -11,12 +11,13 @@ namespace Example
     /// <summary>
     /// The running game: starts the server stand-in at the address the game's settings name, loads
     /// the first scene, then reads the player's commands and prints what the screen shows; the game runs
-    /// on at real-time pace while the player types. Commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] (held) | look DX DY (the
+    /// on at real-time pace while the player types.
+    /// Commands: click PATH | hold PATH SECONDS | type PATH TEXT | key KEYCODE [SECONDS] (held) | look DX DY (the
     /// mouse dragged over the sea) | drag PATH DX DY [SECONDS] (a finger dragged from the
     /// object, held there for the seconds) | wait SECONDS (lets time pass) | show | quit;
     /// and, as the server's side, give GOODSTYPE ID NUM (the player gains goods), dock N (the
-    /// player's dock selection), mail ACCOUNT ADDRESS (the account's bound mail), chat SEAT CHANNEL TEXT and hit SHOOTERSEAT TARGETSEAT HITTYPE [sink]
-    /// (what the other ships of the player's battle do)
+    /// player's dock selection), mail ACCOUNT ADDRESS (the account's bound mail), chat SEAT CHANNEL
+    /// TEXT and hit SHOOTERSEAT TARGETSEAT HITTYPE [sink] (what the other ships of the player's battle do)
     /// </summary>
     public static class Program
     {

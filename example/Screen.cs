@@ -17,7 +17,7 @@ namespace Example
         /// name are told apart as Name[N] (N from 1).</summary>
         public static string Path(Transform t)
         {
-            int n = Siblings(t).TakeWhile(s => s != t).Count(s => s.name == t.name) + 1;
+            int n = Children(t.parent).TakeWhile(s => s != t).Count(s => s.name == t.name) + 1;
             string name = n > 1 ? t.name + "[" + n + "]" : t.name;
             return t.parent == null ? name : Path(t.parent) + "/" + name;
         }
@@ -31,8 +31,7 @@ namespace Example
                 Match indexed = Regex.Match(part, @"^(.*)\[(\d+)\]$");
                 string name = indexed.Success ? indexed.Groups[1].Value : part;
                 int n = indexed.Success ? int.Parse(indexed.Groups[2].Value) : 1;
-                IEnumerable<Transform> level = found == null ? Engine.RootObjects.Select(g => g.transform) : found.Cast<Transform>();
-                found = level.Where(s => s.gameObject.activeInHierarchy && s.name == name).Skip(n - 1).FirstOrDefault();
+                found = Children(found).Where(s => s.name == name).Skip(n - 1).FirstOrDefault();
                 if (found == null)
                 {
                     return null;
@@ -41,9 +40,10 @@ namespace Example
             return found.gameObject;
         }
 
-        private static IEnumerable<Transform> Siblings(Transform t)
+        /// <summary>The active children of the object, or the active roots for null.</summary>
+        private static IEnumerable<Transform> Children(Transform parent)
         {
-            return (t.parent == null ? Engine.RootObjects.Select(g => g.transform) : t.parent.Cast<Transform>()).Where(s => s.gameObject.activeInHierarchy);
+            return (parent == null ? Engine.RootObjects.Select(g => g.transform) : parent.Cast<Transform>()).Where(s => s.gameObject.activeInHierarchy);
         }
 
         private static string Plain(string text)

@@ -19,12 +19,9 @@ namespace GameServerStandIn
             lock (session.Hub.Store.Sync)
             {
                 session.Player.Achievements.Add(req.taskType);
-                if (req.taskType == (int)TaskType.Tutorial && session.Player.Progress < TutorialDoneProgress)
-                {
-                    session.Player.Progress = TutorialDoneProgress;
-                }
                 if (req.taskType == (int)TaskType.Tutorial)
                 {
+                    session.Player.Progress = System.Math.Max(session.Player.Progress, TutorialDoneProgress);
                     session.Player.Level = System.Math.Max(session.Player.Level, PlayerState.StartLevel);
                 }
                 progress = session.Player.Progress;
