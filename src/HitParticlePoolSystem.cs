@@ -93,10 +93,12 @@ public class HitParticlePoolSystem : MonoBehaviour
 		{
 			classDic = new Dictionary<string, Wars_HitParticles>();
 			//读取类别
-			particlePrefab = (_loadParticleResource(className) as GameObject).GetComponent<Wars_HitParticles>();
+			GameObject effect = _loadParticleResource(className) as GameObject;
+			particlePrefab = effect == null ? null : effect.GetComponent<Wars_HitParticles>();
 			if (particlePrefab == null)
 			{
 				DebugHandler.LogError("错误:Bundle的effects中找不到" + className + "这项,或该GameObject无Wars_HitParticles组件!");
+				return null;
 			}
 			classDic.Add(className, particlePrefab);
 			m_HitParticleTypes.Add(type, classDic);
@@ -105,10 +107,12 @@ public class HitParticlePoolSystem : MonoBehaviour
 		{
 			if (!m_HitParticleTypes[type].ContainsKey(className))
 			{
-				particlePrefab = (_loadParticleResource(className) as GameObject).GetComponent<Wars_HitParticles>();
+				GameObject effect = _loadParticleResource(className) as GameObject;
+				particlePrefab = effect == null ? null : effect.GetComponent<Wars_HitParticles>();
 				if (particlePrefab == null)
 				{
 					DebugHandler.LogError("错误:Bundle的effects中找不到" + className + "这项,或该GameObject无Wars_HitParticles组件!");
+					return null;
 				}
 				m_HitParticleTypes[type].Add(className, particlePrefab);
 			}

@@ -2748,7 +2748,11 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         // but never below 2 above the waves.
         Vector3 spawnpoint = transform.position + transform.forward * UnityEngine.Random.Range(0, m_MaxSpeed * 1.5f) + transform.right * UnityEngine.Random.Range((m_remainPlanes / 2 + 1) * 8f, (m_remainPlanes / 2 + 1) * -8f) + Vector3.up * UnityEngine.Random.Range(-10f, 10f);
         spawnpoint.y = Mathf.Max(OceanControlSystem.waveHeight + 2, spawnpoint.y);
-        HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Ship, "effectobj_airexplosion").EmitParticlesWithPos(spawnpoint);
+        Wars_HitParticles burst = HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Ship, "effectobj_airexplosion");
+        if (burst != null)
+        {
+            burst.EmitParticlesWithPos(spawnpoint);
+        }
         if (SourceManager3.ins != null)
         {
             SourceManager3.ins.PlayOther3DSound("Antiaircraft_gunfire_Explosion", spawnpoint);

@@ -60,7 +60,11 @@ public class ServerEventMgr
         {
             if (targetShip != null)
             {
-                HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Ship, "effectobj_shiphit").EmitParticlesWithPos(targetShip.transform.position);
+                Wars_HitParticles effect = HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Ship, "effectobj_shiphit");
+                if (effect != null)
+                {
+                    effect.EmitParticlesWithPos(targetShip.transform.position);
+                }
             }
         }
         if (hit.shooterSeat == mySeat && (type == KillMessageSlot.HitType.Normal || type == KillMessageSlot.HitType.HitPlane))

@@ -305,6 +305,20 @@ namespace Game.Tests
             Assert.NotSame(sea, HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Sea, "effectobj_shiphit"));
             Assert.NotSame(hit, HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Ship, "effectobj_airexplosion"));
         }
+
+        [Fact]
+        public void An_effect_file_that_is_no_hit_effect_is_logged_and_gives_none_each_time()
+        {
+            Resources.Add("effects/effect_material", new Material());
+            Resources.Add("effects/effect_bare", new GameObject("effect_bare"));
+            HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Ship, "effectobj_shiphit");
+            foreach (HitParticlePoolSystem.HitParticleHitType type in new[] { HitParticlePoolSystem.HitParticleHitType.Ship, HitParticlePoolSystem.HitParticleHitType.Sea, HitParticlePoolSystem.HitParticleHitType.Sea })
+            {
+                Assert.Null(HitParticlePoolSystem.GetParticle(type, "effect_material"));
+                Assert.Null(HitParticlePoolSystem.GetParticle(type, "effect_bare"));
+            }
+            Assert.Equal(6, Debug.Messages.Count(m => m.Value.Contains("effect_material") || m.Value.Contains("effect_bare")));
+        }
     }
 
     /// <summary>The skills in the battle the server formed: the player's ship carries the example's four.</summary>
