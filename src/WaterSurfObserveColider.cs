@@ -40,9 +40,6 @@ public class WaterSurfObserveColider : MonoBehaviour {
     void Awake()
     {
         _ins = this;
-        // The ship's facing is read once here, so later turns of the ship do not change the
-        // direction checks.
-        PlayerDir = NFLSceneManager.player.transform.forward.normalized; ;//转过来
 
     }
 
@@ -51,6 +48,8 @@ public class WaterSurfObserveColider : MonoBehaviour {
 
         if (NFLSceneManager.player == null || NFLSceneManager.player.sunk || WaterSurfSkill == null)
             return;
+        // The ship's facing is read each frame, so the direction checks follow its turns.
+        PlayerDir = NFLSceneManager.player.transform.forward.normalized; ;//转过来
         // IsOne stops a second request after the first trigger until something resets it.
         if (IsOne)
             return;

@@ -12,7 +12,7 @@ public class WaterSurface_Observe : SkillTrigger {
 
     public override bool IsCanPlay() {
         // Cooldown and guide state are never checked here; this returns true for the local seat.
-        if(SYRITRASceneManager.player != null && Setid != SYRITRASceneManager.player.seatID) {
+        if(SYRITRASceneManager.player == null || Setid != SYRITRASceneManager.player.seatID) {
             return false;
         }
         // One collider is shared via its static instance; if it already exists, cs stays null on
@@ -22,8 +22,7 @@ public class WaterSurface_Observe : SkillTrigger {
             Go.name = "WaterSurface_ObserveConlider";
             cs = Go.AddComponent<WaterSurfObserveColider>();
             cs.WaterSurfSkill = this;
-            // Parented to the player transform with its local pose kept; assumes player is
-            // non-null.
+            // Parented to the player transform with its local pose kept.
             Go.transform.SetParent(SYRITRASceneManager.player.transform, false);
         }
 

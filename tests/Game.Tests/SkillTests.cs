@@ -257,6 +257,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void The_surface_watch_waits_for_the_players_ship_and_names_a_torpedos_side_by_its_heading_now()
+        {
+            SkillSystem.Ins.RegisterSkillType();
+            NFLSceneManager.player = null;
+            Assert.False(Skill(Seat, 115).IsCanPlay());
+            Assert.Null(GameObject.Find("WaterSurface_ObserveConlider"));
+            NFLSceneManager.player = m_Ship;
+            Battle(115);
+            m_Ship.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            WaterSurfObserveColider watch = m_Ship.GetComponentInChildren<WaterSurfObserveColider>();
+            Wars_BulletsControl torpedo = Make("Torpedo", null, typeof(Wars_BulletsControl)).GetComponent<Wars_BulletsControl>();
+            torpedo.transform.position = m_Ship.transform.right * 100f;
+            watch.AddTorpedo(torpedo);
+            Run(0.1f);
+            Assert.Equal(WaterSurfObserveColider.Directtion.Right, watch.Dir);
+        }
+
+        [Fact]
         public void Skill_icon_shows_the_cooldown_and_a_tooltip_on_a_long_press()
         {
             Battle(104, 113);
