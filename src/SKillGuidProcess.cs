@@ -32,7 +32,7 @@ public class SKillGuidProcess : MonoBehaviour {
         ProcessObj.SetInfo(Skill);
         ST.SetActive(false);
         // Type 6 skills also play a sound on creation for the local player.
-        if (Skill.SkillInfo.Type == 6 && Skill.Setid == SYRITRASceneManager.player.seatID && SourceManager3.ins.Get2DSoundState("Abnormal_repair") == false && SourceManager3.ins != null)
+        if (Skill.SkillInfo.Type == 6 && Skill.Setid == SYRITRASceneManager.player.seatID && SourceManager3.ins != null && SourceManager3.ins.Get2DSoundState("Abnormal_repair") == false)
             SourceManager3.ins.Play2DSound("Abnormal_repair");
         return ProcessObj;
     }

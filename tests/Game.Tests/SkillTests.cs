@@ -257,6 +257,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Speed_keep_shows_its_wind_up_bar_with_no_sound_manager()
+        {
+            Battle(106);
+            SourceManager3.ins = null;
+            Phase(Seat, 106, SkillPhase.Guid);
+            Assert.Equal("Speed Keep", m_Panel.GetComponentInChildren<SKillGuidProcess>(true).SkillName.text);
+        }
+
+        [Fact]
         public void The_surface_watch_waits_for_the_players_ship_and_names_a_torpedos_side_by_its_heading_now()
         {
             SkillSystem.Ins.RegisterSkillType();
