@@ -92,10 +92,12 @@ public class KillMessageSlot : MonoBehaviour
         switch (type)
         {
             case HitType.Normal:
-                AnimatorIcon.ReplaceAnimation(0);
+                if (AnimatorIcon != null)
+                    AnimatorIcon.ReplaceAnimation(0);
                 break;
             case HitType.HitPlane:
-                AnimatorIcon.ReplaceAnimation(1);
+                if (AnimatorIcon != null)
+                    AnimatorIcon.ReplaceAnimation(1);
                 break;
             case HitType.Torpedo:
                 if (Icon != null)

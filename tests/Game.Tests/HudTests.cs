@@ -248,6 +248,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Hit_streaks_count_on_rows_without_an_animated_icon()
+        {
+            EnterBattle();
+            const string feed = "UIManager/KillMessage";
+            KillMessage.Instance.HitMessage.AnimatorIcon = KillMessage.Instance.HitPlaneMessage.AnimatorIcon = null;
+            Hit(0, 1, KillMessageSlot.HitType.Normal);
+            Hit(0, 3, KillMessageSlot.HitType.HitPlane);
+            Until(() => Shown(feed + "/PlaneHits/Icon"), "the plane hit");
+            Assert.Equal("Digit1", Sprite(feed + "/Hits/Ones"));
+            Assert.Equal("Digit1", Sprite(feed + "/PlaneHits/Ones"));
+        }
+
+        [Fact]
         public void Sinkings_show_at_most_three_fading_kill_lines_and_the_player_s_kills_queue_prompts()
         {
             EnterBattle();
