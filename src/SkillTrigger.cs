@@ -99,13 +99,19 @@ public class SkillTrigger : SkillBase {
     }
 
     /// <summary>
-    /// Skills with no running cooldown value are left untouched.
+    /// Skills with no running cooldown value are left untouched; the guide and keep clocks stop
+    /// without their over-callbacks.
     /// </summary>
     public void ClearSkill() {
         if (SkillCDTime <= 0) {
             return;
         }
         StopSkill();
+        if (MonoSingleton<TimeSystem>.Instance != null) {
+            MonoSingleton<TimeSystem>.Instance.RemoveAlarmClock(m_ClockidGuid);
+            MonoSingleton<TimeSystem>.Instance.RemoveAlarmClock(m_ClockidKeep);
+        }
+        m_ClockidGuid = m_ClockidKeep = -1;
         GuidTime = 0;
         KeepTime = 0;
         // StopCD also clears CanPlay, so the skill stays blocked until something sets CanPlay

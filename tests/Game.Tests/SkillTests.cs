@@ -257,6 +257,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_skill_cleared_while_winding_up_or_acting_stays_clear()
+        {
+            Battle(114);
+            SkillTrigger shot = Skill(Seat, 114);
+            List<float> over = new List<float>();
+            shot.TimeTickGuidOver = shot.TimeTickKeepOver = t => over.Add(t);
+            Phase(Seat, 114, SkillPhase.Guid);
+            SkillSystem.Ins.ClearAllSkill();
+            Run(1.1f);
+            Assert.True(shot.IsCanPlay());
+            Phase(Seat, 114, SkillPhase.Guid);
+            Run(2.1f);
+            over.Clear();
+            Phase(Seat, 114, SkillPhase.Play);
+            SkillSystem.Ins.ClearAllSkill();
+            Run(10.1f);
+            Assert.Equal(0f, shot.KeepTime);
+            Assert.Empty(over);
+        }
+
+        [Fact]
         public void Speed_keep_shows_its_wind_up_bar_with_no_sound_manager()
         {
             Battle(106);
