@@ -17,12 +17,12 @@ public class BattlePCKeyEventHandler : MonoBehaviour
     {
         if(!GameSetting.ins.IsPCPlatform)
             return;
-        // While a message box is open, every shortcut is ignored.
+        DealF1ShowKeyLabel();
+        // While a message box is open, every other shortcut is ignored.
         if(MessageBox.ins.m_RootObj.activeSelf)
             return;
         DealQAndE();
         DealYAndEscInChat();
-        DealF1ShowKeyLabel();
     }
 
     /// <summary>

@@ -44,6 +44,8 @@ public class PullSmoke:MonoBehaviour {
     private void OnDestroy() {
        // The box lives on a separate object, so it must be destroyed explicitly.
        if(box!=null)DestroyImmediate(box.gameObject);
+       // So is the material copy that Start made.
+       if(Render!=null)Destroy(Render.material);
     }
     public void SetBox(Wars_ShipLocalValue Ship) {
         if (box == null) {
