@@ -257,6 +257,54 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_skill_cleared_while_winding_up_or_acting_stays_clear()
+        {
+            Battle(114);
+            SkillTrigger shot = Skill(Seat, 114);
+            List<float> over = new List<float>();
+            shot.TimeTickGuidOver = shot.TimeTickKeepOver = t => over.Add(t);
+            Phase(Seat, 114, SkillPhase.Guid);
+            SkillSystem.Ins.ClearAllSkill();
+            Run(1.1f);
+            Assert.True(shot.IsCanPlay());
+            Phase(Seat, 114, SkillPhase.Guid);
+            Run(2.1f);
+            over.Clear();
+            Phase(Seat, 114, SkillPhase.Play);
+            SkillSystem.Ins.ClearAllSkill();
+            Run(10.1f);
+            Assert.Equal(0f, shot.KeepTime);
+            Assert.Empty(over);
+        }
+
+        [Fact]
+        public void Speed_keep_shows_its_wind_up_bar_with_no_sound_manager()
+        {
+            Battle(106);
+            SourceManager3.ins = null;
+            Phase(Seat, 106, SkillPhase.Guid);
+            Assert.Equal("Speed Keep", m_Panel.GetComponentInChildren<SKillGuidProcess>(true).SkillName.text);
+        }
+
+        [Fact]
+        public void The_surface_watch_waits_for_the_players_ship_and_names_a_torpedos_side_by_its_heading_now()
+        {
+            SkillSystem.Ins.RegisterSkillType();
+            NFLSceneManager.player = null;
+            Assert.False(Skill(Seat, 115).IsCanPlay());
+            Assert.Null(GameObject.Find("WaterSurface_ObserveConlider"));
+            NFLSceneManager.player = m_Ship;
+            Battle(115);
+            m_Ship.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+            WaterSurfObserveColider watch = m_Ship.GetComponentInChildren<WaterSurfObserveColider>();
+            Wars_BulletsControl torpedo = Make("Torpedo", null, typeof(Wars_BulletsControl)).GetComponent<Wars_BulletsControl>();
+            torpedo.transform.position = m_Ship.transform.right * 100f;
+            watch.AddTorpedo(torpedo);
+            Run(0.1f);
+            Assert.Equal(WaterSurfObserveColider.Directtion.Right, watch.Dir);
+        }
+
+        [Fact]
         public void Skill_icon_shows_the_cooldown_and_a_tooltip_on_a_long_press()
         {
             Battle(104, 113);
@@ -304,6 +352,20 @@ namespace Game.Tests
             Assert.Equal(HitParticlePoolSystem.HitParticleHitType.Ship, hit.type);
             Assert.NotSame(sea, HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Sea, "effectobj_shiphit"));
             Assert.NotSame(hit, HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Ship, "effectobj_airexplosion"));
+        }
+
+        [Fact]
+        public void An_effect_file_that_is_no_hit_effect_is_logged_and_gives_none_each_time()
+        {
+            Resources.Add("effects/effect_material", new Material());
+            Resources.Add("effects/effect_bare", new GameObject("effect_bare"));
+            HitParticlePoolSystem.GetParticle(HitParticlePoolSystem.HitParticleHitType.Ship, "effectobj_shiphit");
+            foreach (HitParticlePoolSystem.HitParticleHitType type in new[] { HitParticlePoolSystem.HitParticleHitType.Ship, HitParticlePoolSystem.HitParticleHitType.Sea, HitParticlePoolSystem.HitParticleHitType.Sea })
+            {
+                Assert.Null(HitParticlePoolSystem.GetParticle(type, "effect_material"));
+                Assert.Null(HitParticlePoolSystem.GetParticle(type, "effect_bare"));
+            }
+            Assert.Equal(6, Debug.Messages.Count(m => m.Value.Contains("effect_material") || m.Value.Contains("effect_bare")));
         }
     }
 
