@@ -625,6 +625,10 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                 {
                     continue;
                 }
+                if (shipValue.RunwayUsedSquad[k][usingHanger] != -1)
+                {
+                    continue;
+                }
                 if (p_Data.WingWidth <= shipValue.shipData.planeData[0].Hangers[CorrespondingHanger].MaxWidth && p_Data.FloatPlane == shipValue.shipData.planeData[0].Hangers[CorrespondingHanger].FloatPlaneOnly)
                 {
                     remain_plane_count += shipValue.shipData.planeData[0].Hangers[CorrespondingHanger].MaxPlaneStoppingPos;

@@ -124,6 +124,7 @@ namespace Game.Tests
             Until(() => Squad(0).m_CurrentMoveType == MoveType.WaitForTakeOff, "the squad preparing");
             Assert.Equal(1, Squad(0).CheckDeckAvailable(1, 1, 1, 1, false));
             Assert.Equal(7, Squad(1).CheckDeckAvailable(0, 1, 0, 1, false));
+            Assert.Equal(0, Squad(1).CheckDeckAvailableCount(0));
         }
 
         [Fact]
