@@ -1604,13 +1604,19 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                         break;
                     }
                     
-                    m_ClimbRate = m_DiveRate;
-                    m_TargetHeight = WeaponData.DropHeight;
+                    // The squad heads for the chosen point and dives so as to reach drop height
+                    // there; the torpedoes run the chosen way.
+                    m_TargetAngle = GetTargetDirection(m_Pos, m_TargetPos);
+                    if (!CompareDistanceWithXR(m_Pos, m_TargetPos, Mathf.Max(m_Pos.y - WeaponData.DropHeight, 0) / m_DiveRate * m_HorizonSpeed, 1))
+                    {
+                        m_ClimbRate = m_DiveRate;
+                        m_TargetHeight = WeaponData.DropHeight;
+                    }
                     if (m_Pos.y <= WeaponData.DropHeight + OceanControlSystem.waveHeight)
                     {
                         Target = shipValue.transform;
                         ChangeMoveType(MoveType.ReturningToBase);
-                        NFLSceneManager.RequestAirToGroundAttack(shipValue.seatID, sqID, transform.position, transform.eulerAngles.y);
+                        NFLSceneManager.RequestAirToGroundAttack(shipValue.seatID, sqID, transform.position, GetTargetDirection(Vector3.zero, m_Temp_TargetDir));
 
                     }
 
@@ -1624,8 +1630,16 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                         ChangeMoveType(MoveType.Circling);
                         break;
                     }
-                    m_ClimbRate = m_DiveRate;
-                    m_TargetHeight = WeaponData.DropHeight;
+                    // The squad heads for the chosen point and dives where the dive and the
+                    // bombs' forward travel end on it.
+                    BombingDis = m_HorizonSpeed * m_bombingTime;
+                    DiveDis = Mathf.Max(m_Pos.y - WeaponData.DropHeight, 0) / m_DiveRate * m_HorizonSpeed;
+                    m_TargetAngle = GetTargetDirection(m_Pos, m_TargetPos);
+                    if (!CompareDistanceWithXR(m_Pos, m_TargetPos, BombingDis + DiveDis, 1))
+                    {
+                        m_ClimbRate = m_DiveRate;
+                        m_TargetHeight = WeaponData.DropHeight;
+                    }
                     if (m_Pos.y <= WeaponData.DropHeight + OceanControlSystem.waveHeight)
                     {
                         Target = shipValue.transform;
@@ -2049,6 +2063,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         {
             return -1;
         }
+        m_TargetPos = pos;
         ChangeMoveType(MoveType.BombingPosition);
 
         return 0;
@@ -2083,6 +2098,8 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         {
             return -1;
         }
+        m_TargetPos = pos;
+        m_Temp_TargetDir = dir;
         ChangeMoveType(MoveType.TorpedoPosition);        
         return 0;
     }

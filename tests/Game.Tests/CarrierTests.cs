@@ -151,13 +151,30 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void A_torpedo_run_at_a_point_dives_to_drop_height_and_releases()
+        public void An_attack_at_a_point_is_flown_there_and_released_at_drop_height_the_chosen_way()
         {
             EnterWithCarrier();
-            NFL_PlaneSquad squad = Airborne(0, 1, 2, Player.transform.position + new Vector3(0f, 60f, 400f));
-            Assert.Equal(0, squad.TorpedoRunPosition(squad.transform.position + new Vector3(0f, 0f, 300f), Vector3.forward));
-            RunUntil(() => squad.m_CurrentMoveType == MoveType.ReturningToBase, 30, "the torpedoes away");
-            Assert.True(squad.transform.position.y <= Player.CarriedPlaneWeaponData[1].DropHeight + 1f);
+            NFL_PlaneSquad torpedoes = Squad(0), bombs = Squad(1);
+            Assert.Equal(0, torpedoes.CheckDeckAvailable(1, 2, 1, 2, false));
+            Until(() => torpedoes.m_CurrentMoveType == MoveType.WaitForTakeOff, "the torpedo squad preparing");
+            Assert.Equal(0, bombs.CheckDeckAvailable(0, 2, 0, 2, false));
+            Until(() => bombs.m_CurrentMoveType == MoveType.WaitForTakeOff, "the bomb squad preparing");
+            RunUntil(() => torpedoes.CheckReadyToTakeoff(), 10, "the torpedo squad ready");
+            torpedoes.FlightDeckSquadTakeoff();
+            RunUntil(() => bombs.CheckReadyToTakeoff(), 60, "the bomb squad ready");
+            bombs.FlightDeckSquadTakeoff();
+            RunUntil(() => torpedoes.m_CurrentMoveType == MoveType.EscortTarget && bombs.m_CurrentMoveType == MoveType.EscortTarget, 90, "the squads in the air");
+            Vector3 torpedoPoint = Player.transform.position + new Vector3(500f, 0f, 500f), bombPoint = Player.transform.position + new Vector3(-500f, 0f, 500f);
+            Assert.Equal(0, torpedoes.TorpedoRunPosition(torpedoPoint, Vector3.right));
+            Assert.Equal(0, bombs.BombingPosition(bombPoint));
+            RunUntil(() => torpedoes.m_CurrentMoveType == MoveType.ReturningToBase, 60, "the torpedoes away");
+            Assert.True(Flat(torpedoes.transform.position - torpedoPoint).magnitude < 20f);
+            RunUntil(() => bombs.m_CurrentMoveType == MoveType.ReturningToBase, 60, "the bombs away");
+            NFL_bullet[] dropped = new[] { torpedoes, bombs }.SelectMany(q => q.m_allplanes.Select(p => p.Plane.GetWeaponObject(q.WeaponData.PlaneWeaponID, 0))).ToArray();
+            Until(() => dropped.All(x => x.hitID > 0 && !x.IsFlying), "the drops at their end");
+            // Bombs lie on the point; torpedoes ran east from it.
+            Assert.All(dropped.Take(2), x => Assert.True(x.transform.position.x > torpedoPoint.x + 50f && Mathf.Abs(x.transform.position.z - torpedoPoint.z) < 20f));
+            Assert.All(dropped.Skip(2), x => Assert.True(Flat(x.transform.position - bombPoint).magnitude < 20f));
         }
 
         [Fact]
@@ -218,6 +235,11 @@ namespace Game.Tests
             Engine.RunFrame(Frame);
             Assert.Same(enemy.transform, FindPart("Bridge_LOD0", enemy).parent);
             Assert.Null(FindPart("Bridge_LOD1", enemy).parent);
+        }
+
+        private static Vector3 Flat(Vector3 v)
+        {
+            return new Vector3(v.x, 0f, v.z);
         }
 
         private static Transform FindPart(string name, Wars_ShipLocalValue ship)
