@@ -21,8 +21,8 @@ public class CarrierDeckUIPlacer : MonoBehaviour
 	public CarrierDeckUI DeckUI;
 
 	/// <summary>
-	/// The last placer to wake becomes the static instance. Destroying it clears the instance, so
-	/// PreparePlayerDeckUI does nothing until another one wakes.
+	/// The last placer to wake becomes the static instance. Destroying that placer clears the
+	/// instance, so PreparePlayerDeckUI does nothing until another one wakes.
 	/// </summary>
 	public void Awake()
 	{
@@ -31,7 +31,8 @@ public class CarrierDeckUIPlacer : MonoBehaviour
 
 	void OnDestroy()
 	{
-		_ins = null;
+		if (_ins == this)
+			_ins = null;
 	}
 
 	public static void PreparePlayerDeckUI(Wars_ShipLocalValue ship)
@@ -78,8 +79,9 @@ public class CarrierDeckUIPlacer : MonoBehaviour
                 }
             }
         }
-        catch
+        catch (System.Exception e)
         {
+            Debug.LogException(e);
         }
 
     }
