@@ -460,7 +460,10 @@ public class NFL_HangerAnimation : MonoBehaviour
         }
         for (int i = 0; i < m_TakeOffList.Count; i++)
         {
+            // A plane that launches leaves the list, and the next one moves up to i.
+            int count = m_TakeOffList.Count;
             PlaneTakeOffNow(m_TakeOffList[i]);
+            if (m_TakeOffList.Count < count) i--;
         }
         for (int i = 0; i < m_TouchDownPath.Count; i++)
         {
@@ -1146,10 +1149,10 @@ public class NFL_HangerAnimation : MonoBehaviour
     /// <returns></returns>
     public int GetPlaneRealOrder(int hid, int count, int order)
     {
-        // Both values are clamped to the number of waiting spots before the order is reversed.
-        // Example: count 4, order 1, inverse gives 4 - 1 - 1 = 2.
+        // The count is clamped to the number of waiting spots and the order to the last spot before
+        // the order is reversed. Example: count 4, order 1, inverse gives 4 - 1 - 1 = 2.
         count = Mathf.Clamp(count, 0, Hanger.HangerData[hid].WaitingPos.Length);
-        order = Mathf.Clamp(order, 0, Hanger.HangerData[hid].WaitingPos.Length);
+        order = Mathf.Clamp(order, 0, Hanger.HangerData[hid].WaitingPos.Length - 1);
         return Hanger.HangerData[hid].InverseTakeoffOrder ? count - 1 - order : order;
     }
 
@@ -1228,13 +1231,13 @@ public class NFL_HangerAnimation : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns Euler angles in degrees (57.29578 per radian): pitch from asin(y) and yaw from
-    /// atan2(x, z). Example: direction (1, 0, 0) gives (0, 90, 0).
+    /// Returns Euler angles in degrees (57.29578 per radian): pitch from -asin(y) (a positive pitch
+    /// tips the nose down) and yaw from atan2(x, z). Example: direction (1, 0, 0) gives (0, 90, 0).
     /// </summary>
     Vector3 GetAngleDirection(Vector3 posFrom, Vector3 posTo, bool ahead)
     {
         Vector3 d = ((posTo - posFrom) * (ahead ? 1f : -1f)).normalized;
-        return new Vector3(Mathf.Asin(d.y) * 57.29578f, Mathf.Atan2(d.x, d.z) * 57.29578f, 0);
+        return new Vector3(Mathf.Asin(d.y) * -57.29578f, Mathf.Atan2(d.x, d.z) * 57.29578f, 0);
     }
 
     /////降落
