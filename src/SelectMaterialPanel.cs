@@ -73,7 +73,7 @@ public class SelectMaterialPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Owned cards qualify if they are the same officer, apart from the card being upgraded, or a
+    /// Owned cards other than the one being upgraded qualify if they are the same officer or a
     /// trainee of the given rank. A trainee card with the same officer ID is added to both lists
     /// and shows twice.
     /// </summary>
@@ -91,7 +91,7 @@ public class SelectMaterialPanel : MonoBehaviour
             }
             if (it.Value.Job == PHSDB.OfficerData.PositionType.Trainee)
             {
-                if (it.Value.Rank == rank)
+                if (it.Value.Rank == rank && it.Value.ServerID != upgradeCardServerID)
                 {
                     _universalOfficerList.Add(it.Value);
                 }

@@ -156,6 +156,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_trainee_being_promoted_is_not_its_own_material()
+        {
+            EnterLobbyWithOfficers();
+            WarsOfficerInfo trainee = Wars_Values.p_data.OfficerDic[3];
+            trainee.RankLimit = 2;
+            trainee.TransferID = 1101;
+            trainee.TransferItem = 1;
+            OpenCard(2);
+            Click(Card + "UpgradeTab");
+            Click(Card + "Upgrade/Material0");
+            Assert.Equal(new[] { 1, 2 }, Cards(Select + "Owned/Grid").Where(i => i.name == "Card(Clone)").Select(i => i.GetServerID()).OrderBy(i => i));
+        }
+
+        [Fact]
         public void Without_owned_material_the_picker_shows_the_officers_that_would_qualify()
         {
             EnterLobbyWithOfficers(p => p.Officers.RemoveAll(o => o.dataID == 2 || o.dataID == 3));
