@@ -178,11 +178,12 @@ public class OfficerSlotPanel : MonoBehaviour
         {
             Debug.LogError("The officer property quantity error!!");
         }
-        // Clear every row first so rows beyond this officer's property count don't keep an earlier
-        // officer's text.
+        // Clear and hide every row first so rows beyond this officer's property count don't keep an
+        // earlier officer's text.
         for (int i = 0; i < PropertyTextList.Count; i += 1)
         {
             PropertyTextList[i].text = string.Empty;
+            PropertyTextList[i].transform.parent.gameObject.SetActive(false);
         }
 
         WarsPropertyCfg propertyData;
@@ -195,8 +196,6 @@ public class OfficerSlotPanel : MonoBehaviour
             {
                 continue;
             }
-            // Rows are only switched on, never off, so a row's parent shown for one officer stays
-            // active for the next.
             PropertyTextList[i].transform.parent.gameObject.SetActive(true);
             // Stored values are in tenths of a percent: base 50 with growth 5 at lv 3 gives (50 +
             // 2*5)*0.1 = 6.00, shown "+6.00%". Zero has no sign.
@@ -294,7 +293,7 @@ public class OfficerSlotPanel : MonoBehaviour
     {
         // A filled slot ignores clicks on the portrait and the slot body; swapping goes through
         // the change button.
-        if (_serverID > 0)
+        if (_serverID >= 0)
         {
             return;
         }
@@ -320,7 +319,7 @@ public class OfficerSlotPanel : MonoBehaviour
     #region --應用事件--
     private void _onSlotClick(GameObject obj)
     {
-        if (_serverID > 0)
+        if (_serverID >= 0)
         {
             return;
         }
