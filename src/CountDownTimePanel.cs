@@ -188,5 +188,11 @@ public class CountDownTimePanel : BaseUIClass
             m_CancelText.text = Wars_Values.stringsDic[102] + "(" + m_TimeCount.ToString() + ")";
             InvokeRepeating("DelayToEnableCancelBtn", 1, 1);
         }
+        else
+        {
+            // Leadership passed to another member: as for a non-leader, no cancel button.
+            CancelInvoke("DelayToEnableCancelBtn");
+            m_CancelBtnImage.gameObject.SetActive(false);
+        }
     }
 }
