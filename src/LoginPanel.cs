@@ -1296,7 +1296,7 @@ public class LoginPanel : MonoBehaviour
             m_RememberAccount.isOn = true;
             m_RegisterNewRoot.SetActive(false);
             m_SelectServerObj.SetActive(true);
-            GetRecommendServerAndShow();
+            StartCoroutine(GetRecommendServerAndShow());
         }
         else
         {
@@ -1465,7 +1465,7 @@ public class LoginPanel : MonoBehaviour
                                 tempstr = tempstr + Wars_Values.stringsDic[45] + m_RandomName + "\\n";
                                 tempstr = tempstr + Wars_Values.stringsDic[46] + m_RandomCode + "\\n";
                                 info.contentStr = tempstr;
-                                info.okDelegate = FastRegEnterGame;
+                                info.okDelegate = () => { StartCoroutine(FastRegEnterGame()); return true; };
                                 MessageBox.Show(info);
                                 UIMask.ins.SetEnable(false);
                             }
@@ -1482,9 +1482,10 @@ public class LoginPanel : MonoBehaviour
         MessageBox.GotoNext(MessageBoxType.ConnectWeb);
     }
 
-    private bool FastRegEnterGame()
+    private IEnumerator FastRegEnterGame()
     {
-        bool result = GetRecommendServerAndShow();
+        yield return GetRecommendServerAndShow();
+        bool result = m_IsGetServersError;
         if (m_CurServer != null)
         {
             int port = Int32.Parse(m_CurServer.Port);
@@ -1501,7 +1502,6 @@ public class LoginPanel : MonoBehaviour
             MessageBoxInfo info = new MessageBoxInfo { contentStrId = 9 };
             MessageBox.Show(info);
         }
-        return true;
     }
 
     /// <summary>
@@ -1585,12 +1585,12 @@ public class LoginPanel : MonoBehaviour
                 if (m_IsEnterGame)
                 {
                     m_SelectServerObj.SetActive(true);
-                    GetRecommendServerAndShow();
+                    StartCoroutine(GetRecommendServerAndShow());
                     m_LoginPart.SetActive(false);
                 }
                 else
                 {
-                    FastRegEnterGame();
+                    StartCoroutine(FastRegEnterGame());
                 }
             }
             else
@@ -1790,7 +1790,7 @@ public class LoginPanel : MonoBehaviour
         }
         m_LoginType = LoginType.SDK;
         m_SelectServerObj.SetActive(true);
-        GetRecommendServerAndShow();
+        StartCoroutine(GetRecommendServerAndShow());
         m_LoginPart.SetActive(false);
     }
 
@@ -1887,7 +1887,7 @@ public class LoginPanel : MonoBehaviour
 
     #endregion 生成随机账号和密码
 
-    private bool GetRecommendServerAndShow()
+    private IEnumerator GetRecommendServerAndShow()
     {
         m_IsGetServersError = false;
         m_CurServerChildIndex = -1;
@@ -1907,11 +1907,22 @@ public class LoginPanel : MonoBehaviour
 
         while (!webServersWWW.isDone)
         {
+            yield return null;
         }
 
-        string webInfo = webServersWWW.text;
-        JsonData webServerInfo = JsonMapper.ToObject(webInfo);
-        int reteValue = (int)webServerInfo["ret"];
+        string webInfo = webServersWWW.error == null ? webServersWWW.text : string.Empty;
+        webServersWWW.Dispose();
+        JsonData webServerInfo = null;
+        int reteValue = -1;
+        try
+        {
+            webServerInfo = JsonMapper.ToObject(webInfo);
+            reteValue = (int)webServerInfo["ret"];
+        }
+        catch
+        {
+            DebugHandler.LogError("错误:服务器列表返回数据解析出错:" + webInfo);
+        }
 
         UIMask.ins.SetEnable(false);
         if (reteValue != 0)
@@ -1934,7 +1945,7 @@ public class LoginPanel : MonoBehaviour
         {
             m_IsGetServersError = false;
             string recommendServerID = (string)webServerInfo["recommendSvr"];
-
+            m_ServersInfoList.Clear();
             for (int i = 0; i < webServerInfo["status"].Count; i++)
             {
                 ServerInfo tempInfo = new ServerInfo();
@@ -1981,12 +1992,14 @@ public class LoginPanel : MonoBehaviour
                 }
             }
 
-            string objName = "Server" + m_CurServer.ServerID.ToString() + "/Temp/ClickBK";
-            GameObject serverClickObj = m_ServersParent.Find(objName).gameObject;
-            OnClickServer(serverClickObj);
+            if (m_CurServer != null)
+            {
+                string objName = "Server" + m_CurServer.ServerID.ToString() + "/Temp/ClickBK";
+                GameObject serverClickObj = m_ServersParent.Find(objName).gameObject;
+                OnClickServer(serverClickObj);
+            }
         }
         MessageBox.GotoNext(MessageBoxType.GetServers);
-        return m_IsGetServersError;
     }
 
     private ServerInfo GetRecommendServerInfo(List<ServerInfo> infoList, string recomID)

@@ -1,6 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -13,6 +17,37 @@ namespace Game.Tests
     {
         private const string LoginPart = "UIRoot/LoginPanel/LoginPart/";
         private const string Servers = "UIRoot/LoginPanel/SelectServer/ScrollView/Servers/";
+        private const string QuickStart = "UIRoot/StartGamePanel/Main/StartGame/QuickLoginSet/QuickStart";
+
+        /// <summary>The web service's next request gets this answer after the delay; later ones find no service.</summary>
+        private static void WebAnswersOnce(int status, string body, int delayMs)
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            HttpListener web = new HttpListener();
+            web.Prefixes.Add(url);
+            web.Start();
+            GameSetting.ins.LoginWebUrl = url.TrimEnd('/');
+            web.GetContextAsync().ContinueWith(t =>
+            {
+                Thread.Sleep(delayMs);
+                byte[] bytes = Encoding.UTF8.GetBytes(body);
+                t.Result.Response.StatusCode = status;
+                t.Result.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                t.Result.Response.Close();
+                web.Stop();
+            });
+        }
+
+        /// <summary>Quick start up to the new account's box, whose Ok fetches the server list.</summary>
+        private void QuickRegister()
+        {
+            StartAtLogin();
+            Click(QuickStart);
+            Until(() => Box != null && Box.StartsWith(Str(44)), "the new account box");
+        }
 
         [Fact]
         public void Saved_settings_are_restored_and_the_remember_toggle_saves_its_state()
@@ -53,7 +88,7 @@ namespace Game.Tests
 
             Type(LoginPart + "Password", "secret1");
             Click(LoginPart + "EnterGame");
-            Until(() => Obj("UIRoot/LoginPanel/SelectServer") != null, "the server list");
+            Until(() => Obj("UIRoot/LoginPanel/SelectServer") != null && Box == null, "the server list");
             Assert.Null(Obj("UIRoot/LoginPanel/LoginPart"));
             Assert.Equal("captain1", Singleton<NFLDataMgr>.Instance.GetString("NFLAcount"));
             Assert.Equal("captain1", Login.m_CurrentAccountText.text);
@@ -72,6 +107,31 @@ namespace Game.Tests
             Click("MessageBox/Root/Ok");
             // A new player plays the battle tutorial first.
             Until(() => SceneManager.GetActiveScene().name == "Tutorial", "the battle tutorial");
+        }
+
+        [Fact]
+        public void The_game_runs_on_while_the_server_list_loads_and_a_failed_load_says_so()
+        {
+            QuickRegister();
+            WebAnswersOnce(503, "<html>Busy</html>", 1000);
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            Click("MessageBox/Root/Ok");
+            Assert.True(watch.ElapsedMilliseconds < 500, "the game stood still for the list");
+            Assert.Equal(Str(61), Box);
+            Until(() => Box == Str(82), "the failed-list box");
+            Assert.False(UIMask.ins.m_MaskObj.activeSelf);
+        }
+
+        [Fact]
+        public void A_recommended_server_missing_from_the_list_leaves_the_choice_to_the_player()
+        {
+            QuickRegister();
+            WebAnswersOnce(200, "{\"ret\":0,\"recommendSvr\":\"9\",\"status\":[{\"Host\":\"127.0.0.1\",\"ManualStatus\":\"-1\",\"Num\":\"0\","
+                + "\"Port\":\"1\",\"RealStatus\":\"1\",\"ServerID\":\"1\",\"ServerName\":\"Only\",\"Time\":\"\",\"GameID\":\"31065\",\"Version\":\"\"}]}", 0);
+            Click("MessageBox/Root/Ok");
+            Until(() => Box == Str(9), "the choose-a-server box");
+            Assert.Equal("Only", Login.m_ServersParent.Find("Server1/Temp/Name").GetComponent<Text>().text);
+            Assert.False(UIMask.ins.m_MaskObj.activeSelf);
         }
 
         [Fact]
@@ -115,7 +175,7 @@ namespace Game.Tests
 
             Type(Reg + "NewAccount", "captain2");
             Click(Reg + "RegImmediately");
-            Until(() => Obj("UIRoot/LoginPanel/SelectServer") != null, "the server list");
+            Until(() => Obj("UIRoot/LoginPanel/SelectServer") != null && Box == null, "the server list");
             Assert.Equal(Str(83), ErrorMessage.Instance.m_MsgText.text);
             Assert.Equal(Hash("secret1"), m_Server.FindAccount("captain2").PwdHash);
             Assert.Equal("captain2", Login.m_AccountInput.text);
@@ -213,7 +273,7 @@ namespace Game.Tests
             StartAtLogin();
             Click("UIRoot/StartGamePanel/Main/StartGame/AccountLogin");
             Click(LoginPart + "SDK");
-            Until(() => Obj("UIRoot/LoginPanel/SelectServer") != null, "the server list");
+            Until(() => Obj("UIRoot/LoginPanel/SelectServer") != null && Box == null, "the server list");
             Assert.Null(Box);
             Assert.Null(Obj(LoginPart.TrimEnd('/')));
             Assert.Equal("", Singleton<NFLDataMgr>.Instance.GetString("NFLAcount"));

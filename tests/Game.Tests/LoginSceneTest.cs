@@ -157,7 +157,7 @@ namespace Game.Tests
             Type("UIRoot/LoginPanel/LoginPart/Account", name);
             Type("UIRoot/LoginPanel/LoginPart/Password", password);
             Click("UIRoot/LoginPanel/LoginPart/EnterGame");
-            Until(() => Obj("UIRoot/LoginPanel/SelectServer") != null, "the server list");
+            Until(() => Obj("UIRoot/LoginPanel/SelectServer") != null && Box == null, "the server list");
         }
     }
 }
