@@ -1442,7 +1442,7 @@ public class LoginPanel : MonoBehaviour
                         JsonData returnData = JsonMapper.ToObject(returnInfo);
                         if (!GetJsonInt(ref retValue, returnData, "ret"))
                         {
-                            continue;
+                            break;
                         }
                         if (retValue >= 0)
                         {
@@ -1478,8 +1478,9 @@ public class LoginPanel : MonoBehaviour
                 }
             }
         }
-        while ((!isRegSuccess) && (!isPassTime) && retValue != -1001);
+        while ((!isRegSuccess) && (!isPassTime) && (retValue == -20000 || retValue == -1));
         MessageBox.GotoNext(MessageBoxType.ConnectWeb);
+        UIMask.ins.SetEnable(false);
     }
 
     private IEnumerator FastRegEnterGame()

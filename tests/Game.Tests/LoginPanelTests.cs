@@ -135,6 +135,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Quick_start_stops_at_an_answer_it_cannot_read_or_a_refusal()
+        {
+            StartAtLogin();
+            WebAnswersOnce(200, "{}", 0);
+            Click(QuickStart);
+            Until(() => Box == Str(54), "the lacks-a-number box");
+            Click("MessageBox/Root/Ok");
+            Assert.Null(Box);
+
+            WebAnswersOnce(200, "{\"ret\":-2}", 0);
+            Click(LoginPart + "Return");
+            Click(QuickStart);
+            Until(() => Box == Str(51), "the name-refused box");
+            Click("MessageBox/Root/Ok");
+            Assert.Null(Box);
+            Assert.False(UIMask.ins.m_MaskObj.activeSelf);
+        }
+
+        [Fact]
         public void Quick_start_with_a_saved_account_logs_it_in_and_enters_the_game()
         {
             MakeAccount("captain1", "secret1");
