@@ -148,7 +148,7 @@ public class LoginPanel : MonoBehaviour
         UGUIListener.Get(ForgetPassword).onClick += OnClickForgetPassword;
         UGUIListener.Get(m_EnterGame).onClick += OnClickEnterGame;
         UGUIListener.Get(m_RegisterNew).onClick += OnClickRegisterNew;
-        m_RememberAccount.onValueChanged.AddListener((a) => { OnClickRememberAccount(); });
+        m_RememberAccount.onValueChanged.AddListener(OnClickRememberAccount);
         UGUIListener.Get(m_ForgetCodeBtn).onClick = OnClickForgetCodeBtn;
 
         EventClass.OnInputChange += OnInputChanged;
@@ -179,7 +179,7 @@ public class LoginPanel : MonoBehaviour
         UGUIListener.Get(ForgetPassword).onClick -= OnClickForgetPassword;
         UGUIListener.Get(m_EnterGame).onClick -= OnClickEnterGame;
         UGUIListener.Get(m_RegisterNew).onClick -= OnClickRegisterNew;
-        m_RememberAccount.onValueChanged.RemoveListener((a) => { OnClickRememberAccount(); });
+        m_RememberAccount.onValueChanged.RemoveListener(OnClickRememberAccount);
         UGUIListener.Get(m_ForgetCodeBtn).onClick = null;
 
         EventClass.OnInputChange -= OnInputChanged;
@@ -490,7 +490,7 @@ public class LoginPanel : MonoBehaviour
         m_RegisterNewRoot.SetActive(true);
     }
 
-    private void OnClickRememberAccount()
+    private void OnClickRememberAccount(bool isOn)
     {
         PlayerPrefs.SetInt("IsSaveNFLCount", m_RememberAccount.isOn ? 1 : 0);
         PlayerPrefs.Save();
@@ -1284,7 +1284,10 @@ public class LoginPanel : MonoBehaviour
         {
             DebugHandler.Log("Web普通注册成功");
             MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(83);
-            GetWebLoginInfoFromJsonData(true, returnData);//保存数据并获取登录账户名称
+            if (!GetWebLoginInfoFromJsonData(true, returnData))//保存数据并获取登录账户名称
+            {
+                return;
+            }
             Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", m_WebLoginInfo.userInfo.LoginName);
             Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", m_NewPassword.text);
             SetIsSavedNFLDataToOutFile();
@@ -1749,7 +1752,10 @@ public class LoginPanel : MonoBehaviour
         if (retValue >= 0)
         {
             DebugHandler.Log("通过第三方账号登录Web成功");
-            GetThirdPartyWebLoginInfoFromJsonData(returnData);
+            if (!GetThirdPartyWebLoginInfoFromJsonData(returnData))
+            {
+                return;
+            }
         }
         else
         {
