@@ -241,6 +241,10 @@ public class SourceManager2 : MonoBehaviour
             }
         }
 
+        //资源缺失时没有可播放的对象
+        if (!otherSoundDic.ContainsKey(soundName) || otherSoundDic[soundName].Count == 0)
+            return;
+
         //从对象池中取出该对象
         GameObject sourceObj = otherSoundDic[soundName][0];
 
@@ -344,6 +348,10 @@ public class SourceManager2 : MonoBehaviour
                             }
                         }
                     }
+
+                    //资源缺失时没有可播放的对象
+                    if (PlaneSoundList.Count == 0)
+                        continue;
 
                     //获取缓存池中对象
                     GameObject sourceObj = PlaneSoundList[0];
@@ -626,7 +634,13 @@ public class SourceManager2 : MonoBehaviour
         {
             for (int index = 0; index < gunSoundCfgs.Count; index++)
             {
-                object o = LoadObjFromResourceFolder(gunSoundCfgs[index].Path);
+                // A row without a sound gets an empty pool, which Play3DGunSound skips.
+                object o = gunSoundCfgs[index].Path.Equals(string.Empty) ? null : LoadObjFromResourceFolder(gunSoundCfgs[index].Path);
+                if (o == null)
+                {
+                    tempDic.Add(gunSoundCfgs[index].m_Type, new List<GameObject>());
+                    continue;
+                }
                 GameObject nobj = Instantiate(o as GameObject);
                 Fabric.Component c = nobj.GetComponent<Fabric.Component>();
                 if (c != null)
@@ -718,6 +732,8 @@ public class SourceManager2 : MonoBehaviour
                 return;
             }
             object o = LoadObjFromResourceFolder(soundName);
+            if (o == null)
+                return;
             GameObject nobj = Instantiate(o as GameObject);
             Fabric.Component c = nobj.GetComponent<Fabric.Component>();
             if (c != null)

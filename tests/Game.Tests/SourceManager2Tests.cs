@@ -138,6 +138,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void Sounds_without_a_resource_are_skipped_and_the_rest_still_play()
+        {
+            Wars_Values.AudioPathDic["Explosion"] = "";
+            Wars_Values.AudioPathDic["Gun_Main_Far"] = "";
+            Wars_Values.AudioPathDic["Amb_The_flight_of_plane"] = "Sound/Missing";
+            Wars_ShipLocalValue carrier = Make("Carrier", null, typeof(Wars_ShipLocalValue)).GetComponent<Wars_ShipLocalValue>();
+            Make("Formation", null, typeof(NFL_PlaneFormation)).tag = "PlaneFormation";
+            carrier.FlyingSquads.Add(Make("Squad", null, typeof(NFL_PlaneSquad)).GetComponent<NFL_PlaneSquad>());
+            Engine.RunFrame(Frame);
+
+            m_Sound.PlayOther3DSound("Explosion", Vector3.zero);
+            m_Sound.PreReload3DGunSourceObjs(1001);
+            // 1000 units: the far band, whose sound has no resource.
+            m_Sound.Play3DGunSound(Gun(2, new Vector3(1000, 0, 0)), Vector3.zero, Vector3.forward);
+            m_Sound.Play3DGunSound(Gun(1, Vector3.zero), Vector3.zero, Vector3.forward);
+            Assert.Single(PlayingGun("1001_1"));
+        }
+
+        [Fact]
         public void Sounds_2D_play_stop_report_and_follow_the_switch_and_tutorial_setting()
         {
             m_Sound.PlayAudioSound("Click2");
