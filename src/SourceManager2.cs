@@ -130,6 +130,12 @@ public class SourceManager2 : MonoBehaviour
     /// </summary>
     void Awake()
     {
+        //场景再次加载时带来的副本销毁，保留最先的实例
+        if (ins != null && ins != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         //持有实例
         ins = this;
         //转场景不销毁

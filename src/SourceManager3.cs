@@ -19,9 +19,14 @@ public class SourceManager3 : MonoBehaviour
 
     private void Awake()
     {
+        // A scene loaded again brings another copy: the first one stays and the copy goes.
+        if (ins != null && ins != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         ins = this;
-        // Survives scene loads so that OnChangeScene can switch the ambience; the most recent
-        // Awake takes over ins.
+        // Survives scene loads so that OnChangeScene can switch the ambience.
         DontDestroyOnLoad(this.gameObject);
         EventClass.OnMusicSwitchChange += OnMusicSwitchChange;
         EventClass.OnAudioSwitchChange += OnAudioSwitchChange;

@@ -157,6 +157,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_copy_from_a_scene_loaded_again_goes_and_the_first_manager_stays()
+        {
+            GameObject copy = Make("SourceManager", null, typeof(SourceManager2));
+            Assert.True(copy == null);
+            Assert.Same(m_Sound, SourceManager2.ins);
+        }
+
+        [Fact]
         public void Sounds_2D_play_stop_report_and_follow_the_switch_and_tutorial_setting()
         {
             m_Sound.PlayAudioSound("Click2");

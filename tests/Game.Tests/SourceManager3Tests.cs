@@ -144,6 +144,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void A_copy_from_a_scene_loaded_again_goes_so_the_ambience_plays_once()
+        {
+            Make("SourceManager", null, typeof(SourceManager3));
+            ChangeScenePanel.ChangeScene("Menu");
+            Engine.RunFrame(Frame);
+            Assert.Single(Playing("Amb_port0"));
+        }
+
+        [Fact]
         public void Ambience_follows_the_scene_and_the_tutorial_sound_follows_the_setting()
         {
             ChangeScenePanel.ChangeScene("Menu");
