@@ -24,8 +24,8 @@ public class SourceCtrl : MonoBehaviour
 				// The 0.1 second margin lets the clip finish playing before the countdown ends.
 				timer = source.clip.length + 0.1f;
 				// Stopping first keeps one countdown per enable when an object is enabled again.
-				StopCoroutine (ReturnPool ());
-				StartCoroutine (ReturnPool ());
+				StopCoroutine ("ReturnPool");
+				StartCoroutine ("ReturnPool");
 			}
 		} else {
 			Debug.LogError ("The sound Clip is null!! file name: " + _soundName);
