@@ -408,11 +408,22 @@ public class LoginPanel : MonoBehaviour
                 MessageBoxInfo info = new MessageBoxInfo();
                 if (webLoginWWW.error != null)
                 {
+                    MessageBox.GotoNext();
                     WebDisconnectTips(webLoginWWW.error);
                 }
                 else
                 {
-                    JsonData returnData = JsonMapper.ToObject(webLoginWWW.text);
+                    JsonData returnData = null;
+                    try
+                    {
+                        returnData = JsonMapper.ToObject(webLoginWWW.text);
+                    }
+                    catch
+                    {
+                        MessageBox.GotoNext();
+                        Singleton<CommonFunc>.Instance.ShowMsgBox(Wars_Values.stringsDic[58]);
+                        yield break;
+                    }
                     int retValue0 = -20000;
                     if (!GetJsonInt(ref retValue0, returnData, "ret"))
                     {
@@ -1274,7 +1285,16 @@ public class LoginPanel : MonoBehaviour
     /// <param name="returnInfo"></param>
     private void WebRegNormalResult(string returnInfo)
     {
-        JsonData returnData = JsonMapper.ToObject(returnInfo);
+        JsonData returnData = null;
+        try
+        {
+            returnData = JsonMapper.ToObject(returnInfo);
+        }
+        catch
+        {
+            Singleton<CommonFunc>.Instance.ShowMsgBox(Wars_Values.stringsDic[58]);
+            return;
+        }
         int retValue = -20000;
         if (!GetJsonInt(ref retValue, returnData, "ret"))
         {
@@ -1442,7 +1462,16 @@ public class LoginPanel : MonoBehaviour
                     {
                         returnInfo = webRegWWW.text;
                         DebugHandler.Log(returnInfo);
-                        JsonData returnData = JsonMapper.ToObject(returnInfo);
+                        JsonData returnData = null;
+                        try
+                        {
+                            returnData = JsonMapper.ToObject(returnInfo);
+                        }
+                        catch
+                        {
+                            Singleton<CommonFunc>.Instance.ShowMsgBox(Wars_Values.stringsDic[58]);
+                            break;
+                        }
                         if (!GetJsonInt(ref retValue, returnData, "ret"))
                         {
                             break;
@@ -1576,7 +1605,16 @@ public class LoginPanel : MonoBehaviour
     /// <param name="loginWebInfo"></param>
     private void WebLoginNormalResult(string loginWebInfo)
     {
-        JsonData returnData = JsonMapper.ToObject(loginWebInfo);
+        JsonData returnData = null;
+        try
+        {
+            returnData = JsonMapper.ToObject(loginWebInfo);
+        }
+        catch
+        {
+            Singleton<CommonFunc>.Instance.ShowMsgBox(Wars_Values.stringsDic[58]);
+            return;
+        }
         int retValue = -20000;
         if (!GetJsonInt(ref retValue, returnData, "ret"))
         {

@@ -154,6 +154,52 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void An_unreadable_answer_or_a_lost_service_closes_the_wait_and_says_so()
+        {
+            const string Reg = "UIRoot/LoginPanel/RegisterNew/";
+            StartAtLogin();
+            Click("UIRoot/StartGamePanel/Main/StartGame/AccountLogin");
+            Type(LoginPart + "Account", "captain1");
+            Type(LoginPart + "Password", "secret1");
+            WebAnswersOnce(200, "<html>Busy</html>", 0);
+            Click(LoginPart + "EnterGame");
+            Unreadable("the login");
+
+            WebAnswersOnce(200, "<html>Busy</html>", 0);
+            Click(LoginPart + "ForgetPassword");
+            Click("MessageBox/Root/Ok");
+            Unreadable("the mail request");
+            // No service answers now: the mail request fails on the network.
+            Click(LoginPart + "ForgetPassword");
+            Click("MessageBox/Root/Ok");
+            Until(() => Box == Str(60), "the no-service box");
+            Click("MessageBox/Root/Ok");
+
+            WebAnswersOnce(200, "<html>Busy</html>", 0);
+            Click(LoginPart + "RegisterNew");
+            Type(Reg + "NewAccount", "captain2");
+            Type(Reg + "NewPassword", "secret2");
+            Type(Reg + "NewPassword2", "secret2");
+            Click(Reg + "RegImmediately");
+            Unreadable("the registration");
+
+            WebAnswersOnce(200, "<html>Busy</html>", 0);
+            Click(Reg + "CancelReg");
+            Click(LoginPart + "Return");
+            Click(QuickStart);
+            Unreadable("the quick start");
+        }
+
+        /// <summary>Waits for the box that the web answer could not be read, closes it and finds nothing left in the way.</summary>
+        private static void Unreadable(string what)
+        {
+            Until(() => Box == Str(58), "the unreadable answer to " + what);
+            Click("MessageBox/Root/Ok");
+            Assert.Null(Box);
+            Assert.False(UIMask.ins.m_MaskObj.activeSelf);
+        }
+
+        [Fact]
         public void Quick_start_with_a_saved_account_logs_it_in_and_enters_the_game()
         {
             MakeAccount("captain1", "secret1");
