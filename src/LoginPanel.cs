@@ -148,7 +148,7 @@ public class LoginPanel : MonoBehaviour
         UGUIListener.Get(ForgetPassword).onClick += OnClickForgetPassword;
         UGUIListener.Get(m_EnterGame).onClick += OnClickEnterGame;
         UGUIListener.Get(m_RegisterNew).onClick += OnClickRegisterNew;
-        m_RememberAccount.onValueChanged.AddListener((a) => { OnClickRememberAccount(); });
+        m_RememberAccount.onValueChanged.AddListener(OnClickRememberAccount);
         UGUIListener.Get(m_ForgetCodeBtn).onClick = OnClickForgetCodeBtn;
 
         EventClass.OnInputChange += OnInputChanged;
@@ -179,7 +179,7 @@ public class LoginPanel : MonoBehaviour
         UGUIListener.Get(ForgetPassword).onClick -= OnClickForgetPassword;
         UGUIListener.Get(m_EnterGame).onClick -= OnClickEnterGame;
         UGUIListener.Get(m_RegisterNew).onClick -= OnClickRegisterNew;
-        m_RememberAccount.onValueChanged.RemoveListener((a) => { OnClickRememberAccount(); });
+        m_RememberAccount.onValueChanged.RemoveListener(OnClickRememberAccount);
         UGUIListener.Get(m_ForgetCodeBtn).onClick = null;
 
         EventClass.OnInputChange -= OnInputChanged;
@@ -408,11 +408,22 @@ public class LoginPanel : MonoBehaviour
                 MessageBoxInfo info = new MessageBoxInfo();
                 if (webLoginWWW.error != null)
                 {
+                    MessageBox.GotoNext();
                     WebDisconnectTips(webLoginWWW.error);
                 }
                 else
                 {
-                    JsonData returnData = JsonMapper.ToObject(webLoginWWW.text);
+                    JsonData returnData = null;
+                    try
+                    {
+                        returnData = JsonMapper.ToObject(webLoginWWW.text);
+                    }
+                    catch
+                    {
+                        MessageBox.GotoNext();
+                        Singleton<CommonFunc>.Instance.ShowMsgBox(Wars_Values.stringsDic[58]);
+                        yield break;
+                    }
                     int retValue0 = -20000;
                     if (!GetJsonInt(ref retValue0, returnData, "ret"))
                     {
@@ -490,7 +501,7 @@ public class LoginPanel : MonoBehaviour
         m_RegisterNewRoot.SetActive(true);
     }
 
-    private void OnClickRememberAccount()
+    private void OnClickRememberAccount(bool isOn)
     {
         PlayerPrefs.SetInt("IsSaveNFLCount", m_RememberAccount.isOn ? 1 : 0);
         PlayerPrefs.Save();
@@ -1274,7 +1285,16 @@ public class LoginPanel : MonoBehaviour
     /// <param name="returnInfo"></param>
     private void WebRegNormalResult(string returnInfo)
     {
-        JsonData returnData = JsonMapper.ToObject(returnInfo);
+        JsonData returnData = null;
+        try
+        {
+            returnData = JsonMapper.ToObject(returnInfo);
+        }
+        catch
+        {
+            Singleton<CommonFunc>.Instance.ShowMsgBox(Wars_Values.stringsDic[58]);
+            return;
+        }
         int retValue = -20000;
         if (!GetJsonInt(ref retValue, returnData, "ret"))
         {
@@ -1284,7 +1304,10 @@ public class LoginPanel : MonoBehaviour
         {
             DebugHandler.Log("Web普通注册成功");
             MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(83);
-            GetWebLoginInfoFromJsonData(true, returnData);//保存数据并获取登录账户名称
+            if (!GetWebLoginInfoFromJsonData(true, returnData))//保存数据并获取登录账户名称
+            {
+                return;
+            }
             Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", m_WebLoginInfo.userInfo.LoginName);
             Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", m_NewPassword.text);
             SetIsSavedNFLDataToOutFile();
@@ -1296,7 +1319,7 @@ public class LoginPanel : MonoBehaviour
             m_RememberAccount.isOn = true;
             m_RegisterNewRoot.SetActive(false);
             m_SelectServerObj.SetActive(true);
-            GetRecommendServerAndShow();
+            StartCoroutine(GetRecommendServerAndShow());
         }
         else
         {
@@ -1439,10 +1462,19 @@ public class LoginPanel : MonoBehaviour
                     {
                         returnInfo = webRegWWW.text;
                         DebugHandler.Log(returnInfo);
-                        JsonData returnData = JsonMapper.ToObject(returnInfo);
+                        JsonData returnData = null;
+                        try
+                        {
+                            returnData = JsonMapper.ToObject(returnInfo);
+                        }
+                        catch
+                        {
+                            Singleton<CommonFunc>.Instance.ShowMsgBox(Wars_Values.stringsDic[58]);
+                            break;
+                        }
                         if (!GetJsonInt(ref retValue, returnData, "ret"))
                         {
-                            continue;
+                            break;
                         }
                         if (retValue >= 0)
                         {
@@ -1465,7 +1497,7 @@ public class LoginPanel : MonoBehaviour
                                 tempstr = tempstr + Wars_Values.stringsDic[45] + m_RandomName + "\\n";
                                 tempstr = tempstr + Wars_Values.stringsDic[46] + m_RandomCode + "\\n";
                                 info.contentStr = tempstr;
-                                info.okDelegate = FastRegEnterGame;
+                                info.okDelegate = () => { StartCoroutine(FastRegEnterGame()); return true; };
                                 MessageBox.Show(info);
                                 UIMask.ins.SetEnable(false);
                             }
@@ -1478,13 +1510,15 @@ public class LoginPanel : MonoBehaviour
                 }
             }
         }
-        while ((!isRegSuccess) && (!isPassTime) && retValue != -1001);
+        while ((!isRegSuccess) && (!isPassTime) && (retValue == -20000 || retValue == -1));
         MessageBox.GotoNext(MessageBoxType.ConnectWeb);
+        UIMask.ins.SetEnable(false);
     }
 
-    private bool FastRegEnterGame()
+    private IEnumerator FastRegEnterGame()
     {
-        bool result = GetRecommendServerAndShow();
+        yield return GetRecommendServerAndShow();
+        bool result = m_IsGetServersError;
         if (m_CurServer != null)
         {
             int port = Int32.Parse(m_CurServer.Port);
@@ -1501,7 +1535,6 @@ public class LoginPanel : MonoBehaviour
             MessageBoxInfo info = new MessageBoxInfo { contentStrId = 9 };
             MessageBox.Show(info);
         }
-        return true;
     }
 
     /// <summary>
@@ -1572,7 +1605,16 @@ public class LoginPanel : MonoBehaviour
     /// <param name="loginWebInfo"></param>
     private void WebLoginNormalResult(string loginWebInfo)
     {
-        JsonData returnData = JsonMapper.ToObject(loginWebInfo);
+        JsonData returnData = null;
+        try
+        {
+            returnData = JsonMapper.ToObject(loginWebInfo);
+        }
+        catch
+        {
+            Singleton<CommonFunc>.Instance.ShowMsgBox(Wars_Values.stringsDic[58]);
+            return;
+        }
         int retValue = -20000;
         if (!GetJsonInt(ref retValue, returnData, "ret"))
         {
@@ -1585,12 +1627,12 @@ public class LoginPanel : MonoBehaviour
                 if (m_IsEnterGame)
                 {
                     m_SelectServerObj.SetActive(true);
-                    GetRecommendServerAndShow();
+                    StartCoroutine(GetRecommendServerAndShow());
                     m_LoginPart.SetActive(false);
                 }
                 else
                 {
-                    FastRegEnterGame();
+                    StartCoroutine(FastRegEnterGame());
                 }
             }
             else
@@ -1748,7 +1790,10 @@ public class LoginPanel : MonoBehaviour
         if (retValue >= 0)
         {
             DebugHandler.Log("通过第三方账号登录Web成功");
-            GetThirdPartyWebLoginInfoFromJsonData(returnData);
+            if (!GetThirdPartyWebLoginInfoFromJsonData(returnData))
+            {
+                return;
+            }
         }
         else
         {
@@ -1790,7 +1835,7 @@ public class LoginPanel : MonoBehaviour
         }
         m_LoginType = LoginType.SDK;
         m_SelectServerObj.SetActive(true);
-        GetRecommendServerAndShow();
+        StartCoroutine(GetRecommendServerAndShow());
         m_LoginPart.SetActive(false);
     }
 
@@ -1887,7 +1932,7 @@ public class LoginPanel : MonoBehaviour
 
     #endregion 生成随机账号和密码
 
-    private bool GetRecommendServerAndShow()
+    private IEnumerator GetRecommendServerAndShow()
     {
         m_IsGetServersError = false;
         m_CurServerChildIndex = -1;
@@ -1907,11 +1952,22 @@ public class LoginPanel : MonoBehaviour
 
         while (!webServersWWW.isDone)
         {
+            yield return null;
         }
 
-        string webInfo = webServersWWW.text;
-        JsonData webServerInfo = JsonMapper.ToObject(webInfo);
-        int reteValue = (int)webServerInfo["ret"];
+        string webInfo = webServersWWW.error == null ? webServersWWW.text : string.Empty;
+        webServersWWW.Dispose();
+        JsonData webServerInfo = null;
+        int reteValue = -1;
+        try
+        {
+            webServerInfo = JsonMapper.ToObject(webInfo);
+            reteValue = (int)webServerInfo["ret"];
+        }
+        catch
+        {
+            DebugHandler.LogError("错误:服务器列表返回数据解析出错:" + webInfo);
+        }
 
         UIMask.ins.SetEnable(false);
         if (reteValue != 0)
@@ -1934,7 +1990,7 @@ public class LoginPanel : MonoBehaviour
         {
             m_IsGetServersError = false;
             string recommendServerID = (string)webServerInfo["recommendSvr"];
-
+            m_ServersInfoList.Clear();
             for (int i = 0; i < webServerInfo["status"].Count; i++)
             {
                 ServerInfo tempInfo = new ServerInfo();
@@ -1981,12 +2037,14 @@ public class LoginPanel : MonoBehaviour
                 }
             }
 
-            string objName = "Server" + m_CurServer.ServerID.ToString() + "/Temp/ClickBK";
-            GameObject serverClickObj = m_ServersParent.Find(objName).gameObject;
-            OnClickServer(serverClickObj);
+            if (m_CurServer != null)
+            {
+                string objName = "Server" + m_CurServer.ServerID.ToString() + "/Temp/ClickBK";
+                GameObject serverClickObj = m_ServersParent.Find(objName).gameObject;
+                OnClickServer(serverClickObj);
+            }
         }
         MessageBox.GotoNext(MessageBoxType.GetServers);
-        return m_IsGetServersError;
     }
 
     private ServerInfo GetRecommendServerInfo(List<ServerInfo> infoList, string recomID)

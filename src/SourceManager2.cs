@@ -130,6 +130,12 @@ public class SourceManager2 : MonoBehaviour
     /// </summary>
     void Awake()
     {
+        //场景再次加载时带来的副本销毁，保留最先的实例
+        if (ins != null && ins != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         //持有实例
         ins = this;
         //转场景不销毁
@@ -241,6 +247,10 @@ public class SourceManager2 : MonoBehaviour
             }
         }
 
+        //资源缺失时没有可播放的对象
+        if (!otherSoundDic.ContainsKey(soundName) || otherSoundDic[soundName].Count == 0)
+            return;
+
         //从对象池中取出该对象
         GameObject sourceObj = otherSoundDic[soundName][0];
 
@@ -344,6 +354,10 @@ public class SourceManager2 : MonoBehaviour
                             }
                         }
                     }
+
+                    //资源缺失时没有可播放的对象
+                    if (PlaneSoundList.Count == 0)
+                        continue;
 
                     //获取缓存池中对象
                     GameObject sourceObj = PlaneSoundList[0];
@@ -626,7 +640,13 @@ public class SourceManager2 : MonoBehaviour
         {
             for (int index = 0; index < gunSoundCfgs.Count; index++)
             {
-                object o = LoadObjFromResourceFolder(gunSoundCfgs[index].Path);
+                // A row without a sound gets an empty pool, which Play3DGunSound skips.
+                object o = gunSoundCfgs[index].Path.Equals(string.Empty) ? null : LoadObjFromResourceFolder(gunSoundCfgs[index].Path);
+                if (o == null)
+                {
+                    tempDic.Add(gunSoundCfgs[index].m_Type, new List<GameObject>());
+                    continue;
+                }
                 GameObject nobj = Instantiate(o as GameObject);
                 Fabric.Component c = nobj.GetComponent<Fabric.Component>();
                 if (c != null)
@@ -718,6 +738,8 @@ public class SourceManager2 : MonoBehaviour
                 return;
             }
             object o = LoadObjFromResourceFolder(soundName);
+            if (o == null)
+                return;
             GameObject nobj = Instantiate(o as GameObject);
             Fabric.Component c = nobj.GetComponent<Fabric.Component>();
             if (c != null)
