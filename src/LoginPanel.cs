@@ -413,15 +413,10 @@ public class LoginPanel : MonoBehaviour
                 }
                 else
                 {
-                    JsonData returnData = null;
-                    try
-                    {
-                        returnData = JsonMapper.ToObject(webLoginWWW.text);
-                    }
-                    catch
+                    JsonData returnData = ParseWebAnswer(webLoginWWW.text);
+                    if (returnData == null)
                     {
                         MessageBox.GotoNext();
-                        Singleton<CommonFunc>.Instance.ShowMsgBox(Wars_Values.stringsDic[58]);
                         yield break;
                     }
                     int retValue0 = -20000;
@@ -1280,19 +1275,30 @@ public class LoginPanel : MonoBehaviour
     #region 常规账号Web返回信息解析
 
     /// <summary>
+    /// 登录服务的返回按JSON解析;读不出时提示无法读取,返回null
+    /// </summary>
+    private static JsonData ParseWebAnswer(string answer)
+    {
+        try
+        {
+            return JsonMapper.ToObject(answer);
+        }
+        catch
+        {
+            Singleton<CommonFunc>.Instance.ShowMsgBox(Wars_Values.stringsDic[58]);
+            return null;
+        }
+    }
+
+    /// <summary>
     /// 解析收到注册新账号的Web返回信息
     /// </summary>
     /// <param name="returnInfo"></param>
     private void WebRegNormalResult(string returnInfo)
     {
-        JsonData returnData = null;
-        try
+        JsonData returnData = ParseWebAnswer(returnInfo);
+        if (returnData == null)
         {
-            returnData = JsonMapper.ToObject(returnInfo);
-        }
-        catch
-        {
-            Singleton<CommonFunc>.Instance.ShowMsgBox(Wars_Values.stringsDic[58]);
             return;
         }
         int retValue = -20000;
@@ -1462,14 +1468,9 @@ public class LoginPanel : MonoBehaviour
                     {
                         returnInfo = webRegWWW.text;
                         DebugHandler.Log(returnInfo);
-                        JsonData returnData = null;
-                        try
+                        JsonData returnData = ParseWebAnswer(returnInfo);
+                        if (returnData == null)
                         {
-                            returnData = JsonMapper.ToObject(returnInfo);
-                        }
-                        catch
-                        {
-                            Singleton<CommonFunc>.Instance.ShowMsgBox(Wars_Values.stringsDic[58]);
                             break;
                         }
                         if (!GetJsonInt(ref retValue, returnData, "ret"))
@@ -1605,14 +1606,9 @@ public class LoginPanel : MonoBehaviour
     /// <param name="loginWebInfo"></param>
     private void WebLoginNormalResult(string loginWebInfo)
     {
-        JsonData returnData = null;
-        try
+        JsonData returnData = ParseWebAnswer(loginWebInfo);
+        if (returnData == null)
         {
-            returnData = JsonMapper.ToObject(loginWebInfo);
-        }
-        catch
-        {
-            Singleton<CommonFunc>.Instance.ShowMsgBox(Wars_Values.stringsDic[58]);
             return;
         }
         int retValue = -20000;
