@@ -58,6 +58,7 @@ public class BattleWeaponIcon : MonoBehaviour
         // ShowWeaponIcons flips the list open, since ResetWeaponBtnStatus just closed it.
         ShowWeaponIcons();
         UIManager.ins.GetCompByName<WeaponControl>("CtrlUI").ChangeCurrentWeapon(initType);
+        SetWeaponIcon(initType);
     }
     //根据运载部队获取数据
     void GetData()
