@@ -39,16 +39,16 @@ public class AnimatorRePlaySetting : MonoBehaviour
         // An out-of-range id or a null entry leaves the controller unchanged.
         if (id >= 0 && id < this.AnimationList.Count && this.AnimationList[id] != null)
         {
-            AnimatorOverrideController runtimeAnimatorController = new AnimatorOverrideController(this.animator.runtimeAnimatorController);
-            List<KeyValuePair<AnimationClip, AnimationClip>> list = new List<KeyValuePair<AnimationClip, AnimationClip>>();
-            foreach (AnimationClip key in runtimeAnimatorController.animationClips)
+            AnimatorOverrideController overrideController = new AnimatorOverrideController(this.animator.runtimeAnimatorController);
+            List<KeyValuePair<AnimationClip, AnimationClip>> overrides = new List<KeyValuePair<AnimationClip, AnimationClip>>();
+            foreach (AnimationClip key in overrideController.animationClips)
             {
                 // Every clip of the current controller is mapped to the one chosen clip, so all
                 // states then play that clip.
-                list.Add(new KeyValuePair<AnimationClip, AnimationClip>(key, this.AnimationList[id]));
+                overrides.Add(new KeyValuePair<AnimationClip, AnimationClip>(key, this.AnimationList[id]));
             }
-            runtimeAnimatorController.ApplyOverrides(list);
-            this.animator.runtimeAnimatorController = runtimeAnimatorController;
+            overrideController.ApplyOverrides(overrides);
+            this.animator.runtimeAnimatorController = overrideController;
         }
     }
 
