@@ -21,8 +21,7 @@ public class BattleRemainTime : MonoBehaviour {
 
     void Start ()
     {
-        MsgClass.Req_RefreshRemainTime request_newClass = new MsgClass.Req_RefreshRemainTime();
-        NetManager.Send(request_newClass, CToSEventCode.RefreshRemainTime, null);
+        NetManager.Send(new MsgClass.Req_RefreshRemainTime(), CToSEventCode.RefreshRemainTime, null);
     }
 
 
@@ -36,13 +35,13 @@ public class BattleRemainTime : MonoBehaviour {
         // The same callback handles each tick and time-up, so the label also draws the final
         // value.
         battleRemainTimeClock.TimeUpCallback = TimerCallBack;
-        battleRemainTimeClock.RemoveAlarmCallback = RemoveCalllBack;
-        // The id is kept so OnDestroy can cancel the clock; RemoveCalllBack resets it to -1 once
+        battleRemainTimeClock.RemoveAlarmCallback = RemoveCallBack;
+        // The id is kept so OnDestroy can cancel the clock; RemoveCallBack resets it to -1 once
         // the clock is removed elsewhere.
         m_ClockId = TimeSystem.Instance.AddAlarmClock(ref battleRemainTimeClock);
     }
 
-    private void RemoveCalllBack(int id)
+    private void RemoveCallBack(int id)
     {
         if (id == m_ClockId)
         {
