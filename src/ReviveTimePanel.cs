@@ -42,7 +42,7 @@ public class ReviveTimePanel : MonoBehaviour
     /// </summary>
     private bool isFirst = true;
 
-    private MinimapPanel minimapanel;
+    private MinimapPanel minimapPanel;
     private float timer = 0;
 
     /// <summary>
@@ -69,7 +69,7 @@ public class ReviveTimePanel : MonoBehaviour
         // present.
         if (UIManager.ins != null)
         {
-            minimapanel = UIManager.ins.GetCompByName<MinimapPanel>("MinimapPanel");
+            minimapPanel = UIManager.ins.GetCompByName<MinimapPanel>("MinimapPanel");
         }
         if (UIManager.ins != null && UIManager.ins.GetCompByName<MapOpenBtnCtrl>("MapBtn") != null)
         {
@@ -77,7 +77,7 @@ public class ReviveTimePanel : MonoBehaviour
             // to looking at the ship.
             if (Wars_Values.currentMapType == MapType.ShipMap)
             {
-                if (minimapanel != null && minimapanel.GetMapOpenState() == true)
+                if (minimapPanel != null && minimapPanel.GetMapOpenState() == true)
                 {
                     UIManager.ins.GetCompByName<MapOpenBtnCtrl>("MapBtn").CloseShipMap();
                 }
@@ -89,10 +89,10 @@ public class ReviveTimePanel : MonoBehaviour
                 UIManager.ins.GetCompByName<BattleAircraftPanel>("BattleAircraftPanel").ResetToLookShip();
             }
         }
-        if (minimapanel != null)
-            minimapanel.ReBornTimeStamp = timeStamp;
-        if (minimapanel != null)
-            minimapanel.isAllowDeploy = false;
+        if (minimapPanel != null)
+            minimapPanel.ReBornTimeStamp = timeStamp;
+        if (minimapPanel != null)
+            minimapPanel.isAllowDeploy = false;
         this.gameObject.SetActive(true);
         // IsNeedDisploy == 1 means the first spawn of the battle: the deploy button and progress
         // slider are shown, and isFirst lets the first tick capture the total time.
@@ -139,9 +139,9 @@ public class ReviveTimePanel : MonoBehaviour
             reSpawnTime = timeLeft;
             isFirst = false;
             timer = 0;
-            if (minimapanel != null)
+            if (minimapPanel != null)
             {
-                minimapanel.RemainTime = reSpawnTime;
+                minimapPanel.RemainTime = reSpawnTime;
             }
         }
         int number = 0;
@@ -208,8 +208,8 @@ public class ReviveTimePanel : MonoBehaviour
             {
                 BattleCamera._ins.HideCutShipPanel();
             }
-            if (minimapanel != null)
-                minimapanel.isAllowDeploy = true;
+            if (minimapPanel != null)
+                minimapPanel.isAllowDeploy = true;
             if (UIManager.ins != null && UIManager.ins.GetCompByName<MapOpenBtnCtrl>("MapBtn") != null)
             {
                 UIManager.ins.GetCompByName<MapOpenBtnCtrl>("MapBtn").OpenShipMap();
@@ -267,8 +267,8 @@ public class ReviveTimePanel : MonoBehaviour
             BattleCamera._ins.HideCutShipPanel();
         }
 
-        if (minimapanel != null)
-            minimapanel.isAllowDeploy = true;
+        if (minimapPanel != null)
+            minimapPanel.isAllowDeploy = true;
 
         if (UIManager.ins != null && UIManager.ins.GetCompByName<MapOpenBtnCtrl>("MapBtn") != null)
         {
