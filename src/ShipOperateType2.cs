@@ -16,7 +16,7 @@ public class ShipOperateType2 : MonoBehaviour
     [SerializeField]
     private Transform m_ShipImageTrans;
 
-    private float m_UIRoatedAngle = 0;
+    private float m_UIRotatedAngle = 0;
     private float m_RealRotateAngle = 0;
 
     private bool m_IsFirstRun = true;
@@ -128,28 +128,28 @@ public class ShipOperateType2 : MonoBehaviour
             // The sign of the cross product's z gives the turn direction, and acos of the dot
             // product gives its size in degrees.
             float rotateAngle = (norVec.z > 0.0001f ? 1 : -1) * Mathf.Acos(Vector3.Dot(m_LastPos, m_CurPos)) * 180.0f / 3.14159f;
-            m_UIRoatedAngle += rotateAngle;
+            m_UIRotatedAngle += rotateAngle;
             // The wheel's visual angle is wrapped once it passes 3600 degrees, so the float does
             // not grow without limit; for example, 3700 becomes 3340.
-            if (Mathf.Abs(m_UIRoatedAngle) > 360 * 10)
+            if (Mathf.Abs(m_UIRotatedAngle) > 360 * 10)
             {
-                if (m_UIRoatedAngle > 0.0001f)
+                if (m_UIRotatedAngle > 0.0001f)
                 {
-                    float tempAngle10 = m_UIRoatedAngle - 360 * 10;
-                    int subNum10 = (int)tempAngle10 / 360;
-                    m_UIRoatedAngle = m_UIRoatedAngle - (subNum10 + 1) * 360;
+                    float overLimit = m_UIRotatedAngle - 360 * 10;
+                    int extraTurns = (int)overLimit / 360;
+                    m_UIRotatedAngle = m_UIRotatedAngle - (extraTurns + 1) * 360;
                 }
                 else
                 {
-                    float tempAngle10 = Mathf.Abs(m_UIRoatedAngle);
-                    float tempAngle20 = tempAngle10 - 360 * 10;
-                    int subNum10 = (int)tempAngle20 / 360;
-                    tempAngle10 = tempAngle10 - (subNum10 + 1) * 360;
-                    m_UIRoatedAngle = 0 - tempAngle10;
+                    float absAngle = Mathf.Abs(m_UIRotatedAngle);
+                    float overLimit = absAngle - 360 * 10;
+                    int extraTurns = (int)overLimit / 360;
+                    absAngle = absAngle - (extraTurns + 1) * 360;
+                    m_UIRotatedAngle = 0 - absAngle;
 
                 }
             }
-            m_ImageTrans.localEulerAngles = new Vector3(0, 0, m_UIRoatedAngle);
+            m_ImageTrans.localEulerAngles = new Vector3(0, 0, m_UIRotatedAngle);
 
             m_LastPos = m_CurPos;
 
