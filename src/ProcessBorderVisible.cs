@@ -31,7 +31,7 @@ public class ProcessBorderVisible : MonoBehaviour {
 
         if (_borderLine == null)
         {
-            _borderLine = (this.gameObject.transform as Transform);
+            _borderLine = this.gameObject.transform;
         }
 
         if (_borderLine == null)
