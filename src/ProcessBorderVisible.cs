@@ -58,10 +58,10 @@ public class ProcessBorderVisible : MonoBehaviour {
             return;
         }
 
-        var parentX = _borderLine.localScale.x;
-        var parentZ = _borderLine.localScale.z;
-        float minSize = parentX < parentZ ? parentX : parentZ;
-        float maxSize = Mathf.Max(parentX, parentZ);
+        var scaleX = _borderLine.localScale.x;
+        var scaleZ = _borderLine.localScale.z;
+        float minSize = scaleX < scaleZ ? scaleX : scaleZ;
+        float maxSize = Mathf.Max(scaleX, scaleZ);
 
         // safeLen is computed but not used below.
         float safeLen = maxSize * 0.5f;
@@ -81,11 +81,11 @@ public class ProcessBorderVisible : MonoBehaviour {
             }
             else
             {
-                var posx = NFLSceneManager.player.gameObject.transform.position.x - _borderLine.position.x;
-                var posy = NFLSceneManager.player.gameObject.transform.position.z - _borderLine.position.z;
+                var offsetX = NFLSceneManager.player.gameObject.transform.position.x - _borderLine.position.x;
+                var offsetZ = NFLSceneManager.player.gameObject.transform.position.z - _borderLine.position.z;
                 // Distances are compared squared on the XZ plane, so height is ignored and no
                 // square root is taken.
-                var distanceSquare = Mathf.Pow(posx, 2) + Mathf.Pow(posy, 2);
+                var distanceSquare = Mathf.Pow(offsetX, 2) + Mathf.Pow(offsetZ, 2);
                 if (distanceSquare - Mathf.Pow(thresholdLen, 2) > 0.0001f)
                 {
                     _mesh.enabled = true;
