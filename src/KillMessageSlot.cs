@@ -102,7 +102,7 @@ public class KillMessageSlot : MonoBehaviour
             case HitType.Torpedo:
                 if (Icon != null)
                 {
-                    Icon.texture = GamePlayUtility.LoadIcon(GamePlayUtility.LoadIconType.None, "TorpedoHit") as Texture;
+                    Icon.texture = GamePlayUtility.LoadIcon(GamePlayUtility.LoadIconType.None, "TorpedoHit");
                     _tmpRect = Icon.uvRect;
                     // Takes one cell of a 3-by-7 sprite sheet, shown at 683 by 293 units.
                     _tmpRect.width = 1f / 3f;
@@ -117,7 +117,7 @@ public class KillMessageSlot : MonoBehaviour
             case HitType.OnFire:
                 if (Icon != null)
                 {
-                    Icon.texture = GamePlayUtility.LoadIcon(GamePlayUtility.LoadIconType.None, "OnFireHint") as Texture;
+                    Icon.texture = GamePlayUtility.LoadIcon(GamePlayUtility.LoadIconType.None, "OnFireHint");
 
                     _tmpRect = Icon.uvRect;
                     _tmpRect.width = 0.5f;
@@ -135,7 +135,7 @@ public class KillMessageSlot : MonoBehaviour
             case HitType.Flooding:
                 if (Icon != null)
                 {
-                    Icon.texture = GamePlayUtility.LoadIcon(GamePlayUtility.LoadIconType.None, "FloodingHint") as Texture;
+                    Icon.texture = GamePlayUtility.LoadIcon(GamePlayUtility.LoadIconType.None, "FloodingHint");
 
                     _tmpRect = Icon.uvRect;
                     _tmpRect.width = 0.5f;
