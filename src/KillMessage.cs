@@ -113,12 +113,12 @@ public class KillMessage : MonoBehaviour
         {
             // Oldest visible slot, three steps behind the one just written; adding Count keeps the
             // modulo positive, e.g. index 1 with 5 slots gives (1-3+5)%5 = 3.
-            var t = (_index - _maxShowCount +MessageList.Count)%MessageList.Count;
+            var oldest = (_index - _maxShowCount +MessageList.Count)%MessageList.Count;
             // Moving the slot out of GridRoot takes it out of the grid layout so the remaining
             // lines close up.
-            MessageList[t].gameObject.transform.SetParent(GridRoot.transform.parent);
-            MessageList[t].SetVisible(false);
-            _timerDic[t] = 0;
+            MessageList[oldest].gameObject.transform.SetParent(GridRoot.transform.parent);
+            MessageList[oldest].SetVisible(false);
+            _timerDic[oldest] = 0;
             --_nowShowCount;
         }
         // Re-parenting appends this slot as the last child, so the newest line always sits at the
