@@ -80,7 +80,7 @@ public class BattleWeaponIcon : MonoBehaviour
             // gap at that spot.
             if (massNumPackage[i].Count > 0)
             {
-                GameObject go = GameObject.Instantiate(m_WeaponBtnPrefab) as GameObject;
+                GameObject go = GameObject.Instantiate(m_WeaponBtnPrefab);
                 go.transform.SetParent(m_WeaponBtnsParent.transform);
                 go.transform.localScale = Vector3.one;
                 go.transform.localEulerAngles = Vector3.zero;
