@@ -63,7 +63,7 @@ public class BattleWeaponIcon : MonoBehaviour
     //根据运载部队获取数据
     void GetData()
     {
-        List<Wars_NavalGun>[] massNumPackage = UIManager.ins.GetCompByName<WeaponControl>("CtrlUI")._gunSets;
+        List<Wars_NavalGun>[] gunSets = UIManager.ins.GetCompByName<WeaponControl>("CtrlUI")._gunSets;
         //首先进行清理
         for (int i = 0; i < m_WeaponBtnsList.Count; i++)
         {
@@ -73,12 +73,12 @@ public class BattleWeaponIcon : MonoBehaviour
         m_WeaponBtnsList.Clear();
         // With no gun sets there are no buttons, yet _isInitButton stays false, so the next click
         // tries again.
-        if (massNumPackage == null) return;
-        for (int i = 0; i < massNumPackage.Length; i++)
+        if (gunSets == null) return;
+        for (int i = 0; i < gunSets.Length; i++)
         {
             // Empty gun sets get no button, but the slot position still uses index i, leaving a
             // gap at that spot.
-            if (massNumPackage[i].Count > 0)
+            if (gunSets[i].Count > 0)
             {
                 GameObject go = GameObject.Instantiate(m_WeaponBtnPrefab);
                 go.transform.SetParent(m_WeaponBtnsParent.transform);
