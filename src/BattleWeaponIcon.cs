@@ -141,20 +141,20 @@ public class BattleWeaponIcon : MonoBehaviour
     //点击其他武器
     void OnClickOtherWeapon(GameObject obj)
     {
-        int choseWeaponType = UIContext.Get<int>(obj);
-        UIManager.ins.GetCompByName<WeaponControl>("CtrlUI").ChangeCurrentWeapon(choseWeaponType);
+        int chosenWeaponType = UIContext.Get<int>(obj);
+        UIManager.ins.GetCompByName<WeaponControl>("CtrlUI").ChangeCurrentWeapon(chosenWeaponType);
         TargetingSystem.SetIsOverRangeMax();
-        SetWeaponIcon(choseWeaponType);
+        SetWeaponIcon(chosenWeaponType);
     }
     /// <summary>
     /// Same as OnClickOtherWeapon, exposed for callers outside this component.
     /// </summary>
     public void ClickWeapon(GameObject obj)
     {
-        int choseWeaponType = UIContext.Get<int>(obj);
-        UIManager.ins.GetCompByName<WeaponControl>("CtrlUI").ChangeCurrentWeapon(choseWeaponType);
+        int chosenWeaponType = UIContext.Get<int>(obj);
+        UIManager.ins.GetCompByName<WeaponControl>("CtrlUI").ChangeCurrentWeapon(chosenWeaponType);
         TargetingSystem.SetIsOverRangeMax();
-        SetWeaponIcon(choseWeaponType);
+        SetWeaponIcon(chosenWeaponType);
     }
     public List<GameObject> GetClickWeapon()
     {
