@@ -28,8 +28,8 @@ public class RulerControl : MonoBehaviour
 
     void Awake()
     {      
-        UGUIListener.Get(m_ClickRegionObj).onDownData = OnDownRuler2;
-        UGUIListener.Get(m_ClickRegionObj).onUpData = OnUpRuler2;
+        UGUIListener.Get(m_ClickRegionObj).onDownData = OnDownRuler;
+        UGUIListener.Get(m_ClickRegionObj).onUpData = OnUpRuler;
     }
 
     void OnDestroy()
@@ -64,7 +64,7 @@ public class RulerControl : MonoBehaviour
         }
     }
 
-    void OnDownRuler2(GameObject obj, PointerEventData data)
+    void OnDownRuler(GameObject obj, PointerEventData data)
     {
         m_IsClickedRuler = true;
         m_FingerId = data.pointerId;
@@ -89,7 +89,7 @@ public class RulerControl : MonoBehaviour
     /// <summary>
     /// Only the finger that started the drag can end it.
     /// </summary>
-    void OnUpRuler2(GameObject obj, PointerEventData data)
+    void OnUpRuler(GameObject obj, PointerEventData data)
     {
         if(data.pointerId == m_FingerId)
         {
