@@ -163,7 +163,7 @@ public class BattleCamera : MonoBehaviour
     private Wars_ShipLocalValue _getLockedTarget;
     private Wars_ShipLocalValue AutoLockedTarget;
 
-    private bool MapOpenStae;
+    private bool MapOpenState;
     #endregion Camera
 
     private Rigidbody m_Rigidbody;
@@ -413,11 +413,11 @@ public class BattleCamera : MonoBehaviour
         {
             if (UIManager.ins.GetCompByName<MinimapPanel>("MinimapPanel").GetMapOpenState())
             {
-                MapOpenStae = true;
+                MapOpenState = true;
             }
             else
             {
-                MapOpenStae = false;
+                MapOpenState = false;
             }
         }
 
