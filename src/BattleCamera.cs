@@ -714,7 +714,7 @@ public class BattleCamera : MonoBehaviour
 
             // Ship heading relative to the camera yaw. 0 means the camera looks along the bow, and
             // 180 means it faces the ship head-on.
-            localAnlge = NFLSceneManager.observer.transform.eulerAngles.y - camTrans.localEulerAngles.y;
+            localAngle = NFLSceneManager.observer.transform.eulerAngles.y - camTrans.localEulerAngles.y;
 
             switch (CurCamState)
             {
@@ -731,7 +731,7 @@ public class BattleCamera : MonoBehaviour
                     // Shifts the rig forward when the camera sits behind the ship (circleValue
                     // near 0) and sideways by sin(2·angle), with the sign flipped when looking
                     // from the front, so the hull stays off-center in oblique views.
-                    ship_TransPos = NFLSceneManager.observer.transform.position + (NFLSceneManager.observer.transform.forward * (1 - circleValue) * cw_ZoomValue * NFLSceneManager.observer.shipData.cw_forwardShift + cw_ZoomValue * Mathf.Sin(localAnlge * 2 * Mathf.Deg2Rad) * Mathf.Sign(Mathf.Cos(localAnlge * Mathf.Deg2Rad)) * camTrans.right * NFLSceneManager.observer.shipData.cw_leftShift);
+                    ship_TransPos = NFLSceneManager.observer.transform.position + (NFLSceneManager.observer.transform.forward * (1 - circleValue) * cw_ZoomValue * NFLSceneManager.observer.shipData.cw_forwardShift + cw_ZoomValue * Mathf.Sin(localAngle * 2 * Mathf.Deg2Rad) * Mathf.Sign(Mathf.Cos(localAngle * Mathf.Deg2Rad)) * camTrans.right * NFLSceneManager.observer.shipData.cw_leftShift);
 
                     minDis = (NFLSceneManager.observer.shipData.cw_minDis - NFLSceneManager.observer.shipData.cw_minDisZoom) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cw_minDisZoom;
                     maxDis = (NFLSceneManager.observer.shipData.cw_maxDis - NFLSceneManager.observer.shipData.cw_maxDisZoom) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cw_maxDisZoom;
@@ -757,9 +757,9 @@ public class BattleCamera : MonoBehaviour
 
                     break;
                 case CamStateType.CamOnshipNear:
-                    // circleValue is -cos(localAnlge): 1 when the camera faces the bow head-on and
+                    // circleValue is -cos(localAngle): 1 when the camera faces the bow head-on and
                     // -1 when it is directly astern.
-                    circleValue = Mathf.Cos(localAnlge * Mathf.Deg2Rad) * -1;
+                    circleValue = Mathf.Cos(localAngle * Mathf.Deg2Rad) * -1;
                     var tempCircleValue = GetMovePathValue();
                     // Rescales the near third to 0..1. Example: zoomValue 1/2 gives (1/2 - 1/3) /
                     // (1/3) = 0.5.
@@ -767,8 +767,8 @@ public class BattleCamera : MonoBehaviour
 
                     cam.nearClipPlane = (MaxNearPlane - MinNearPlane) * (0.5f - cw_ZoomValue * 0.5f) + MinNearPlane;
 
-                    var sign = Mathf.Sign(Mathf.Cos(localAnlge * Mathf.Deg2Rad));
-                    var cos2out = Mathf.Cos(localAnlge * 2 * Mathf.Deg2Rad);
+                    var sign = Mathf.Sign(Mathf.Cos(localAngle * Mathf.Deg2Rad));
+                    var cos2out = Mathf.Cos(localAngle * 2 * Mathf.Deg2Rad);
                     minDis = (NFLSceneManager.observer.shipData.cw_minDisZoom - NFLSceneManager.observer.shipData.cb_minDis) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cb_minDis;
                     maxDis = (NFLSceneManager.observer.shipData.cw_maxDisZoom - NFLSceneManager.observer.shipData.cb_maxDis) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cb_maxDis;
 
@@ -776,7 +776,7 @@ public class BattleCamera : MonoBehaviour
                                     (NFLSceneManager.observer.transform.forward *
                                         ((((NFLSceneManager.observer.shipData.cw_forwardShift - NFLSceneManager.observer.shipData.cb_forwardShift) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cb_forwardShift) * (1 - CalPathValue()))
                                             + (sign >= 0f && cos2out >= 0f ? cos2out * cw_ZoomValue * NFLSceneManager.observer.shipData.cb_forwardMove + cos2out * NFLSceneManager.observer.shipData.cb_forwardShift : 0f))
-                                            + Mathf.Sin(localAnlge * 2 * Mathf.Deg2Rad) * Mathf.Sign(Mathf.Cos(localAnlge * Mathf.Deg2Rad)) * camTrans.right * (((NFLSceneManager.observer.shipData.cw_leftShift - NFLSceneManager.observer.shipData.cb_leftShift) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cb_leftShift))
+                                            + Mathf.Sin(localAngle * 2 * Mathf.Deg2Rad) * Mathf.Sign(Mathf.Cos(localAngle * Mathf.Deg2Rad)) * camTrans.right * (((NFLSceneManager.observer.shipData.cw_leftShift - NFLSceneManager.observer.shipData.cb_leftShift) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cb_leftShift))
                                             + (sign >= 0f && cos2out >= 0f ? cos2out * cw_ZoomValue * NFLSceneManager.observer.transform.up * NFLSceneManager.observer.shipData.cb_UpMove * -1f : Vector3.zero));
 
                     // When the camera is astern (circleValue < 0), distance shrinks to
@@ -1537,20 +1537,20 @@ public class BattleCamera : MonoBehaviour
     {
         // Path value is 1 - |sin(angle)|: 1 when the camera lies along the ship's axis and 0 when
         // it is side-on.
-        circleValue = 1 - Mathf.Abs(Mathf.Sin(localAnlge * Mathf.Deg2Rad));
+        circleValue = 1 - Mathf.Abs(Mathf.Sin(localAngle * Mathf.Deg2Rad));
     }
 
     public float CalPathValue()
     {
-        return 1 - Mathf.Abs(Mathf.Sin(localAnlge * Mathf.Deg2Rad));
+        return 1 - Mathf.Abs(Mathf.Sin(localAngle * Mathf.Deg2Rad));
     }
 
     public float GetMovePathValue()
     {
-        return 1 - Mathf.Abs(Mathf.Sin(localAnlge * Mathf.Deg2Rad));
+        return 1 - Mathf.Abs(Mathf.Sin(localAngle * Mathf.Deg2Rad));
     }
 
-    private float localAnlge;
+    private float localAngle;
 
     public float BoundAnlge180(float angle)
     {
