@@ -1143,14 +1143,14 @@ public class BattleCamera : MonoBehaviour
     public void DistanceToCameraAngle(float dis)
     {
         dis = Mathf.Clamp01(dis);
-        // Maps a 0..1 ruler value to a distance of 0..2500. The pitch from GetDistanceCameraAnlge
+        // Maps a 0..1 ruler value to a distance of 0..2500. The pitch from GetDistanceCameraAngle
         // is atan(height / distance), so a value of 0 makes targetDis 0.
         targetDis = dis * 2500f;
         rulerMode = true;
-        ruler_Vertical = GetDistanceCameraAnlge();
+        ruler_Vertical = GetDistanceCameraAngle();
     }
 
-    private float GetDistanceCameraAnlge()
+    private float GetDistanceCameraAngle()
     {
         return (Mathf.Atan((cam.transform.position.y - OceanControlSystem.waveHeight) / targetDis)) * Mathf.Rad2Deg;
     }
