@@ -175,7 +175,7 @@ public class BattleCamera : MonoBehaviour
     public MouseDownReponse OnMouseDown;
 
     private Transform DirectorParent;
-    private List<Wars_ShipLocalValue> SunShipList;
+    private List<Wars_ShipLocalValue> SunkShipList;
     private int CurrentViewID = 0;
 
     public static CameraFovChanged OnFovChanged;
@@ -1507,27 +1507,27 @@ public class BattleCamera : MonoBehaviour
                 {
                     if (MyTeamList[i].sunk == true)
                     {
-                        if (SunShipList == null)
+                        if (SunkShipList == null)
                         {
-                            SunShipList = new List<Wars_ShipLocalValue>();
+                            SunkShipList = new List<Wars_ShipLocalValue>();
                         }
 
-                        if (!SunShipList.Contains(MyTeamList[i]))
+                        if (!SunkShipList.Contains(MyTeamList[i]))
                         {
-                            SunShipList.Add(MyTeamList[i]);
+                            SunkShipList.Add(MyTeamList[i]);
                         }
                     }
                 }
             }
         }
 
-        if (SunShipList != null)
+        if (SunkShipList != null)
         {
-            for (int i = 0; i < SunShipList.Count; i++)
+            for (int i = 0; i < SunkShipList.Count; i++)
             {
-                if (MyTeamList.Contains(SunShipList[i]))
+                if (MyTeamList.Contains(SunkShipList[i]))
                 {
-                    MyTeamList.Remove(SunShipList[i]);
+                    MyTeamList.Remove(SunkShipList[i]);
                 }
             }
         }
