@@ -220,7 +220,7 @@ public class BattleCamera : MonoBehaviour
             gameObject.AddComponent<TouchInputSystem>();
         }
 
-        RegistTouchInput();
+        RegisterTouchInput();
 
         if (gameObject.GetComponent<ControlStatus>() == null)
         {
@@ -264,7 +264,7 @@ public class BattleCamera : MonoBehaviour
     {
         CameraFocusPoint = Vector3.zero;
         CameraPosition = Vector3.zero;
-        UnRegistTouchInput();
+        UnRegisterTouchInput();
         Cursor.visible = true;
         Cursor.lockState = CursorLockMode.None;
 
@@ -288,14 +288,14 @@ public class BattleCamera : MonoBehaviour
         EventClass.OnBattleAircraftPanelOpen -= AircraftPanelOpen;
     }
 
-    private void RegistTouchInput()
+    private void RegisterTouchInput()
     {
         gameObject.GetComponent<TouchInputSystem>().OnTouchMove = _receiveMouseMoving;
         gameObject.GetComponent<TouchInputSystem>().OnTouchUp = _receiveMouseUp;
         gameObject.GetComponent<TouchInputSystem>().OnTouchDown = _receiveMouseDown;
     }
 
-    private void UnRegistTouchInput()
+    private void UnRegisterTouchInput()
     {
         gameObject.GetComponent<TouchInputSystem>().OnTouchMove = null;
         gameObject.GetComponent<TouchInputSystem>().OnTouchUp = null;
