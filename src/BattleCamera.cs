@@ -383,11 +383,11 @@ public class BattleCamera : MonoBehaviour
             var lineFocusPoint = cam.transform.position + (cam.transform.position.y - OceanControlSystem.waveHeight) / (Mathf.Sin(cam.transform.eulerAngles.x * Mathf.Deg2Rad)) * cam.transform.forward;
             CalculateZoomValue(ref zoomValue);
 
-            var temp = camTrans.TransformPoint(ship_CamPos);
+            var newCamPos = camTrans.TransformPoint(ship_CamPos);
 
             // Recomputes pitch so the scope position (ship_CamPos) looks at the same sea point the
             // current camera was looking at, keeping the aim spot steady across the zoom switch.
-            c_vertical = Mathf.Asin((temp.y - OceanControlSystem.waveHeight) / Vector3.Distance(temp, lineFocusPoint)) * Mathf.Rad2Deg;
+            c_vertical = Mathf.Asin((newCamPos.y - OceanControlSystem.waveHeight) / Vector3.Distance(newCamPos, lineFocusPoint)) * Mathf.Rad2Deg;
         }
         else
         {
@@ -640,25 +640,25 @@ public class BattleCamera : MonoBehaviour
                 ruler.SetRulerValue(tDis / 2500f);
             }
 
-            var tempRange = 0f;
-            // While spectating another ship, the range hint is hidden and tempRange is set to -1,
+            var gunRange = 0f;
+            // While spectating another ship, the range hint is hidden and gunRange is set to -1,
             // which skips the in-range check below.
             if (NFLSceneManager.observer != NFLSceneManager.player)
             {
-                tempRange = -1;
+                gunRange = -1;
                 RangeText.gameObject.SetActive(false);
             }
             else
             {
-                tempRange = WeaponControl.GetPlayerCurrentGunRange();
+                gunRange = WeaponControl.GetPlayerCurrentGunRange();
             }
 
-            if (RangeText != null && tempRange != -1)
+            if (RangeText != null && gunRange != -1)
             {
                 // Shows the out-of-range text once the shot distance reaches the current gun
                 // range, and hides it inside range. Toggles only on change, so the text is not
                 // reassigned every frame.
-                if (NFLSceneManager.player.shootAngle < tempRange)
+                if (NFLSceneManager.player.shootAngle < gunRange)
                 {
                     if (RangeText.gameObject.activeSelf)
                     {
@@ -760,7 +760,7 @@ public class BattleCamera : MonoBehaviour
                     // circleValue is -cos(localAngle): 1 when the camera faces the bow head-on and
                     // -1 when it is directly astern.
                     circleValue = Mathf.Cos(localAngle * Mathf.Deg2Rad) * -1;
-                    var tempCircleValue = GetMovePathValue();
+                    var pathValue = GetMovePathValue();
                     // Rescales the near third to 0..1. Example: zoomValue 1/2 gives (1/2 - 1/3) /
                     // (1/3) = 0.5.
                     cw_ZoomValue = (zoomValue - Ratefar) / Ratefar;
@@ -782,7 +782,7 @@ public class BattleCamera : MonoBehaviour
                     // When the camera is astern (circleValue < 0), distance shrinks to
                     // minDis·(circleValue+1), reaching 0 straight behind. Otherwise it blends
                     // between minDis and maxDis.
-                    ship_CamPos = new Vector3(0, (Mathf.Clamp(NFLSceneManager.observer.shipData.cw_HeightZoom, 3, NFLSceneManager.observer.shipData.cw_HeightZoom) - NFLSceneManager.observer.shipData.cb_HeightShift) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cb_HeightShift, -1 * (circleValue >= 0 ? (minDis + tempCircleValue * (maxDis - minDis)) : minDis * (circleValue + 1)));
+                    ship_CamPos = new Vector3(0, (Mathf.Clamp(NFLSceneManager.observer.shipData.cw_HeightZoom, 3, NFLSceneManager.observer.shipData.cw_HeightZoom) - NFLSceneManager.observer.shipData.cb_HeightShift) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cb_HeightShift, -1 * (circleValue >= 0 ? (minDis + pathValue * (maxDis - minDis)) : minDis * (circleValue + 1)));
 
                     if (cam.fieldOfView != normalFOV)
                     {
@@ -962,16 +962,16 @@ public class BattleCamera : MonoBehaviour
     {
         if (AllInEyeEnimyList.Count <= 0) { return; }
 
-        List<ShipAimDis> tempList = new List<ShipAimDis>();
+        List<ShipAimDis> sortedList = new List<ShipAimDis>();
         foreach (int i in AllInEyeEnimyList.Keys)
         {
             float tDis = Vector3.Distance(NFLSceneManager.player.transform.position, AllInEyeEnimyList[i].ShipInfo.transform.position);
             AllInEyeEnimyList[i].Dis = tDis;
-            tempList.Add(AllInEyeEnimyList[i]);
+            sortedList.Add(AllInEyeEnimyList[i]);
         }
-        tempList.Sort();
+        sortedList.Sort();
 
-        int count = tempList.Count;
+        int count = sortedList.Count;
         int tagSign = 0;
 
         for (int i = 0; i < count; i++)
@@ -979,16 +979,16 @@ public class BattleCamera : MonoBehaviour
             tagSign++;
             if (AutoLockedTarget != null)
             {
-                if (AutoLockedTarget.seatID == tempList[i].ShipInfo.seatID)
+                if (AutoLockedTarget.seatID == sortedList[i].ShipInfo.seatID)
                 {
-                    int tempid = i + 1;
-                    if (tempid >= count)
+                    int nextIndex = i + 1;
+                    if (nextIndex >= count)
                     {
-                        AutoLockedTarget = tempList[0].ShipInfo;
+                        AutoLockedTarget = sortedList[0].ShipInfo;
                     }
                     else
                     {
-                        AutoLockedTarget = tempList[tempid].ShipInfo;
+                        AutoLockedTarget = sortedList[nextIndex].ShipInfo;
                     }
                     tagSign = 0;
                     break;
@@ -996,7 +996,7 @@ public class BattleCamera : MonoBehaviour
             }
             else
             {
-                AutoLockedTarget = tempList[i].ShipInfo;
+                AutoLockedTarget = sortedList[i].ShipInfo;
                 tagSign = 0;
                 break;
             }
@@ -1006,7 +1006,7 @@ public class BattleCamera : MonoBehaviour
         {
             if (count > 0)
             {
-                AutoLockedTarget = tempList[0].ShipInfo;
+                AutoLockedTarget = sortedList[0].ShipInfo;
             }
         }
     }
