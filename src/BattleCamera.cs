@@ -163,7 +163,7 @@ public class BattleCamera : MonoBehaviour
     private Wars_ShipLocalValue _getLockedTarget;
     private Wars_ShipLocalValue AutoLockedTarget;
 
-    private bool MapOpenStae;
+    private bool MapOpenState;
     #endregion Camera
 
     private Rigidbody m_Rigidbody;
@@ -175,7 +175,7 @@ public class BattleCamera : MonoBehaviour
     public MouseDownReponse OnMouseDown;
 
     private Transform DirectorParent;
-    private List<Wars_ShipLocalValue> SunShipList;
+    private List<Wars_ShipLocalValue> SunkShipList;
     private int CurrentViewID = 0;
 
     public static CameraFovChanged OnFovChanged;
@@ -220,7 +220,7 @@ public class BattleCamera : MonoBehaviour
             gameObject.AddComponent<TouchInputSystem>();
         }
 
-        RegistTouchInput();
+        RegisterTouchInput();
 
         if (gameObject.GetComponent<ControlStatus>() == null)
         {
@@ -264,7 +264,7 @@ public class BattleCamera : MonoBehaviour
     {
         CameraFocusPoint = Vector3.zero;
         CameraPosition = Vector3.zero;
-        UnRegistTouchInput();
+        UnRegisterTouchInput();
         Cursor.visible = true;
         Cursor.lockState = CursorLockMode.None;
 
@@ -288,14 +288,14 @@ public class BattleCamera : MonoBehaviour
         EventClass.OnBattleAircraftPanelOpen -= AircraftPanelOpen;
     }
 
-    private void RegistTouchInput()
+    private void RegisterTouchInput()
     {
         gameObject.GetComponent<TouchInputSystem>().OnTouchMove = _receiveMouseMoving;
         gameObject.GetComponent<TouchInputSystem>().OnTouchUp = _receiveMouseUp;
         gameObject.GetComponent<TouchInputSystem>().OnTouchDown = _receiveMouseDown;
     }
 
-    private void UnRegistTouchInput()
+    private void UnRegisterTouchInput()
     {
         gameObject.GetComponent<TouchInputSystem>().OnTouchMove = null;
         gameObject.GetComponent<TouchInputSystem>().OnTouchUp = null;
@@ -383,11 +383,11 @@ public class BattleCamera : MonoBehaviour
             var lineFocusPoint = cam.transform.position + (cam.transform.position.y - OceanControlSystem.waveHeight) / (Mathf.Sin(cam.transform.eulerAngles.x * Mathf.Deg2Rad)) * cam.transform.forward;
             CalculateZoomValue(ref zoomValue);
 
-            var temp = camTrans.TransformPoint(ship_CamPos);
+            var newCamPos = camTrans.TransformPoint(ship_CamPos);
 
             // Recomputes pitch so the scope position (ship_CamPos) looks at the same sea point the
             // current camera was looking at, keeping the aim spot steady across the zoom switch.
-            c_vertical = Mathf.Asin((temp.y - OceanControlSystem.waveHeight) / Vector3.Distance(temp, lineFocusPoint)) * Mathf.Rad2Deg;
+            c_vertical = Mathf.Asin((newCamPos.y - OceanControlSystem.waveHeight) / Vector3.Distance(newCamPos, lineFocusPoint)) * Mathf.Rad2Deg;
         }
         else
         {
@@ -413,11 +413,11 @@ public class BattleCamera : MonoBehaviour
         {
             if (UIManager.ins.GetCompByName<MinimapPanel>("MinimapPanel").GetMapOpenState())
             {
-                MapOpenStae = true;
+                MapOpenState = true;
             }
             else
             {
-                MapOpenStae = false;
+                MapOpenState = false;
             }
         }
 
@@ -640,25 +640,25 @@ public class BattleCamera : MonoBehaviour
                 ruler.SetRulerValue(tDis / 2500f);
             }
 
-            var tempRange = 0f;
-            // While spectating another ship, the range hint is hidden and tempRange is set to -1,
+            var gunRange = 0f;
+            // While spectating another ship, the range hint is hidden and gunRange is set to -1,
             // which skips the in-range check below.
             if (NFLSceneManager.observer != NFLSceneManager.player)
             {
-                tempRange = -1;
+                gunRange = -1;
                 RangeText.gameObject.SetActive(false);
             }
             else
             {
-                tempRange = WeaponControl.GetPlayerCurrentGunRange();
+                gunRange = WeaponControl.GetPlayerCurrentGunRange();
             }
 
-            if (RangeText != null && tempRange != -1)
+            if (RangeText != null && gunRange != -1)
             {
                 // Shows the out-of-range text once the shot distance reaches the current gun
                 // range, and hides it inside range. Toggles only on change, so the text is not
                 // reassigned every frame.
-                if (NFLSceneManager.player.shootAngle < tempRange)
+                if (NFLSceneManager.player.shootAngle < gunRange)
                 {
                     if (RangeText.gameObject.activeSelf)
                     {
@@ -714,7 +714,7 @@ public class BattleCamera : MonoBehaviour
 
             // Ship heading relative to the camera yaw. 0 means the camera looks along the bow, and
             // 180 means it faces the ship head-on.
-            localAnlge = NFLSceneManager.observer.transform.eulerAngles.y - camTrans.localEulerAngles.y;
+            localAngle = NFLSceneManager.observer.transform.eulerAngles.y - camTrans.localEulerAngles.y;
 
             switch (CurCamState)
             {
@@ -731,7 +731,7 @@ public class BattleCamera : MonoBehaviour
                     // Shifts the rig forward when the camera sits behind the ship (circleValue
                     // near 0) and sideways by sin(2·angle), with the sign flipped when looking
                     // from the front, so the hull stays off-center in oblique views.
-                    ship_TransPos = NFLSceneManager.observer.transform.position + (NFLSceneManager.observer.transform.forward * (1 - circleValue) * cw_ZoomValue * NFLSceneManager.observer.shipData.cw_forwardShift + cw_ZoomValue * Mathf.Sin(localAnlge * 2 * Mathf.Deg2Rad) * Mathf.Sign(Mathf.Cos(localAnlge * Mathf.Deg2Rad)) * camTrans.right * NFLSceneManager.observer.shipData.cw_leftShift);
+                    ship_TransPos = NFLSceneManager.observer.transform.position + (NFLSceneManager.observer.transform.forward * (1 - circleValue) * cw_ZoomValue * NFLSceneManager.observer.shipData.cw_forwardShift + cw_ZoomValue * Mathf.Sin(localAngle * 2 * Mathf.Deg2Rad) * Mathf.Sign(Mathf.Cos(localAngle * Mathf.Deg2Rad)) * camTrans.right * NFLSceneManager.observer.shipData.cw_leftShift);
 
                     minDis = (NFLSceneManager.observer.shipData.cw_minDis - NFLSceneManager.observer.shipData.cw_minDisZoom) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cw_minDisZoom;
                     maxDis = (NFLSceneManager.observer.shipData.cw_maxDis - NFLSceneManager.observer.shipData.cw_maxDisZoom) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cw_maxDisZoom;
@@ -757,18 +757,18 @@ public class BattleCamera : MonoBehaviour
 
                     break;
                 case CamStateType.CamOnshipNear:
-                    // circleValue is -cos(localAnlge): 1 when the camera faces the bow head-on and
+                    // circleValue is -cos(localAngle): 1 when the camera faces the bow head-on and
                     // -1 when it is directly astern.
-                    circleValue = Mathf.Cos(localAnlge * Mathf.Deg2Rad) * -1;
-                    var tempCircleValue = GetMovePathValue();
+                    circleValue = Mathf.Cos(localAngle * Mathf.Deg2Rad) * -1;
+                    var pathValue = GetMovePathValue();
                     // Rescales the near third to 0..1. Example: zoomValue 1/2 gives (1/2 - 1/3) /
                     // (1/3) = 0.5.
                     cw_ZoomValue = (zoomValue - Ratefar) / Ratefar;
 
                     cam.nearClipPlane = (MaxNearPlane - MinNearPlane) * (0.5f - cw_ZoomValue * 0.5f) + MinNearPlane;
 
-                    var sign = Mathf.Sign(Mathf.Cos(localAnlge * Mathf.Deg2Rad));
-                    var cos2out = Mathf.Cos(localAnlge * 2 * Mathf.Deg2Rad);
+                    var sign = Mathf.Sign(Mathf.Cos(localAngle * Mathf.Deg2Rad));
+                    var cos2out = Mathf.Cos(localAngle * 2 * Mathf.Deg2Rad);
                     minDis = (NFLSceneManager.observer.shipData.cw_minDisZoom - NFLSceneManager.observer.shipData.cb_minDis) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cb_minDis;
                     maxDis = (NFLSceneManager.observer.shipData.cw_maxDisZoom - NFLSceneManager.observer.shipData.cb_maxDis) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cb_maxDis;
 
@@ -776,13 +776,13 @@ public class BattleCamera : MonoBehaviour
                                     (NFLSceneManager.observer.transform.forward *
                                         ((((NFLSceneManager.observer.shipData.cw_forwardShift - NFLSceneManager.observer.shipData.cb_forwardShift) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cb_forwardShift) * (1 - CalPathValue()))
                                             + (sign >= 0f && cos2out >= 0f ? cos2out * cw_ZoomValue * NFLSceneManager.observer.shipData.cb_forwardMove + cos2out * NFLSceneManager.observer.shipData.cb_forwardShift : 0f))
-                                            + Mathf.Sin(localAnlge * 2 * Mathf.Deg2Rad) * Mathf.Sign(Mathf.Cos(localAnlge * Mathf.Deg2Rad)) * camTrans.right * (((NFLSceneManager.observer.shipData.cw_leftShift - NFLSceneManager.observer.shipData.cb_leftShift) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cb_leftShift))
+                                            + Mathf.Sin(localAngle * 2 * Mathf.Deg2Rad) * Mathf.Sign(Mathf.Cos(localAngle * Mathf.Deg2Rad)) * camTrans.right * (((NFLSceneManager.observer.shipData.cw_leftShift - NFLSceneManager.observer.shipData.cb_leftShift) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cb_leftShift))
                                             + (sign >= 0f && cos2out >= 0f ? cos2out * cw_ZoomValue * NFLSceneManager.observer.transform.up * NFLSceneManager.observer.shipData.cb_UpMove * -1f : Vector3.zero));
 
                     // When the camera is astern (circleValue < 0), distance shrinks to
                     // minDis·(circleValue+1), reaching 0 straight behind. Otherwise it blends
                     // between minDis and maxDis.
-                    ship_CamPos = new Vector3(0, (Mathf.Clamp(NFLSceneManager.observer.shipData.cw_HeightZoom, 3, NFLSceneManager.observer.shipData.cw_HeightZoom) - NFLSceneManager.observer.shipData.cb_HeightShift) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cb_HeightShift, -1 * (circleValue >= 0 ? (minDis + tempCircleValue * (maxDis - minDis)) : minDis * (circleValue + 1)));
+                    ship_CamPos = new Vector3(0, (Mathf.Clamp(NFLSceneManager.observer.shipData.cw_HeightZoom, 3, NFLSceneManager.observer.shipData.cw_HeightZoom) - NFLSceneManager.observer.shipData.cb_HeightShift) * (1 - cw_ZoomValue) + NFLSceneManager.observer.shipData.cb_HeightShift, -1 * (circleValue >= 0 ? (minDis + pathValue * (maxDis - minDis)) : minDis * (circleValue + 1)));
 
                     if (cam.fieldOfView != normalFOV)
                     {
@@ -962,16 +962,16 @@ public class BattleCamera : MonoBehaviour
     {
         if (AllInEyeEnimyList.Count <= 0) { return; }
 
-        List<ShipAimDis> tempList = new List<ShipAimDis>();
+        List<ShipAimDis> sortedList = new List<ShipAimDis>();
         foreach (int i in AllInEyeEnimyList.Keys)
         {
             float tDis = Vector3.Distance(NFLSceneManager.player.transform.position, AllInEyeEnimyList[i].ShipInfo.transform.position);
             AllInEyeEnimyList[i].Dis = tDis;
-            tempList.Add(AllInEyeEnimyList[i]);
+            sortedList.Add(AllInEyeEnimyList[i]);
         }
-        tempList.Sort();
+        sortedList.Sort();
 
-        int count = tempList.Count;
+        int count = sortedList.Count;
         int tagSign = 0;
 
         for (int i = 0; i < count; i++)
@@ -979,16 +979,16 @@ public class BattleCamera : MonoBehaviour
             tagSign++;
             if (AutoLockedTarget != null)
             {
-                if (AutoLockedTarget.seatID == tempList[i].ShipInfo.seatID)
+                if (AutoLockedTarget.seatID == sortedList[i].ShipInfo.seatID)
                 {
-                    int tempid = i + 1;
-                    if (tempid >= count)
+                    int nextIndex = i + 1;
+                    if (nextIndex >= count)
                     {
-                        AutoLockedTarget = tempList[0].ShipInfo;
+                        AutoLockedTarget = sortedList[0].ShipInfo;
                     }
                     else
                     {
-                        AutoLockedTarget = tempList[tempid].ShipInfo;
+                        AutoLockedTarget = sortedList[nextIndex].ShipInfo;
                     }
                     tagSign = 0;
                     break;
@@ -996,7 +996,7 @@ public class BattleCamera : MonoBehaviour
             }
             else
             {
-                AutoLockedTarget = tempList[i].ShipInfo;
+                AutoLockedTarget = sortedList[i].ShipInfo;
                 tagSign = 0;
                 break;
             }
@@ -1006,7 +1006,7 @@ public class BattleCamera : MonoBehaviour
         {
             if (count > 0)
             {
-                AutoLockedTarget = tempList[0].ShipInfo;
+                AutoLockedTarget = sortedList[0].ShipInfo;
             }
         }
     }
@@ -1143,14 +1143,14 @@ public class BattleCamera : MonoBehaviour
     public void DistanceToCameraAngle(float dis)
     {
         dis = Mathf.Clamp01(dis);
-        // Maps a 0..1 ruler value to a distance of 0..2500. The pitch from GetDistanceCameraAnlge
+        // Maps a 0..1 ruler value to a distance of 0..2500. The pitch from GetDistanceCameraAngle
         // is atan(height / distance), so a value of 0 makes targetDis 0.
         targetDis = dis * 2500f;
         rulerMode = true;
-        ruler_Vertical = GetDistanceCameraAnlge();
+        ruler_Vertical = GetDistanceCameraAngle();
     }
 
-    private float GetDistanceCameraAnlge()
+    private float GetDistanceCameraAngle()
     {
         return (Mathf.Atan((cam.transform.position.y - OceanControlSystem.waveHeight) / targetDis)) * Mathf.Rad2Deg;
     }
@@ -1507,27 +1507,27 @@ public class BattleCamera : MonoBehaviour
                 {
                     if (MyTeamList[i].sunk == true)
                     {
-                        if (SunShipList == null)
+                        if (SunkShipList == null)
                         {
-                            SunShipList = new List<Wars_ShipLocalValue>();
+                            SunkShipList = new List<Wars_ShipLocalValue>();
                         }
 
-                        if (!SunShipList.Contains(MyTeamList[i]))
+                        if (!SunkShipList.Contains(MyTeamList[i]))
                         {
-                            SunShipList.Add(MyTeamList[i]);
+                            SunkShipList.Add(MyTeamList[i]);
                         }
                     }
                 }
             }
         }
 
-        if (SunShipList != null)
+        if (SunkShipList != null)
         {
-            for (int i = 0; i < SunShipList.Count; i++)
+            for (int i = 0; i < SunkShipList.Count; i++)
             {
-                if (MyTeamList.Contains(SunShipList[i]))
+                if (MyTeamList.Contains(SunkShipList[i]))
                 {
-                    MyTeamList.Remove(SunShipList[i]);
+                    MyTeamList.Remove(SunkShipList[i]);
                 }
             }
         }
@@ -1537,20 +1537,20 @@ public class BattleCamera : MonoBehaviour
     {
         // Path value is 1 - |sin(angle)|: 1 when the camera lies along the ship's axis and 0 when
         // it is side-on.
-        circleValue = 1 - Mathf.Abs(Mathf.Sin(localAnlge * Mathf.Deg2Rad));
+        circleValue = 1 - Mathf.Abs(Mathf.Sin(localAngle * Mathf.Deg2Rad));
     }
 
     public float CalPathValue()
     {
-        return 1 - Mathf.Abs(Mathf.Sin(localAnlge * Mathf.Deg2Rad));
+        return 1 - Mathf.Abs(Mathf.Sin(localAngle * Mathf.Deg2Rad));
     }
 
     public float GetMovePathValue()
     {
-        return 1 - Mathf.Abs(Mathf.Sin(localAnlge * Mathf.Deg2Rad));
+        return 1 - Mathf.Abs(Mathf.Sin(localAngle * Mathf.Deg2Rad));
     }
 
-    private float localAnlge;
+    private float localAngle;
 
     public float BoundAnlge180(float angle)
     {

@@ -63,7 +63,7 @@ public class BattleWeaponIcon : MonoBehaviour
     //根据运载部队获取数据
     void GetData()
     {
-        List<Wars_NavalGun>[] massNumPackage = UIManager.ins.GetCompByName<WeaponControl>("CtrlUI")._gunSets;
+        List<Wars_NavalGun>[] gunSets = UIManager.ins.GetCompByName<WeaponControl>("CtrlUI")._gunSets;
         //首先进行清理
         for (int i = 0; i < m_WeaponBtnsList.Count; i++)
         {
@@ -73,14 +73,14 @@ public class BattleWeaponIcon : MonoBehaviour
         m_WeaponBtnsList.Clear();
         // With no gun sets there are no buttons, yet _isInitButton stays false, so the next click
         // tries again.
-        if (massNumPackage == null) return;
-        for (int i = 0; i < massNumPackage.Length; i++)
+        if (gunSets == null) return;
+        for (int i = 0; i < gunSets.Length; i++)
         {
             // Empty gun sets get no button, but the slot position still uses index i, leaving a
             // gap at that spot.
-            if (massNumPackage[i].Count > 0)
+            if (gunSets[i].Count > 0)
             {
-                GameObject go = GameObject.Instantiate(m_WeaponBtnPrefab) as GameObject;
+                GameObject go = GameObject.Instantiate(m_WeaponBtnPrefab);
                 go.transform.SetParent(m_WeaponBtnsParent.transform);
                 go.transform.localScale = Vector3.one;
                 go.transform.localEulerAngles = Vector3.zero;
@@ -141,20 +141,20 @@ public class BattleWeaponIcon : MonoBehaviour
     //点击其他武器
     void OnClickOtherWeapon(GameObject obj)
     {
-        int choseWeaponType = UIContext.Get<int>(obj);
-        UIManager.ins.GetCompByName<WeaponControl>("CtrlUI").ChangeCurrentWeapon(choseWeaponType);
+        int chosenWeaponType = UIContext.Get<int>(obj);
+        UIManager.ins.GetCompByName<WeaponControl>("CtrlUI").ChangeCurrentWeapon(chosenWeaponType);
         TargetingSystem.SetIsOverRangeMax();
-        SetWeaponIcon(choseWeaponType);
+        SetWeaponIcon(chosenWeaponType);
     }
     /// <summary>
     /// Same as OnClickOtherWeapon, exposed for callers outside this component.
     /// </summary>
     public void ClickWeapon(GameObject obj)
     {
-        int choseWeaponType = UIContext.Get<int>(obj);
-        UIManager.ins.GetCompByName<WeaponControl>("CtrlUI").ChangeCurrentWeapon(choseWeaponType);
+        int chosenWeaponType = UIContext.Get<int>(obj);
+        UIManager.ins.GetCompByName<WeaponControl>("CtrlUI").ChangeCurrentWeapon(chosenWeaponType);
         TargetingSystem.SetIsOverRangeMax();
-        SetWeaponIcon(choseWeaponType);
+        SetWeaponIcon(chosenWeaponType);
     }
     public List<GameObject> GetClickWeapon()
     {
