@@ -20,7 +20,7 @@ public class BattleSkillPanel : MonoBehaviour
     {
         foreach (int skillID in skillIDs)
         {
-            SkillIcon icon = SkillIcon.CreatIcon(skillID, transform);
+            SkillIcon icon = SkillIcon.CreateIcon(skillID, transform);
             // The button's pointer events go to the icon's handlers.
             UGUIListener listener = UGUIListener.Get(icon.gameObject);
             listener.onDown = icon.ClickSkillDown;

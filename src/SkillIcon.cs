@@ -89,7 +89,7 @@ public class SkillIcon : MonoBehaviour
     }
 
     //创建一个技能图标
-    public static SkillIcon CreatIcon(int SkillID,Transform Parent)
+    public static SkillIcon CreateIcon(int SkillID,Transform Parent)
     {
         GameObject g = Instantiate(Resources.Load(Path)) as GameObject;
         SkillIcon skill = g.GetComponent<SkillIcon>();
