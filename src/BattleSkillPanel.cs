@@ -101,7 +101,7 @@ public class BattleSkillPanel : MonoBehaviour
         SKillGuidProcess process;
         if (!m_Processes.TryGetValue(skill, out process))
         {
-            process = SKillGuidProcess.CreatProcess(skill, transform);
+            process = SKillGuidProcess.CreateProcess(skill, transform);
             m_Processes[skill] = process;
         }
         return process;

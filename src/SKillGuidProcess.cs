@@ -23,7 +23,7 @@ public class SKillGuidProcess : MonoBehaviour {
     /// <summary>
     /// Builds the bar under Parent, hidden; the caller starts SetProcess to show it.
     /// </summary>
-    public static SKillGuidProcess CreatProcess(SkillTrigger Skill,Transform Parent) {
+    public static SKillGuidProcess CreateProcess(SkillTrigger Skill,Transform Parent) {
         GameObject ST = Instantiate(Resources.Load(Path)) as GameObject;
         SKillGuidProcess ProcessObj = ST.GetComponent<SKillGuidProcess>();
         ST.transform.SetParent(Parent);
