@@ -24,13 +24,13 @@ public class SKillGuidProcess : MonoBehaviour {
     /// Builds the bar under Parent, hidden; the caller starts SetProcess to show it.
     /// </summary>
     public static SKillGuidProcess CreateProcess(SkillTrigger Skill,Transform Parent) {
-        GameObject ST = Instantiate(Resources.Load(Path)) as GameObject;
-        SKillGuidProcess ProcessObj = ST.GetComponent<SKillGuidProcess>();
-        ST.transform.SetParent(Parent);
-        ST.transform.localScale = Vector3.one;
+        GameObject go = Instantiate(Resources.Load(Path)) as GameObject;
+        SKillGuidProcess ProcessObj = go.GetComponent<SKillGuidProcess>();
+        go.transform.SetParent(Parent);
+        go.transform.localScale = Vector3.one;
 
         ProcessObj.SetInfo(Skill);
-        ST.SetActive(false);
+        go.SetActive(false);
         // Type 6 skills also play a sound on creation for the local player.
         if (Skill.SkillInfo.Type == 6 && Skill.Setid == SYRITRASceneManager.player.seatID && SourceManager3.ins != null && SourceManager3.ins.Get2DSoundState("Abnormal_repair") == false)
             SourceManager3.ins.Play2DSound("Abnormal_repair");
