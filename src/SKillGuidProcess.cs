@@ -67,7 +67,7 @@ public class SKillGuidProcess : MonoBehaviour {
 
             // Fraction of setup time remaining; guide 3 of SetupTime 6 shows 0.5. SetupTime of 0
             // divides by zero.
-            Process.value = GuidTime / (float)Skillinfo.SkillInfo.SetupTime;
+            Process.value = GuidTime / Skillinfo.SkillInfo.SetupTime;
             GuidTime -= Time.deltaTime;
 
 
