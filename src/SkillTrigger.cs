@@ -177,7 +177,7 @@ public class SkillTrigger : SkillBase {
         _clockCD.TickType = TimeSystem.AlarmClock.AlarmTickType.BySec;
         // Stores the full duration before ticks start, so IsCD is true immediately.
         _clockCD.CountSeconds = SkillCDTime = CDTime;
-        _clockCD.TickCallback = CacuLateCDLiftTime;
+        _clockCD.TickCallback = UpdateCDLeftTime;
         _clockCD.RemoveAlarmCallback = CDTimeOver;
         if (MonoSingleton<TimeSystem>.Instance != null) {
             // Without a TimeSystem no clock is added and SkillCDTime stays set with nothing to
@@ -196,7 +196,7 @@ public class SkillTrigger : SkillBase {
         StopCD();
     }
 
-    private void CacuLateCDLiftTime(double timeleft, object extraArg) {
+    private void UpdateCDLeftTime(double timeleft, object extraArg) {
         SkillCDTime = (float)timeleft;
         if (TimeTickCD != null) {
             TimeTickCD(SkillCDTime);
@@ -213,7 +213,7 @@ public class SkillTrigger : SkillBase {
         _clockGuid = new TimeSystem.AlarmClock();
         _clockGuid.TickType = TimeSystem.AlarmClock.AlarmTickType.BySec;
         _clockGuid.CountSeconds = GuidTime;
-        _clockGuid.TickCallback = CacuLateGuidLiftTime;
+        _clockGuid.TickCallback = UpdateGuidLeftTime;
         _clockGuid.RemoveAlarmCallback = GuidTimeOver;
         // Unlike the cooldown, this assumes the TimeSystem instance exists.
         m_ClockidGuid = MonoSingleton<TimeSystem>.Instance.AddAlarmClock(ref _clockGuid);
@@ -230,7 +230,7 @@ public class SkillTrigger : SkillBase {
         m_ClockidGuid = -1;
     }
 
-    private void CacuLateGuidLiftTime(double timeleft, object extraArg) {
+    private void UpdateGuidLeftTime(double timeleft, object extraArg) {
         GuidTime = (float)timeleft;
         if (TimeTickGuid != null) {
             TimeTickGuid(GuidTime);
@@ -248,7 +248,7 @@ public class SkillTrigger : SkillBase {
         _clockKeep = new TimeSystem.AlarmClock();
         _clockKeep.TickType = TimeSystem.AlarmClock.AlarmTickType.BySec;
         _clockKeep.CountSeconds = this.KeepTime = KeepTime;
-        _clockKeep.TickCallback = CacuLateKeepLiftTime;
+        _clockKeep.TickCallback = UpdateKeepLeftTime;
         _clockKeep.RemoveAlarmCallback = KeepTimeOver;
         m_ClockidKeep = MonoSingleton<TimeSystem>.Instance.AddAlarmClock(ref _clockKeep);
     }
@@ -264,7 +264,7 @@ public class SkillTrigger : SkillBase {
         m_ClockidKeep = -1;
     }
 
-    private void CacuLateKeepLiftTime(double timeleft, object extraArg) {
+    private void UpdateKeepLeftTime(double timeleft, object extraArg) {
         KeepTime = (float)timeleft;
         if (TimeTickKeep != null) {
             TimeTickKeep(KeepTime);
