@@ -92,15 +92,15 @@ public class SkillSystem : MonoBehaviour {
     /// <summary>
     /// Duplicate keys are logged and the first type is kept.
     /// </summary>
-    public void RegisterSkillType(int SkillID, Type SkillType)
+    public void RegisterSkillType(int TypeID, Type SkillType)
     {
-        if (!IDForSkillType.ContainsKey(SkillID))
+        if (!IDForSkillType.ContainsKey(TypeID))
         {
-            IDForSkillType.Add(SkillID, SkillType);
+            IDForSkillType.Add(TypeID, SkillType);
         }
         else
         {
-            Debug.LogError("IDForSkillType   has Contain SkillID" + SkillID + IDForSkillType[SkillID]);
+            Debug.LogError("IDForSkillType   has Contain SkillID" + TypeID + IDForSkillType[TypeID]);
         }
     }
 
