@@ -14,8 +14,8 @@ public class SkillIcon : MonoBehaviour
     public Image TimeLeftBg;
     public Text CDTime;
     private float m_CDLeftTime;
-    private float DelTime;
-    private float AllTime = 1f;
+    private float PressTime;
+    private float LongPressTime = 1f;
     private bool IsDown, IsInBtn, IsShowTimeLeftBg;
     public SkillPhase SkillPhaseState = SkillPhase.CanPlay;
     /// <summary>
@@ -61,12 +61,12 @@ public class SkillIcon : MonoBehaviour
     public void ClickSkillUp(GameObject Obj)
     {
         // A press counts as a click only if released inside the button before the one-second
-        // long-press threshold (AllTime); a longer hold shows the tooltip instead.
-        if (DelTime < AllTime && IsInBtn)
+        // long-press threshold (LongPressTime); a longer hold shows the tooltip instead.
+        if (PressTime < LongPressTime && IsInBtn)
             ClickSkill();
         if (TipPanel.Instance.gameObject.activeSelf)
             TipPanel.Instance.SetVisible(false);
-        DelTime = 0;
+        PressTime = 0;
         IsDown = false;
     }
     /// <summary>
@@ -198,13 +198,13 @@ public class SkillIcon : MonoBehaviour
         }
         if (IsDown)
         {
-            if (DelTime > AllTime)
+            if (PressTime > LongPressTime)
             {
                 TipPanel.Instance.SetItemInfo(Skill, transform.GetComponent<RectTransform>());
                 IsDown = false;
             }
             else
-                DelTime += Time.deltaTime;
+                PressTime += Time.deltaTime;
         }
         OnKeyEventOnPC();
     }
