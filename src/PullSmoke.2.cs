@@ -18,7 +18,7 @@ public class PullSmoke:MonoBehaviour {
     /// <summary>
     /// Shrinks the box by 10 on x and z; a 50 by 8 by 40 bound gives a 40 by 8 by 30 box.
     /// </summary>
-    private Vector3 Vecdel = new Vector3(10,0,10);
+    private Vector3 BoxShrink = new Vector3(10,0,10);
 
     private void Start() {
         Render = Partical.GetComponentInChildren<Renderer>();
@@ -34,7 +34,7 @@ public class PullSmoke:MonoBehaviour {
         if (IsFlow) {
             box.transform.position = transform.position;
             box.center = Render.bounds.center - transform.position;
-            box.size = Render.bounds.size - Vecdel;
+            box.size = Render.bounds.size - BoxShrink;
         }
 
         
