@@ -14,7 +14,7 @@ public class Pullsmoke : SkillTrigger {
 
     private GameObject Effect;
 
-    private PullSmoke m_Particle;
+    private PullSmoke m_Smoke;
 
 
     public override void Play() {
@@ -27,9 +27,9 @@ public class Pullsmoke : SkillTrigger {
         // sound.
         if (EffectPrefab != null && Effect == null) {
             Effect = Instantiate(EffectPrefab);
-            m_Particle = Effect.GetComponent<PullSmoke>();
+            m_Smoke = Effect.GetComponent<PullSmoke>();
 
-            MesgerEvent.SendMessageEvt(MesgerEvent.EventEnum.PullsmokePlay,Setid, m_Particle);
+            MesgerEvent.SendMessageEvt(MesgerEvent.EventEnum.PullsmokePlay,Setid, m_Smoke);
             if (Setid == SYRITRASceneManager.player.seatID && SourceManager3.ins != null && SourceManager3.ins.Get2DSoundState("Pull_cigarette") == false) SourceManager3.ins.Play2DSound("Pull_cigarette");
 
         }
@@ -39,9 +39,9 @@ public class Pullsmoke : SkillTrigger {
 
     public override void StopSkill() {
         base.StopSkill();
-        if (Effect != null&&m_Particle!=null) {
+        if (Effect != null&&m_Smoke!=null) {
             // The effect object is kept; destroying it is left to the event's listeners.
-            MesgerEvent.SendMessageEvt<SkillTrigger, PullSmoke>(MesgerEvent.EventEnum.PullsmokeStop,this, m_Particle);
+            MesgerEvent.SendMessageEvt<SkillTrigger, PullSmoke>(MesgerEvent.EventEnum.PullsmokeStop,this, m_Smoke);
         }
        
     }
