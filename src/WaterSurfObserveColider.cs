@@ -9,7 +9,7 @@ public class WaterSurfObserveColider : MonoBehaviour {
     /// <summary>
     /// 鱼雷方向
     /// </summary>
-    public enum Directtion
+    public enum Direction
     {
         Forward=0,
         Left=1,
@@ -26,7 +26,7 @@ public class WaterSurfObserveColider : MonoBehaviour {
     /// <summary>
     /// 方向
     /// </summary>
-    public Directtion Dir;
+    public Direction Dir;
     /// <summary>
     /// 点乘结果
     /// </summary>
@@ -72,7 +72,7 @@ public class WaterSurfObserveColider : MonoBehaviour {
                     // and 0.9 is a side, chosen by the sign of Cross.y; below -0.9 is behind.
                     if (Dot >= 0.9f && Dot <= 1)
                     {
-                        Dir = Directtion.Forward;
+                        Dir = Direction.Forward;
                         // Every branch sends the same request and only Dir differs; only the first
                         // torpedo found in range counts.
                         MsgClass.Req_UseSkill req = new MsgClass.Req_UseSkill();
@@ -85,9 +85,9 @@ public class WaterSurfObserveColider : MonoBehaviour {
                     else if (Dot >= -0.9f && Dot <= 0.9f)
                     {
                         if (Cross.y > 0)
-                            Dir = Directtion.Left;
+                            Dir = Direction.Left;
                         else
-                            Dir = Directtion.Right;
+                            Dir = Direction.Right;
                         MsgClass.Req_UseSkill req = new MsgClass.Req_UseSkill();
                         req.seatID = NFLSceneManager.player.seatID;
                         req.skillID = WaterSurfSkill.SkillInfo.ID;
@@ -98,7 +98,7 @@ public class WaterSurfObserveColider : MonoBehaviour {
                     }
                     else
                     {
-                        Dir = Directtion.Back;
+                        Dir = Direction.Back;
                         MsgClass.Req_UseSkill req = new MsgClass.Req_UseSkill();
                         req.seatID = NFLSceneManager.player.seatID;
                         req.skillID = WaterSurfSkill.SkillInfo.ID;

@@ -41,19 +41,19 @@ public class WaterSurface_Observe : SkillTrigger {
         {
             switch (cs.Dir)
             {
-                case WaterSurfObserveColider.Directtion.Forward:
+                case WaterSurfObserveColider.Direction.Forward:
                     if (Wars_Values.stringsDic.ContainsKey(15025))
                         MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(Wars_Values.stringsDic[15025], 6);
                     break;
-                case WaterSurfObserveColider.Directtion.Left:
+                case WaterSurfObserveColider.Direction.Left:
                     if (Wars_Values.stringsDic.ContainsKey(15027))
                         MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(Wars_Values.stringsDic[15027], 6);
                     break;
-                case WaterSurfObserveColider.Directtion.Right:
+                case WaterSurfObserveColider.Direction.Right:
                     if (Wars_Values.stringsDic.ContainsKey(15028))
                         MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(Wars_Values.stringsDic[15028], 6);
                     break;
-                case WaterSurfObserveColider.Directtion.Back:
+                case WaterSurfObserveColider.Direction.Back:
                     if (Wars_Values.stringsDic.ContainsKey(15026))
                         MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(Wars_Values.stringsDic[15026], 6);
                     break;

@@ -301,7 +301,7 @@ namespace Game.Tests
             torpedo.transform.position = m_Ship.transform.right * 100f;
             watch.AddTorpedo(torpedo);
             Run(0.1f);
-            Assert.Equal(WaterSurfObserveColider.Directtion.Right, watch.Dir);
+            Assert.Equal(WaterSurfObserveColider.Direction.Right, watch.Dir);
         }
 
         [Fact]
@@ -428,7 +428,7 @@ namespace Game.Tests
             Engine.RunFrames(3, Frame);
             Assert.False(watch.IsOne);
             Until(() => watch.IsOne, "the torpedo in range");
-            Assert.Equal(WaterSurfObserveColider.Directtion.Right, watch.Dir);
+            Assert.Equal(WaterSurfObserveColider.Direction.Right, watch.Dir);
             Until(() => ErrorMessage.Instance.m_MsgText.text == Str(15028), "the warning");
             Program.Wait(0.5f);
             Assert.True(m_Refusals.Count == 0, string.Join(";", m_Refusals.Select(r => r.message)));
