@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class WaterSurface_Observe : SkillTrigger {
 
-   private WaterSurfObserveColider cs;
+   private WaterSurfObserveColider watcher;
     public override bool IsMypush { get { return true; } }
 
     public override bool IsCanPlay() {
@@ -15,13 +15,13 @@ public class WaterSurface_Observe : SkillTrigger {
         if(SYRITRASceneManager.player == null || Setid != SYRITRASceneManager.player.seatID) {
             return false;
         }
-        // One collider is shared via its static instance; if it already exists, cs stays null on
+        // One collider is shared via its static instance; if it already exists, watcher stays null on
         // this skill.
         if(WaterSurfObserveColider._ins == null) {
             GameObject Go = new GameObject();
             Go.name = "WaterSurface_ObserveConlider";
-            cs = Go.AddComponent<WaterSurfObserveColider>();
-            cs.WaterSurfSkill = this;
+            watcher = Go.AddComponent<WaterSurfObserveColider>();
+            watcher.WaterSurfSkill = this;
             // Parented to the player transform with its local pose kept.
             Go.transform.SetParent(SYRITRASceneManager.player.transform, false);
         }
@@ -37,9 +37,9 @@ public class WaterSurface_Observe : SkillTrigger {
         base.Play();
 
         // Without a collider of its own, no direction message is shown.
-        if (cs!=null)
+        if (watcher!=null)
         {
-            switch (cs.Dir)
+            switch (watcher.Dir)
             {
                 case WaterSurfObserveColider.Direction.Forward:
                     if (Wars_Values.stringsDic.ContainsKey(15025))
@@ -64,8 +64,8 @@ public class WaterSurface_Observe : SkillTrigger {
 
     public override void StopCD() {
         base.StopCD();
-        if (cs != null)
-            cs.IsOne = false;
+        if (watcher != null)
+            watcher.IsOne = false;
 
 
 
