@@ -51,13 +51,13 @@ public class HitParticlePoolSystem : MonoBehaviour
 	/// <summary>
 	/// Creates a pool object on demand when none exists in the scene.
 	/// </summary>
-	public static Wars_HitParticles GetParticle(HitParticleHitType type, string index)
+	public static Wars_HitParticles GetParticle(HitParticleHitType type, string className)
 	{
 		if (!ins)
 		{
 			ins = new GameObject("HitParticlePoolSystem").AddComponent<HitParticlePoolSystem>();
 		}
-		return ins.Get(type, index);
+		return ins.Get(type, className);
 	}
 
 	private Wars_HitParticles Get(HitParticleHitType type,string className)
