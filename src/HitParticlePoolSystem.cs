@@ -125,16 +125,14 @@ public class HitParticlePoolSystem : MonoBehaviour
 		//第二维字典并入字典
 		if (!m_CacheInfoDic.ContainsKey(type))
 		{
-			Dictionary<string, List<Wars_HitParticles>> dic2 = new Dictionary<string, List<Wars_HitParticles>>();
-			m_CacheInfoDic.Add(type, dic2);
+			m_CacheInfoDic.Add(type, new Dictionary<string, List<Wars_HitParticles>>());
 		}
 
 		// The empty list is created here so ReturnToPool can always index by type and class for
 		// instances made by this pool.
 		if (!m_CacheInfoDic[type].ContainsKey(className))
 		{
-			List<Wars_HitParticles> list = new List<Wars_HitParticles>();
-			m_CacheInfoDic[type].Add(className, list);
+			m_CacheInfoDic[type].Add(className, new List<Wars_HitParticles>());
 		}
 		// Fresh instances are not tracked anywhere until they come back through ReturnToPool.
 		returnParticle = Instantiate(particlePrefab);
