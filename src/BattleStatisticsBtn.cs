@@ -35,12 +35,12 @@ public class BattleStatisticsBtn : MonoBehaviour
         if (UIManager.ins.GetCompByName<BattleAircraftPanel>("BattleAircraftPanel").m_CenterObj.activeSelf) { return; }
         if (Input.GetKeyDown(KeyCode.Tab))
         {
-            bool flag = UIManager.ins.GetCompByName<BattleStatisticsPanel>("BattleStatisticsPanel").gameObject.activeSelf;
-            UIManager.ins.GetCompByName<BattleStatisticsPanel>("BattleStatisticsPanel").SetVisible(!flag);
+            bool wasVisible = UIManager.ins.GetCompByName<BattleStatisticsPanel>("BattleStatisticsPanel").gameObject.activeSelf;
+            UIManager.ins.GetCompByName<BattleStatisticsPanel>("BattleStatisticsPanel").SetVisible(!wasVisible);
             Cursor.visible = false;
-            // flag is the state before the toggle, so opening leaves the cursor unlocked and
+            // wasVisible is the state before the toggle, so opening leaves the cursor unlocked and
             // closing locks it again; the cursor stays hidden either way.
-            Cursor.lockState = flag ? CursorLockMode.Locked : CursorLockMode.None;
+            Cursor.lockState = wasVisible ? CursorLockMode.Locked : CursorLockMode.None;
         }
     }
 }
