@@ -31,7 +31,7 @@ public class BattleStatisticsItem : MonoBehaviour
 
         // Ship type ids start at 1 while m_ShipTypesImageList starts at 0, hence the "- 1" below
         // (type 3 uses element 2).
-        int shipTypesId = (int)Wars_Values.ShipInfo(info.shipInfo.shipClass).type;
+        int shipTypesId = Wars_Values.ShipInfo(info.shipInfo.shipClass).type;
 
         m_LeftBlackBK.SetActive(num % 2 == 1);
         m_RightBlackBK.SetActive(num % 2 == 1);

@@ -57,7 +57,7 @@ public class ResultMemberItem : MonoBehaviour
         }
 
         string playerName = info.startInfo.playerName;
-        int shipType = (int)Wars_Values.ShipInfo(info.startInfo.shipInfo.shipClass).type;
+        int shipType = Wars_Values.ShipInfo(info.startInfo.shipInfo.shipClass).type;
         int damageToken = info.overInfo.battleInfo.damageToken;
         int shipSunk = info.overInfo.battleInfo.shipSunk;
         int beSunked = info.overInfo.battleInfo.beSunked;
