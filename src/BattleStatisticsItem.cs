@@ -22,10 +22,10 @@ public class BattleStatisticsItem : MonoBehaviour
     public GameObject m_RightBlackBK;
 
     /// <summary>
-    /// num is the row index; odd rows get the grey background on both sides, giving alternating
+    /// rowIndex is zero-based; odd rows get the grey background on both sides, giving alternating
     /// stripes.
     /// </summary>
-    public void Show(MsgClass.Ans_PlayerBattleInfo info, bool isShowLeft, int num)
+    public void Show(MsgClass.Ans_PlayerBattleInfo info, bool isShowLeft, int rowIndex)
     {
         string playerName = info.playerName;
 
@@ -33,8 +33,8 @@ public class BattleStatisticsItem : MonoBehaviour
         // (type 3 uses element 2).
         int shipTypesId = Wars_Values.ShipInfo(info.shipInfo.shipClass).type;
 
-        m_LeftBlackBK.SetActive(num % 2 == 1);
-        m_RightBlackBK.SetActive(num % 2 == 1);
+        m_LeftBlackBK.SetActive(rowIndex % 2 == 1);
+        m_RightBlackBK.SetActive(rowIndex % 2 == 1);
         string shipTypesName = Wars_Values.typesShipNameDic[info.shipInfo.shipClass];
         // One row holds an own-team player on the left and an enemy on the right; each side is
         // filled by its own Show call.

@@ -39,7 +39,7 @@ public class ResultMemberItem : MonoBehaviour
     public Image[] m_NumIconList;
 
     //是否显示关卡模式
-    public void Show(bool isMission, BattleResultPanel.PlayerResultInfo info, bool isShowLeft, int num,bool isShowMvp = false, int mvpIndex = 0)
+    public void Show(bool isMission, BattleResultPanel.PlayerResultInfo info, bool isShowLeft, int rowIndex,bool isShowMvp = false, int mvpIndex = 0)
     {
         // A null info hides only the requested side, so a row can show one player with the other
         // column empty.
@@ -64,9 +64,9 @@ public class ResultMemberItem : MonoBehaviour
         //战场评价 分数
         float battleGrade = info.overInfo.battleInfo.battleGrade;
         // Odd-numbered rows get the darker background on both sides, giving alternating stripes;
-        // num is zero-based.
-        m_LeftBlackBK.SetActive(num % 2 == 1);
-        m_RightBlackBK.SetActive(num % 2 == 1);
+        // rowIndex is zero-based.
+        m_LeftBlackBK.SetActive(rowIndex % 2 == 1);
+        m_RightBlackBK.SetActive(rowIndex % 2 == 1);
         // 如果是自己那么高亮显示
         if (info.startInfo.playerID == Wars_Values.p_data.id)
         {
@@ -108,20 +108,20 @@ public class ResultMemberItem : MonoBehaviour
                 m_LeftMvpImage.gameObject.SetActive(false);
             }
 
-            // The top three places (num 0 to 2) use icon sprites from m_NumIconList, which needs
+            // The top three places (rowIndex 0 to 2) use icon sprites from m_NumIconList, which needs
             // at least three entries; later places show plain text.
-            if (num < 3)
+            if (rowIndex < 3)
             {
                 m_LeftNum.gameObject.SetActive(false);
                 m_LeftNumIcon.gameObject.SetActive(true);
-                m_LeftNumIcon.sprite = m_NumIconList[num].sprite;
+                m_LeftNumIcon.sprite = m_NumIconList[rowIndex].sprite;
             }
             else
             {
                 m_LeftNumIcon.gameObject.SetActive(false);
                 m_LeftNum.gameObject.SetActive(true);
-                // Text is one-based, so num 3 displays as "4".
-                m_LeftNum.text = (num + 1).ToString();
+                // Text is one-based, so rowIndex 3 displays as "4".
+                m_LeftNum.text = (rowIndex + 1).ToString();
             }
 
         }
@@ -151,17 +151,17 @@ public class ResultMemberItem : MonoBehaviour
             {
                 m_RightMvpImage.gameObject.SetActive(false);
             }
-            if (num < 3)
+            if (rowIndex < 3)
             {
                 m_RightNum.gameObject.SetActive(false);
                 m_RightNumIcon.gameObject.SetActive(true);
-                m_RightNumIcon.sprite = m_NumIconList[num].sprite;
+                m_RightNumIcon.sprite = m_NumIconList[rowIndex].sprite;
             }
             else
             {
                 m_RightNumIcon.gameObject.SetActive(false);
                 m_RightNum.gameObject.SetActive(true);
-                m_RightNum.text = (num + 1).ToString();
+                m_RightNum.text = (rowIndex + 1).ToString();
             }
 
         }
