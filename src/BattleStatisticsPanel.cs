@@ -71,11 +71,11 @@ public class BattleStatisticsPanel : BaseUIClass
         //红蓝获取
         int ownTeamId = ReceiveDataHandler.battleStartInfoDic[ReceiveDataHandler.currentBattleID].psInfoList.Find(t => t.playerID == Wars_Values.p_data.id).team;
 
-        var list1 = ReceiveDataHandler.battleStartInfoDic[ReceiveDataHandler.currentBattleID].psInfoList.FindAll(t => t.team == ownTeamId);
-        list1.Sort((x, y) => { return x.seatID.CompareTo(y.seatID); });
+        var ownPlayers = ReceiveDataHandler.battleStartInfoDic[ReceiveDataHandler.currentBattleID].psInfoList.FindAll(t => t.team == ownTeamId);
+        ownPlayers.Sort((x, y) => { return x.seatID.CompareTo(y.seatID); });
 
-        var list2 = ReceiveDataHandler.battleStartInfoDic[ReceiveDataHandler.currentBattleID].psInfoList.FindAll(t => t.team != ownTeamId);
-        list2.Sort((x, y) => { return x.seatID.CompareTo(y.seatID); });
+        var enemyPlayers = ReceiveDataHandler.battleStartInfoDic[ReceiveDataHandler.currentBattleID].psInfoList.FindAll(t => t.team != ownTeamId);
+        enemyPlayers.Sort((x, y) => { return x.seatID.CompareTo(y.seatID); });
 
         // Loop backwards because destroying a child shifts the indices of the rest;
         // DestroyImmediate clears them before new rows are added.
@@ -83,11 +83,11 @@ public class BattleStatisticsPanel : BaseUIClass
         {
             GameObject.DestroyImmediate(m_GridTrans.GetChild(i).gameObject);
         }
-        int count1 = list1.Count;
-        int count2 = list2.Count;
+        int ownCount = ownPlayers.Count;
+        int enemyCount = enemyPlayers.Count;
         // Row count is the larger team, e.g. 5 own and 3 enemies give 5 rows, the last 2 with only
         // the left side filled.
-        int count = count1 > count2 ? count1 : count2;
+        int count = ownCount > enemyCount ? ownCount : enemyCount;
 
         List<GameObject> battleItemList = new List<GameObject>();
         for (int i = 0; i < count; i++)
@@ -100,23 +100,23 @@ public class BattleStatisticsPanel : BaseUIClass
 
         for (int i = 0; i < battleItemList.Count; i++)
         {
-            if (i < list1.Count)
+            if (i < ownPlayers.Count)
             {
                 battleItemList[i].SetActive(true);
-                battleItemList[i].GetComponent<BattleStatisticsItem>().Show(list1[i], true, i);
+                battleItemList[i].GetComponent<BattleStatisticsItem>().Show(ownPlayers[i], true, i);
             }
         }
 
         for (int i = 0; i < battleItemList.Count; i++)
         {
-            if (i < list2.Count)
+            if (i < enemyPlayers.Count)
             {
                 battleItemList[i].SetActive(true);
-                battleItemList[i].GetComponent<BattleStatisticsItem>().Show(list2[i], false, i);
+                battleItemList[i].GetComponent<BattleStatisticsItem>().Show(enemyPlayers[i], false, i);
             }
         }
-        list1 = null;
-        list2 = null;
+        ownPlayers = null;
+        enemyPlayers = null;
 
         // Win conditions are filled only on the first opening, since they do not change during a
         // battle.
