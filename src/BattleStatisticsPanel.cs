@@ -92,7 +92,7 @@ public class BattleStatisticsPanel : BaseUIClass
         List<GameObject> battleItemList = new List<GameObject>();
         for (int i = 0; i < count; i++)
         {
-            GameObject item = (GameObject)GameObject.Instantiate(m_ItemPrefab);
+            GameObject item = GameObject.Instantiate(m_ItemPrefab);
             item.transform.SetParent(m_GridTrans);
             Singleton<CommonFunc>.Instance.NormalizeTrans(item.GetComponent<RectTransform>());
             battleItemList.Add(item);
