@@ -125,7 +125,7 @@ public class BattleStatisticsPanel : BaseUIClass
             m_IsShowedWinCondition = true;
             // battleType 1 takes conditions from the mission config; other types take them from
             // the multiplayer PvP config by scene.
-            if (Wars_Values.CombatData.battleType == 1)
+            if (Wars_Values.CombatData.battleType == (int)BattleMode.Mission)
             {
                 var winConditionIDList = Singleton<CfgMgr>.Instance.GetFromUniqueDic<WarsMissionCfg>(CfgType.WarsMission, Wars_Values.CombatData.MissionID).WinConIDList;
                 // m_ConditionTextList must have at least as many entries as the config lists
