@@ -24,8 +24,8 @@ public class ResultOfficerItem : MonoBehaviour
     /// <summary>
     /// 显示一个军官的数据
     /// </summary>
-    /// <param name="officerID">在军官列表的索引</param>
-    public void Show(OfficerSettleInfo officerInfo, int officerID)
+    /// <param name="officerIndex">在军官列表的索引</param>
+    public void Show(OfficerSettleInfo officerInfo, int officerIndex)
     {
         WarsOfficerInfo info;
         // The officer must exist in the local player's officer dictionary; if it is missing, the
