@@ -64,8 +64,8 @@ public class ResultOfficerItem : MonoBehaviour
         // The level cap is taken from the current breakthrough stage, and a level at or above the
         // cap is shown as the cap with a full bar.
         bool isMaxLevel = officerInfo.level >= info.LvBreak[info.NowLvBreak];
-        int lvTxt = isMaxLevel ? info.LvBreak[info.NowLvBreak] : officerInfo.level;
-        m_LevelText.text = "Lv." + lvTxt;
+        int shownLevel = isMaxLevel ? info.LvBreak[info.NowLvBreak] : officerInfo.level;
+        m_LevelText.text = "Lv." + shownLevel;
         if (isMaxLevel)
         {
             m_ExpPercentImage.fillAmount = 1.0f;
