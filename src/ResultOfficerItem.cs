@@ -76,7 +76,7 @@ public class ResultOfficerItem : MonoBehaviour
             int expTop = Singleton<CfgMgr>.Instance.GetFromUniqueDic<WarsGradeCfg>(CfgType.WarsGrade, officerInfo.level).OfficerExp;
             // expTop is the experience needed for the officer's current level; for example, 150
             // exp against a top of 600 fills the bar to 0.25.
-            m_ExpPercentImage.fillAmount = (float)officerInfo.exp / (float)expTop;
+            m_ExpPercentImage.fillAmount = (float)officerInfo.exp / expTop;
             m_ExpText.text = officerInfo.exp.ToString() + "/" + expTop;
         }
 
@@ -91,7 +91,7 @@ public class ResultOfficerItem : MonoBehaviour
         }
         else
         {
-            m_SkillPercentImage.fillAmount = (float)officerInfo.skilful / (float)skillTop;
+            m_SkillPercentImage.fillAmount = (float)officerInfo.skilful / skillTop;
             m_SkillText.text = officerInfo.skilful.ToString() + "/" + skillTop;
         }
     }
