@@ -20,7 +20,7 @@ public class BattleSkillPanel : MonoBehaviour
     {
         foreach (int skillID in skillIDs)
         {
-            SkillIcon icon = SkillIcon.CreatIcon(skillID, transform);
+            SkillIcon icon = SkillIcon.CreateIcon(skillID, transform);
             // The button's pointer events go to the icon's handlers.
             UGUIListener listener = UGUIListener.Get(icon.gameObject);
             listener.onDown = icon.ClickSkillDown;
@@ -101,7 +101,7 @@ public class BattleSkillPanel : MonoBehaviour
         SKillGuidProcess process;
         if (!m_Processes.TryGetValue(skill, out process))
         {
-            process = SKillGuidProcess.CreatProcess(skill, transform);
+            process = SKillGuidProcess.CreateProcess(skill, transform);
             m_Processes[skill] = process;
         }
         return process;

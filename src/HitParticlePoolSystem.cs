@@ -51,13 +51,13 @@ public class HitParticlePoolSystem : MonoBehaviour
 	/// <summary>
 	/// Creates a pool object on demand when none exists in the scene.
 	/// </summary>
-	public static Wars_HitParticles GetParticle(HitParticleHitType type, string index)
+	public static Wars_HitParticles GetParticle(HitParticleHitType type, string className)
 	{
 		if (!ins)
 		{
 			ins = new GameObject("HitParticlePoolSystem").AddComponent<HitParticlePoolSystem>();
 		}
-		return ins.Get(type, index);
+		return ins.Get(type, className);
 	}
 
 	private Wars_HitParticles Get(HitParticleHitType type,string className)
@@ -125,16 +125,14 @@ public class HitParticlePoolSystem : MonoBehaviour
 		//第二维字典并入字典
 		if (!m_CacheInfoDic.ContainsKey(type))
 		{
-			Dictionary<string, List<Wars_HitParticles>> dic2 = new Dictionary<string, List<Wars_HitParticles>>();
-			m_CacheInfoDic.Add(type, dic2);
+			m_CacheInfoDic.Add(type, new Dictionary<string, List<Wars_HitParticles>>());
 		}
 
 		// The empty list is created here so ReturnToPool can always index by type and class for
 		// instances made by this pool.
 		if (!m_CacheInfoDic[type].ContainsKey(className))
 		{
-			List<Wars_HitParticles> list = new List<Wars_HitParticles>();
-			m_CacheInfoDic[type].Add(className, list);
+			m_CacheInfoDic[type].Add(className, new List<Wars_HitParticles>());
 		}
 		// Fresh instances are not tracked anywhere until they come back through ReturnToPool.
 		returnParticle = Instantiate(particlePrefab);

@@ -24,8 +24,8 @@ public class ResultOfficerItem : MonoBehaviour
     /// <summary>
     /// 显示一个军官的数据
     /// </summary>
-    /// <param name="officerID">在军官列表的索引</param>
-    public void Show(OfficerSettleInfo officerInfo, int officerID)
+    /// <param name="officerIndex">在军官列表的索引</param>
+    public void Show(OfficerSettleInfo officerInfo, int officerIndex)
     {
         WarsOfficerInfo info;
         // The officer must exist in the local player's officer dictionary; if it is missing, the
@@ -64,8 +64,8 @@ public class ResultOfficerItem : MonoBehaviour
         // The level cap is taken from the current breakthrough stage, and a level at or above the
         // cap is shown as the cap with a full bar.
         bool isMaxLevel = officerInfo.level >= info.LvBreak[info.NowLvBreak];
-        int lvTxt = isMaxLevel ? info.LvBreak[info.NowLvBreak] : officerInfo.level;
-        m_LevelText.text = "Lv." + lvTxt;
+        int shownLevel = isMaxLevel ? info.LvBreak[info.NowLvBreak] : officerInfo.level;
+        m_LevelText.text = "Lv." + shownLevel;
         if (isMaxLevel)
         {
             m_ExpPercentImage.fillAmount = 1.0f;
@@ -76,7 +76,7 @@ public class ResultOfficerItem : MonoBehaviour
             int expTop = Singleton<CfgMgr>.Instance.GetFromUniqueDic<WarsGradeCfg>(CfgType.WarsGrade, officerInfo.level).OfficerExp;
             // expTop is the experience needed for the officer's current level; for example, 150
             // exp against a top of 600 fills the bar to 0.25.
-            m_ExpPercentImage.fillAmount = (float)officerInfo.exp / (float)expTop;
+            m_ExpPercentImage.fillAmount = (float)officerInfo.exp / expTop;
             m_ExpText.text = officerInfo.exp.ToString() + "/" + expTop;
         }
 
@@ -91,7 +91,7 @@ public class ResultOfficerItem : MonoBehaviour
         }
         else
         {
-            m_SkillPercentImage.fillAmount = (float)officerInfo.skilful / (float)skillTop;
+            m_SkillPercentImage.fillAmount = (float)officerInfo.skilful / skillTop;
             m_SkillText.text = officerInfo.skilful.ToString() + "/" + skillTop;
         }
     }

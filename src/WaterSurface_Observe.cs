@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class WaterSurface_Observe : SkillTrigger {
 
-   private WaterSurfObserveColider cs;
+   private WaterSurfObserveColider watcher;
     public override bool IsMypush { get { return true; } }
 
     public override bool IsCanPlay() {
@@ -15,13 +15,13 @@ public class WaterSurface_Observe : SkillTrigger {
         if(SYRITRASceneManager.player == null || Setid != SYRITRASceneManager.player.seatID) {
             return false;
         }
-        // One collider is shared via its static instance; if it already exists, cs stays null on
+        // One collider is shared via its static instance; if it already exists, watcher stays null on
         // this skill.
         if(WaterSurfObserveColider._ins == null) {
             GameObject Go = new GameObject();
             Go.name = "WaterSurface_ObserveConlider";
-            cs = Go.AddComponent<WaterSurfObserveColider>();
-            cs.WaterSurfSkill = this;
+            watcher = Go.AddComponent<WaterSurfObserveColider>();
+            watcher.WaterSurfSkill = this;
             // Parented to the player transform with its local pose kept.
             Go.transform.SetParent(SYRITRASceneManager.player.transform, false);
         }
@@ -37,23 +37,23 @@ public class WaterSurface_Observe : SkillTrigger {
         base.Play();
 
         // Without a collider of its own, no direction message is shown.
-        if (cs!=null)
+        if (watcher!=null)
         {
-            switch (cs.Dir)
+            switch (watcher.Dir)
             {
-                case WaterSurfObserveColider.Directtion.Forward:
+                case WaterSurfObserveColider.Direction.Forward:
                     if (Wars_Values.stringsDic.ContainsKey(15025))
                         MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(Wars_Values.stringsDic[15025], 6);
                     break;
-                case WaterSurfObserveColider.Directtion.Left:
+                case WaterSurfObserveColider.Direction.Left:
                     if (Wars_Values.stringsDic.ContainsKey(15027))
                         MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(Wars_Values.stringsDic[15027], 6);
                     break;
-                case WaterSurfObserveColider.Directtion.Right:
+                case WaterSurfObserveColider.Direction.Right:
                     if (Wars_Values.stringsDic.ContainsKey(15028))
                         MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(Wars_Values.stringsDic[15028], 6);
                     break;
-                case WaterSurfObserveColider.Directtion.Back:
+                case WaterSurfObserveColider.Direction.Back:
                     if (Wars_Values.stringsDic.ContainsKey(15026))
                         MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(Wars_Values.stringsDic[15026], 6);
                     break;
@@ -64,8 +64,8 @@ public class WaterSurface_Observe : SkillTrigger {
 
     public override void StopCD() {
         base.StopCD();
-        if (cs != null)
-            cs.IsOne = false;
+        if (watcher != null)
+            watcher.IsOne = false;
 
 
 
