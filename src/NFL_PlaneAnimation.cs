@@ -1011,7 +1011,7 @@ public class NFL_PlaneAnimation : NFL_PlaneMovement
         _startAnimation = false;
         transform.SetParent(null);
         transform.position = new Vector3(0f, -1000f, 0f);
-        sq.RemovedSqaudPlane(MemberNum);
+        sq.RemovedSquadPlane(MemberNum);
     }
 
     /// <summary>

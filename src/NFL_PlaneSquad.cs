@@ -2456,7 +2456,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
     /// <summary>
     /// When the lead plane leaves the landing animation, the owner reports the landing finished.
     /// </summary>
-    public void RemovedSqaudPlane(int id)
+    public void RemovedSquadPlane(int id)
     {
         if (m_allplanes == null || id >= m_allplanes.Length)
         {
