@@ -2358,8 +2358,8 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         
         
         int maxWeaponPerCount = 0;
-        Vector3[] swws = null;
-        Vector3[] swwsv3 = null;
+        Vector3[] weaponPos = null;
+        Vector3[] weaponAngle = null;
                 
         for (int i = 0; i < PlaneData.WeaponPerCount.Length; i++)
         {
@@ -2372,7 +2372,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         }
         // A plane type with no listed count for this weapon still fires one.
         maxWeaponPerCount = maxWeaponPerCount == 0 ? 1 : maxWeaponPerCount;
-        NFL_bullet bl = null;
+        NFL_bullet bullet = null;
         
                
         
@@ -2391,8 +2391,8 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                 FlyingFormation.Formations[m_allplanes.Length].Trans[0].parent.transform.position = DropPos;
                 FlyingFormation.Formations[m_allplanes.Length].Trans[0].parent.transform.eulerAngles = new Vector3(0, DropRotY, 0);
 
-                swws = new Vector3[maxWeaponPerCount];
-                swwsv3 = new Vector3[maxWeaponPerCount];
+                weaponPos = new Vector3[maxWeaponPerCount];
+                weaponAngle = new Vector3[maxWeaponPerCount];
             }
 
             for (int j = 0; j < maxWeaponPerCount; j++)
@@ -2402,11 +2402,11 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                 {
                     if (i == 0)
                     {
-                        m_allplanes[i].Plane.GetWeaponObjectPosDir(WeaponData.PlaneWeaponID, j, out swws[j], out swwsv3[j]);
+                        m_allplanes[i].Plane.GetWeaponObjectPosDir(WeaponData.PlaneWeaponID, j, out weaponPos[j], out weaponAngle[j]);
                     }
-                    bl = (NFL_bullet)m_allplanes[i].Plane.GetWeaponObject(WeaponData.PlaneWeaponID, j);
+                    bullet = (NFL_bullet)m_allplanes[i].Plane.GetWeaponObject(WeaponData.PlaneWeaponID, j);
 
-                    Vector3 tempSpreadAngle = swwsv3[j];
+                    Vector3 tempSpreadAngle = weaponAngle[j];
                     tempSpreadAngle.y += (NFLSceneManager.GetRandomTableFixed(randomID++) - 0.5f) * 2 * m_spreadH;
 
                     Vector3 bulletStartDir = new Vector3(Mathf.Cos(tempSpreadAngle.x * Mathf.Deg2Rad) * Mathf.Sin(tempSpreadAngle.y * Mathf.Deg2Rad) , Mathf.Sin(tempSpreadAngle.x * -1 * Mathf.Deg2Rad) , Mathf.Cos(tempSpreadAngle.x * Mathf.Deg2Rad) * Mathf.Cos(tempSpreadAngle.y * Mathf.Deg2Rad)); 
@@ -2417,7 +2417,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                     bulletStartDir.y = m_DiveRate * Time.deltaTime * -1;
                     bulletStartDir.Normalize();
                     bulletStartDir = bulletStartDir * Mathf.Max( H_Speed - m_spreadF * NFLSceneManager.GetRandomTableFixed(randomID++), 0);                        
-                    bl.StartShootingWithInitSpeed(shipValue.playerTeam, shipValue.seatID, sqID, hitID, count - 1, (int)WeaponData.BulletType, FlyingFormation.Formations[m_allplanes.Length].Trans[i].TransformPoint(swws[j]), tempSpreadAngle, m_weaponRange * Wars_Values.DistanceRate, m_safeRange * Wars_Values.DistanceRate, m_weaponSpeed * 0.26f, bulletStartDir);
+                    bullet.StartShootingWithInitSpeed(shipValue.playerTeam, shipValue.seatID, sqID, hitID, count - 1, (int)WeaponData.BulletType, FlyingFormation.Formations[m_allplanes.Length].Trans[i].TransformPoint(weaponPos[j]), tempSpreadAngle, m_weaponRange * Wars_Values.DistanceRate, m_safeRange * Wars_Values.DistanceRate, m_weaponSpeed * 0.26f, bulletStartDir);
                     count -= 1;
                 }
             }            
