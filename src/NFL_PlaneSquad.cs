@@ -312,7 +312,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         {
             if (GameObject.FindWithTag("PlaneFormation") == null)
             {
-                FlyingFormation = (Instantiate(Wars_Values.LoadObject(LoadAssetType.Ships, "planeformation") as GameObject) as GameObject).GetComponent<NFL_PlaneFormation>();
+                FlyingFormation = Instantiate(Wars_Values.LoadObject(LoadAssetType.Ships, "planeformation") as GameObject).GetComponent<NFL_PlaneFormation>();
             }
             else
             {
@@ -2404,7 +2404,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                     {
                         m_allplanes[i].Plane.GetWeaponObjectPosDir(WeaponData.PlaneWeaponID, j, out weaponPos[j], out weaponAngle[j]);
                     }
-                    bullet = (NFL_bullet)m_allplanes[i].Plane.GetWeaponObject(WeaponData.PlaneWeaponID, j);
+                    bullet = m_allplanes[i].Plane.GetWeaponObject(WeaponData.PlaneWeaponID, j);
 
                     Vector3 tempSpreadAngle = weaponAngle[j];
                     tempSpreadAngle.y += (NFLSceneManager.GetRandomTableFixed(randomID++) - 0.5f) * 2 * m_spreadH;
