@@ -596,7 +596,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         NFL_PlaneData p_Data = shipValue.CarriedPlaneData[planeSlot];
 
         //Check Runway & Hanger Available
-        int remain_plane_count = 0;
+        int availablePlaneCount = 0;
 
 
         bool[] filledRunway = new bool[shipValue.shipData.planeData[0].Runway.Length];
@@ -605,7 +605,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         int usingHanger = 0;
         int CorrespondingHanger = 0;
 
-        while (cyc < shipValue.shipData.planeData[0].Runway.Length && remain_plane_count < p_Data.MaxPlaneCountOfSquad)
+        while (cyc < shipValue.shipData.planeData[0].Runway.Length && availablePlaneCount < p_Data.MaxPlaneCountOfSquad)
         {
             for (int k = 0; k < shipValue.shipData.planeData[0].Runway.Length; k++)
             {
@@ -631,15 +631,15 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                 }
                 if (p_Data.WingWidth <= shipValue.shipData.planeData[0].Hangers[CorrespondingHanger].MaxWidth && p_Data.FloatPlane == shipValue.shipData.planeData[0].Hangers[CorrespondingHanger].FloatPlaneOnly)
                 {
-                    remain_plane_count += shipValue.shipData.planeData[0].Hangers[CorrespondingHanger].MaxPlaneStoppingPos;
-                    remain_plane_count = Mathf.Clamp(remain_plane_count, 0, p_Data.MaxPlaneCountOfSquad);
+                    availablePlaneCount += shipValue.shipData.planeData[0].Hangers[CorrespondingHanger].MaxPlaneStoppingPos;
+                    availablePlaneCount = Mathf.Clamp(availablePlaneCount, 0, p_Data.MaxPlaneCountOfSquad);
                 }
 
             }
             usingHanger++;
         }
 
-        return remain_plane_count;
+        return availablePlaneCount;
     }
 
     /// <summary>
