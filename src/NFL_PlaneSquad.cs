@@ -2318,12 +2318,12 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         }
     }
 
-    public void SetControlSyncInfo(float s, float a , float h , float c)
+    public void SetControlSyncInfo(float targetSpeed, float targetAngle , float targetHeight , float climbRate)
     {
-        m_TargetAngle = m_syncTargetAngle = a;
-        m_TargetHeight = m_syncTargetHeight = h;
-        m_TargetSpeed = m_syncTargetSpeed = s;
-        m_ClimbRate = c;
+        m_TargetAngle = m_syncTargetAngle = targetAngle;
+        m_TargetHeight = m_syncTargetHeight = targetHeight;
+        m_TargetSpeed = m_syncTargetSpeed = targetSpeed;
+        m_ClimbRate = climbRate;
     } 
 
     /// <summary>
