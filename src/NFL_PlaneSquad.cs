@@ -2697,11 +2697,11 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
     /// Applies HP from the server, caps weapons at what the surviving planes carry, drops lost
     /// planes, and frees a runway if its last member fell. Returns how many planes were lost.
     /// </summary>
-    public  int SquadChangeHP(int hp , int rep)
+    public  int SquadChangeHP(int hp , int remainPlanes)
     {
         int difCount = 0;
         SquadInfo.HP = hp;
-        m_remainPlanes = rep;
+        m_remainPlanes = remainPlanes;
 
         if (m_lastPlaneCount != m_remainPlanes)
         {
