@@ -1237,7 +1237,7 @@ public class NFL_HangerAnimation : MonoBehaviour
     Vector3 GetAngleDirection(Vector3 posFrom, Vector3 posTo, bool ahead)
     {
         Vector3 d = ((posTo - posFrom) * (ahead ? 1f : -1f)).normalized;
-        return new Vector3(Mathf.Asin(d.y) * -57.29578f, Mathf.Atan2(d.x, d.z) * 57.29578f, 0);
+        return new Vector3(Mathf.Asin(d.y) * -Mathf.Rad2Deg, Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg, 0);
     }
 
     /////降落

@@ -469,7 +469,7 @@ public class NFL_PlaneAnimation : NFL_PlaneMovement
         // Pitch is asin(climb / distance flown) in degrees, where 57.29578 converts from radians.
         // It is negated because in Unity a positive x rotation points the nose down. The value is
         // clamped so that Asin always gets input between -1 and 1.
-        m_SmoothX = Mathf.Asin(Mathf.Clamp((m_Pos.y - m_lastPos.y) / (m_Speed * Time.deltaTime), -1f, 1f)) * 57.29578f * -1f;
+        m_SmoothX = Mathf.Asin(Mathf.Clamp((m_Pos.y - m_lastPos.y) / (m_Speed * Time.deltaTime), -1f, 1f)) * Mathf.Rad2Deg * -1f;
         if (m_Angle.x != m_SmoothX)
         {
             if (m_Angle.x > m_SmoothX)
