@@ -328,13 +328,9 @@ public class NFL_HangerAnimation : MonoBehaviour
         for (int a = 0; a < Hanger.HangerData.Length; a++)
         {
             Takeoff[a] = false;
-            List<HangerPlaneAnimate> list = new List<HangerPlaneAnimate>();
-            m_getPlaneQueue.Add(list);
-            List<HangerPlaneAnimate> list2 = new List<HangerPlaneAnimate>();
-            List<int> list3 = new List<int>();
-            m_getPlanePathResetList.Add(list3);
-            List<int> list4 = new List<int>();
-            m_TakeoffPathResetList.Add(list4);
+            m_getPlaneQueue.Add(new List<HangerPlaneAnimate>());
+            m_getPlanePathResetList.Add(new List<int>());
+            m_TakeoffPathResetList.Add(new List<int>());
             List<int> list5 = new List<int>();
             // Records the first path index that uses each device once per hangar. A device reached
             // by several path steps is listed only once.
