@@ -331,24 +331,24 @@ public class NFL_HangerAnimation : MonoBehaviour
             m_getPlaneQueue.Add(new List<HangerPlaneAnimate>());
             m_getPlanePathResetList.Add(new List<int>());
             m_TakeoffPathResetList.Add(new List<int>());
-            List<int> list5 = new List<int>();
+            List<int> listedTransmissionIDs = new List<int>();
             // Records the first path index that uses each device once per hangar. A device reached
             // by several path steps is listed only once.
             for (int b = 0; b < Hanger.HangerData[a].GetPlanesPathData.Length; b++)
             {
-                if (Hanger.HangerData[a].GetPlanesPathData[b].isUseTransmissionObj && !list5.Contains(Hanger.HangerData[a].GetPlanesPathData[b].TransmissionObjID))
+                if (Hanger.HangerData[a].GetPlanesPathData[b].isUseTransmissionObj && !listedTransmissionIDs.Contains(Hanger.HangerData[a].GetPlanesPathData[b].TransmissionObjID))
                 {
                     m_getPlanePathResetList[a].Add(b);
-                    list5.Add(Hanger.HangerData[a].GetPlanesPathData[b].TransmissionObjID);
+                    listedTransmissionIDs.Add(Hanger.HangerData[a].GetPlanesPathData[b].TransmissionObjID);
                 }
             }
-            list5.Clear();
+            listedTransmissionIDs.Clear();
             for (int c = 0; c < Hanger.HangerData[a].HangarTakeoffPrepare.Length; c++)
             {
-                if (Hanger.HangerData[a].HangarTakeoffPrepare[c].isUseTransmissionObj && !list5.Contains(Hanger.HangerData[a].HangarTakeoffPrepare[c].TransmissionObjID))
+                if (Hanger.HangerData[a].HangarTakeoffPrepare[c].isUseTransmissionObj && !listedTransmissionIDs.Contains(Hanger.HangerData[a].HangarTakeoffPrepare[c].TransmissionObjID))
                 {
                     m_TakeoffPathResetList[a].Add(c);
-                    list5.Add(Hanger.HangerData[a].HangarTakeoffPrepare[c].TransmissionObjID);
+                    listedTransmissionIDs.Add(Hanger.HangerData[a].HangarTakeoffPrepare[c].TransmissionObjID);
                 }
             }
         }
