@@ -789,16 +789,16 @@ public class NFL_HangerAnimation : MonoBehaviour
                 {
                     // The launch runs in world space so the moving ship's transform is applied
                     // every frame.
-                    Vector3 temTakeoffPos = base.transform.TransformPoint(Hanger.HangerData[_an.UsedHangerID].TakeOffPos[_an.TakeoffPosID].TargetPostion);
+                    Vector3 worldTakeoffPos = base.transform.TransformPoint(Hanger.HangerData[_an.UsedHangerID].TakeOffPos[_an.TakeoffPosID].TargetPostion);
 
                     _an.TakeOffSpeed += _an.TakeOffAcc * Time.deltaTime;
 
                     _an.LastPosition = _an.Plane.transform.position;
 
-                    _an.Plane.transform.position = Vector3.MoveTowards(_an.Plane.transform.position, temTakeoffPos, _an.TakeOffSpeed * Time.deltaTime);
+                    _an.Plane.transform.position = Vector3.MoveTowards(_an.Plane.transform.position, worldTakeoffPos, _an.TakeOffSpeed * Time.deltaTime);
                     _an.Plane.TakeoffLandingSpeed(_an.TakeOffSpeed);
                     {
-                        if (_an.Plane.transform.position == temTakeoffPos)
+                        if (_an.Plane.transform.position == worldTakeoffPos)
                         {
                             float lastDistance = Vector3.Distance(_an.LastPosition, _an.Plane.transform.position);
                             // If the last frame was cut short by reaching the target, the leftover
