@@ -236,9 +236,10 @@ public class NFL_HangerAnimation : MonoBehaviour
 
         /// <summary>
         /// Returns false while another passenger holds the device. Callers retry every frame until
-        /// it returns true. s and e are the progress values to pick up at and to drop off at.
+        /// it returns true. startProgress and endProgress are the progress values to pick up at and
+        /// to drop off at.
         /// </summary>
-        public bool AssignWork(float s, float e, int id)
+        public bool AssignWork(float startProgress, float endProgress, int id)
         {
             if (Using)
             {
@@ -246,8 +247,8 @@ public class NFL_HangerAnimation : MonoBehaviour
             }
             PassengerID = id;
             Using = true;
-            StartProgress = s;
-            EndProgress = e;
+            StartProgress = startProgress;
+            EndProgress = endProgress;
             Stage = TransmissionStage.PreparingService;
             return true;
         }
