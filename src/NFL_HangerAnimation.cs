@@ -137,17 +137,17 @@ public class NFL_HangerAnimation : MonoBehaviour
             Reseting = 5
         }
 
-        public TransmissionObject(GameObject obj, Vector3 sp, Vector3 ep, Vector3 sr, Vector3 er, bool m, bool r, float o, float s)
+        public TransmissionObject(GameObject transObj, Vector3 startPos, Vector3 endPos, Vector3 startRot, Vector3 endRot, bool move, bool rot, float originalProgress, float speed)
         {
-            TransObj = obj;
-            StartPos = sp;
-            EndPos = ep;
-            StartRot = sr;
-            EndRot = er;
-            Move = m;
-            Rot = r;
-            OriginalProgress = o;
-            Speed = s;
+            TransObj = transObj;
+            StartPos = startPos;
+            EndPos = endPos;
+            StartRot = startRot;
+            EndRot = endRot;
+            Move = move;
+            Rot = rot;
+            OriginalProgress = originalProgress;
+            Speed = speed;
             // Starts in Reseting, so the first frames drive the device to OriginalProgress and
             // settle it at Idle.
             Stage = TransmissionStage.Reseting;
