@@ -1140,36 +1140,36 @@ public class NFL_HangerAnimation : MonoBehaviour
     /// <summary>
     /// 找飛機機庫裡的起飛時實際順序(因為有些起飛是反過來的)
     /// </summary>
-    /// <param name="hid"></param>
+    /// <param name="hangerID"></param>
     /// <param name="count"></param>
     /// <param name="order"></param>
     /// <returns></returns>
-    public int GetPlaneRealOrder(int hid, int count, int order)
+    public int GetPlaneRealOrder(int hangerID, int count, int order)
     {
         // The count is clamped to the number of waiting spots and the order to the last spot before
         // the order is reversed. Example: count 4, order 1, inverse gives 4 - 1 - 1 = 2.
-        count = Mathf.Clamp(count, 0, Hanger.HangerData[hid].WaitingPos.Length);
-        order = Mathf.Clamp(order, 0, Hanger.HangerData[hid].WaitingPos.Length - 1);
-        return Hanger.HangerData[hid].InverseTakeoffOrder ? count - 1 - order : order;
+        count = Mathf.Clamp(count, 0, Hanger.HangerData[hangerID].WaitingPos.Length);
+        order = Mathf.Clamp(order, 0, Hanger.HangerData[hangerID].WaitingPos.Length - 1);
+        return Hanger.HangerData[hangerID].InverseTakeoffOrder ? count - 1 - order : order;
     }
 
     /// <summary>
     /// 找飛機機庫裡最後發射時的實際數字
     /// </summary>
-    /// <param name="hid"></param>
+    /// <param name="hangerID"></param>
     /// <param name="count"></param>
     /// <returns></returns>
-    public int GetPlaneLastHangerNum(int hid, int count)
+    public int GetPlaneLastHangerNum(int hangerID, int count)
     {
-        return Hanger.HangerData[hid].InverseTakeoffOrder ? count - 1 : 0;
+        return Hanger.HangerData[hangerID].InverseTakeoffOrder ? count - 1 : 0;
     }
 
     /// <summary>
     /// 機庫中飛機起飛延遲
     /// </summary>
-    public float GetHangerAnimationTakeoffDelay(int h)
+    public float GetHangerAnimationTakeoffDelay(int hangerID)
     {
-        return Hanger.HangerData[h].TakeoffDelay;
+        return Hanger.HangerData[hangerID].TakeoffDelay;
     }
 
     #endregion
@@ -1238,21 +1238,21 @@ public class NFL_HangerAnimation : MonoBehaviour
     }
 
     /////降落
-    public Vector3 GetLandingPos(int r) //飛機初始安排到降落跑道區的初始位置
+    public Vector3 GetLandingPos(int runwayID) //飛機初始安排到降落跑道區的初始位置
     {
-        return transform.TransformPoint(Hanger.LandingRunway[r].TouchDownPath[0].TargetPostion);
+        return transform.TransformPoint(Hanger.LandingRunway[runwayID].TouchDownPath[0].TargetPostion);
     }
 
-    public float GetLandingHeight(int r)
+    public float GetLandingHeight(int runwayID)
     {
-        return transform.TransformPoint(Hanger.LandingRunway[r].TouchDownPath[0].TargetPostion).y;
+        return transform.TransformPoint(Hanger.LandingRunway[runwayID].TouchDownPath[0].TargetPostion).y;
     }
 
-    public float GetLandingSpeed(int r) //得到飛機進場時的根部船艦速度
+    public float GetLandingSpeed(int runwayID) //得到飛機進場時的根部船艦速度
     {
         // Approach speed uses the same /11 scale and ship-speed term (0.26 × trueSpeed) as
         // takeoff.
-        return Hanger.LandingRunway[r].LandingSpeed / 11 + shipValue.trueSpeed * 0.26f;
+        return Hanger.LandingRunway[runwayID].LandingSpeed / 11 + shipValue.trueSpeed * 0.26f;
     }
 
     public float GetMinLandingDistance()
@@ -1260,9 +1260,9 @@ public class NFL_HangerAnimation : MonoBehaviour
         return Hanger.MinLandingDistance;
     }
 
-    public float GetLandingDelay(int r)
+    public float GetLandingDelay(int runwayID)
     {
-        return Hanger.LandingRunway[r].LandingDelay;
+        return Hanger.LandingRunway[runwayID].LandingDelay;
     }
 
     public void SetLandingAnimation(HangerPlaneAnimate _an, int runwayID)
