@@ -281,14 +281,13 @@ public class NFL_BehaviourUpdateManager : MonoBehaviour
             if (Camera.main != null)
             {
                 // Attaching to the main camera is what lets OnPreCull drive the LOD handlers.
-                NFL_BehaviourUpdateManager nfl_BehaviourUpdateManager = Camera.main.gameObject.AddComponent<NFL_BehaviourUpdateManager>();
-                nfl_BehaviourUpdateManager.InitialManager();
+                Camera.main.gameObject.AddComponent<NFL_BehaviourUpdateManager>().InitialManager();
             }
             else
             {
-                NFL_BehaviourUpdateManager nfl_BehaviourUpdateManager2 = new GameObject("UpdateManager").AddComponent<NFL_BehaviourUpdateManager>();
-                nfl_BehaviourUpdateManager2.gameObject.hideFlags = HideFlags.HideInHierarchy;
-                nfl_BehaviourUpdateManager2.InitialManager();
+                NFL_BehaviourUpdateManager manager = new GameObject("UpdateManager").AddComponent<NFL_BehaviourUpdateManager>();
+                manager.gameObject.hideFlags = HideFlags.HideInHierarchy;
+                manager.InitialManager();
             }
         }
     }
