@@ -14,7 +14,7 @@ public class NFL_BehaviourUpdateManager : MonoBehaviour
     /// Called only from CheckIns, right after AddComponent, so the lists exist before the first
     /// Register call reads them.
     /// </summary>
-    private void InitialManager()
+    private void InitializeManager()
     {
         NFL_BehaviourUpdateManager._ins = this;
         this.m_lods = new List<NFL_MovingObjectLodHandler>();
@@ -281,13 +281,13 @@ public class NFL_BehaviourUpdateManager : MonoBehaviour
             if (Camera.main != null)
             {
                 // Attaching to the main camera is what lets OnPreCull drive the LOD handlers.
-                Camera.main.gameObject.AddComponent<NFL_BehaviourUpdateManager>().InitialManager();
+                Camera.main.gameObject.AddComponent<NFL_BehaviourUpdateManager>().InitializeManager();
             }
             else
             {
                 NFL_BehaviourUpdateManager manager = new GameObject("UpdateManager").AddComponent<NFL_BehaviourUpdateManager>();
                 manager.gameObject.hideFlags = HideFlags.HideInHierarchy;
-                manager.InitialManager();
+                manager.InitializeManager();
             }
         }
     }
