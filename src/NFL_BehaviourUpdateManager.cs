@@ -99,14 +99,14 @@ public class NFL_BehaviourUpdateManager : MonoBehaviour
         NFL_BehaviourUpdateManager._ins.m_updateShip = true;
     }
 
-    public static void RegisterSquadronUpdate(NFL_PlaneSquad s)
+    public static void RegisterSquadronUpdate(NFL_PlaneSquad squadron)
     {
         NFL_BehaviourUpdateManager.CheckIns();
-        if (NFL_BehaviourUpdateManager._ins.m_squadron.Contains(s))
+        if (NFL_BehaviourUpdateManager._ins.m_squadron.Contains(squadron))
         {
             return;
         }
-        NFL_BehaviourUpdateManager._ins.m_squadron.Add(s);
+        NFL_BehaviourUpdateManager._ins.m_squadron.Add(squadron);
         NFL_BehaviourUpdateManager._ins.m_squadronUpdate = null;
         NFL_BehaviourUpdateManager._ins.m_squadronUpdate = new NFL_PlaneSquad[NFL_BehaviourUpdateManager._ins.m_squadron.Count];
         for (int i = 0; i < NFL_BehaviourUpdateManager._ins.m_squadronUpdate.Length; i++)
@@ -116,14 +116,14 @@ public class NFL_BehaviourUpdateManager : MonoBehaviour
         NFL_BehaviourUpdateManager._ins.m_updateSquadron = true;
     }
 
-    public static void RegisterPlaneUpdate(NFL_PlaneAnimation p)
+    public static void RegisterPlaneUpdate(NFL_PlaneAnimation plane)
     {
         NFL_BehaviourUpdateManager.CheckIns();
-        if (NFL_BehaviourUpdateManager._ins.m_planes.Contains(p))
+        if (NFL_BehaviourUpdateManager._ins.m_planes.Contains(plane))
         {
             return;
         }
-        NFL_BehaviourUpdateManager._ins.m_planes.Add(p);
+        NFL_BehaviourUpdateManager._ins.m_planes.Add(plane);
         NFL_BehaviourUpdateManager._ins.m_planeUpdate = null;
         NFL_BehaviourUpdateManager._ins.m_planeUpdate = new NFL_PlaneAnimation[NFL_BehaviourUpdateManager._ins.m_planes.Count];
         for (int i = 0; i < NFL_BehaviourUpdateManager._ins.m_planeUpdate.Length; i++)
@@ -133,14 +133,14 @@ public class NFL_BehaviourUpdateManager : MonoBehaviour
         NFL_BehaviourUpdateManager._ins.m_updatePlanes = true;
     }
 
-    public static void RegisterBulletUpdate(Wars_BulletsControl b)
+    public static void RegisterBulletUpdate(Wars_BulletsControl bullet)
     {
         NFL_BehaviourUpdateManager.CheckIns();
-        if (NFL_BehaviourUpdateManager._ins.m_bullets.Contains(b))
+        if (NFL_BehaviourUpdateManager._ins.m_bullets.Contains(bullet))
         {
             return;
         }
-        NFL_BehaviourUpdateManager._ins.m_bullets.Add(b);
+        NFL_BehaviourUpdateManager._ins.m_bullets.Add(bullet);
         NFL_BehaviourUpdateManager._ins.m_bulletUpdate = null;
         NFL_BehaviourUpdateManager._ins.m_bulletUpdate = new Wars_BulletsControl[NFL_BehaviourUpdateManager._ins.m_bullets.Count];
         for (int i = 0; i < NFL_BehaviourUpdateManager._ins.m_bulletUpdate.Length; i++)
