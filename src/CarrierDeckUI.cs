@@ -43,10 +43,10 @@ public class CarrierDeckUI : MonoBehaviour
     /// Registers this panel as the ship's deck UI and takes over EventClass.OnPlaneCountCallback.
     /// Until this runs, _init is false and every handler returns early.
     /// </summary>
-    public void InitializeDeckUI(Wars_ShipLocalValue ship, CarrierDeckUIPlacer p)
+    public void InitializeDeckUI(Wars_ShipLocalValue ship, CarrierDeckUIPlacer placer)
     {
         this.shipValue = ship;
-        this.Placer = p;
+        this.Placer = placer;
 
         m_availableHangers = new List<int>();
 
