@@ -394,7 +394,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                 m_Acc -= w_Data == null ? 0 : w_Data.WeaponReduceAcc;
                 m_MaxAngular -= w_Data == null ? 0 : w_Data.WeaponReduceAngularSpeed;
                 m_AngularAcc -= w_Data == null ? 0 : w_Data.WeaponReduceAngularAcc;
-                m_currentWeaponType = (int)w_Data.WeaponType;
+                m_currentWeaponType = w_Data.WeaponType;
             }
             if (w_Data != WeaponData)
             {
@@ -2417,7 +2417,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                     bulletStartDir.y = m_DiveRate * Time.deltaTime * -1;
                     bulletStartDir.Normalize();
                     bulletStartDir = bulletStartDir * Mathf.Max( H_Speed - m_spreadF * NFLSceneManager.GetRandomTableFixed(randomID++), 0);                        
-                    bullet.StartShootingWithInitSpeed(shipValue.playerTeam, shipValue.seatID, sqID, hitID, count - 1, (int)WeaponData.BulletType, FlyingFormation.Formations[m_allplanes.Length].Trans[i].TransformPoint(weaponPos[j]), tempSpreadAngle, m_weaponRange * Wars_Values.DistanceRate, m_safeRange * Wars_Values.DistanceRate, m_weaponSpeed * 0.26f, bulletStartDir);
+                    bullet.StartShootingWithInitSpeed(shipValue.playerTeam, shipValue.seatID, sqID, hitID, count - 1, WeaponData.BulletType, FlyingFormation.Formations[m_allplanes.Length].Trans[i].TransformPoint(weaponPos[j]), tempSpreadAngle, m_weaponRange * Wars_Values.DistanceRate, m_safeRange * Wars_Values.DistanceRate, m_weaponSpeed * 0.26f, bulletStartDir);
                     count -= 1;
                 }
             }            
