@@ -136,10 +136,10 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         public int HangerUsed;
         public int order;
         public List<NFL_HangerAnimation.HangerPlaneAnimate> thePlanes;
-        public UsedRunwaySquadData(int r,int h)
+        public UsedRunwaySquadData(int runwayUsed,int hangerUsed)
         {
-            RunwayUsed = r;
-            HangerUsed = h;
+            RunwayUsed = runwayUsed;
+            HangerUsed = hangerUsed;
             order = 0;
             thePlanes = new List<NFL_HangerAnimation.HangerPlaneAnimate>();
         }
@@ -155,19 +155,19 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
     
     static List<UsedRunwaySquadData> RunwaySquadDataPool = new List<UsedRunwaySquadData>();
     static List<MsgClass.PlanePreparationInfo> PlanePreparationPool = new List<MsgClass.PlanePreparationInfo>();
-    static UsedRunwaySquadData GetRunwaySquadDataFromPool(int r,int h)
+    static UsedRunwaySquadData GetRunwaySquadDataFromPool(int runwayUsed,int hangerUsed)
     {
         UsedRunwaySquadData t;
         if (RunwaySquadDataPool.Count == 0)
         {
-            t = new UsedRunwaySquadData(r, h);
+            t = new UsedRunwaySquadData(runwayUsed, hangerUsed);
         }
         else
         {
             t = RunwaySquadDataPool[0];
             RunwaySquadDataPool.RemoveAt(0);
-            t.RunwayUsed = r;
-            t.HangerUsed = h;
+            t.RunwayUsed = runwayUsed;
+            t.HangerUsed = hangerUsed;
         }
         return t;
     }
@@ -262,11 +262,11 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         public int runwayID;
         public int hangerIndex;
         public int planeCount;
-        public SquadPlaneValue(int r,int h,int p)
+        public SquadPlaneValue(int runwayID,int hangerIndex,int planeCount)
         {
-            runwayID = r;
-            hangerIndex = h;
-            planeCount = p;
+            this.runwayID = runwayID;
+            this.hangerIndex = hangerIndex;
+            this.planeCount = planeCount;
         }
     }
 
