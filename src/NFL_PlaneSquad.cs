@@ -2202,7 +2202,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
     /// Called as each plane leaves the deck. The lead plane sets squad speed and ends the
     /// takeoff-follow state; the runway is freed only when its last member is gone.
     /// </summary>
-    public void SquadPlaneHasTakeoff(int id , Vector3 pos , Vector3 eangle , float speed , bool setRunway)
+    public void SquadPlaneHasTakeoff(int id , Vector3 pos , Vector3 eulerAngles , float speed , bool setRunway)
     {
         if (id == 0)
         {
@@ -2210,7 +2210,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
             if (m_CurrentMoveType == MoveType.MainPlaneTakeoff)
             {
                 transform.position = pos;
-                transform.eulerAngles = eangle;
+                transform.eulerAngles = eulerAngles;
                 ChangeMoveType(MoveType.Takeoff);
             }
             m_allplanes[0].Plane.transform.position = transform.position;
