@@ -137,17 +137,17 @@ public class NFL_HangerAnimation : MonoBehaviour
             Reseting = 5
         }
 
-        public TransmissionObject(GameObject obj, Vector3 sp, Vector3 ep, Vector3 sr, Vector3 er, bool m, bool r, float o, float s)
+        public TransmissionObject(GameObject transObj, Vector3 startPos, Vector3 endPos, Vector3 startRot, Vector3 endRot, bool move, bool rot, float originalProgress, float speed)
         {
-            TransObj = obj;
-            StartPos = sp;
-            EndPos = ep;
-            StartRot = sr;
-            EndRot = er;
-            Move = m;
-            Rot = r;
-            OriginalProgress = o;
-            Speed = s;
+            TransObj = transObj;
+            StartPos = startPos;
+            EndPos = endPos;
+            StartRot = startRot;
+            EndRot = endRot;
+            Move = move;
+            Rot = rot;
+            OriginalProgress = originalProgress;
+            Speed = speed;
             // Starts in Reseting, so the first frames drive the device to OriginalProgress and
             // settle it at Idle.
             Stage = TransmissionStage.Reseting;
@@ -236,9 +236,10 @@ public class NFL_HangerAnimation : MonoBehaviour
 
         /// <summary>
         /// Returns false while another passenger holds the device. Callers retry every frame until
-        /// it returns true. s and e are the progress values to pick up at and to drop off at.
+        /// it returns true. startProgress and endProgress are the progress values to pick up at and
+        /// to drop off at.
         /// </summary>
-        public bool AssignWork(float s, float e, int id)
+        public bool AssignWork(float startProgress, float endProgress, int id)
         {
             if (Using)
             {
@@ -246,8 +247,8 @@ public class NFL_HangerAnimation : MonoBehaviour
             }
             PassengerID = id;
             Using = true;
-            StartProgress = s;
-            EndProgress = e;
+            StartProgress = startProgress;
+            EndProgress = endProgress;
             Stage = TransmissionStage.PreparingService;
             return true;
         }
@@ -328,31 +329,27 @@ public class NFL_HangerAnimation : MonoBehaviour
         for (int a = 0; a < Hanger.HangerData.Length; a++)
         {
             Takeoff[a] = false;
-            List<HangerPlaneAnimate> list = new List<HangerPlaneAnimate>();
-            m_getPlaneQueue.Add(list);
-            List<HangerPlaneAnimate> list2 = new List<HangerPlaneAnimate>();
-            List<int> list3 = new List<int>();
-            m_getPlanePathResetList.Add(list3);
-            List<int> list4 = new List<int>();
-            m_TakeoffPathResetList.Add(list4);
-            List<int> list5 = new List<int>();
+            m_getPlaneQueue.Add(new List<HangerPlaneAnimate>());
+            m_getPlanePathResetList.Add(new List<int>());
+            m_TakeoffPathResetList.Add(new List<int>());
+            List<int> listedTransmissionIDs = new List<int>();
             // Records the first path index that uses each device once per hangar. A device reached
             // by several path steps is listed only once.
             for (int b = 0; b < Hanger.HangerData[a].GetPlanesPathData.Length; b++)
             {
-                if (Hanger.HangerData[a].GetPlanesPathData[b].isUseTransmissionObj && !list5.Contains(Hanger.HangerData[a].GetPlanesPathData[b].TransmissionObjID))
+                if (Hanger.HangerData[a].GetPlanesPathData[b].isUseTransmissionObj && !listedTransmissionIDs.Contains(Hanger.HangerData[a].GetPlanesPathData[b].TransmissionObjID))
                 {
                     m_getPlanePathResetList[a].Add(b);
-                    list5.Add(Hanger.HangerData[a].GetPlanesPathData[b].TransmissionObjID);
+                    listedTransmissionIDs.Add(Hanger.HangerData[a].GetPlanesPathData[b].TransmissionObjID);
                 }
             }
-            list5.Clear();
+            listedTransmissionIDs.Clear();
             for (int c = 0; c < Hanger.HangerData[a].HangarTakeoffPrepare.Length; c++)
             {
-                if (Hanger.HangerData[a].HangarTakeoffPrepare[c].isUseTransmissionObj && !list5.Contains(Hanger.HangerData[a].HangarTakeoffPrepare[c].TransmissionObjID))
+                if (Hanger.HangerData[a].HangarTakeoffPrepare[c].isUseTransmissionObj && !listedTransmissionIDs.Contains(Hanger.HangerData[a].HangarTakeoffPrepare[c].TransmissionObjID))
                 {
                     m_TakeoffPathResetList[a].Add(c);
-                    list5.Add(Hanger.HangerData[a].HangarTakeoffPrepare[c].TransmissionObjID);
+                    listedTransmissionIDs.Add(Hanger.HangerData[a].HangarTakeoffPrepare[c].TransmissionObjID);
                 }
             }
         }
@@ -793,16 +790,16 @@ public class NFL_HangerAnimation : MonoBehaviour
                 {
                     // The launch runs in world space so the moving ship's transform is applied
                     // every frame.
-                    Vector3 temTakeoffPos = base.transform.TransformPoint(Hanger.HangerData[_an.UsedHangerID].TakeOffPos[_an.TakeoffPosID].TargetPostion);
+                    Vector3 worldTakeoffPos = base.transform.TransformPoint(Hanger.HangerData[_an.UsedHangerID].TakeOffPos[_an.TakeoffPosID].TargetPostion);
 
                     _an.TakeOffSpeed += _an.TakeOffAcc * Time.deltaTime;
 
                     _an.LastPosition = _an.Plane.transform.position;
 
-                    _an.Plane.transform.position = Vector3.MoveTowards(_an.Plane.transform.position, temTakeoffPos, _an.TakeOffSpeed * Time.deltaTime);
+                    _an.Plane.transform.position = Vector3.MoveTowards(_an.Plane.transform.position, worldTakeoffPos, _an.TakeOffSpeed * Time.deltaTime);
                     _an.Plane.TakeoffLandingSpeed(_an.TakeOffSpeed);
                     {
-                        if (_an.Plane.transform.position == temTakeoffPos)
+                        if (_an.Plane.transform.position == worldTakeoffPos)
                         {
                             float lastDistance = Vector3.Distance(_an.LastPosition, _an.Plane.transform.position);
                             // If the last frame was cut short by reaching the target, the leftover
@@ -1143,36 +1140,36 @@ public class NFL_HangerAnimation : MonoBehaviour
     /// <summary>
     /// 找飛機機庫裡的起飛時實際順序(因為有些起飛是反過來的)
     /// </summary>
-    /// <param name="hid"></param>
+    /// <param name="hangerID"></param>
     /// <param name="count"></param>
     /// <param name="order"></param>
     /// <returns></returns>
-    public int GetPlaneRealOrder(int hid, int count, int order)
+    public int GetPlaneRealOrder(int hangerID, int count, int order)
     {
         // The count is clamped to the number of waiting spots and the order to the last spot before
         // the order is reversed. Example: count 4, order 1, inverse gives 4 - 1 - 1 = 2.
-        count = Mathf.Clamp(count, 0, Hanger.HangerData[hid].WaitingPos.Length);
-        order = Mathf.Clamp(order, 0, Hanger.HangerData[hid].WaitingPos.Length - 1);
-        return Hanger.HangerData[hid].InverseTakeoffOrder ? count - 1 - order : order;
+        count = Mathf.Clamp(count, 0, Hanger.HangerData[hangerID].WaitingPos.Length);
+        order = Mathf.Clamp(order, 0, Hanger.HangerData[hangerID].WaitingPos.Length - 1);
+        return Hanger.HangerData[hangerID].InverseTakeoffOrder ? count - 1 - order : order;
     }
 
     /// <summary>
     /// 找飛機機庫裡最後發射時的實際數字
     /// </summary>
-    /// <param name="hid"></param>
+    /// <param name="hangerID"></param>
     /// <param name="count"></param>
     /// <returns></returns>
-    public int GetPlaneLastHangerNum(int hid, int count)
+    public int GetPlaneLastHangerNum(int hangerID, int count)
     {
-        return Hanger.HangerData[hid].InverseTakeoffOrder ? count - 1 : 0;
+        return Hanger.HangerData[hangerID].InverseTakeoffOrder ? count - 1 : 0;
     }
 
     /// <summary>
     /// 機庫中飛機起飛延遲
     /// </summary>
-    public float GetHangerAnimationTakeoffDelay(int h)
+    public float GetHangerAnimationTakeoffDelay(int hangerID)
     {
-        return Hanger.HangerData[h].TakeoffDelay;
+        return Hanger.HangerData[hangerID].TakeoffDelay;
     }
 
     #endregion
@@ -1237,25 +1234,25 @@ public class NFL_HangerAnimation : MonoBehaviour
     Vector3 GetAngleDirection(Vector3 posFrom, Vector3 posTo, bool ahead)
     {
         Vector3 d = ((posTo - posFrom) * (ahead ? 1f : -1f)).normalized;
-        return new Vector3(Mathf.Asin(d.y) * -57.29578f, Mathf.Atan2(d.x, d.z) * 57.29578f, 0);
+        return new Vector3(Mathf.Asin(d.y) * -Mathf.Rad2Deg, Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg, 0);
     }
 
     /////降落
-    public Vector3 GetLandingPos(int r) //飛機初始安排到降落跑道區的初始位置
+    public Vector3 GetLandingPos(int runwayID) //飛機初始安排到降落跑道區的初始位置
     {
-        return transform.TransformPoint(Hanger.LandingRunway[r].TouchDownPath[0].TargetPostion);
+        return transform.TransformPoint(Hanger.LandingRunway[runwayID].TouchDownPath[0].TargetPostion);
     }
 
-    public float GetLandingHeight(int r)
+    public float GetLandingHeight(int runwayID)
     {
-        return transform.TransformPoint(Hanger.LandingRunway[r].TouchDownPath[0].TargetPostion).y;
+        return transform.TransformPoint(Hanger.LandingRunway[runwayID].TouchDownPath[0].TargetPostion).y;
     }
 
-    public float GetLandingSpeed(int r) //得到飛機進場時的根部船艦速度
+    public float GetLandingSpeed(int runwayID) //得到飛機進場時的根部船艦速度
     {
         // Approach speed uses the same /11 scale and ship-speed term (0.26 × trueSpeed) as
         // takeoff.
-        return Hanger.LandingRunway[r].LandingSpeed / 11 + shipValue.trueSpeed * 0.26f;
+        return Hanger.LandingRunway[runwayID].LandingSpeed / 11 + shipValue.trueSpeed * 0.26f;
     }
 
     public float GetMinLandingDistance()
@@ -1263,9 +1260,9 @@ public class NFL_HangerAnimation : MonoBehaviour
         return Hanger.MinLandingDistance;
     }
 
-    public float GetLandingDelay(int r)
+    public float GetLandingDelay(int runwayID)
     {
-        return Hanger.LandingRunway[r].LandingDelay;
+        return Hanger.LandingRunway[runwayID].LandingDelay;
     }
 
     public void SetLandingAnimation(HangerPlaneAnimate _an, int runwayID)

@@ -136,10 +136,10 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         public int HangerUsed;
         public int order;
         public List<NFL_HangerAnimation.HangerPlaneAnimate> thePlanes;
-        public UsedRunwaySquadData(int r,int h)
+        public UsedRunwaySquadData(int runwayUsed,int hangerUsed)
         {
-            RunwayUsed = r;
-            HangerUsed = h;
+            RunwayUsed = runwayUsed;
+            HangerUsed = hangerUsed;
             order = 0;
             thePlanes = new List<NFL_HangerAnimation.HangerPlaneAnimate>();
         }
@@ -155,19 +155,19 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
     
     static List<UsedRunwaySquadData> RunwaySquadDataPool = new List<UsedRunwaySquadData>();
     static List<MsgClass.PlanePreparationInfo> PlanePreparationPool = new List<MsgClass.PlanePreparationInfo>();
-    static UsedRunwaySquadData GetRunwaySquadDataFromPool(int r,int h)
+    static UsedRunwaySquadData GetRunwaySquadDataFromPool(int runwayUsed,int hangerUsed)
     {
         UsedRunwaySquadData t;
         if (RunwaySquadDataPool.Count == 0)
         {
-            t = new UsedRunwaySquadData(r, h);
+            t = new UsedRunwaySquadData(runwayUsed, hangerUsed);
         }
         else
         {
             t = RunwaySquadDataPool[0];
             RunwaySquadDataPool.RemoveAt(0);
-            t.RunwayUsed = r;
-            t.HangerUsed = h;
+            t.RunwayUsed = runwayUsed;
+            t.HangerUsed = hangerUsed;
         }
         return t;
     }
@@ -262,11 +262,11 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         public int runwayID;
         public int hangerIndex;
         public int planeCount;
-        public SquadPlaneValue(int r,int h,int p)
+        public SquadPlaneValue(int runwayID,int hangerIndex,int planeCount)
         {
-            runwayID = r;
-            hangerIndex = h;
-            planeCount = p;
+            this.runwayID = runwayID;
+            this.hangerIndex = hangerIndex;
+            this.planeCount = planeCount;
         }
     }
 
@@ -312,7 +312,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         {
             if (GameObject.FindWithTag("PlaneFormation") == null)
             {
-                FlyingFormation = (Instantiate(Wars_Values.LoadObject(LoadAssetType.Ships, "planeformation") as GameObject) as GameObject).GetComponent<NFL_PlaneFormation>();
+                FlyingFormation = Instantiate(Wars_Values.LoadObject(LoadAssetType.Ships, "planeformation") as GameObject).GetComponent<NFL_PlaneFormation>();
             }
             else
             {
@@ -394,7 +394,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                 m_Acc -= w_Data == null ? 0 : w_Data.WeaponReduceAcc;
                 m_MaxAngular -= w_Data == null ? 0 : w_Data.WeaponReduceAngularSpeed;
                 m_AngularAcc -= w_Data == null ? 0 : w_Data.WeaponReduceAngularAcc;
-                m_currentWeaponType = (int)w_Data.WeaponType;
+                m_currentWeaponType = w_Data.WeaponType;
             }
             if (w_Data != WeaponData)
             {
@@ -596,7 +596,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         NFL_PlaneData p_Data = shipValue.CarriedPlaneData[planeSlot];
 
         //Check Runway & Hanger Available
-        int remain_plane_count = 0;
+        int availablePlaneCount = 0;
 
 
         bool[] filledRunway = new bool[shipValue.shipData.planeData[0].Runway.Length];
@@ -605,7 +605,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         int usingHanger = 0;
         int CorrespondingHanger = 0;
 
-        while (cyc < shipValue.shipData.planeData[0].Runway.Length && remain_plane_count < p_Data.MaxPlaneCountOfSquad)
+        while (cyc < shipValue.shipData.planeData[0].Runway.Length && availablePlaneCount < p_Data.MaxPlaneCountOfSquad)
         {
             for (int k = 0; k < shipValue.shipData.planeData[0].Runway.Length; k++)
             {
@@ -631,15 +631,15 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                 }
                 if (p_Data.WingWidth <= shipValue.shipData.planeData[0].Hangers[CorrespondingHanger].MaxWidth && p_Data.FloatPlane == shipValue.shipData.planeData[0].Hangers[CorrespondingHanger].FloatPlaneOnly)
                 {
-                    remain_plane_count += shipValue.shipData.planeData[0].Hangers[CorrespondingHanger].MaxPlaneStoppingPos;
-                    remain_plane_count = Mathf.Clamp(remain_plane_count, 0, p_Data.MaxPlaneCountOfSquad);
+                    availablePlaneCount += shipValue.shipData.planeData[0].Hangers[CorrespondingHanger].MaxPlaneStoppingPos;
+                    availablePlaneCount = Mathf.Clamp(availablePlaneCount, 0, p_Data.MaxPlaneCountOfSquad);
                 }
 
             }
             usingHanger++;
         }
 
-        return remain_plane_count;
+        return availablePlaneCount;
     }
 
     /// <summary>
@@ -2202,7 +2202,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
     /// Called as each plane leaves the deck. The lead plane sets squad speed and ends the
     /// takeoff-follow state; the runway is freed only when its last member is gone.
     /// </summary>
-    public void SquadPlaneHasTakeoff(int id , Vector3 pos , Vector3 eangle , float speed , bool setRunway)
+    public void SquadPlaneHasTakeoff(int id , Vector3 pos , Vector3 eulerAngles , float speed , bool setRunway)
     {
         if (id == 0)
         {
@@ -2210,7 +2210,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
             if (m_CurrentMoveType == MoveType.MainPlaneTakeoff)
             {
                 transform.position = pos;
-                transform.eulerAngles = eangle;
+                transform.eulerAngles = eulerAngles;
                 ChangeMoveType(MoveType.Takeoff);
             }
             m_allplanes[0].Plane.transform.position = transform.position;
@@ -2318,12 +2318,12 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         }
     }
 
-    public void SetControlSyncInfo(float s, float a , float h , float c)
+    public void SetControlSyncInfo(float targetSpeed, float targetAngle , float targetHeight , float climbRate)
     {
-        m_TargetAngle = m_syncTargetAngle = a;
-        m_TargetHeight = m_syncTargetHeight = h;
-        m_TargetSpeed = m_syncTargetSpeed = s;
-        m_ClimbRate = c;
+        m_TargetAngle = m_syncTargetAngle = targetAngle;
+        m_TargetHeight = m_syncTargetHeight = targetHeight;
+        m_TargetSpeed = m_syncTargetSpeed = targetSpeed;
+        m_ClimbRate = climbRate;
     } 
 
     /// <summary>
@@ -2358,8 +2358,8 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         
         
         int maxWeaponPerCount = 0;
-        Vector3[] swws = null;
-        Vector3[] swwsv3 = null;
+        Vector3[] weaponPos = null;
+        Vector3[] weaponAngle = null;
                 
         for (int i = 0; i < PlaneData.WeaponPerCount.Length; i++)
         {
@@ -2372,7 +2372,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
         }
         // A plane type with no listed count for this weapon still fires one.
         maxWeaponPerCount = maxWeaponPerCount == 0 ? 1 : maxWeaponPerCount;
-        NFL_bullet bl = null;
+        NFL_bullet bullet = null;
         
                
         
@@ -2391,8 +2391,8 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                 FlyingFormation.Formations[m_allplanes.Length].Trans[0].parent.transform.position = DropPos;
                 FlyingFormation.Formations[m_allplanes.Length].Trans[0].parent.transform.eulerAngles = new Vector3(0, DropRotY, 0);
 
-                swws = new Vector3[maxWeaponPerCount];
-                swwsv3 = new Vector3[maxWeaponPerCount];
+                weaponPos = new Vector3[maxWeaponPerCount];
+                weaponAngle = new Vector3[maxWeaponPerCount];
             }
 
             for (int j = 0; j < maxWeaponPerCount; j++)
@@ -2402,11 +2402,11 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                 {
                     if (i == 0)
                     {
-                        m_allplanes[i].Plane.GetWeaponObjectPosDir(WeaponData.PlaneWeaponID, j, out swws[j], out swwsv3[j]);
+                        m_allplanes[i].Plane.GetWeaponObjectPosDir(WeaponData.PlaneWeaponID, j, out weaponPos[j], out weaponAngle[j]);
                     }
-                    bl = (NFL_bullet)m_allplanes[i].Plane.GetWeaponObject(WeaponData.PlaneWeaponID, j);
+                    bullet = m_allplanes[i].Plane.GetWeaponObject(WeaponData.PlaneWeaponID, j);
 
-                    Vector3 tempSpreadAngle = swwsv3[j];
+                    Vector3 tempSpreadAngle = weaponAngle[j];
                     tempSpreadAngle.y += (NFLSceneManager.GetRandomTableFixed(randomID++) - 0.5f) * 2 * m_spreadH;
 
                     Vector3 bulletStartDir = new Vector3(Mathf.Cos(tempSpreadAngle.x * Mathf.Deg2Rad) * Mathf.Sin(tempSpreadAngle.y * Mathf.Deg2Rad) , Mathf.Sin(tempSpreadAngle.x * -1 * Mathf.Deg2Rad) , Mathf.Cos(tempSpreadAngle.x * Mathf.Deg2Rad) * Mathf.Cos(tempSpreadAngle.y * Mathf.Deg2Rad)); 
@@ -2417,7 +2417,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                     bulletStartDir.y = m_DiveRate * Time.deltaTime * -1;
                     bulletStartDir.Normalize();
                     bulletStartDir = bulletStartDir * Mathf.Max( H_Speed - m_spreadF * NFLSceneManager.GetRandomTableFixed(randomID++), 0);                        
-                    bl.StartShootingWithInitSpeed(shipValue.playerTeam, shipValue.seatID, sqID, hitID, count - 1, (int)WeaponData.BulletType, FlyingFormation.Formations[m_allplanes.Length].Trans[i].TransformPoint(swws[j]), tempSpreadAngle, m_weaponRange * Wars_Values.DistanceRate, m_safeRange * Wars_Values.DistanceRate, m_weaponSpeed * 0.26f, bulletStartDir);
+                    bullet.StartShootingWithInitSpeed(shipValue.playerTeam, shipValue.seatID, sqID, hitID, count - 1, WeaponData.BulletType, FlyingFormation.Formations[m_allplanes.Length].Trans[i].TransformPoint(weaponPos[j]), tempSpreadAngle, m_weaponRange * Wars_Values.DistanceRate, m_safeRange * Wars_Values.DistanceRate, m_weaponSpeed * 0.26f, bulletStartDir);
                     count -= 1;
                 }
             }            
@@ -2456,7 +2456,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
     /// <summary>
     /// When the lead plane leaves the landing animation, the owner reports the landing finished.
     /// </summary>
-    public void RemovedSqaudPlane(int id)
+    public void RemovedSquadPlane(int id)
     {
         if (m_allplanes == null || id >= m_allplanes.Length)
         {
@@ -2697,11 +2697,11 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
     /// Applies HP from the server, caps weapons at what the surviving planes carry, drops lost
     /// planes, and frees a runway if its last member fell. Returns how many planes were lost.
     /// </summary>
-    public  int SquadChangeHP(int hp , int rep)
+    public  int SquadChangeHP(int hp , int remainPlanes)
     {
         int difCount = 0;
         SquadInfo.HP = hp;
-        m_remainPlanes = rep;
+        m_remainPlanes = remainPlanes;
 
         if (m_lastPlaneCount != m_remainPlanes)
         {
