@@ -7,8 +7,7 @@ using UnityEngine.UI;
 public class IDCardPanel : BaseUIClass
 {
     /// <summary>
-    /// The methods below pass these message ids as literal numbers, so editing a constant here does
-    /// not change what they look up.
+    /// Message ids of the labels and notices the card shows (keys into Wars_Values.stringsDic).
     /// </summary>
     public const int SilverNotEnoughMsg = 107;
 
@@ -83,8 +82,7 @@ public class IDCardPanel : BaseUIClass
     public const int BasePrice = 20;
 
     /// <summary>
-    /// Matches the literal 10 subtracted in _onAboard. Skillful at or below this value costs
-    /// nothing when the officer boards another ship.
+    /// Skillful at or below this value costs nothing when the officer boards another ship.
     /// </summary>
     public const int BasicSkillful = 10;
 
@@ -303,7 +301,7 @@ public class IDCardPanel : BaseUIClass
         this._setPreviousShip((int)data.LastShipClass);
         this._setNation((int)data.Nation);
         // Job text ids are consecutive from JobOffset. For example, job value 3 reads string 2036.
-        this._setJob(2033 + (int)data.Job);
+        this._setJob(JobOffset + (int)data.Job);
         // The last LvBreak entry is the final cap. Quality grades are judged at that level, not at
         // the current cap.
         this._setPropertyText(data.PropertyID, data.Property, data.GrowUpRate, (int)data.Lv, data.LvBreak[data.LvBreak.Count - 1]);
@@ -459,7 +457,7 @@ public class IDCardPanel : BaseUIClass
     private void _setLevel(int lv, int lvLimit)
     {
         string text;
-        Wars_Values.stringsDic.TryGetValue(2102, out text);
+        Wars_Values.stringsDic.TryGetValue(LevelMsg, out text);
         // At the cap, the level number turns yellow to show that no more experience can be gained.
         if (lv < lvLimit)
         {
@@ -539,7 +537,7 @@ public class IDCardPanel : BaseUIClass
     private void _setPreviousShip(int lastShip)
     {
         string text;
-        Wars_Values.stringsDic.TryGetValue(2138, out text);
+        Wars_Values.stringsDic.TryGetValue(SkillfulShipMsg, out text);
         this.SkillfulShipText.text = text + " ";
         // A negative ship class means no previous ship, and a dash is shown.
         if (lastShip >= 0)
@@ -564,7 +562,7 @@ public class IDCardPanel : BaseUIClass
     private void _setNation(int nation)
     {
         string text;
-        Wars_Values.stringsDic.TryGetValue(2080, out text);
+        Wars_Values.stringsDic.TryGetValue(NationMsg, out text);
         this.NationText.text = text + ": ";
         NationCfg nationCfg = Singleton<CfgMgr>.Instance.GetFromUniqueDic<NationCfg>(CfgType.Nation, nation);
         if (nationCfg != null)
@@ -576,7 +574,7 @@ public class IDCardPanel : BaseUIClass
     private void _setJob(int job)
     {
         string text;
-        Wars_Values.stringsDic.TryGetValue(2104, out text);
+        Wars_Values.stringsDic.TryGetValue(JobTitleMsg, out text);
         this.JobText.text = text + ": ";
         if (Wars_Values.stringsDic.TryGetValue(job, out text))
         {
@@ -606,7 +604,7 @@ public class IDCardPanel : BaseUIClass
         float maxValue = 0f;
         int qualityRank = 0;
         string text;
-        Wars_Values.stringsDic.TryGetValue(2082, out text);
+        Wars_Values.stringsDic.TryGetValue(QualityMsg, out text);
         for (int j = 0; j < prop.Count; j++)
         {
             WarsPropertyCfg propertyCfg = Singleton<CfgMgr>.Instance.GetFromUniqueDic<WarsPropertyCfg>(CfgType.WarsProperty, prop[j]);
@@ -761,7 +759,7 @@ public class IDCardPanel : BaseUIClass
             {
                 this.AfterSkillIcon.SetExtraMarkShow(true);
                 string extraText;
-                if (Wars_Values.stringsDic.TryGetValue(2096, out extraText))
+                if (Wars_Values.stringsDic.TryGetValue(NewMsg, out extraText))
                 {
                     this.AfterSkillIcon.SetExtraText(extraText);
                 }
@@ -771,7 +769,7 @@ public class IDCardPanel : BaseUIClass
         {
             this.AfterSkillIcon.SetExtraMarkShow(true);
             string extraText2;
-            if (Wars_Values.stringsDic.TryGetValue(2096, out extraText2))
+            if (Wars_Values.stringsDic.TryGetValue(NewMsg, out extraText2))
             {
                 this.AfterSkillIcon.SetExtraText(extraText2);
             }
@@ -1077,7 +1075,7 @@ public class IDCardPanel : BaseUIClass
         // because Init clears the flags that SetOfficerInfo sets.
         if (Wars_Values.p_data.OfficerDic.ContainsKey(data.transDataID))
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(2135);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(UpgradeSuccessMsg);
             this.SetOpenType(OfficerInventoryPanel.OpenFromType.Normal);
             this.SetVisible(true);
             this.SetOfficerInfo(Wars_Values.p_data.OfficerDic[data.transDataID]);
@@ -1095,7 +1093,7 @@ public class IDCardPanel : BaseUIClass
         }
         if (Wars_Values.p_data.OfficerDic.ContainsKey(data.dataID))
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(2281);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(BreakSuccessMsg);
             this.SetOpenType(OfficerInventoryPanel.OpenFromType.Normal);
             this.SetVisible(true);
             this.SetOfficerInfo(Wars_Values.p_data.OfficerDic[data.dataID]);
@@ -1169,7 +1167,7 @@ public class IDCardPanel : BaseUIClass
             int skillfulCost = Convert.ToInt32(Singleton<CfgMgr>.Instance.GetFromUniqueDic<GlobalSettingCfg>(CfgType.GlobalSetting, 6).Value);
             // Cost equals (Skillful - 10) times the global setting 6. For example, skillful 40
             // with setting 5 gives 150. Zero or less boards directly.
-            skillfulCost = ((int)this._info.Skillful - 10) * skillfulCost;
+            skillfulCost = ((int)this._info.Skillful - BasicSkillful) * skillfulCost;
             if (skillfulCost > 0)
             {
                 this.SKWarningUI.SetVisible(true);
@@ -1223,15 +1221,15 @@ public class IDCardPanel : BaseUIClass
     {
         if (!this._isOfficerEnough)
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(2249);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(OfficerMaterialNotEnoughMsg);
         }
         else if (!this.SelectMUI.IsSelectEnough())
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(2250);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(OfficerMaterialNotSelect);
         }
         else if (!this._isMoneyEnough)
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(107);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(SilverNotEnoughMsg);
         }
         else
         {
@@ -1250,15 +1248,15 @@ public class IDCardPanel : BaseUIClass
     {
         if (!this._isItemEnough)
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(2248);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(MaterialNotEnoughMsg);
         }
         else if (!this._isLevelEnough)
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(2251);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(LevelNotEnough);
         }
         else if (!this._isMoneyEnough2)
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(107);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(SilverNotEnoughMsg);
         }
         else
         {
@@ -1281,42 +1279,42 @@ public class IDCardPanel : BaseUIClass
     private void Awake()
     {
         string text;
-        Wars_Values.stringsDic.TryGetValue(2094, out text);
+        Wars_Values.stringsDic.TryGetValue(IDCardMsg, out text);
         this.IDCardTitle.text = text;
-        Wars_Values.stringsDic.TryGetValue(2084, out text);
+        Wars_Values.stringsDic.TryGetValue(DetailMsg, out text);
         this.DetailText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2022, out text);
+        Wars_Values.stringsDic.TryGetValue(PromotionMsg, out text);
         this.UpgradeText.text = text;
         this.UpgradeTitle.text = text;
         this.ConfirmUpgradeButtonText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2274, out text);
+        Wars_Values.stringsDic.TryGetValue(LvBreakMsg, out text);
         this.LvBreakText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2027, out text);
+        Wars_Values.stringsDic.TryGetValue(DetailTitleMsg, out text);
         this.Title.text = text;
-        Wars_Values.stringsDic.TryGetValue(2137, out text);
+        Wars_Values.stringsDic.TryGetValue(SkillfulMsg, out text);
         this.SkillfulText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2086, out text);
+        Wars_Values.stringsDic.TryGetValue(AboardMsg, out text);
         this.AboardText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2272, out text);
+        Wars_Values.stringsDic.TryGetValue(GoShipMsg, out text);
         this.GoShipText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2085, out text);
+        Wars_Values.stringsDic.TryGetValue(MaterialMsg, out text);
         this.MaterialTitle.text = text;
         this.MaterialTitle2.text = text;
-        Wars_Values.stringsDic.TryGetValue(2280, out text);
+        Wars_Values.stringsDic.TryGetValue(SelectMaterialMsg, out text);
         this.SelectMaterialText.text = text;
-        Wars_Values.stringsDic.TryGetValue(1299, out text);
+        Wars_Values.stringsDic.TryGetValue(CostMsg, out text);
         this.CostText.text = text;
         this.CostText2.text = text;
-        Wars_Values.stringsDic.TryGetValue(2277, out text);
+        Wars_Values.stringsDic.TryGetValue(SelectedMsg, out text);
         this.SelectedNumText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2275, out text);
+        Wars_Values.stringsDic.TryGetValue(BreakMsg, out text);
         this.BreakTitle.text = text;
         this.ConfirmLvBreakButtonText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2276, out text);
+        Wars_Values.stringsDic.TryGetValue(MaxLvMsg, out text);
         this.MaxLvTitle.text = text;
-        Wars_Values.stringsDic.TryGetValue(2102, out text);
+        Wars_Values.stringsDic.TryGetValue(LevelMsg, out text);
         this.LevelRequireText2.text = text;
-        Wars_Values.stringsDic.TryGetValue(2268, out text);
+        Wars_Values.stringsDic.TryGetValue(ForMaterialMsg, out text);
         this.ForMaterialText.text = text;
         this._addNetworkEvent();
         this._addDelegate();
