@@ -295,16 +295,16 @@ public class IDCardPanel : BaseUIClass
         this.HalfBodyIcon.SetItem(data);
         // LvBreak holds one level cap per break stage. The entry at NowLvBreak is the cap
         // currently in force.
-        this._setLevel((int)data.Lv, data.LvBreak[(int)data.NowLvBreak]);
-        this._setExp((int)data.Lv, data.LvBreak[(int)data.NowLvBreak], (int)data.Exp);
-        this._setSkillful((int)data.Skillful);
-        this._setPreviousShip((int)data.LastShipClass);
-        this._setNation((int)data.Nation);
+        this._setLevel(data.Lv, data.LvBreak[data.NowLvBreak]);
+        this._setExp(data.Lv, data.LvBreak[data.NowLvBreak], data.Exp);
+        this._setSkillful(data.Skillful);
+        this._setPreviousShip(data.LastShipClass);
+        this._setNation(data.Nation);
         // Job text ids are consecutive from JobOffset. For example, job value 3 reads string 2036.
         this._setJob(JobOffset + (int)data.Job);
         // The last LvBreak entry is the final cap. Quality grades are judged at that level, not at
         // the current cap.
-        this._setPropertyText(data.PropertyID, data.Property, data.GrowUpRate, (int)data.Lv, data.LvBreak[data.LvBreak.Count - 1]);
+        this._setPropertyText(data.PropertyID, data.Property, data.GrowUpRate, data.Lv, data.LvBreak[data.LvBreak.Count - 1]);
         this._setSkill(data.SkillID);
         // The material hint is shown only for officers with no job.
         if (data.Job != Wars_ObjectData.OfficerJob.NONE)
@@ -320,31 +320,31 @@ public class IDCardPanel : BaseUIClass
         // keep whatever was shown before.
         if (data.TransferID > 0)
         {
-            WarsOfficerCfg officerCfg = Singleton<CfgMgr>.Instance.GetFromUniqueDic<WarsOfficerCfg>(CfgType.WarsOfficer, (int)data.TransferID);
+            WarsOfficerCfg officerCfg = Singleton<CfgMgr>.Instance.GetFromUniqueDic<WarsOfficerCfg>(CfgType.WarsOfficer, data.TransferID);
             if (officerCfg != null)
             {
                 this.BeforeIcon.SetItem(data);
                 this.AfterIcon.SetItem(officerCfg.OfficerData);
-                this._setNextPropertyText((int)data.Lv, officerCfg.OfficerData.Property, officerCfg.OfficerData.GrowUpRate);
+                this._setNextPropertyText(data.Lv, officerCfg.OfficerData.Property, officerCfg.OfficerData.GrowUpRate);
                 this._setPromotionUISkill(data.SkillID, officerCfg.OfficerData.SkillID);
-                this._setPromotionRequire((int)data.TransferItem);
+                this._setPromotionRequire(data.TransferItem);
             }
         }
         // Level-break data is shown only while another break stage exists. At the last stage these
         // widgets are not refreshed.
-        if ((int)data.NowLvBreak < data.LvBreak.Count - 1)
+        if (data.NowLvBreak < data.LvBreak.Count - 1)
         {
-            this._setLvLimitText(data.LvBreak[(int)data.NowLvBreak], data.LvBreak[(int)data.NowLvBreak + 1]);
-            this._setLvBreakRequire(data.LvBreakItem[(int)data.NowLvBreak]);
+            this._setLvLimitText(data.LvBreak[data.NowLvBreak], data.LvBreak[data.NowLvBreak + 1]);
+            this._setLvBreakRequire(data.LvBreakItem[data.NowLvBreak]);
             // The level must have reached the current cap before a break is allowed. Lv 30 against
             // cap 30 passes; lv 29 is shown in red.
-            if (data.Lv >= data.LvBreak[(int)data.NowLvBreak])
+            if (data.Lv >= data.LvBreak[data.NowLvBreak])
             {
                 this.LevelRequire2.text = string.Concat(new object[]
                 {
                     data.Lv,
                     "/",
-                    data.LvBreak[(int)data.NowLvBreak]
+                    data.LvBreak[data.NowLvBreak]
                 });
                 this._isLevelEnough = true;
             }
@@ -355,7 +355,7 @@ public class IDCardPanel : BaseUIClass
                     "<color=red>",
                     data.Lv,
                     "</color>/",
-                    data.LvBreak[(int)data.NowLvBreak]
+                    data.LvBreak[data.NowLvBreak]
                 });
             }
         }
@@ -497,19 +497,18 @@ public class IDCardPanel : BaseUIClass
         RectTransform rectTransform = this.ExpBar.transform as RectTransform;
         if (gradeCfg == null)
         {
-            float x = 0f;
-            rectTransform.sizeDelta = new Vector2(x, rectTransform.sizeDelta.y);
+            rectTransform.sizeDelta = new Vector2(0f, rectTransform.sizeDelta.y);
             this.ExpValue.text = "0/0";
         }
         else
         {
             if (exp == -1)
             {
-                exp = (int)gradeCfg.OfficerExp;
+                exp = gradeCfg.OfficerExp;
             }
             // A zero requirement divides by 1 instead. The width is then clamped to the full bar
             // length.
-            float barWidth = this.EBarLength * (float)exp / (float)((gradeCfg.OfficerExp != 0) ? gradeCfg.OfficerExp : 1);
+            float barWidth = this.EBarLength * exp / ((gradeCfg.OfficerExp != 0) ? gradeCfg.OfficerExp : 1);
             rectTransform.sizeDelta = new Vector2((barWidth <= this.EBarLength) ? barWidth : this.EBarLength, rectTransform.sizeDelta.y);
             this.ExpValue.text = exp.ToString() + "/" + gradeCfg.OfficerExp.ToString();
         }
@@ -520,15 +519,14 @@ public class IDCardPanel : BaseUIClass
         RectTransform rectTransform = this.SkillfulBar.transform as RectTransform;
         if (skillful < 0)
         {
-            float x = 0f;
-            rectTransform.sizeDelta = new Vector2(x, rectTransform.sizeDelta.y);
+            rectTransform.sizeDelta = new Vector2(0f, rectTransform.sizeDelta.y);
             this.SkillfulValue.text = "0/100";
         }
         else
         {
             // Skillful is treated as out of 100. Values above 100 are not clamped, so the bar can
             // grow past SKBarLength.
-            float barWidth = this.SKBarLength * (float)skillful / 100f;
+            float barWidth = this.SKBarLength * skillful / 100f;
             rectTransform.sizeDelta = new Vector2(barWidth, rectTransform.sizeDelta.y);
             this.SkillfulValue.text = skillful.ToString() + "/100";
         }
@@ -613,10 +611,10 @@ public class IDCardPanel : BaseUIClass
                 this.PropertyTextList[j].transform.parent.gameObject.SetActive(true);
                 // Stored values are in tenths of a percent and grow linearly from level 1. For
                 // example, base 50 with growth 2 at lv 11 gives (50 + 20) * 0.1 = +7.00%.
-                currentValue = (value[j] + (float)(lv - 1) * growUpRate[j]) * 0.1f;
+                currentValue = (value[j] + (lv - 1) * growUpRate[j]) * 0.1f;
                 valueText = ((currentValue <= 0f) ? currentValue.ToString("F2") : ("+" + currentValue.ToString("F2")));
                 this.PropertyTextList[j].text = propertyCfg.PropertyName + ": <color=white>" + valueText + "%</color>";
-                maxValue = (value[j] + (float)(lvLimit - 1) * growUpRate[j]) * 0.1f;
+                maxValue = (value[j] + (lvLimit - 1) * growUpRate[j]) * 0.1f;
                 // The default grade is S (3), used when the final value exceeds every Extent
                 // bound.
                 qualityRank = 3;
@@ -682,7 +680,7 @@ public class IDCardPanel : BaseUIClass
         for (int j = 0; j < nextValue.Count; j++)
         {
             this.PropertyTextList2[j].transform.parent.gameObject.SetActive(true);
-            nextPercent = (nextValue[j] + (float)(lv - 1) * growUpRate[j]) * 0.1f;
+            nextPercent = (nextValue[j] + (lv - 1) * growUpRate[j]) * 0.1f;
             valueText = ((nextPercent <= 0f) ? nextPercent.ToString("F2") : ("+" + nextPercent.ToString("F2")));
             this.PropertyTextList2[j].text = string.Concat(new string[]
             {
@@ -810,7 +808,7 @@ public class IDCardPanel : BaseUIClass
                     WarsOfficerCfg officerCfg = Singleton<CfgMgr>.Instance.GetFromUniqueDic<WarsOfficerCfg>(CfgType.WarsOfficer, transferList[j].GoodsID);
                     if (officerCfg != null)
                     {
-                        officerMaterialCount = this.SelectMUI.SetOfficerAndGetOfficerMaterialCount((int)officerCfg.OfficerData.ID, officerCfg.OfficerData.Rank, (int)this._info.ServerID, transferList[j].Number);
+                        officerMaterialCount = this.SelectMUI.SetOfficerAndGetOfficerMaterialCount(officerCfg.OfficerData.ID, officerCfg.OfficerData.Rank, this._info.ServerID, transferList[j].Number);
                         if (officerMaterialCount >= transferList[j].Number)
                         {
                             this._isOfficerEnough = true;
@@ -908,7 +906,7 @@ public class IDCardPanel : BaseUIClass
                 {
                     this.UpgradeBtn.SetActive(false);
                 }
-                if ((int)this._info.NowLvBreak < this._info.LvBreak.Count - 1)
+                if (this._info.NowLvBreak < this._info.LvBreak.Count - 1)
                 {
                     this.LvBreakBtn.SetActive(true);
                 }
@@ -953,7 +951,7 @@ public class IDCardPanel : BaseUIClass
                 {
                     this.UpgradeBtn.SetActive(false);
                 }
-                if ((int)this._info.NowLvBreak < this._info.LvBreak.Count - 1)
+                if (this._info.NowLvBreak < this._info.LvBreak.Count - 1)
                 {
                     this.LvBreakBtn.SetActive(true);
                 }
@@ -1167,7 +1165,7 @@ public class IDCardPanel : BaseUIClass
             int skillfulCost = Convert.ToInt32(Singleton<CfgMgr>.Instance.GetFromUniqueDic<GlobalSettingCfg>(CfgType.GlobalSetting, 6).Value);
             // Cost equals (Skillful - 10) times the global setting 6. For example, skillful 40
             // with setting 5 gives 150. Zero or less boards directly.
-            skillfulCost = ((int)this._info.Skillful - BasicSkillful) * skillfulCost;
+            skillfulCost = (this._info.Skillful - BasicSkillful) * skillfulCost;
             if (skillfulCost > 0)
             {
                 this.SKWarningUI.SetVisible(true);
