@@ -130,13 +130,13 @@ public class OfficerSlotPanel : MonoBehaviour
             }
         }
         var gradeData = Singleton<CfgMgr>.Instance.GetFromUniqueDic<WarsGradeCfg>(CfgType.WarsGrade, lv);
-        var barSize   = (RectTransform)ExpBar.transform;
+        var barRect   = (RectTransform)ExpBar.transform;
         // Without a grade row there is no requirement to divide by, so the bar is emptied and
         // "0/0" shown.
         if (gradeData == null)
         {
             float zero    = 0.0f;
-            barSize.sizeDelta = new Vector2(zero, barSize.sizeDelta.y);
+            barRect.sizeDelta = new Vector2(zero, barRect.sizeDelta.y);
             ExpValue.text = "0/0";
             return;
         }
@@ -149,25 +149,25 @@ public class OfficerSlotPanel : MonoBehaviour
         // A requirement of 0 is divided as 1 to avoid division by zero, and the result is clamped
         // to EBarLength: 250 exp of 200 on 193 px gives 241.25, drawn as 193.
         float length  = EBarLength * exp / (gradeData.OfficerExp == 0 ? 1 : gradeData.OfficerExp);
-        barSize.sizeDelta = new Vector2(length > EBarLength ? EBarLength : length, barSize.sizeDelta.y);
+        barRect.sizeDelta = new Vector2(length > EBarLength ? EBarLength : length, barRect.sizeDelta.y);
         ExpValue.text = exp.ToString() + "/" + gradeData.OfficerExp.ToString();
     }
     private void _setSkillful(int skillful)
     {
-        var barSize   = (RectTransform)SkillfulBar.transform;
+        var barRect   = (RectTransform)SkillfulBar.transform;
         // Negative skill is shown as 0. Values above 100 are not clamped, so the bar can outgrow
         // SKBarLength.
         if (skillful < 0)
         {
             float zero    = 0.0f;
-            barSize.sizeDelta = new Vector2(zero, barSize.sizeDelta.y);
+            barRect.sizeDelta = new Vector2(zero, barRect.sizeDelta.y);
             SkillfulValue.text = "0/100";
             return;
         }
 
         // Skill is on a 0–100 scale: 50 on a 193 px bar gives 96.5 px.
         float length  = SKBarLength * skillful / 100.0f;
-        barSize.sizeDelta = new Vector2(length, barSize.sizeDelta.y);
+        barRect.sizeDelta = new Vector2(length, barRect.sizeDelta.y);
         SkillfulValue.text = skillful.ToString() + "/100";
     }
     private void _setPropertyText(List<int> prop, List<float> value, List<float> growUpRate, int lv, int lvLimit)
@@ -213,15 +213,15 @@ public class OfficerSlotPanel : MonoBehaviour
             SkillIcon.gameObject.SetActive(false);
             return;
         }
-        var skllData = Singleton<CfgMgr>.Instance.GetFromUniqueDic<WarsSkillCfg>(CfgType.WarsSkill, skList[0]);
-        if (skllData == null)
+        var skillData = Singleton<CfgMgr>.Instance.GetFromUniqueDic<WarsSkillCfg>(CfgType.WarsSkill, skList[0]);
+        if (skillData == null)
         {
             Debug.LogError("Can't find skill!! ID: " + skList[0]);
             SkillIcon.gameObject.SetActive(false);
             return;
         }
-        SkillIcon.SetItemInfo(skllData.SkillName, skllData.Icon, 
-                          skllData.SkillDesc, string.Empty, 
+        SkillIcon.SetItemInfo(skillData.SkillName, skillData.Icon, 
+                          skillData.SkillDesc, string.Empty, 
                           GamePlayUtility.LoadIconType.Skill);
     }
 
