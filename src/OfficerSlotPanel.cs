@@ -135,8 +135,7 @@ public class OfficerSlotPanel : MonoBehaviour
         // "0/0" shown.
         if (gradeData == null)
         {
-            float zero    = 0.0f;
-            barRect.sizeDelta = new Vector2(zero, barRect.sizeDelta.y);
+            barRect.sizeDelta = new Vector2(0.0f, barRect.sizeDelta.y);
             ExpValue.text = "0/0";
             return;
         }
@@ -159,8 +158,7 @@ public class OfficerSlotPanel : MonoBehaviour
         // SKBarLength.
         if (skillful < 0)
         {
-            float zero    = 0.0f;
-            barRect.sizeDelta = new Vector2(zero, barRect.sizeDelta.y);
+            barRect.sizeDelta = new Vector2(0.0f, barRect.sizeDelta.y);
             SkillfulValue.text = "0/100";
             return;
         }
