@@ -40,7 +40,7 @@ public class SelectMaterialPanel : MonoBehaviour
     /// </summary>
     private List<OfficerIcon> _iconList2                     = new List<OfficerIcon>();
 
-    private List<WarsOfficerInfo> _filtedOfficerList         = new List<WarsOfficerInfo>();
+    private List<WarsOfficerInfo> _sameOfficerList         = new List<WarsOfficerInfo>();
     private List<WarsOfficerInfo> _universalOfficerList      = new List<WarsOfficerInfo>();
     private List<WarsOfficerInfo> _qualifiedOfficerList      = new List<WarsOfficerInfo>();
     private List<int> _selectedCardServerID                  = new List<int>();
@@ -65,7 +65,7 @@ public class SelectMaterialPanel : MonoBehaviour
     /// </summary>
     public void Reset()
     {
-        _filtedOfficerList.Clear();
+        _sameOfficerList.Clear();
         _universalOfficerList.Clear();
         _selectedCardServerID.Clear();
         _qualifiedOfficerList.Clear();
@@ -86,7 +86,7 @@ public class SelectMaterialPanel : MonoBehaviour
             {
                 if (it.Value.ServerID != upgradeCardServerID)
                 {
-                    _filtedOfficerList.Add(it.Value);
+                    _sameOfficerList.Add(it.Value);
                 }
             }
             if (it.Value.Job == PHSDB.OfficerData.PositionType.Trainee)
@@ -117,12 +117,12 @@ public class SelectMaterialPanel : MonoBehaviour
         // Returns the number of owned candidates; zero makes SetAllIcon show the no-card view.
         _requireNumber = requireNum;
         TitleText.text = GamePlayUtility.StringReplaceString(TitleMsg, new string[] { _requireNumber.ToString() });
-        return _filtedOfficerList.Count + _universalOfficerList.Count;
+        return _sameOfficerList.Count + _universalOfficerList.Count;
     }
 
     public void SetAllIcon()
     {
-        if (_filtedOfficerList.Count + _universalOfficerList.Count <= 0)
+        if (_sameOfficerList.Count + _universalOfficerList.Count <= 0)
         {
             SelectUIGroup.SetActive(false);
             NoCardUIGroup.SetActive(true);
@@ -170,7 +170,7 @@ public class SelectMaterialPanel : MonoBehaviour
             NoCardUIGroup.SetActive(false);
 
             var iconListSize = _iconList.Count;
-            var cardListSize = _filtedOfficerList.Count + _universalOfficerList.Count;
+            var cardListSize = _sameOfficerList.Count + _universalOfficerList.Count;
             if (iconListSize < cardListSize)
             {
                 for (int i = 0; i < cardListSize - iconListSize; i++)
@@ -196,11 +196,11 @@ public class SelectMaterialPanel : MonoBehaviour
             // k walks the pool across both lists, the same-officer cards first and then the
             // trainees, so the pool must hold their combined count.
             int k = 0;
-            for (int i = 0; i < _filtedOfficerList.Count; i++)
+            for (int i = 0; i < _sameOfficerList.Count; i++)
             {
-                _iconList[k].SetItem(_filtedOfficerList[i]);
+                _iconList[k].SetItem(_sameOfficerList[i]);
                 // Selection is kept by server ID, so redrawing restores the highlights.
-                if (_selectedCardServerID.Contains(_filtedOfficerList[i].ServerID))
+                if (_selectedCardServerID.Contains(_sameOfficerList[i].ServerID))
                 {
                     _iconList[k].SetSelectedEffect(true);
                 }
