@@ -38,7 +38,7 @@ public class SelectMaterialPanel : MonoBehaviour
     /// <summary>
     /// A separate icon pool for the no-card view, parented under QualifiedIconParent.
     /// </summary>
-    private List<OfficerIcon> _iconList2                     = new List<OfficerIcon>();
+    private List<OfficerIcon> _qualifiedIconList                     = new List<OfficerIcon>();
 
     private List<WarsOfficerInfo> _sameOfficerList         = new List<WarsOfficerInfo>();
     private List<WarsOfficerInfo> _universalOfficerList      = new List<WarsOfficerInfo>();
@@ -126,41 +126,41 @@ public class SelectMaterialPanel : MonoBehaviour
         {
             SelectUIGroup.SetActive(false);
             NoCardUIGroup.SetActive(true);
-            var iconListSize = _iconList2.Count;
+            var iconListSize = _qualifiedIconList.Count;
             var cardListSize = _qualifiedOfficerList.Count;
             // Pools only grow, and spare icons are hidden rather than destroyed.
             if (iconListSize < cardListSize)
             {
                 for (int i = 0; i < cardListSize - iconListSize; i++)
                 {
-                    _iconList2.Add(Instantiate(IconProtoType).GetComponent<OfficerIcon>());
+                    _qualifiedIconList.Add(Instantiate(IconProtoType).GetComponent<OfficerIcon>());
                     // If an icon can't be created, the pool stays smaller than the list. The fill
                     // loop below is bounded by the pool, but the select view's loops index by k
                     // and would go out of range.
-                    if (_iconList2[_iconList2.Count - 1] == null)
+                    if (_qualifiedIconList[_qualifiedIconList.Count - 1] == null)
                     {
-                        _iconList2.RemoveAt(_iconList2.Count - 1);
+                        _qualifiedIconList.RemoveAt(_qualifiedIconList.Count - 1);
                         Debug.LogError("Can not create icon!! script: SelectMaterialPanel_NoCardUIGroup");
                         break;
                     }
-                    _iconList2[_iconList2.Count - 1].gameObject.transform.SetParent(QualifiedIconParent);
-                    _iconList2[_iconList2.Count - 1].gameObject.transform.localScale = IconProtoType.transform.localScale;
+                    _qualifiedIconList[_qualifiedIconList.Count - 1].gameObject.transform.SetParent(QualifiedIconParent);
+                    _qualifiedIconList[_qualifiedIconList.Count - 1].gameObject.transform.localScale = IconProtoType.transform.localScale;
                 }
             }
-            for (int i = 0; i < _iconList2.Count; i++)
+            for (int i = 0; i < _qualifiedIconList.Count; i++)
             {
                 if (i < _qualifiedOfficerList.Count)
                 {
-                    _iconList2[i].gameObject.SetActive(true);
+                    _qualifiedIconList[i].gameObject.SetActive(true);
                     var data = new WarsOfficerInfo();
                     data.SetItem(_qualifiedOfficerList[i].ID, -1, 1, 0, 0, 10, -1, -1, 0, -1);
-                    _iconList2[i].SetItem(data);
-                    _iconList2[i].SetSelectedEffect(false);
-                    _iconList2[i].HideLvString();
+                    _qualifiedIconList[i].SetItem(data);
+                    _qualifiedIconList[i].SetSelectedEffect(false);
+                    _qualifiedIconList[i].HideLvString();
                 }
                 else
                 {
-                    _iconList2[i].gameObject.SetActive(false);
+                    _qualifiedIconList[i].gameObject.SetActive(false);
                 }
             }
         }
