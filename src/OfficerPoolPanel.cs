@@ -190,7 +190,7 @@ public class OfficerPoolPanel : MonoBehaviour {
 		{
 			for(int i = _officerIconList.Count; i < _poolOfficerList.Count; ++i)
 			{
-				var temp = (Instantiate(OfficerIconProtoType) as OfficerIcon).GetComponent<OfficerIcon>();
+				var temp = Instantiate(OfficerIconProtoType).GetComponent<OfficerIcon>();
 				// If instantiation fails the loop stops early. The fill loop below still indexes
 				// by _poolOfficerList.Count, so it depends on every icon having been created.
 				if (temp == null)
@@ -210,7 +210,7 @@ public class OfficerPoolPanel : MonoBehaviour {
 		{
 			for(int i = _itemIconList.Count; i < _poolItemList.Count; ++i)
 			{
-				_itemIconList.Add((Instantiate(ItemIconProtoType) as AttachmentIcon).GetComponent<AttachmentIcon>());
+				_itemIconList.Add(Instantiate(ItemIconProtoType).GetComponent<AttachmentIcon>());
 				// The failed slot is removed so _itemIconList holds only live icons before the
 				// loop stops.
 				if (_itemIconList[_itemIconList.Count - 1] == null)
@@ -288,7 +288,7 @@ public class OfficerPoolPanel : MonoBehaviour {
 		{
 			for (int i = _officerIconList.Count; i < _poolOfficerList.Count; ++i)
 			{
-				var temp = (Instantiate(OfficerIconProtoType) as OfficerIcon).GetComponent<OfficerIcon>();
+				var temp = Instantiate(OfficerIconProtoType).GetComponent<OfficerIcon>();
 				if (temp == null)
 				{
 					Debug.LogError("Can not create icon!! script: OfficerPoolPanel");
@@ -306,7 +306,7 @@ public class OfficerPoolPanel : MonoBehaviour {
 		{
 			for (int i = _itemIconList.Count; i < _poolItemList.Count; ++i)
 			{
-				_itemIconList.Add((Instantiate(ItemIconProtoType) as AttachmentIcon).GetComponent<AttachmentIcon>());
+				_itemIconList.Add(Instantiate(ItemIconProtoType).GetComponent<AttachmentIcon>());
 				if (_itemIconList[_itemIconList.Count - 1] == null)
 				{
 					_itemIconList.RemoveAt(_itemIconList.Count - 1);
