@@ -164,14 +164,14 @@ public class OfficerPoolPanel : MonoBehaviour {
 			{
 				case GoodsType.OFFICER:
 				{
-					WarsOfficerInfo temp = new WarsOfficerInfo();
-					temp.SetItem(packageInfo[i].GoodsID, -1, 1, 0, 0, 10, -1, -1, 0, -1);
+					WarsOfficerInfo officer = new WarsOfficerInfo();
+					officer.SetItem(packageInfo[i].GoodsID, -1, 1, 0, 0, 10, -1, -1, 0, -1);
 
 					// Pool rows can name the same officer more than once. Only the first copy is
 					// kept, and entries whose info has no positive ID are dropped, so icon count
 					// equals distinct officers.
-					if(temp.ID > 0 && _poolOfficerList.Find((x) => x.ID == temp.ID) == null)
-						_poolOfficerList.Add(temp);
+					if(officer.ID > 0 && _poolOfficerList.Find((x) => x.ID == officer.ID) == null)
+						_poolOfficerList.Add(officer);
 				}
 				break;
 				case GoodsType.ITEM:
@@ -190,19 +190,19 @@ public class OfficerPoolPanel : MonoBehaviour {
 		{
 			for(int i = _officerIconList.Count; i < _poolOfficerList.Count; ++i)
 			{
-				var temp = Instantiate(OfficerIconProtoType).GetComponent<OfficerIcon>();
+				var icon = Instantiate(OfficerIconProtoType).GetComponent<OfficerIcon>();
 				// If instantiation fails the loop stops early. The fill loop below still indexes
 				// by _poolOfficerList.Count, so it depends on every icon having been created.
-				if (temp == null)
+				if (icon == null)
 				{
 					Debug.LogError("Can not create icon!! script: OfficerPoolPanel");
 					break;
 				}
 
-				temp.gameObject.transform.SetParent(OfficerIconProtoType.transform.parent);
-				temp.gameObject.transform.localScale = OfficerIconProtoType.transform.localScale;
-				temp.RegistClickCallback(_officerIconClickCallback);
-				_officerIconList.Add(temp);
+				icon.gameObject.transform.SetParent(OfficerIconProtoType.transform.parent);
+				icon.gameObject.transform.localScale = OfficerIconProtoType.transform.localScale;
+				icon.RegistClickCallback(_officerIconClickCallback);
+				_officerIconList.Add(icon);
 			}
 		}
 
@@ -269,10 +269,10 @@ public class OfficerPoolPanel : MonoBehaviour {
 			{
 				case GoodsType.OFFICER:
 				{
-					WarsOfficerInfo temp = new WarsOfficerInfo();
-					temp.SetItem(list[i].goodsID, -1, 1, 0, 0, 10, -1, -1, 0, -1);
-					if (temp.ID > 0)
-						_poolOfficerList.Add(temp);
+					WarsOfficerInfo officer = new WarsOfficerInfo();
+					officer.SetItem(list[i].goodsID, -1, 1, 0, 0, 10, -1, -1, 0, -1);
+					if (officer.ID > 0)
+						_poolOfficerList.Add(officer);
 				}
 				break;
 				case GoodsType.ITEM:
@@ -288,17 +288,17 @@ public class OfficerPoolPanel : MonoBehaviour {
 		{
 			for (int i = _officerIconList.Count; i < _poolOfficerList.Count; ++i)
 			{
-				var temp = Instantiate(OfficerIconProtoType).GetComponent<OfficerIcon>();
-				if (temp == null)
+				var icon = Instantiate(OfficerIconProtoType).GetComponent<OfficerIcon>();
+				if (icon == null)
 				{
 					Debug.LogError("Can not create icon!! script: OfficerPoolPanel");
 					break;
 				}
 
-				temp.gameObject.transform.SetParent(OfficerIconProtoType.transform.parent);
-				temp.gameObject.transform.localScale = OfficerIconProtoType.transform.localScale;
-				temp.RegistClickCallback(_officerIconClickCallback);
-				_officerIconList.Add(temp);
+				icon.gameObject.transform.SetParent(OfficerIconProtoType.transform.parent);
+				icon.gameObject.transform.localScale = OfficerIconProtoType.transform.localScale;
+				icon.RegistClickCallback(_officerIconClickCallback);
+				_officerIconList.Add(icon);
 			}
 		}
 
