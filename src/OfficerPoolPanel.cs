@@ -361,15 +361,15 @@ public class OfficerPoolPanel : MonoBehaviour {
 		var officerID = icon.GetOfficerID();
 		if (officerID > 0)
 		{
-			var cfg = _poolOfficerList.Find((x) => x.ID == officerID);
-			if (cfg != null)
+			var officer = _poolOfficerList.Find((x) => x.ID == officerID);
+			if (officer != null)
 			{
 				var dlg = UIManager.ins.GetCompByName<IDCardPanel>("IDCardPanel");
 				if (dlg != null)
 				{
 					dlg.SetOpenType(OfficerInventoryPanel.OpenFromType.StorePool);
 					dlg.SetVisible(true);
-					dlg.SetOfficerInfo(cfg);
+					dlg.SetOfficerInfo(officer);
 				}
 			}
 		}
