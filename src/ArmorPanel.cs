@@ -477,7 +477,7 @@ public class ArmorPanel : BaseUIClass
 
         OnKeyEventOnPC();
 
-         ChnangeValue(false);
+         SaveOrRestoreValues(false);
         //检查进入按钮的时间
         if (Input.touchCount > 1)
             return;
@@ -698,7 +698,7 @@ public class ArmorPanel : BaseUIClass
         {
             if (m_IsPressAddBtn)
             {
-                ChnangeValue(true);
+                SaveOrRestoreValues(true);
                 m_LeftDisplacement = CountNewDisplacement();
                 MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(4906);
             }
@@ -719,9 +719,9 @@ public class ArmorPanel : BaseUIClass
     /// <summary>
     /// 保存还原改变的值到数组中
     /// </summary>
-    void ChnangeValue(bool isReseted)
+    void SaveOrRestoreValues(bool isRestore)
     {
-        if(!isReseted)
+        if(!isRestore)
         {
             //保存数值
             for (int i = 0; i < m_CurValues.Length; i++)
