@@ -53,7 +53,7 @@ public class ArmorPanel : BaseUIClass
         {
             UIMask.ins.SetEnable(true);
             ShowAtVisible();
-            StartCoroutine(DelayHidUIMaskObj());
+            StartCoroutine(DelayHideUIMaskObj());
         }
         else
         {
@@ -61,7 +61,7 @@ public class ArmorPanel : BaseUIClass
             UIMask.ins.SetEnable(false);
         }
     }
-    IEnumerator DelayHidUIMaskObj()
+    IEnumerator DelayHideUIMaskObj()
     {
         yield return new WaitForSeconds(0.15f);
         UIMask.ins.SetEnable(false);
@@ -112,7 +112,7 @@ public class ArmorPanel : BaseUIClass
         //重置数据
         ResetValuesAtVisible();
         //初始化其他数据
-        StartCoroutine(ResetValuesAtVisible2());
+        StartCoroutine(DelayResetValuesAtVisible());
         InitDataOther();
     }
     /// <summary>
@@ -163,7 +163,7 @@ public class ArmorPanel : BaseUIClass
         m_IsEnterBtn = false;
         m_IsExitBtn = true;
     }
-    IEnumerator ResetValuesAtVisible2()
+    IEnumerator DelayResetValuesAtVisible()
     {
         yield return new WaitForSeconds(0.2f);
         m_IsExitBtn = false;
@@ -907,7 +907,7 @@ public class ArmorPanel : BaseUIClass
             DebugHandler.Log("退出Minus:" + UIContext.Get<int>(obj));
         }
     }
-    IEnumerator ResetBtnsState2()
+    IEnumerator DelayResetBtnsState()
     {
         yield return new WaitForSeconds(0.15f);
         //重置按键状态
