@@ -297,13 +297,13 @@ public class ArmorPanel : BaseUIClass
         }
 
         //金币
-        if (_Info.goodsType == 1)
+        if (_Info.goodsType == (int)NFLCfg.GoodsType.GOLD_MONEY)
         {
             Wars_Values.p_data.p_moneyG = _Info.num;
             this.GoldCoinText.text = _Info.num.ToString();
         }
         //银币
-        else if (_Info.goodsType == 2)
+        else if (_Info.goodsType == (int)NFLCfg.GoodsType.NORMAL_MONEY)
         {
             Wars_Values.p_data.p_moneyN = _Info.num;
             this.SilverCoinText.text = _Info.num.ToString();
