@@ -245,11 +245,11 @@ public class ArmorPanel : BaseUIClass
     /// <summary>
     /// 接收进阶信息
     /// </summary>
-    /// <param name="tempData"></param>
-    void _receiveModifyArmor(SessionData tempData)
+    /// <param name="sd"></param>
+    void _receiveModifyArmor(SessionData sd)
     {
         DebugHandler.Log("修改装甲返回成功");
-        MsgClass.Ans_NormalReturn _normalReturn = tempData.getData<MsgClass.Ans_NormalReturn>();
+        MsgClass.Ans_NormalReturn _normalReturn = sd.getData<MsgClass.Ans_NormalReturn>();
         DebugHandler.Log("修改装甲返回成功,成功码:" + _normalReturn.retCode);
         MessageBox.GotoNext(MessageBoxType.ModifyArmor);
         //设置提示
@@ -274,9 +274,9 @@ public class ArmorPanel : BaseUIClass
             m_ValueTexts[i].color = MWhiteColor;
         }
     }
-    void _receiveModifyArmorError(SessionData tempData)
+    void _receiveModifyArmorError(SessionData sd)
     {
-        MsgClass.ErrorMes _Err = tempData.getData<MsgClass.ErrorMes>();
+        MsgClass.ErrorMes _Err = sd.getData<MsgClass.ErrorMes>();
         Singleton<CommonFunc>.Instance.ShowErrorMsgBox(_Err.errorCode);
         MessageBox.GotoNext(MessageBoxType.ModifyArmor);
     }
@@ -417,13 +417,13 @@ public class ArmorPanel : BaseUIClass
         MsgClass.Req_ModifyArmor _Req = new MsgClass.Req_ModifyArmor();
         _Req.dockID = Wars_Values.p_data.GetDockSelected();//当前的码头ID
         DebugHandler.Log("码头编号:" + _Req.dockID);
-        string _sTemp = "装甲数据:";
+        string _sArmorLog = "装甲数据:";
         for (int i = 0; i < 6; i++)
         {
             _Req.armorValues.Add((int)m_CurValues[i]);
-            _sTemp = _sTemp + (int)(m_CurValues[i]) + ",";
+            _sArmorLog = _sArmorLog + (int)(m_CurValues[i]) + ",";
         }
-        DebugHandler.Log(_sTemp);
+        DebugHandler.Log(_sArmorLog);
         NetManager.Send(_Req, CToSEventCode.Cmd_ModifyArmor, null);
         DebugHandler.Log("已发送修改装甲请求");
         Singleton<CommonFunc>.Instance.ShowSendMsgBox(MessageBoxType.ModifyArmor);
@@ -451,18 +451,18 @@ public class ArmorPanel : BaseUIClass
     /// <returns></returns>
     bool IsValuesChanged()
     {
-        bool flag = false;
+        bool isChanged = false;
         for (int i = 0; i < m_CurValues.Length; i++)
         {
-            int _x1 = (int)m_CurValues[i];     //当前值
-            int _x2 = (int)m_SettedValues[i];  //已经设置的值
-            if(_x1!= _x2)
+            int _curValue = (int)m_CurValues[i];     //当前值
+            int _settedValue = (int)m_SettedValues[i];  //已经设置的值
+            if(_curValue!= _settedValue)
             {
-                flag = true;
+                isChanged = true;
                 break;
             }
         }
-        return flag;
+        return isChanged;
     }
     #endregion
     #region 数据展示
@@ -671,15 +671,15 @@ public class ArmorPanel : BaseUIClass
         else
             m_ValueTexts[textIndex].text = "0.0 Inch";
         //设置字符串的颜色
-        int _x1 = (int)m_CurValues[textIndex];  //按压改变的值
-        int _x2 = (int)m_SettedValues[textIndex];    //已经设置的值
-        if (_x1 == _x2)
+        int _curValue = (int)m_CurValues[textIndex];  //按压改变的值
+        int _settedValue = (int)m_SettedValues[textIndex];    //已经设置的值
+        if (_curValue == _settedValue)
         {
             m_ValueTexts[textIndex].color =MWhiteColor;
         }
         else
         {
-            if (_x1 > _x2)
+            if (_curValue > _settedValue)
                 m_ValueTexts[textIndex].color = MYellowColor;
             else
                 m_ValueTexts[textIndex].color = MGreenColor;
