@@ -82,7 +82,7 @@ public class BattleModeSelectPanel : BaseUIClass
         {
             gameObject.SetActive(true);
             Init();
-            SetFirstRewardObjVisable();
+            SetFirstRewardObjVisible();
 
         }
         else
@@ -103,7 +103,7 @@ public class BattleModeSelectPanel : BaseUIClass
     /// The first-win hint appears only from level 7, and only when the player has never won or the
     /// last win fell on a different calendar day than the server time.
     /// </summary>
-    private void SetFirstRewardObjVisable()
+    private void SetFirstRewardObjVisible()
     {
         bool isShow = false;
         if (Wars_Values.p_data.p_level >= 7)
