@@ -119,28 +119,28 @@ public class GetItemTipsPanel : BaseUIClass
         // 如果沒有可顯示的獲得物，就不顯示
         bool CanOpenTips = false;
 
-        List<MsgClass.GoodsInfo> tempList =  data.goodsInfo;
+        List<MsgClass.GoodsInfo> goodsList =  data.goodsInfo;
 
-        for (int i = 0; i < tempList.Count; i++)
+        for (int i = 0; i < goodsList.Count; i++)
         {
             // Goods types not listed here are skipped: they are not stored and cannot open the
             // panel on their own.
-            switch ((NFLCfg.GoodsType)tempList[i].goodsType)
+            switch ((NFLCfg.GoodsType)goodsList[i].goodsType)
             {
                 // 調查道具和軍官用ID來判斷是否是相同物
                 case NFLCfg.GoodsType.ITEM:
                 case NFLCfg.GoodsType.OFFICER:
                     CanOpenTips = true;
-                    if (!_showGoodsDicByID.ContainsKey(tempList[i].goodsID))
+                    if (!_showGoodsDicByID.ContainsKey(goodsList[i].goodsID))
                     {
-                        _showGoodsDicByID.Add(tempList[i].goodsID, tempList[i]);
+                        _showGoodsDicByID.Add(goodsList[i].goodsID, goodsList[i]);
                     }
                     else
                     {
                         // Adds into the GoodsInfo object stored from the server message, so the
                         // first received entry is changed in place. Example: two entries for the
                         // same item ID with 3 and 2 give one icon showing 5.
-                        _showGoodsDicByID[tempList[i].goodsID].goodsNum += tempList[i].goodsNum;
+                        _showGoodsDicByID[goodsList[i].goodsID].goodsNum += goodsList[i].goodsNum;
                     }
                     break;
                 // 其他類型物品用type來判斷
@@ -154,13 +154,13 @@ public class GetItemTipsPanel : BaseUIClass
                     CanOpenTips = true;
                     // Keyed by goodsType, so all gold in a batch becomes one icon. The goodsID
                     // shown is the one from the first entry of that type.
-                    if (!_showGoodsDicByType.ContainsKey(tempList[i].goodsType))
+                    if (!_showGoodsDicByType.ContainsKey(goodsList[i].goodsType))
                     {
-                        _showGoodsDicByType.Add(tempList[i].goodsType, tempList[i]);
+                        _showGoodsDicByType.Add(goodsList[i].goodsType, goodsList[i]);
                     }
                     else
                     {
-                        _showGoodsDicByType[tempList[i].goodsType].goodsNum += tempList[i].goodsNum;
+                        _showGoodsDicByType[goodsList[i].goodsType].goodsNum += goodsList[i].goodsNum;
                     }
                     break;
             }
