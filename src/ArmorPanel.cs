@@ -53,7 +53,7 @@ public class ArmorPanel : BaseUIClass
         {
             UIMask.ins.SetEnable(true);
             ShowAtVisible();
-            StartCoroutine(DelayHidUIMaskObj());
+            StartCoroutine(DelayHideUIMaskObj());
         }
         else
         {
@@ -61,7 +61,7 @@ public class ArmorPanel : BaseUIClass
             UIMask.ins.SetEnable(false);
         }
     }
-    IEnumerator DelayHidUIMaskObj()
+    IEnumerator DelayHideUIMaskObj()
     {
         yield return new WaitForSeconds(0.15f);
         UIMask.ins.SetEnable(false);
@@ -112,7 +112,7 @@ public class ArmorPanel : BaseUIClass
         //重置数据
         ResetValuesAtVisible();
         //初始化其他数据
-        StartCoroutine(ResetValuesAtVisible2());
+        StartCoroutine(DelayResetValuesAtVisible());
         InitDataOther();
     }
     /// <summary>
@@ -163,7 +163,7 @@ public class ArmorPanel : BaseUIClass
         m_IsEnterBtn = false;
         m_IsExitBtn = true;
     }
-    IEnumerator ResetValuesAtVisible2()
+    IEnumerator DelayResetValuesAtVisible()
     {
         yield return new WaitForSeconds(0.2f);
         m_IsExitBtn = false;
@@ -245,11 +245,11 @@ public class ArmorPanel : BaseUIClass
     /// <summary>
     /// 接收进阶信息
     /// </summary>
-    /// <param name="tempData"></param>
-    void _receiveModifyArmor(SessionData tempData)
+    /// <param name="sd"></param>
+    void _receiveModifyArmor(SessionData sd)
     {
         DebugHandler.Log("修改装甲返回成功");
-        MsgClass.Ans_NormalReturn _normalReturn = tempData.getData<MsgClass.Ans_NormalReturn>();
+        MsgClass.Ans_NormalReturn _normalReturn = sd.getData<MsgClass.Ans_NormalReturn>();
         DebugHandler.Log("修改装甲返回成功,成功码:" + _normalReturn.retCode);
         MessageBox.GotoNext(MessageBoxType.ModifyArmor);
         //设置提示
@@ -274,9 +274,9 @@ public class ArmorPanel : BaseUIClass
             m_ValueTexts[i].color = MWhiteColor;
         }
     }
-    void _receiveModifyArmorError(SessionData tempData)
+    void _receiveModifyArmorError(SessionData sd)
     {
-        MsgClass.ErrorMes _Err = tempData.getData<MsgClass.ErrorMes>();
+        MsgClass.ErrorMes _Err = sd.getData<MsgClass.ErrorMes>();
         Singleton<CommonFunc>.Instance.ShowErrorMsgBox(_Err.errorCode);
         MessageBox.GotoNext(MessageBoxType.ModifyArmor);
     }
@@ -297,13 +297,13 @@ public class ArmorPanel : BaseUIClass
         }
 
         //金币
-        if (_Info.goodsType == 1)
+        if (_Info.goodsType == (int)NFLCfg.GoodsType.GOLD_MONEY)
         {
             Wars_Values.p_data.p_moneyG = _Info.num;
             this.GoldCoinText.text = _Info.num.ToString();
         }
         //银币
-        else if (_Info.goodsType == 2)
+        else if (_Info.goodsType == (int)NFLCfg.GoodsType.NORMAL_MONEY)
         {
             Wars_Values.p_data.p_moneyN = _Info.num;
             this.SilverCoinText.text = _Info.num.ToString();
@@ -417,13 +417,13 @@ public class ArmorPanel : BaseUIClass
         MsgClass.Req_ModifyArmor _Req = new MsgClass.Req_ModifyArmor();
         _Req.dockID = Wars_Values.p_data.GetDockSelected();//当前的码头ID
         DebugHandler.Log("码头编号:" + _Req.dockID);
-        string _sTemp = "装甲数据:";
+        string _sArmorLog = "装甲数据:";
         for (int i = 0; i < 6; i++)
         {
             _Req.armorValues.Add((int)m_CurValues[i]);
-            _sTemp = _sTemp + (int)(m_CurValues[i]) + ",";
+            _sArmorLog = _sArmorLog + (int)(m_CurValues[i]) + ",";
         }
-        DebugHandler.Log(_sTemp);
+        DebugHandler.Log(_sArmorLog);
         NetManager.Send(_Req, CToSEventCode.Cmd_ModifyArmor, null);
         DebugHandler.Log("已发送修改装甲请求");
         Singleton<CommonFunc>.Instance.ShowSendMsgBox(MessageBoxType.ModifyArmor);
@@ -451,18 +451,18 @@ public class ArmorPanel : BaseUIClass
     /// <returns></returns>
     bool IsValuesChanged()
     {
-        bool flag = false;
+        bool isChanged = false;
         for (int i = 0; i < m_CurValues.Length; i++)
         {
-            int _x1 = (int)m_CurValues[i];     //当前值
-            int _x2 = (int)m_SettedValues[i];  //已经设置的值
-            if(_x1!= _x2)
+            int _curValue = (int)m_CurValues[i];     //当前值
+            int _settedValue = (int)m_SettedValues[i];  //已经设置的值
+            if(_curValue!= _settedValue)
             {
-                flag = true;
+                isChanged = true;
                 break;
             }
         }
-        return flag;
+        return isChanged;
     }
     #endregion
     #region 数据展示
@@ -477,7 +477,7 @@ public class ArmorPanel : BaseUIClass
 
         OnKeyEventOnPC();
 
-         ChnangeValue(false);
+         SaveOrRestoreValues(false);
         //检查进入按钮的时间
         if (Input.touchCount > 1)
             return;
@@ -671,15 +671,15 @@ public class ArmorPanel : BaseUIClass
         else
             m_ValueTexts[textIndex].text = "0.0 Inch";
         //设置字符串的颜色
-        int _x1 = (int)m_CurValues[textIndex];  //按压改变的值
-        int _x2 = (int)m_SettedValues[textIndex];    //已经设置的值
-        if (_x1 == _x2)
+        int _curValue = (int)m_CurValues[textIndex];  //按压改变的值
+        int _settedValue = (int)m_SettedValues[textIndex];    //已经设置的值
+        if (_curValue == _settedValue)
         {
             m_ValueTexts[textIndex].color =MWhiteColor;
         }
         else
         {
-            if (_x1 > _x2)
+            if (_curValue > _settedValue)
                 m_ValueTexts[textIndex].color = MYellowColor;
             else
                 m_ValueTexts[textIndex].color = MGreenColor;
@@ -698,7 +698,7 @@ public class ArmorPanel : BaseUIClass
         {
             if (m_IsPressAddBtn)
             {
-                ChnangeValue(true);
+                SaveOrRestoreValues(true);
                 m_LeftDisplacement = CountNewDisplacement();
                 MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(4906);
             }
@@ -719,9 +719,9 @@ public class ArmorPanel : BaseUIClass
     /// <summary>
     /// 保存还原改变的值到数组中
     /// </summary>
-    void ChnangeValue(bool isReseted)
+    void SaveOrRestoreValues(bool isRestore)
     {
-        if(!isReseted)
+        if(!isRestore)
         {
             //保存数值
             for (int i = 0; i < m_CurValues.Length; i++)
@@ -907,7 +907,7 @@ public class ArmorPanel : BaseUIClass
             DebugHandler.Log("退出Minus:" + UIContext.Get<int>(obj));
         }
     }
-    IEnumerator ResetBtnsState2()
+    IEnumerator DelayResetBtnsState()
     {
         yield return new WaitForSeconds(0.15f);
         //重置按键状态

@@ -7,8 +7,7 @@ using UnityEngine.UI;
 public class IDCardPanel : BaseUIClass
 {
     /// <summary>
-    /// The methods below pass these message ids as literal numbers, so editing a constant here does
-    /// not change what they look up.
+    /// Message ids of the labels and notices the card shows (keys into Wars_Values.stringsDic).
     /// </summary>
     public const int SilverNotEnoughMsg = 107;
 
@@ -83,8 +82,7 @@ public class IDCardPanel : BaseUIClass
     public const int BasePrice = 20;
 
     /// <summary>
-    /// Matches the literal 10 subtracted in _onAboard. Skillful at or below this value costs
-    /// nothing when the officer boards another ship.
+    /// Skillful at or below this value costs nothing when the officer boards another ship.
     /// </summary>
     public const int BasicSkillful = 10;
 
@@ -297,16 +295,16 @@ public class IDCardPanel : BaseUIClass
         this.HalfBodyIcon.SetItem(data);
         // LvBreak holds one level cap per break stage. The entry at NowLvBreak is the cap
         // currently in force.
-        this._setLevel((int)data.Lv, data.LvBreak[(int)data.NowLvBreak]);
-        this._setExp((int)data.Lv, data.LvBreak[(int)data.NowLvBreak], (int)data.Exp);
-        this._setSkillful((int)data.Skillful);
-        this._setPreviousShip((int)data.LastShipClass);
-        this._setNation((int)data.Nation);
+        this._setLevel(data.Lv, data.LvBreak[data.NowLvBreak]);
+        this._setExp(data.Lv, data.LvBreak[data.NowLvBreak], data.Exp);
+        this._setSkillful(data.Skillful);
+        this._setPreviousShip(data.LastShipClass);
+        this._setNation(data.Nation);
         // Job text ids are consecutive from JobOffset. For example, job value 3 reads string 2036.
-        this._setJob(2033 + (int)data.Job);
+        this._setJob(JobOffset + (int)data.Job);
         // The last LvBreak entry is the final cap. Quality grades are judged at that level, not at
         // the current cap.
-        this._setPropertyText(data.PropertyID, data.Property, data.GrowUpRate, (int)data.Lv, data.LvBreak[data.LvBreak.Count - 1]);
+        this._setPropertyText(data.PropertyID, data.Property, data.GrowUpRate, data.Lv, data.LvBreak[data.LvBreak.Count - 1]);
         this._setSkill(data.SkillID);
         // The material hint is shown only for officers with no job.
         if (data.Job != Wars_ObjectData.OfficerJob.NONE)
@@ -322,31 +320,31 @@ public class IDCardPanel : BaseUIClass
         // keep whatever was shown before.
         if (data.TransferID > 0)
         {
-            WarsOfficerCfg officerCfg = Singleton<CfgMgr>.Instance.GetFromUniqueDic<WarsOfficerCfg>(CfgType.WarsOfficer, (int)data.TransferID);
+            WarsOfficerCfg officerCfg = Singleton<CfgMgr>.Instance.GetFromUniqueDic<WarsOfficerCfg>(CfgType.WarsOfficer, data.TransferID);
             if (officerCfg != null)
             {
                 this.BeforeIcon.SetItem(data);
                 this.AfterIcon.SetItem(officerCfg.OfficerData);
-                this._setNextPropertyText((int)data.Lv, officerCfg.OfficerData.Property, officerCfg.OfficerData.GrowUpRate);
+                this._setNextPropertyText(data.Lv, officerCfg.OfficerData.Property, officerCfg.OfficerData.GrowUpRate);
                 this._setPromotionUISkill(data.SkillID, officerCfg.OfficerData.SkillID);
-                this._setPromotionRequire((int)data.TransferItem);
+                this._setPromotionRequire(data.TransferItem);
             }
         }
         // Level-break data is shown only while another break stage exists. At the last stage these
         // widgets are not refreshed.
-        if ((int)data.NowLvBreak < data.LvBreak.Count - 1)
+        if (data.NowLvBreak < data.LvBreak.Count - 1)
         {
-            this._setLvLimitText(data.LvBreak[(int)data.NowLvBreak], data.LvBreak[(int)data.NowLvBreak + 1]);
-            this._setLvBreakRequire(data.LvBreakItem[(int)data.NowLvBreak]);
+            this._setLvLimitText(data.LvBreak[data.NowLvBreak], data.LvBreak[data.NowLvBreak + 1]);
+            this._setLvBreakRequire(data.LvBreakItem[data.NowLvBreak]);
             // The level must have reached the current cap before a break is allowed. Lv 30 against
             // cap 30 passes; lv 29 is shown in red.
-            if (data.Lv >= data.LvBreak[(int)data.NowLvBreak])
+            if (data.Lv >= data.LvBreak[data.NowLvBreak])
             {
                 this.LevelRequire2.text = string.Concat(new object[]
                 {
                     data.Lv,
                     "/",
-                    data.LvBreak[(int)data.NowLvBreak]
+                    data.LvBreak[data.NowLvBreak]
                 });
                 this._isLevelEnough = true;
             }
@@ -357,7 +355,7 @@ public class IDCardPanel : BaseUIClass
                     "<color=red>",
                     data.Lv,
                     "</color>/",
-                    data.LvBreak[(int)data.NowLvBreak]
+                    data.LvBreak[data.NowLvBreak]
                 });
             }
         }
@@ -459,7 +457,7 @@ public class IDCardPanel : BaseUIClass
     private void _setLevel(int lv, int lvLimit)
     {
         string text;
-        Wars_Values.stringsDic.TryGetValue(2102, out text);
+        Wars_Values.stringsDic.TryGetValue(LevelMsg, out text);
         // At the cap, the level number turns yellow to show that no more experience can be gained.
         if (lv < lvLimit)
         {
@@ -499,19 +497,18 @@ public class IDCardPanel : BaseUIClass
         RectTransform rectTransform = this.ExpBar.transform as RectTransform;
         if (gradeCfg == null)
         {
-            float x = 0f;
-            rectTransform.sizeDelta = new Vector2(x, rectTransform.sizeDelta.y);
+            rectTransform.sizeDelta = new Vector2(0f, rectTransform.sizeDelta.y);
             this.ExpValue.text = "0/0";
         }
         else
         {
             if (exp == -1)
             {
-                exp = (int)gradeCfg.OfficerExp;
+                exp = gradeCfg.OfficerExp;
             }
             // A zero requirement divides by 1 instead. The width is then clamped to the full bar
             // length.
-            float barWidth = this.EBarLength * (float)exp / (float)((gradeCfg.OfficerExp != 0) ? gradeCfg.OfficerExp : 1);
+            float barWidth = this.EBarLength * exp / ((gradeCfg.OfficerExp != 0) ? gradeCfg.OfficerExp : 1);
             rectTransform.sizeDelta = new Vector2((barWidth <= this.EBarLength) ? barWidth : this.EBarLength, rectTransform.sizeDelta.y);
             this.ExpValue.text = exp.ToString() + "/" + gradeCfg.OfficerExp.ToString();
         }
@@ -522,15 +519,14 @@ public class IDCardPanel : BaseUIClass
         RectTransform rectTransform = this.SkillfulBar.transform as RectTransform;
         if (skillful < 0)
         {
-            float x = 0f;
-            rectTransform.sizeDelta = new Vector2(x, rectTransform.sizeDelta.y);
+            rectTransform.sizeDelta = new Vector2(0f, rectTransform.sizeDelta.y);
             this.SkillfulValue.text = "0/100";
         }
         else
         {
             // Skillful is treated as out of 100. Values above 100 are not clamped, so the bar can
             // grow past SKBarLength.
-            float barWidth = this.SKBarLength * (float)skillful / 100f;
+            float barWidth = this.SKBarLength * skillful / 100f;
             rectTransform.sizeDelta = new Vector2(barWidth, rectTransform.sizeDelta.y);
             this.SkillfulValue.text = skillful.ToString() + "/100";
         }
@@ -539,7 +535,7 @@ public class IDCardPanel : BaseUIClass
     private void _setPreviousShip(int lastShip)
     {
         string text;
-        Wars_Values.stringsDic.TryGetValue(2138, out text);
+        Wars_Values.stringsDic.TryGetValue(SkillfulShipMsg, out text);
         this.SkillfulShipText.text = text + " ";
         // A negative ship class means no previous ship, and a dash is shown.
         if (lastShip >= 0)
@@ -564,7 +560,7 @@ public class IDCardPanel : BaseUIClass
     private void _setNation(int nation)
     {
         string text;
-        Wars_Values.stringsDic.TryGetValue(2080, out text);
+        Wars_Values.stringsDic.TryGetValue(NationMsg, out text);
         this.NationText.text = text + ": ";
         NationCfg nationCfg = Singleton<CfgMgr>.Instance.GetFromUniqueDic<NationCfg>(CfgType.Nation, nation);
         if (nationCfg != null)
@@ -576,7 +572,7 @@ public class IDCardPanel : BaseUIClass
     private void _setJob(int job)
     {
         string text;
-        Wars_Values.stringsDic.TryGetValue(2104, out text);
+        Wars_Values.stringsDic.TryGetValue(JobTitleMsg, out text);
         this.JobText.text = text + ": ";
         if (Wars_Values.stringsDic.TryGetValue(job, out text))
         {
@@ -606,7 +602,7 @@ public class IDCardPanel : BaseUIClass
         float maxValue = 0f;
         int qualityRank = 0;
         string text;
-        Wars_Values.stringsDic.TryGetValue(2082, out text);
+        Wars_Values.stringsDic.TryGetValue(QualityMsg, out text);
         for (int j = 0; j < prop.Count; j++)
         {
             WarsPropertyCfg propertyCfg = Singleton<CfgMgr>.Instance.GetFromUniqueDic<WarsPropertyCfg>(CfgType.WarsProperty, prop[j]);
@@ -615,10 +611,10 @@ public class IDCardPanel : BaseUIClass
                 this.PropertyTextList[j].transform.parent.gameObject.SetActive(true);
                 // Stored values are in tenths of a percent and grow linearly from level 1. For
                 // example, base 50 with growth 2 at lv 11 gives (50 + 20) * 0.1 = +7.00%.
-                currentValue = (value[j] + (float)(lv - 1) * growUpRate[j]) * 0.1f;
+                currentValue = (value[j] + (lv - 1) * growUpRate[j]) * 0.1f;
                 valueText = ((currentValue <= 0f) ? currentValue.ToString("F2") : ("+" + currentValue.ToString("F2")));
                 this.PropertyTextList[j].text = propertyCfg.PropertyName + ": <color=white>" + valueText + "%</color>";
-                maxValue = (value[j] + (float)(lvLimit - 1) * growUpRate[j]) * 0.1f;
+                maxValue = (value[j] + (lvLimit - 1) * growUpRate[j]) * 0.1f;
                 // The default grade is S (3), used when the final value exceeds every Extent
                 // bound.
                 qualityRank = 3;
@@ -684,7 +680,7 @@ public class IDCardPanel : BaseUIClass
         for (int j = 0; j < nextValue.Count; j++)
         {
             this.PropertyTextList2[j].transform.parent.gameObject.SetActive(true);
-            nextPercent = (nextValue[j] + (float)(lv - 1) * growUpRate[j]) * 0.1f;
+            nextPercent = (nextValue[j] + (lv - 1) * growUpRate[j]) * 0.1f;
             valueText = ((nextPercent <= 0f) ? nextPercent.ToString("F2") : ("+" + nextPercent.ToString("F2")));
             this.PropertyTextList2[j].text = string.Concat(new string[]
             {
@@ -761,7 +757,7 @@ public class IDCardPanel : BaseUIClass
             {
                 this.AfterSkillIcon.SetExtraMarkShow(true);
                 string extraText;
-                if (Wars_Values.stringsDic.TryGetValue(2096, out extraText))
+                if (Wars_Values.stringsDic.TryGetValue(NewMsg, out extraText))
                 {
                     this.AfterSkillIcon.SetExtraText(extraText);
                 }
@@ -771,7 +767,7 @@ public class IDCardPanel : BaseUIClass
         {
             this.AfterSkillIcon.SetExtraMarkShow(true);
             string extraText2;
-            if (Wars_Values.stringsDic.TryGetValue(2096, out extraText2))
+            if (Wars_Values.stringsDic.TryGetValue(NewMsg, out extraText2))
             {
                 this.AfterSkillIcon.SetExtraText(extraText2);
             }
@@ -812,7 +808,7 @@ public class IDCardPanel : BaseUIClass
                     WarsOfficerCfg officerCfg = Singleton<CfgMgr>.Instance.GetFromUniqueDic<WarsOfficerCfg>(CfgType.WarsOfficer, transferList[j].GoodsID);
                     if (officerCfg != null)
                     {
-                        officerMaterialCount = this.SelectMUI.SetOfficerAndGetOfficerMaterialCount((int)officerCfg.OfficerData.ID, officerCfg.OfficerData.Rank, (int)this._info.ServerID, transferList[j].Number);
+                        officerMaterialCount = this.SelectMUI.SetOfficerAndGetOfficerMaterialCount(officerCfg.OfficerData.ID, officerCfg.OfficerData.Rank, this._info.ServerID, transferList[j].Number);
                         if (officerMaterialCount >= transferList[j].Number)
                         {
                             this._isOfficerEnough = true;
@@ -910,7 +906,7 @@ public class IDCardPanel : BaseUIClass
                 {
                     this.UpgradeBtn.SetActive(false);
                 }
-                if ((int)this._info.NowLvBreak < this._info.LvBreak.Count - 1)
+                if (this._info.NowLvBreak < this._info.LvBreak.Count - 1)
                 {
                     this.LvBreakBtn.SetActive(true);
                 }
@@ -955,7 +951,7 @@ public class IDCardPanel : BaseUIClass
                 {
                     this.UpgradeBtn.SetActive(false);
                 }
-                if ((int)this._info.NowLvBreak < this._info.LvBreak.Count - 1)
+                if (this._info.NowLvBreak < this._info.LvBreak.Count - 1)
                 {
                     this.LvBreakBtn.SetActive(true);
                 }
@@ -1077,7 +1073,7 @@ public class IDCardPanel : BaseUIClass
         // because Init clears the flags that SetOfficerInfo sets.
         if (Wars_Values.p_data.OfficerDic.ContainsKey(data.transDataID))
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(2135);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(UpgradeSuccessMsg);
             this.SetOpenType(OfficerInventoryPanel.OpenFromType.Normal);
             this.SetVisible(true);
             this.SetOfficerInfo(Wars_Values.p_data.OfficerDic[data.transDataID]);
@@ -1095,7 +1091,7 @@ public class IDCardPanel : BaseUIClass
         }
         if (Wars_Values.p_data.OfficerDic.ContainsKey(data.dataID))
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(2281);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(BreakSuccessMsg);
             this.SetOpenType(OfficerInventoryPanel.OpenFromType.Normal);
             this.SetVisible(true);
             this.SetOfficerInfo(Wars_Values.p_data.OfficerDic[data.dataID]);
@@ -1169,7 +1165,7 @@ public class IDCardPanel : BaseUIClass
             int skillfulCost = Convert.ToInt32(Singleton<CfgMgr>.Instance.GetFromUniqueDic<GlobalSettingCfg>(CfgType.GlobalSetting, 6).Value);
             // Cost equals (Skillful - 10) times the global setting 6. For example, skillful 40
             // with setting 5 gives 150. Zero or less boards directly.
-            skillfulCost = ((int)this._info.Skillful - 10) * skillfulCost;
+            skillfulCost = (this._info.Skillful - BasicSkillful) * skillfulCost;
             if (skillfulCost > 0)
             {
                 this.SKWarningUI.SetVisible(true);
@@ -1223,15 +1219,15 @@ public class IDCardPanel : BaseUIClass
     {
         if (!this._isOfficerEnough)
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(2249);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(OfficerMaterialNotEnoughMsg);
         }
         else if (!this.SelectMUI.IsSelectEnough())
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(2250);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(OfficerMaterialNotSelect);
         }
         else if (!this._isMoneyEnough)
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(107);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(SilverNotEnoughMsg);
         }
         else
         {
@@ -1250,15 +1246,15 @@ public class IDCardPanel : BaseUIClass
     {
         if (!this._isItemEnough)
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(2248);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(MaterialNotEnoughMsg);
         }
         else if (!this._isLevelEnough)
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(2251);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(LevelNotEnough);
         }
         else if (!this._isMoneyEnough2)
         {
-            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(107);
+            MonoSingleton<ErrorMessage>.Instance.SetErrorMsg(SilverNotEnoughMsg);
         }
         else
         {
@@ -1281,42 +1277,42 @@ public class IDCardPanel : BaseUIClass
     private void Awake()
     {
         string text;
-        Wars_Values.stringsDic.TryGetValue(2094, out text);
+        Wars_Values.stringsDic.TryGetValue(IDCardMsg, out text);
         this.IDCardTitle.text = text;
-        Wars_Values.stringsDic.TryGetValue(2084, out text);
+        Wars_Values.stringsDic.TryGetValue(DetailMsg, out text);
         this.DetailText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2022, out text);
+        Wars_Values.stringsDic.TryGetValue(PromotionMsg, out text);
         this.UpgradeText.text = text;
         this.UpgradeTitle.text = text;
         this.ConfirmUpgradeButtonText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2274, out text);
+        Wars_Values.stringsDic.TryGetValue(LvBreakMsg, out text);
         this.LvBreakText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2027, out text);
+        Wars_Values.stringsDic.TryGetValue(DetailTitleMsg, out text);
         this.Title.text = text;
-        Wars_Values.stringsDic.TryGetValue(2137, out text);
+        Wars_Values.stringsDic.TryGetValue(SkillfulMsg, out text);
         this.SkillfulText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2086, out text);
+        Wars_Values.stringsDic.TryGetValue(AboardMsg, out text);
         this.AboardText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2272, out text);
+        Wars_Values.stringsDic.TryGetValue(GoShipMsg, out text);
         this.GoShipText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2085, out text);
+        Wars_Values.stringsDic.TryGetValue(MaterialMsg, out text);
         this.MaterialTitle.text = text;
         this.MaterialTitle2.text = text;
-        Wars_Values.stringsDic.TryGetValue(2280, out text);
+        Wars_Values.stringsDic.TryGetValue(SelectMaterialMsg, out text);
         this.SelectMaterialText.text = text;
-        Wars_Values.stringsDic.TryGetValue(1299, out text);
+        Wars_Values.stringsDic.TryGetValue(CostMsg, out text);
         this.CostText.text = text;
         this.CostText2.text = text;
-        Wars_Values.stringsDic.TryGetValue(2277, out text);
+        Wars_Values.stringsDic.TryGetValue(SelectedMsg, out text);
         this.SelectedNumText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2275, out text);
+        Wars_Values.stringsDic.TryGetValue(BreakMsg, out text);
         this.BreakTitle.text = text;
         this.ConfirmLvBreakButtonText.text = text;
-        Wars_Values.stringsDic.TryGetValue(2276, out text);
+        Wars_Values.stringsDic.TryGetValue(MaxLvMsg, out text);
         this.MaxLvTitle.text = text;
-        Wars_Values.stringsDic.TryGetValue(2102, out text);
+        Wars_Values.stringsDic.TryGetValue(LevelMsg, out text);
         this.LevelRequireText2.text = text;
-        Wars_Values.stringsDic.TryGetValue(2268, out text);
+        Wars_Values.stringsDic.TryGetValue(ForMaterialMsg, out text);
         this.ForMaterialText.text = text;
         this._addNetworkEvent();
         this._addDelegate();

@@ -38,9 +38,9 @@ public class SelectMaterialPanel : MonoBehaviour
     /// <summary>
     /// A separate icon pool for the no-card view, parented under QualifiedIconParent.
     /// </summary>
-    private List<OfficerIcon> _iconList2                     = new List<OfficerIcon>();
+    private List<OfficerIcon> _qualifiedIconList                     = new List<OfficerIcon>();
 
-    private List<WarsOfficerInfo> _filtedOfficerList         = new List<WarsOfficerInfo>();
+    private List<WarsOfficerInfo> _sameOfficerList         = new List<WarsOfficerInfo>();
     private List<WarsOfficerInfo> _universalOfficerList      = new List<WarsOfficerInfo>();
     private List<WarsOfficerInfo> _qualifiedOfficerList      = new List<WarsOfficerInfo>();
     private List<int> _selectedCardServerID                  = new List<int>();
@@ -65,7 +65,7 @@ public class SelectMaterialPanel : MonoBehaviour
     /// </summary>
     public void Reset()
     {
-        _filtedOfficerList.Clear();
+        _sameOfficerList.Clear();
         _universalOfficerList.Clear();
         _selectedCardServerID.Clear();
         _qualifiedOfficerList.Clear();
@@ -86,7 +86,7 @@ public class SelectMaterialPanel : MonoBehaviour
             {
                 if (it.Value.ServerID != upgradeCardServerID)
                 {
-                    _filtedOfficerList.Add(it.Value);
+                    _sameOfficerList.Add(it.Value);
                 }
             }
             if (it.Value.Job == PHSDB.OfficerData.PositionType.Trainee)
@@ -117,50 +117,50 @@ public class SelectMaterialPanel : MonoBehaviour
         // Returns the number of owned candidates; zero makes SetAllIcon show the no-card view.
         _requireNumber = requireNum;
         TitleText.text = GamePlayUtility.StringReplaceString(TitleMsg, new string[] { _requireNumber.ToString() });
-        return _filtedOfficerList.Count + _universalOfficerList.Count;
+        return _sameOfficerList.Count + _universalOfficerList.Count;
     }
 
     public void SetAllIcon()
     {
-        if (_filtedOfficerList.Count + _universalOfficerList.Count <= 0)
+        if (_sameOfficerList.Count + _universalOfficerList.Count <= 0)
         {
             SelectUIGroup.SetActive(false);
             NoCardUIGroup.SetActive(true);
-            var iconListSize = _iconList2.Count;
+            var iconListSize = _qualifiedIconList.Count;
             var cardListSize = _qualifiedOfficerList.Count;
             // Pools only grow, and spare icons are hidden rather than destroyed.
             if (iconListSize < cardListSize)
             {
                 for (int i = 0; i < cardListSize - iconListSize; i++)
                 {
-                    _iconList2.Add(Instantiate(IconProtoType).GetComponent<OfficerIcon>());
+                    _qualifiedIconList.Add(Instantiate(IconProtoType).GetComponent<OfficerIcon>());
                     // If an icon can't be created, the pool stays smaller than the list. The fill
                     // loop below is bounded by the pool, but the select view's loops index by k
                     // and would go out of range.
-                    if (_iconList2[_iconList2.Count - 1] == null)
+                    if (_qualifiedIconList[_qualifiedIconList.Count - 1] == null)
                     {
-                        _iconList2.RemoveAt(_iconList2.Count - 1);
+                        _qualifiedIconList.RemoveAt(_qualifiedIconList.Count - 1);
                         Debug.LogError("Can not create icon!! script: SelectMaterialPanel_NoCardUIGroup");
                         break;
                     }
-                    _iconList2[_iconList2.Count - 1].gameObject.transform.SetParent(QualifiedIconParent);
-                    _iconList2[_iconList2.Count - 1].gameObject.transform.localScale = IconProtoType.transform.localScale;
+                    _qualifiedIconList[_qualifiedIconList.Count - 1].gameObject.transform.SetParent(QualifiedIconParent);
+                    _qualifiedIconList[_qualifiedIconList.Count - 1].gameObject.transform.localScale = IconProtoType.transform.localScale;
                 }
             }
-            for (int i = 0; i < _iconList2.Count; i++)
+            for (int i = 0; i < _qualifiedIconList.Count; i++)
             {
                 if (i < _qualifiedOfficerList.Count)
                 {
-                    _iconList2[i].gameObject.SetActive(true);
+                    _qualifiedIconList[i].gameObject.SetActive(true);
                     var data = new WarsOfficerInfo();
                     data.SetItem(_qualifiedOfficerList[i].ID, -1, 1, 0, 0, 10, -1, -1, 0, -1);
-                    _iconList2[i].SetItem(data);
-                    _iconList2[i].SetSelectedEffect(false);
-                    _iconList2[i].HideLvString();
+                    _qualifiedIconList[i].SetItem(data);
+                    _qualifiedIconList[i].SetSelectedEffect(false);
+                    _qualifiedIconList[i].HideLvString();
                 }
                 else
                 {
-                    _iconList2[i].gameObject.SetActive(false);
+                    _qualifiedIconList[i].gameObject.SetActive(false);
                 }
             }
         }
@@ -170,7 +170,7 @@ public class SelectMaterialPanel : MonoBehaviour
             NoCardUIGroup.SetActive(false);
 
             var iconListSize = _iconList.Count;
-            var cardListSize = _filtedOfficerList.Count + _universalOfficerList.Count;
+            var cardListSize = _sameOfficerList.Count + _universalOfficerList.Count;
             if (iconListSize < cardListSize)
             {
                 for (int i = 0; i < cardListSize - iconListSize; i++)
@@ -196,11 +196,11 @@ public class SelectMaterialPanel : MonoBehaviour
             // k walks the pool across both lists, the same-officer cards first and then the
             // trainees, so the pool must hold their combined count.
             int k = 0;
-            for (int i = 0; i < _filtedOfficerList.Count; i++)
+            for (int i = 0; i < _sameOfficerList.Count; i++)
             {
-                _iconList[k].SetItem(_filtedOfficerList[i]);
+                _iconList[k].SetItem(_sameOfficerList[i]);
                 // Selection is kept by server ID, so redrawing restores the highlights.
-                if (_selectedCardServerID.Contains(_filtedOfficerList[i].ServerID))
+                if (_selectedCardServerID.Contains(_sameOfficerList[i].ServerID))
                 {
                     _iconList[k].SetSelectedEffect(true);
                 }
