@@ -307,7 +307,7 @@ public class GuidePlayManager : MonoBehaviour
     }
 
     // progress ++
-    private int _getProgressNumber(GuideParagraph data)
+    private int _getProgressNumber(GuideParagraph paragraph)
     {
         int count = 0;
         for (int i = 0; i < LvGuideList.Count; i++)
@@ -315,7 +315,7 @@ public class GuidePlayManager : MonoBehaviour
             for (int j = 0; j < LvGuideList[i].ParagraphList.Count; j++)
             {
                 count++;
-                if (LvGuideList[i].ParagraphList[j] == data)
+                if (LvGuideList[i].ParagraphList[j] == paragraph)
                 {
                     return count + _progressOffset;
                 }
