@@ -261,10 +261,10 @@ public class GuidePlayManager : MonoBehaviour
 
     protected void _closePopNoticeUI()
     {
-        PopNoticePanel p = UIManager.ins.GetCompByName<PopNoticePanel>("PopNoticePanel");
-        if (p != null && p.gameObject.activeInHierarchy)
+        PopNoticePanel popNotice = UIManager.ins.GetCompByName<PopNoticePanel>("PopNoticePanel");
+        if (popNotice != null && popNotice.gameObject.activeInHierarchy)
         {
-            p.ShowPopNotice(false);
+            popNotice.ShowPopNotice(false);
         }
     }
     #endregion public function
