@@ -55,9 +55,9 @@ public class Step8Ctrl : MonoBehaviour
     {
         if (NFLSceneManager.player != null)
         {
-            Vector3 ordPos = NFLSceneManager.player.transform.position;
+            Vector3 playerPos = NFLSceneManager.player.transform.position;
             //预设的移动方向是右50，上10，后250的方向
-            Vector3 newPos = new Vector3(ordPos.x + 50f, ordPos.y + 10f, ordPos.z - 250f);
+            Vector3 newPos = new Vector3(playerPos.x + 50f, playerPos.y + 10f, playerPos.z - 250f);
 
             targetZone = Instantiate
                 <GameObject>(TargetZonePrefab, Vector3.zero, Quaternion.identity);
