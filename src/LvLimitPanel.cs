@@ -135,11 +135,11 @@ public class LvLimitPanel : BaseUIClass
     //指引者--start
     void Awake()
     {
-        string tmp;
-        Wars_Values.stringsDic.TryGetValue(TitleMsg, out tmp);
-        TitleText.text = tmp;
-        Wars_Values.stringsDic.TryGetValue(ConfirmMsg, out tmp);
-        ConfirmText.text = tmp;
+        string text;
+        Wars_Values.stringsDic.TryGetValue(TitleMsg, out text);
+        TitleText.text = text;
+        Wars_Values.stringsDic.TryGetValue(ConfirmMsg, out text);
+        ConfirmText.text = text;
     }
 
     void Start()
