@@ -261,10 +261,10 @@ public class GuidePlayManager : MonoBehaviour
 
     protected void _closePopNoticeUI()
     {
-        PopNoticePanel p = UIManager.ins.GetCompByName<PopNoticePanel>("PopNoticePanel");
-        if (p != null && p.gameObject.activeInHierarchy)
+        PopNoticePanel popNotice = UIManager.ins.GetCompByName<PopNoticePanel>("PopNoticePanel");
+        if (popNotice != null && popNotice.gameObject.activeInHierarchy)
         {
-            p.ShowPopNotice(false);
+            popNotice.ShowPopNotice(false);
         }
     }
     #endregion public function
@@ -307,7 +307,7 @@ public class GuidePlayManager : MonoBehaviour
     }
 
     // progress ++
-    private int _getProgressNumber(GuideParagraph data)
+    private int _getProgressNumber(GuideParagraph paragraph)
     {
         int count = 0;
         for (int i = 0; i < LvGuideList.Count; i++)
@@ -315,7 +315,7 @@ public class GuidePlayManager : MonoBehaviour
             for (int j = 0; j < LvGuideList[i].ParagraphList.Count; j++)
             {
                 count++;
-                if (LvGuideList[i].ParagraphList[j] == data)
+                if (LvGuideList[i].ParagraphList[j] == paragraph)
                 {
                     return count + _progressOffset;
                 }
