@@ -419,14 +419,14 @@ public class LoginPanel : MonoBehaviour
                         MessageBox.GotoNext();
                         yield break;
                     }
-                    int retValue0 = -20000;
-                    if (!GetJsonInt(ref retValue0, returnData, "ret"))
+                    int retValue = -20000;
+                    if (!GetJsonInt(ref retValue, returnData, "ret"))
                     {
                         Debug.LogError("返回的jason有问题");
                     }
                     //关闭网络状态提示
                     MessageBox.GotoNext();
-                    switch (retValue0)
+                    switch (retValue)
                     {
                         case 0:
                             info.isShowCancel = false;
@@ -1954,11 +1954,11 @@ public class LoginPanel : MonoBehaviour
         string webInfo = webServersWWW.error == null ? webServersWWW.text : string.Empty;
         webServersWWW.Dispose();
         JsonData webServerInfo = null;
-        int reteValue = -1;
+        int retValue = -1;
         try
         {
             webServerInfo = JsonMapper.ToObject(webInfo);
-            reteValue = (int)webServerInfo["ret"];
+            retValue = (int)webServerInfo["ret"];
         }
         catch
         {
@@ -1966,7 +1966,7 @@ public class LoginPanel : MonoBehaviour
         }
 
         UIMask.ins.SetEnable(false);
-        if (reteValue != 0)
+        if (retValue != 0)
         {
             m_CurServer = null;
             string tipStr = Wars_Values.stringsDic[82];
