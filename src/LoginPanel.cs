@@ -2098,16 +2098,15 @@ public class LoginPanel : MonoBehaviour
                 DebugHandler.LogError("服务器状态解析成int出错,ManualStatus:" + m_ServersInfoList[i].ManualStatus + ",RealStatus:" + m_ServersInfoList[i].RealStatus);
                 continue;
             }
-            int severState = defaultStateInt < 0 ? realStateInt : defaultStateInt;
+            int serverState = defaultStateInt < 0 ? realStateInt : defaultStateInt;
             try
             {
-                String iSeverState = severState.ToString();
                 serverRootObj.transform.GetChild(0).Find("State").GetComponent<Image>().sprite
-                    = GetServerStateSprite(iSeverState);
+                    = GetServerStateSprite(serverState.ToString());
             }
             catch
             {
-                DebugHandler.LogError("错误:服务器状态超出范围,severState:" + severState);
+                DebugHandler.LogError("错误:服务器状态超出范围,severState:" + serverState);
             }
         }
     }
