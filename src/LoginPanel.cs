@@ -284,22 +284,22 @@ public class LoginPanel : MonoBehaviour
 
         if (m_LoginType == LoginType.NFLSelf)
         {
-            string acountStr = string.Empty;
+            string accountStr = string.Empty;
             string pwStr = string.Empty;
             if (m_CurShowModule == LoginModule.SelectServer && m_SelectServerFrom == SelectServerFrom.FastRegister)
             {
                 //显示选服界面且是快速注册
-                acountStr = m_RandomName;
+                accountStr = m_RandomName;
                 pwStr = m_RandomCode;
             }
             else
             {
-                acountStr = m_CurShowModule == LoginModule.Login ? m_AccountInput.text : m_NewAccount.text;
+                accountStr = m_CurShowModule == LoginModule.Login ? m_AccountInput.text : m_NewAccount.text;
                 pwStr = m_CurShowModule == LoginModule.Login ? m_PasswordInput.text : m_NewPassword.text;
             }
             if (m_IsEnterGame)
             {
-                Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", acountStr);
+                Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", accountStr);
                 Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", pwStr);
             }
             SetIsSavedNFLDataToOutFile();
