@@ -366,54 +366,54 @@ public class LoginPanel : MonoBehaviour
         return true;
     }
 
-    Dictionary<String, Single> ForGetPasswordCdTimeList = new Dictionary<String, Single>();
+    Dictionary<String, Single> m_ForgetPasswordRequestTimes = new Dictionary<String, Single>();
 
     private bool ForgetPasswordOk()
     {
-        if (ForGetPasswordCdTimeList.ContainsKey(MessageBox.ins.m_InputField.text))
+        if (m_ForgetPasswordRequestTimes.ContainsKey(MessageBox.ins.m_InputField.text))
         {
-            if ((UnityEngine.Time.realtimeSinceStartup - ForGetPasswordCdTimeList[MessageBox.ins.m_InputField.text]) <= 60f)
+            if ((UnityEngine.Time.realtimeSinceStartup - m_ForgetPasswordRequestTimes[MessageBox.ins.m_InputField.text]) <= 60f)
             {
                 MessageBox.Show(new MessageBoxInfo { isShowCancel = false, isShowOk = true, isShowContent = true, contentStr = Wars_Values.stringsDic[5741] });
                 return true;
             }
             else
             {
-                ForGetPasswordCdTimeList.Remove(MessageBox.ins.m_InputField.text);
+                m_ForgetPasswordRequestTimes.Remove(MessageBox.ins.m_InputField.text);
             }
         }
         Singleton<CommonFunc>.Instance.ShowSendMsgBox(MessageBoxType.RequestDetailWaiting);
         MessageBox.GotoNext();
-        StartCoroutine(LoginForGetPassword());
+        StartCoroutine(WebForgetPassword());
         return false;
     }
 
-    IEnumerator LoginForGetPassword()
+    IEnumerator WebForgetPassword()
     {
         //发送账户
         String webNflMailUrl = GameSetting.ins.LoginWebUrl + "/account/applyFindPwd";
-        WWWForm regForm = new WWWForm();
-        regForm.AddField("gameId", 31065);
-        regForm.AddField("LoginName", MessageBox.ins.m_InputField.text);
-        regForm.AddField("locale", (int)Singleton<CommonFunc>.Instance.GetUsedLanguage());
+        WWWForm mailForm = new WWWForm();
+        mailForm.AddField("gameId", 31065);
+        mailForm.AddField("LoginName", MessageBox.ins.m_InputField.text);
+        mailForm.AddField("locale", (int)Singleton<CommonFunc>.Instance.GetUsedLanguage());
 
-        using (WWW webLoginWWW = new WWW(webNflMailUrl, regForm))
+        using (WWW webMailWWW = new WWW(webNflMailUrl, mailForm))
         {
-            while (!webLoginWWW.isDone)
+            while (!webMailWWW.isDone)
             {
                 yield return null;
             }
-            if (webLoginWWW.isDone)
+            if (webMailWWW.isDone)
             {
                 MessageBoxInfo info = new MessageBoxInfo();
-                if (webLoginWWW.error != null)
+                if (webMailWWW.error != null)
                 {
                     MessageBox.GotoNext();
-                    WebDisconnectTips(webLoginWWW.error);
+                    WebDisconnectTips(webMailWWW.error);
                 }
                 else
                 {
-                    JsonData returnData = ParseWebAnswer(webLoginWWW.text);
+                    JsonData returnData = ParseWebAnswer(webMailWWW.text);
                     if (returnData == null)
                     {
                         MessageBox.GotoNext();
@@ -434,7 +434,7 @@ public class LoginPanel : MonoBehaviour
                             info.isShowContent = true;
                             info.contentStr = string.Format(Wars_Values.stringsDic[15018], returnData["email"]);
                             MessageBox.Show(info);
-                            ForGetPasswordCdTimeList.Add(MessageBox.ins.m_InputField.text, UnityEngine.Time.realtimeSinceStartup);
+                            m_ForgetPasswordRequestTimes.Add(MessageBox.ins.m_InputField.text, UnityEngine.Time.realtimeSinceStartup);
                             break;
                         case -1: //用户名错误。
                         case -2: //邮箱错误
