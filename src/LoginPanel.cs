@@ -1235,9 +1235,9 @@ public class LoginPanel : MonoBehaviour
         regForm.AddField("isEncrypt", 1);
 
         String webNflRegUrl = GameSetting.ins.LoginWebUrl + "/account/mobileReg";
-        using (WWW webLoginWWW = new WWW(webNflRegUrl, regForm))
+        using (WWW webRegWWW = new WWW(webNflRegUrl, regForm))
         {
-            while (!webLoginWWW.isDone)
+            while (!webRegWWW.isDone)
             {
                 yield return null;
                 endTime = Time.realtimeSinceStartup;
@@ -1253,16 +1253,16 @@ public class LoginPanel : MonoBehaviour
             }
             else
             {
-                if (webLoginWWW.isDone)
+                if (webRegWWW.isDone)
                 {
-                    if (webLoginWWW.error != null)
+                    if (webRegWWW.error != null)
                     {
-                        WebDisconnectTips(webLoginWWW.error);
+                        WebDisconnectTips(webRegWWW.error);
                     }
                     else
                     {
                         UIMask.ins.SetEnable(false);
-                        string strRegInfo = webLoginWWW.text;
+                        string strRegInfo = webRegWWW.text;
                         WebRegNormalResult(strRegInfo);
                     }
                 }
