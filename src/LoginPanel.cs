@@ -393,7 +393,7 @@ public class LoginPanel : MonoBehaviour
         //发送账户
         String webNflMailUrl = GameSetting.ins.LoginWebUrl + "/account/applyFindPwd";
         WWWForm mailForm = new WWWForm();
-        mailForm.AddField("gameId", 31065);
+        mailForm.AddField("gameId", MGameId);
         mailForm.AddField("LoginName", MessageBox.ins.m_InputField.text);
         mailForm.AddField("locale", (int)Singleton<CommonFunc>.Instance.GetUsedLanguage());
 
@@ -1942,7 +1942,7 @@ public class LoginPanel : MonoBehaviour
         m_ServersInfoList.Clear();
         string getServersStr = GameSetting.ins.LoginWebUrl + "/server/allVersionServer";
         WWWForm serverForm = new WWWForm();
-        serverForm.AddField("gameId", 31065);
+        serverForm.AddField("gameId", MGameId);
         serverForm.AddField("version", GameSetting.ins.version);
         WWW webServersWWW = new WWW(getServersStr, serverForm);
 
