@@ -320,8 +320,7 @@ public class LoginPanel : MonoBehaviour
 
     private bool GoToLastBattleServer()
     {
-        ServerInfo info = GetRecommendServerInfo(m_ServersInfoList, RecommendServerID);
-        m_CurServer = info;
+        m_CurServer = GetRecommendServerInfo(m_ServersInfoList, RecommendServerID);
         string objName = "Server" + m_CurServer.ServerID.ToString() + "/Temp/ClickBK";
         GameObject serverClickObj = m_ServersParent.Find(objName).gameObject;
         OnClickServer(serverClickObj);
@@ -947,8 +946,7 @@ public class LoginPanel : MonoBehaviour
 
     private Sprite GetServerStateSprite(string state)
     {
-        Sprite result = m_ServerStateTrans.Find(state).GetComponent<Image>().sprite;
-        return result;
+        return m_ServerStateTrans.Find(state).GetComponent<Image>().sprite;
     }
 
     private string GetServerNameColor(string state)
@@ -1146,8 +1144,7 @@ public class LoginPanel : MonoBehaviour
     /// <returns>value</returns>
     private bool GetJsonInt(ref int result, JsonData data, params string[] itemNames)
     {
-        JsonData targetData = null;
-        targetData = data;
+        JsonData targetData = data;
         for (int i = 0; i < itemNames.Length; i++)
         {
             if (targetData.HasKey(itemNames[i]))
@@ -1183,8 +1180,7 @@ public class LoginPanel : MonoBehaviour
     /// <returns>when parse error, return false and show tipsStr</returns>
     private bool GetJsonString(ref string result, JsonData data, params string[] itemNames)
     {
-        JsonData targetData = null;
-        targetData = data;
+        JsonData targetData = data;
         for (int i = 0; i < itemNames.Length; i++)
         {
             if (targetData.HasKey(itemNames[i]))
@@ -1216,8 +1212,7 @@ public class LoginPanel : MonoBehaviour
         //显示等待动画
         UIMask.ins.SetEnable(true);
         DebugHandler.Log("正在向Web发送注册账号请求");
-        MessageBoxType boxType = MessageBoxType.ConnectWeb;
-        Singleton<CommonFunc>.Instance.ShowSendMsgBox(boxType);
+        Singleton<CommonFunc>.Instance.ShowSendMsgBox(MessageBoxType.ConnectWeb);
         bool isPassTime = false;
 
         Single endTime, beginTime;
@@ -1415,8 +1410,7 @@ public class LoginPanel : MonoBehaviour
         //显示等待动画
         UIMask.ins.SetEnable(true);
         DebugHandler.Log("正在向Web发送注册账号请求");
-        MessageBoxType boxType = MessageBoxType.ConnectWeb;
-        Singleton<CommonFunc>.Instance.ShowSendMsgBox(boxType);
+        Singleton<CommonFunc>.Instance.ShowSendMsgBox(MessageBoxType.ConnectWeb);
         Single endTime, beginTime;
         endTime = beginTime = Time.realtimeSinceStartup;
         bool isPassTime = false;
@@ -1425,10 +1419,9 @@ public class LoginPanel : MonoBehaviour
         string returnInfo = string.Empty;
         do
         {
-            string encryptPassword = string.Empty;
             m_RandomName = GetRandomName();
             m_RandomCode = GetRandomCode();
-            encryptPassword = GamePlayUtility.MD5Encrypt(GamePlayUtility.MD5Encrypt(m_RandomCode) + _secretKey);
+            string encryptPassword = GamePlayUtility.MD5Encrypt(GamePlayUtility.MD5Encrypt(m_RandomCode) + _secretKey);
             WWWForm regForm = new WWWForm();
             regForm.AddField("username", m_RandomName);
             regForm.AddField("pwd", encryptPassword);
@@ -1519,7 +1512,6 @@ public class LoginPanel : MonoBehaviour
     private IEnumerator FastRegEnterGame()
     {
         yield return GetRecommendServerAndShow();
-        bool result = m_IsGetServersError;
         if (m_CurServer != null)
         {
             int port = Int32.Parse(m_CurServer.Port);
@@ -1531,7 +1523,7 @@ public class LoginPanel : MonoBehaviour
                 isShowOk = false
             });
         }
-        else if (!result)
+        else if (!m_IsGetServersError)
         {
             MessageBoxInfo info = new MessageBoxInfo { contentStrId = 9 };
             MessageBox.Show(info);
@@ -1544,8 +1536,7 @@ public class LoginPanel : MonoBehaviour
     /// <param name="waitTime">等待时间</param>
     private IEnumerator WebLoginNormal(float waitTime)
     {
-        MessageBoxType boxType = MessageBoxType.ConnectWeb;
-        Singleton<CommonFunc>.Instance.ShowSendMsgBox(boxType);
+        Singleton<CommonFunc>.Instance.ShowSendMsgBox(MessageBoxType.ConnectWeb);
         Single endTime, beginTime;
         endTime = beginTime = Time.realtimeSinceStartup;
         bool isPassTime = false;
@@ -1892,14 +1883,12 @@ public class LoginPanel : MonoBehaviour
 
     private string RandomOneAlphabet()
     {
-        string result = Convert.ToChar(Convert.ToInt32('a') + UnityEngine.Random.Range(0, 26)).ToString();
-        return result;
+        return Convert.ToChar(Convert.ToInt32('a') + UnityEngine.Random.Range(0, 26)).ToString();
     }
 
     private string RandomOneNum()
     {
-        string result = UnityEngine.Random.Range(0, 10).ToString();
-        return result;
+        return UnityEngine.Random.Range(0, 10).ToString();
     }
 
     /// <summary>
@@ -1912,8 +1901,7 @@ public class LoginPanel : MonoBehaviour
         string r2 = Convert.ToChar(Convert.ToInt32('a') + SecureRandomRange(0, 26)).ToString();
         string r3 = SecureRandomRange(0, 1000000).ToString("D6");
 
-        string result = r1 + r2 + r3;
-        return result;
+        return r1 + r2 + r3;
     }
 
     private static int SecureRandomRange(int min, int max)
@@ -2006,15 +1994,13 @@ public class LoginPanel : MonoBehaviour
             ShowServers();
             if (m_CurServer == null)//第一次进来是Null
             {
-                ServerInfo info = GetRecommendServerInfo(m_ServersInfoList, recommendServerID);
-                m_CurServer = info;
+                m_CurServer = GetRecommendServerInfo(m_ServersInfoList, recommendServerID);
             }
             else
             {
                 string ipStr = m_CurServer.Host;
                 string portStr = m_CurServer.Port;
-                ServerInfo tempServerInfo = null;
-                tempServerInfo = m_ServersInfoList.Find(
+                ServerInfo tempServerInfo = m_ServersInfoList.Find(
                     delegate (ServerInfo t)
                     {
                         return t.Host.Equals(ipStr) && t.Port.Equals(portStr);
@@ -2028,8 +2014,7 @@ public class LoginPanel : MonoBehaviour
                 }
                 else//没找到就用推荐的服务器
                 {
-                    ServerInfo info = GetRecommendServerInfo(m_ServersInfoList, recommendServerID);
-                    m_CurServer = info;
+                    m_CurServer = GetRecommendServerInfo(m_ServersInfoList, recommendServerID);
                 }
             }
 
@@ -2071,7 +2056,7 @@ public class LoginPanel : MonoBehaviour
 
         for (int i = 0; i < m_ServersInfoList.Count; i++)
         {
-            GameObject serverRootObj = GameObject.Instantiate(m_ServerItemPrefab) as GameObject;
+            GameObject serverRootObj = GameObject.Instantiate(m_ServerItemPrefab);
             string serverIdStr = m_ServersInfoList[i].ServerID;
 
             GameObject serverGoBtn = serverRootObj.transform.GetChild(0).Find("ClickBK").gameObject;
