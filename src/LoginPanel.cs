@@ -1487,10 +1487,10 @@ public class LoginPanel : MonoBehaviour
                                 m_RememberAccount.isOn = true;
                                 m_IsNewRegAccount = true;
                                 MessageBoxInfo info = new MessageBoxInfo();
-                                string tempstr = Wars_Values.stringsDic[44] + "\\n";
-                                tempstr = tempstr + Wars_Values.stringsDic[45] + m_RandomName + "\\n";
-                                tempstr = tempstr + Wars_Values.stringsDic[46] + m_RandomCode + "\\n";
-                                info.contentStr = tempstr;
+                                string newAccountStr = Wars_Values.stringsDic[44] + "\\n";
+                                newAccountStr = newAccountStr + Wars_Values.stringsDic[45] + m_RandomName + "\\n";
+                                newAccountStr = newAccountStr + Wars_Values.stringsDic[46] + m_RandomCode + "\\n";
+                                info.contentStr = newAccountStr;
                                 info.okDelegate = () => { StartCoroutine(FastRegEnterGame()); return true; };
                                 MessageBox.Show(info);
                                 UIMask.ins.SetEnable(false);
@@ -1897,11 +1897,11 @@ public class LoginPanel : MonoBehaviour
     /// <returns></returns>
     private string GetRandomCode()
     {
-        string r1 = Convert.ToChar(Convert.ToInt32('a') + SecureRandomRange(0, 26)).ToString();
-        string r2 = Convert.ToChar(Convert.ToInt32('a') + SecureRandomRange(0, 26)).ToString();
-        string r3 = SecureRandomRange(0, 1000000).ToString("D6");
+        string letter1 = Convert.ToChar(Convert.ToInt32('a') + SecureRandomRange(0, 26)).ToString();
+        string letter2 = Convert.ToChar(Convert.ToInt32('a') + SecureRandomRange(0, 26)).ToString();
+        string digits = SecureRandomRange(0, 1000000).ToString("D6");
 
-        return r1 + r2 + r3;
+        return letter1 + letter2 + digits;
     }
 
     private static int SecureRandomRange(int min, int max)
@@ -2000,16 +2000,16 @@ public class LoginPanel : MonoBehaviour
             {
                 string ipStr = m_CurServer.Host;
                 string portStr = m_CurServer.Port;
-                ServerInfo tempServerInfo = m_ServersInfoList.Find(
+                ServerInfo listedServer = m_ServersInfoList.Find(
                     delegate (ServerInfo t)
                     {
                         return t.Host.Equals(ipStr) && t.Port.Equals(portStr);
                     }
                     );
                 //如果在列表中找到了
-                if (tempServerInfo != null)
+                if (listedServer != null)
                 {
-                    m_CurServer = tempServerInfo;
+                    m_CurServer = listedServer;
                     m_CurSelectName.text = m_CurServer.ServerName;
                 }
                 else//没找到就用推荐的服务器
@@ -2030,18 +2030,18 @@ public class LoginPanel : MonoBehaviour
 
     private ServerInfo GetRecommendServerInfo(List<ServerInfo> infoList, string recomID)
     {
-        ServerInfo tempServerInfo = infoList.Find(
+        ServerInfo recommendServer = infoList.Find(
                     delegate (ServerInfo t)
                     {
                         return t.ServerID.Equals(recomID);
                     }
                     );
 
-        if (tempServerInfo == null)
+        if (recommendServer == null)
         {
             Debug.LogError("错误:找不到推荐的服务器,ID:" + recomID);
         }
-        return tempServerInfo;
+        return recommendServer;
     }
 
     private void ShowServers()
