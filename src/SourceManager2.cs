@@ -795,15 +795,15 @@ public class SourceManager2 : MonoBehaviour
         int index = soundName.IndexOf("_");
         // Splits the name at the first underscore. Example: "1203_2" gives gun 1203 and type 2. A
         // name without an underscore or with a non-numeric part throws here.
-        int resouceID = int.Parse(soundName.Substring(0, index));
+        int gunID = int.Parse(soundName.Substring(0, index));
         int gunType = int.Parse(soundName.Substring(index + 1, (soundName.Length - index - 1)));
 
         // An object is returned only if its gun and type pools still exist. After
         // ClearAllSourceObjs, late returns are dropped instead of re-creating pools.
-        if (GunSoundDic.ContainsKey(resouceID) && GunSoundDic[resouceID].ContainsKey(gunType))
+        if (GunSoundDic.ContainsKey(gunID) && GunSoundDic[gunID].ContainsKey(gunType))
         {
             //回收音效
-            GunSoundDic[resouceID][gunType].Add(curSourceObj);
+            GunSoundDic[gunID][gunType].Add(curSourceObj);
         }
     }
 
