@@ -27,10 +27,10 @@ public class SourceManager2 : MonoBehaviour
     #region 枪械区域
 
     //播放枪炮声时区分音效资源，实例Name的下标值
-    private int name4 = 0;
-    private int name3 = 0;
-    private int name = 0;
-    private int name2 = 0;
+    private int otherEventIndex = 0;
+    private int planeEventIndex = 0;
+    private int bulletEventIndex = 0;
+    private int gunEventIndex = 0;
 
     //枪炮音效类组
     //      枪ID，          音效类型， 音效组
@@ -151,10 +151,10 @@ public class SourceManager2 : MonoBehaviour
     /// </summary>
     void Start()
     {
-        name = 0;
-        name2 = 0;
-        name3 = 0;
-        name4 = 0;
+        bulletEventIndex = 0;
+        gunEventIndex = 0;
+        planeEventIndex = 0;
+        otherEventIndex = 0;
     }
 
 	void OnDestroy()
@@ -203,7 +203,7 @@ public class SourceManager2 : MonoBehaviour
                     // Each pool numbers its objects from its own counter under its own prefix. The
                     // event name is set before Initialise and is what PostEvent later uses to
                     // address this one instance.
-                    nobj.GetComponent<EventListener>()._eventName = "Other" + (name4++);
+                    nobj.GetComponent<EventListener>()._eventName = "Other" + (otherEventIndex++);
                     //创建父子关系
                     nobj.transform.parent = transform;
                     nobj.transform.localPosition = Vector3.zero;
@@ -233,7 +233,7 @@ public class SourceManager2 : MonoBehaviour
                 if (c != null)
                 {
                     nobj.SetActive(true);
-                    nobj.GetComponent<EventListener>()._eventName = "Other" + (name4++);
+                    nobj.GetComponent<EventListener>()._eventName = "Other" + (otherEventIndex++);
                     //创建父子关系
                     nobj.transform.parent = transform;
                     nobj.transform.localPosition = Vector3.zero;
@@ -338,7 +338,7 @@ public class SourceManager2 : MonoBehaviour
                             if (c != null)
                             {
                                 nobj.SetActive(true);
-                                nobj.GetComponent<EventListener>()._eventName = "Plane" + (name3++);
+                                nobj.GetComponent<EventListener>()._eventName = "Plane" + (planeEventIndex++);
                                 //创建父子关系
                                 nobj.transform.parent = transform;
                                 nobj.transform.localPosition = Vector3.zero;
@@ -474,7 +474,7 @@ public class SourceManager2 : MonoBehaviour
                     {
                         nobj.SetActive(true);
                         //赋初始名称
-                        nobj.GetComponent<EventListener>()._eventName = "Bullet" + (name++);
+                        nobj.GetComponent<EventListener>()._eventName = "Bullet" + (bulletEventIndex++);
                         //创建父子关系
                         nobj.transform.parent = transform;
                         nobj.transform.localPosition = Vector3.zero;
@@ -547,7 +547,7 @@ public class SourceManager2 : MonoBehaviour
                 if (c != null)
                 {
                     nobj.SetActive(true);
-                    nobj.GetComponent<EventListener>()._eventName = "Bullet" + (name++);
+                    nobj.GetComponent<EventListener>()._eventName = "Bullet" + (bulletEventIndex++);
                     //创建父子关系
                     nobj.transform.parent = transform;
                     nobj.transform.localPosition = Vector3.zero;
@@ -656,7 +656,7 @@ public class SourceManager2 : MonoBehaviour
                     // pool when the object is returned. The format must stay in step with that
                     // parser.
                     nobj.name = (gunID + "_" + gunSoundCfgs[index].m_Type);
-                    nobj.GetComponent<EventListener>()._eventName = "Gun" + (name2++);
+                    nobj.GetComponent<EventListener>()._eventName = "Gun" + (gunEventIndex++);
                     //创建父子关系
                     nobj.transform.parent = transform;
                     nobj.transform.localPosition = Vector3.zero;
@@ -746,7 +746,7 @@ public class SourceManager2 : MonoBehaviour
             {
                 nobj.SetActive(true);
                 nobj.name = (Gun.gunData.gunID + "_" + gunType);
-                nobj.GetComponent<EventListener>()._eventName = "Gun" + (name2++);
+                nobj.GetComponent<EventListener>()._eventName = "Gun" + (gunEventIndex++);
                 //创建父子关系
                 nobj.transform.parent = transform;
                 nobj.transform.localPosition = Vector3.zero;
