@@ -863,18 +863,18 @@ public class SourceManager2 : MonoBehaviour
     public void PlayAudioSound(string soundName)
     {
         //关闭audio
-        int statue = -1;
+        int status = -1;
         // A missing setting is treated as on and saved, so later reads see 1.
         if (!PlayerPrefs.HasKey("SYRITRAAudio"))
         {
             PlayerPrefs.SetInt("SYRITRAAudio", 1);
             PlayerPrefs.Save();
-            statue = 1;
+            status = 1;
         }
         else
-            statue = PlayerPrefs.GetInt("SYRITRAAudio");
+            status = PlayerPrefs.GetInt("SYRITRAAudio");
 
-        if (statue == 0)
+        if (status == 0)
         {
             return;
         }
@@ -981,17 +981,17 @@ public class SourceManager2 : MonoBehaviour
 
         // Clips are assigned before posting, so the switch plays the scene's current clips.
         LoadMusicClips(targetCom);
-        int statue = -1;
+        int status = -1;
         if (!PlayerPrefs.HasKey("SYRITRAMusic"))
         {
             PlayerPrefs.SetInt("SYRITRAMusic", 1);
             PlayerPrefs.Save();
-            statue = 1;
+            status = 1;
         }
         else
-            statue = PlayerPrefs.GetInt("SYRITRAMusic");
+            status = PlayerPrefs.GetInt("SYRITRAMusic");
 
-        float volumeValue = statue == 1 ? 1.0f : 0f;
+        float volumeValue = status == 1 ? 1.0f : 0f;
         // When not flagged as playing, the switch is set and playback starts. Otherwise only the
         // switch changes and the running music moves to the new track.
         if (!isPlaying)
