@@ -48,10 +48,10 @@ public class SourceManager2 : MonoBehaviour
     private float timer = 1.0f;
 
     //音效计数
-    static Dictionary<string, int> oc;
+    static Dictionary<string, int> soundCounts;
 
     //音效类型
-    public enum SounDisType
+    public enum SoundDistanceType
     {
         //近音效
         Near = 1,
@@ -454,17 +454,17 @@ public class SourceManager2 : MonoBehaviour
         // Bullet sounds are listed under config ID 10001. Each row gets one preloaded instance,
         // and rows sharing a path add to the same pool.
         List<WarsGunSoundCfg> bulletSoundCfgs = CfgMgr.Instance.GetFromMultipleDic<WarsGunSoundCfg>(CfgType.WarsGunSound, 10001);
-        string ss = string.Empty;
+        string soundName = string.Empty;
         if (bulletSoundCfgs != null && bulletSoundCfgs.Count > 0)
         {
             for (int index = 0; index < bulletSoundCfgs.Count; index++)
             {
-                ss = bulletSoundCfgs[index].Path;
+                soundName = bulletSoundCfgs[index].Path;
                 // Rows with an empty path have no sound and are skipped.
-                if (ss.Equals(string.Empty))
+                if (soundName.Equals(string.Empty))
                     continue;
 
-                object o = LoadObjFromResourceFolder(ss);
+                object o = LoadObjFromResourceFolder(soundName);
                 //执行创建对象逻辑
                 if (o != null)
                 {
@@ -483,15 +483,15 @@ public class SourceManager2 : MonoBehaviour
                         c.Initialise(null, false);
 
                         //已创建实例，加入到对象池
-                        if (BulletSoundDic.ContainsKey(ss))
+                        if (BulletSoundDic.ContainsKey(soundName))
                         {
-                            BulletSoundDic[ss].Add(nobj);
+                            BulletSoundDic[soundName].Add(nobj);
                         }
                         else
                         {
                             List<GameObject> ls = new List<GameObject>();
                             ls.Add(nobj);
-                            BulletSoundDic.Add(ss, ls);
+                            BulletSoundDic.Add(soundName, ls);
                         }
                     }
                 }
