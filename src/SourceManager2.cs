@@ -166,7 +166,7 @@ public class SourceManager2 : MonoBehaviour
 
 	void Update()
 	{
-		PlayPlayNearAllPlanesSound();
+		PlayNearAllPlanesSound();
 	}
 
     //播放3D Normal音效
@@ -298,7 +298,7 @@ public class SourceManager2 : MonoBehaviour
     /// <summary>
     /// 播放玩家身边附近飞机的长音效
     /// </summary>
-    private void PlayPlayNearAllPlanesSound()
+    private void PlayNearAllPlanesSound()
     {
         //音效不被打开时，直接返回掉 
         if (PlayerPrefs.GetInt("SYRITRAAudio") != 1)

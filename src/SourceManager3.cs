@@ -43,7 +43,7 @@ public class SourceManager3 : MonoBehaviour
     }
     
     void Update () {
-        PlayPlayNearAllPlanesSound();
+        PlayNearAllPlanesSound();
     }
 
     private void OnChangeScene()
@@ -315,7 +315,7 @@ public class SourceManager3 : MonoBehaviour
     /// Runs every frame and keeps one flight loop for each plane id within 5000: it moves existing
     /// loops, starts new ones and destroys loops whose plane is gone.
     /// </summary>
-    private void PlayPlayNearAllPlanesSound()
+    private void PlayNearAllPlanesSound()
     {
         int value = -1;
         if (!PlayerPrefs.HasKey("NFLAudio"))
