@@ -187,8 +187,7 @@ public class SourceManager3 : MonoBehaviour
         // Only values other than 0 and 1 get here, and they play almost silently.
         float volumeRate = value == 1 ? 1f : 0.000001f;
 
-        AudioObject audioObject = null;
-        audioObject = AudioController.Play(soundName, this.transform, volumeRate);
+        AudioController.Play(soundName, this.transform, volumeRate);
     }
 
     public void Stop2DSound(string soundName)
@@ -215,8 +214,7 @@ public class SourceManager3 : MonoBehaviour
             return;
         }
         
-        int soundType = 0;
-        soundType = GetCurGunSoundType(Gun);
+        int soundType = GetCurGunSoundType(Gun);
 
         if (soundType == 0)
         {
@@ -240,7 +238,7 @@ public class SourceManager3 : MonoBehaviour
         {
             return;
         }
-        AudioObject audioObj = AudioController.Play(gunSoundName, pos, null);
+        AudioController.Play(gunSoundName, pos, null);
     }
 
     private int GetCurGunSoundType(Wars_LocalGunData Gun)
@@ -256,7 +254,7 @@ public class SourceManager3 : MonoBehaviour
             // Distance is measured in the XZ plane, so the difference in height is ignored.
             Vector2 distanceBetweenPlaneAndCamera = new Vector2(
                 Gun.gunObject.shipValue.transform.position.x - Camera.main.transform.position.x,
-                Gun.gunObject.shipValue.transform.position.z - Camera.main.transform.transform.position.z);
+                Gun.gunObject.shipValue.transform.position.z - Camera.main.transform.position.z);
             float distanceBetweenPlaneAndCamSqr =  distanceBetweenPlaneAndCamera.x * distanceBetweenPlaneAndCamera.x + distanceBetweenPlaneAndCamera.y * distanceBetweenPlaneAndCamera.y;
 
             List<WarsGunSoundCfg> gunSoundList = Singleton<CfgMgr>.Instance.GetFromMultipleDic<WarsGunSoundCfg>(CfgType.WarsGunSound, Gun.gunData.gunID);
@@ -290,7 +288,7 @@ public class SourceManager3 : MonoBehaviour
         {
             Vector2 distanceBetweenPlaneAndCamera = new Vector2(
                 curPos.x - Camera.main.transform.position.x,
-                curPos.z - Camera.main.transform.transform.position.z);
+                curPos.z - Camera.main.transform.position.z);
             // 202500 is 450², so bullets more than 450 units away horizontally are skipped.
             // Without a player there is no distance check.
             if ((distanceBetweenPlaneAndCamera.x * distanceBetweenPlaneAndCamera.x + distanceBetweenPlaneAndCamera.y * distanceBetweenPlaneAndCamera.y) > 202500)
@@ -298,7 +296,7 @@ public class SourceManager3 : MonoBehaviour
                 return;
             }
         }
-        AudioObject audioObj = AudioController.Play(soundName, curPos, null);
+        AudioController.Play(soundName, curPos, null);
     }
 
     public void PlayOther3DSound(string soundName, Vector3 soundPos)
@@ -308,7 +306,7 @@ public class SourceManager3 : MonoBehaviour
             return;
         }
 
-        AudioObject audioObject = AudioController.Play(soundName, soundPos, null);
+        AudioController.Play(soundName, soundPos, null);
     }
 
     /// <summary>
