@@ -703,8 +703,7 @@ public class SourceManager2 : MonoBehaviour
 
         Dictionary<int, List<GameObject>> tempDic = GunSoundDic[Gun.gunData.gunID];
 
-        int gunType = 0;
-        gunType = GetCurGunSoundType(Gun);
+        int gunType = GetCurGunSoundType(Gun);
         // Type 0 means no distance range matched, so no gun sound is played.
         if (gunType == 0)
         {
@@ -1114,9 +1113,8 @@ public class SourceManager2 : MonoBehaviour
         // against the static event firing after this object has been destroyed.
         if (this == null || !this.gameObject.activeSelf)
             return;
-        float volumeValue = 1.0f;
         // Any state other than 1 mutes the music.
-        volumeValue = state == 1 ? 1.0f : 0f;
+        float volumeValue = state == 1 ? 1.0f : 0f;
         MusicCom.GetComponent<SwitchComponent>().SetVolume(volumeValue);
     }
 
@@ -1129,8 +1127,7 @@ public class SourceManager2 : MonoBehaviour
         if (this == null || !this.gameObject.activeSelf)
             return;
         //GB音效开关
-        float volumeValue = 1.0f;
-        volumeValue = state == 1 ? 1.0f : 0f;
+        float volumeValue = state == 1 ? 1.0f : 0f;
         //调整音量（音效播放时，不会实时update volume值）
         foreach (Transform child in AudioParent.transform)
         {
