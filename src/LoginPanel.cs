@@ -80,7 +80,7 @@ public class LoginPanel : MonoBehaviour
     private string Green = "2EF400FF";
     private string Gray = "C0BFC0FF";
     private string BtnText_Normal = "A7AFB3FF";
-    private string BtnText_Choiced = "FFFFFFFF";
+    private string BtnText_Selected = "FFFFFFFF";
     public GameObject m_ServerItemPrefab;
     public Transform m_ServersParent;
     public RectTransform m_SelectBkTrans;
@@ -1067,7 +1067,7 @@ public class LoginPanel : MonoBehaviour
             lastServerText.text = "<color=#" + BtnText_Normal + ">" + LastServerInfo.ServerName + "</color>";
         }
         Text newServerText = newServerObj.transform.GetChild(0).Find("Name").GetComponent<Text>();
-        newServerText.text = "<color=#" + BtnText_Choiced + ">" + m_CurServer.ServerName + "</color>";
+        newServerText.text = "<color=#" + BtnText_Selected + ">" + m_CurServer.ServerName + "</color>";
         ShowCurServer(m_CurServer);
 
         //当前服务器选择项背景
