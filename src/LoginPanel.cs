@@ -993,10 +993,10 @@ public class LoginPanel : MonoBehaviour
         if (m_CurServer != null)
         {
             int curServerRealStateInt = -1000;
-            int curServerDefaultStateInt = -1000;
+            int curServerManualStateInt = -1000;
             try
             {
-                curServerDefaultStateInt = Int32.Parse(m_CurServer.ManualStatus);
+                curServerManualStateInt = Int32.Parse(m_CurServer.ManualStatus);
                 curServerRealStateInt = Int32.Parse(m_CurServer.RealStatus);
             }
             catch
@@ -1004,8 +1004,8 @@ public class LoginPanel : MonoBehaviour
                 DebugHandler.LogError("服务器状态解析成int出错,ManualStatus:" + m_CurServer.ManualStatus + ",RealStatus:" + m_CurServer.RealStatus);
                 return;
             }
-            int realCurStatus = curServerDefaultStateInt < 0 ? curServerRealStateInt : curServerDefaultStateInt;
-            if (realCurStatus == 0)
+            int curServerState = curServerManualStateInt < 0 ? curServerRealStateInt : curServerManualStateInt;
+            if (curServerState == 0)
             {
                 MessageBox.Show(new MessageBoxInfo { contentStr = Wars_Values.stringsDic[80] });
                 return;
@@ -2071,11 +2071,11 @@ public class LoginPanel : MonoBehaviour
             serverRootObj.name = "Server" + serverIdStr;
             serverRootObj.transform.GetChild(0).Find("Name").GetComponent<Text>().text
                 = m_ServersInfoList[i].ServerName;
-            int defaultStateInt = -1000;
+            int manualStateInt = -1000;
             int realStateInt = -1000;
             try
             {
-                defaultStateInt = Int32.Parse(m_ServersInfoList[i].ManualStatus);
+                manualStateInt = Int32.Parse(m_ServersInfoList[i].ManualStatus);
                 realStateInt = Int32.Parse(m_ServersInfoList[i].RealStatus);
             }
             catch
@@ -2083,7 +2083,7 @@ public class LoginPanel : MonoBehaviour
                 DebugHandler.LogError("服务器状态解析成int出错,ManualStatus:" + m_ServersInfoList[i].ManualStatus + ",RealStatus:" + m_ServersInfoList[i].RealStatus);
                 continue;
             }
-            int serverState = defaultStateInt < 0 ? realStateInt : defaultStateInt;
+            int serverState = manualStateInt < 0 ? realStateInt : manualStateInt;
             try
             {
                 serverRootObj.transform.GetChild(0).Find("State").GetComponent<Image>().sprite
