@@ -252,10 +252,10 @@ public class SourceManager3 : MonoBehaviour
         else
         {
             // Distance is measured in the XZ plane, so the difference in height is ignored.
-            Vector2 distanceBetweenPlaneAndCamera = new Vector2(
+            Vector2 cameraToShip = new Vector2(
                 Gun.gunObject.shipValue.transform.position.x - Camera.main.transform.position.x,
                 Gun.gunObject.shipValue.transform.position.z - Camera.main.transform.position.z);
-            float distanceBetweenPlaneAndCamSqr =  distanceBetweenPlaneAndCamera.x * distanceBetweenPlaneAndCamera.x + distanceBetweenPlaneAndCamera.y * distanceBetweenPlaneAndCamera.y;
+            float cameraToShipSqr =  cameraToShip.x * cameraToShip.x + cameraToShip.y * cameraToShip.y;
 
             List<WarsGunSoundCfg> gunSoundList = Singleton<CfgMgr>.Instance.GetFromMultipleDic<WarsGunSoundCfg>(CfgType.WarsGunSound, Gun.gunData.gunID);
 
@@ -266,8 +266,8 @@ public class SourceManager3 : MonoBehaviour
                     // Squared distance is compared with squared scaled bounds, both ends included.
                     // With MinDistance 10 and DistanceRate 2 the lower bound is 20², which is 400.
                     // The first entry that matches wins.
-                    if (distanceBetweenPlaneAndCamSqr >= gunSoundList[i].MinDistance * Wars_Values.DistanceRate * gunSoundList[i].MinDistance * Wars_Values.DistanceRate
-                        && distanceBetweenPlaneAndCamSqr <= gunSoundList[i].MaxDistance * Wars_Values.DistanceRate * gunSoundList[i].MaxDistance * Wars_Values.DistanceRate)
+                    if (cameraToShipSqr >= gunSoundList[i].MinDistance * Wars_Values.DistanceRate * gunSoundList[i].MinDistance * Wars_Values.DistanceRate
+                        && cameraToShipSqr <= gunSoundList[i].MaxDistance * Wars_Values.DistanceRate * gunSoundList[i].MaxDistance * Wars_Values.DistanceRate)
                     {
                         soundType = gunSoundList[i].m_Type;
                         break;
@@ -286,12 +286,12 @@ public class SourceManager3 : MonoBehaviour
         }
         if (NFLSceneManager.player != null)
         {
-            Vector2 distanceBetweenPlaneAndCamera = new Vector2(
+            Vector2 cameraToBullet = new Vector2(
                 curPos.x - Camera.main.transform.position.x,
                 curPos.z - Camera.main.transform.position.z);
             // 202500 is 450², so bullets more than 450 units away horizontally are skipped.
             // Without a player there is no distance check.
-            if ((distanceBetweenPlaneAndCamera.x * distanceBetweenPlaneAndCamera.x + distanceBetweenPlaneAndCamera.y * distanceBetweenPlaneAndCamera.y) > 202500)
+            if ((cameraToBullet.x * cameraToBullet.x + cameraToBullet.y * cameraToBullet.y) > 202500)
             {
                 return;
             }
