@@ -80,7 +80,7 @@ public class LoginPanel : MonoBehaviour
     private string Green = "2EF400FF";
     private string Gray = "C0BFC0FF";
     private string BtnText_Normal = "A7AFB3FF";
-    private string BtnText_Choiced = "FFFFFFFF";
+    private string BtnText_Selected = "FFFFFFFF";
     public GameObject m_ServerItemPrefab;
     public Transform m_ServersParent;
     public RectTransform m_SelectBkTrans;
@@ -284,22 +284,22 @@ public class LoginPanel : MonoBehaviour
 
         if (m_LoginType == LoginType.NFLSelf)
         {
-            string acountStr = string.Empty;
+            string accountStr = string.Empty;
             string pwStr = string.Empty;
             if (m_CurShowModule == LoginModule.SelectServer && m_SelectServerFrom == SelectServerFrom.FastRegister)
             {
                 //显示选服界面且是快速注册
-                acountStr = m_RandomName;
+                accountStr = m_RandomName;
                 pwStr = m_RandomCode;
             }
             else
             {
-                acountStr = m_CurShowModule == LoginModule.Login ? m_AccountInput.text : m_NewAccount.text;
+                accountStr = m_CurShowModule == LoginModule.Login ? m_AccountInput.text : m_NewAccount.text;
                 pwStr = m_CurShowModule == LoginModule.Login ? m_PasswordInput.text : m_NewPassword.text;
             }
             if (m_IsEnterGame)
             {
-                Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", acountStr);
+                Singleton<NFLDataMgr>.Instance.SetString("NFLAcount", accountStr);
                 Singleton<NFLDataMgr>.Instance.SetString("NFLPassword", pwStr);
             }
             SetIsSavedNFLDataToOutFile();
@@ -320,8 +320,7 @@ public class LoginPanel : MonoBehaviour
 
     private bool GoToLastBattleServer()
     {
-        ServerInfo info = GetRecommendServerInfo(m_ServersInfoList, RecommendServerID);
-        m_CurServer = info;
+        m_CurServer = GetRecommendServerInfo(m_ServersInfoList, RecommendServerID);
         string objName = "Server" + m_CurServer.ServerID.ToString() + "/Temp/ClickBK";
         GameObject serverClickObj = m_ServersParent.Find(objName).gameObject;
         OnClickServer(serverClickObj);
@@ -366,67 +365,67 @@ public class LoginPanel : MonoBehaviour
         return true;
     }
 
-    Dictionary<String, Single> ForGetPasswordCdTimeList = new Dictionary<String, Single>();
+    Dictionary<String, Single> m_ForgetPasswordRequestTimes = new Dictionary<String, Single>();
 
     private bool ForgetPasswordOk()
     {
-        if (ForGetPasswordCdTimeList.ContainsKey(MessageBox.ins.m_InputField.text))
+        if (m_ForgetPasswordRequestTimes.ContainsKey(MessageBox.ins.m_InputField.text))
         {
-            if ((UnityEngine.Time.realtimeSinceStartup - ForGetPasswordCdTimeList[MessageBox.ins.m_InputField.text]) <= 60f)
+            if ((UnityEngine.Time.realtimeSinceStartup - m_ForgetPasswordRequestTimes[MessageBox.ins.m_InputField.text]) <= 60f)
             {
                 MessageBox.Show(new MessageBoxInfo { isShowCancel = false, isShowOk = true, isShowContent = true, contentStr = Wars_Values.stringsDic[5741] });
                 return true;
             }
             else
             {
-                ForGetPasswordCdTimeList.Remove(MessageBox.ins.m_InputField.text);
+                m_ForgetPasswordRequestTimes.Remove(MessageBox.ins.m_InputField.text);
             }
         }
         Singleton<CommonFunc>.Instance.ShowSendMsgBox(MessageBoxType.RequestDetailWaiting);
         MessageBox.GotoNext();
-        StartCoroutine(LoginForGetPassword());
+        StartCoroutine(WebForgetPassword());
         return false;
     }
 
-    IEnumerator LoginForGetPassword()
+    IEnumerator WebForgetPassword()
     {
         //发送账户
         String webNflMailUrl = GameSetting.ins.LoginWebUrl + "/account/applyFindPwd";
-        WWWForm regForm = new WWWForm();
-        regForm.AddField("gameId", 31065);
-        regForm.AddField("LoginName", MessageBox.ins.m_InputField.text);
-        regForm.AddField("locale", (int)Singleton<CommonFunc>.Instance.GetUsedLanguage());
+        WWWForm mailForm = new WWWForm();
+        mailForm.AddField("gameId", MGameId);
+        mailForm.AddField("LoginName", MessageBox.ins.m_InputField.text);
+        mailForm.AddField("locale", (int)Singleton<CommonFunc>.Instance.GetUsedLanguage());
 
-        using (WWW webLoginWWW = new WWW(webNflMailUrl, regForm))
+        using (WWW webMailWWW = new WWW(webNflMailUrl, mailForm))
         {
-            while (!webLoginWWW.isDone)
+            while (!webMailWWW.isDone)
             {
                 yield return null;
             }
-            if (webLoginWWW.isDone)
+            if (webMailWWW.isDone)
             {
                 MessageBoxInfo info = new MessageBoxInfo();
-                if (webLoginWWW.error != null)
+                if (webMailWWW.error != null)
                 {
                     MessageBox.GotoNext();
-                    WebDisconnectTips(webLoginWWW.error);
+                    WebDisconnectTips(webMailWWW.error);
                 }
                 else
                 {
-                    JsonData returnData = ParseWebAnswer(webLoginWWW.text);
+                    JsonData returnData = ParseWebAnswer(webMailWWW.text);
                     if (returnData == null)
                     {
                         MessageBox.GotoNext();
                         yield break;
                     }
-                    int retValue0 = -20000;
-                    if (!GetJsonInt(ref retValue0, returnData, "ret"))
+                    int retValue = -20000;
+                    if (!GetJsonInt(ref retValue, returnData, "ret"))
                     {
                         Debug.LogError("返回的jason有问题");
                     }
                     //关闭网络状态提示
                     MessageBox.GotoNext();
-                    switch (retValue0)
+                    switch (retValue)
                     {
                         case 0:
                             info.isShowCancel = false;
@@ -434,7 +433,7 @@ public class LoginPanel : MonoBehaviour
                             info.isShowContent = true;
                             info.contentStr = string.Format(Wars_Values.stringsDic[15018], returnData["email"]);
                             MessageBox.Show(info);
-                            ForGetPasswordCdTimeList.Add(MessageBox.ins.m_InputField.text, UnityEngine.Time.realtimeSinceStartup);
+                            m_ForgetPasswordRequestTimes.Add(MessageBox.ins.m_InputField.text, UnityEngine.Time.realtimeSinceStartup);
                             break;
                         case -1: //用户名错误。
                         case -2: //邮箱错误
@@ -947,8 +946,7 @@ public class LoginPanel : MonoBehaviour
 
     private Sprite GetServerStateSprite(string state)
     {
-        Sprite result = m_ServerStateTrans.Find(state).GetComponent<Image>().sprite;
-        return result;
+        return m_ServerStateTrans.Find(state).GetComponent<Image>().sprite;
     }
 
     private string GetServerNameColor(string state)
@@ -995,10 +993,10 @@ public class LoginPanel : MonoBehaviour
         if (m_CurServer != null)
         {
             int curServerRealStateInt = -1000;
-            int curServerDefaultStateInt = -1000;
+            int curServerManualStateInt = -1000;
             try
             {
-                curServerDefaultStateInt = Int32.Parse(m_CurServer.ManualStatus);
+                curServerManualStateInt = Int32.Parse(m_CurServer.ManualStatus);
                 curServerRealStateInt = Int32.Parse(m_CurServer.RealStatus);
             }
             catch
@@ -1006,8 +1004,8 @@ public class LoginPanel : MonoBehaviour
                 DebugHandler.LogError("服务器状态解析成int出错,ManualStatus:" + m_CurServer.ManualStatus + ",RealStatus:" + m_CurServer.RealStatus);
                 return;
             }
-            int realCurStatus = curServerDefaultStateInt < 0 ? curServerRealStateInt : curServerDefaultStateInt;
-            if (realCurStatus == 0)
+            int curServerState = curServerManualStateInt < 0 ? curServerRealStateInt : curServerManualStateInt;
+            if (curServerState == 0)
             {
                 MessageBox.Show(new MessageBoxInfo { contentStr = Wars_Values.stringsDic[80] });
                 return;
@@ -1069,7 +1067,7 @@ public class LoginPanel : MonoBehaviour
             lastServerText.text = "<color=#" + BtnText_Normal + ">" + LastServerInfo.ServerName + "</color>";
         }
         Text newServerText = newServerObj.transform.GetChild(0).Find("Name").GetComponent<Text>();
-        newServerText.text = "<color=#" + BtnText_Choiced + ">" + m_CurServer.ServerName + "</color>";
+        newServerText.text = "<color=#" + BtnText_Selected + ">" + m_CurServer.ServerName + "</color>";
         ShowCurServer(m_CurServer);
 
         //当前服务器选择项背景
@@ -1146,8 +1144,7 @@ public class LoginPanel : MonoBehaviour
     /// <returns>value</returns>
     private bool GetJsonInt(ref int result, JsonData data, params string[] itemNames)
     {
-        JsonData targetData = null;
-        targetData = data;
+        JsonData targetData = data;
         for (int i = 0; i < itemNames.Length; i++)
         {
             if (targetData.HasKey(itemNames[i]))
@@ -1183,8 +1180,7 @@ public class LoginPanel : MonoBehaviour
     /// <returns>when parse error, return false and show tipsStr</returns>
     private bool GetJsonString(ref string result, JsonData data, params string[] itemNames)
     {
-        JsonData targetData = null;
-        targetData = data;
+        JsonData targetData = data;
         for (int i = 0; i < itemNames.Length; i++)
         {
             if (targetData.HasKey(itemNames[i]))
@@ -1216,8 +1212,7 @@ public class LoginPanel : MonoBehaviour
         //显示等待动画
         UIMask.ins.SetEnable(true);
         DebugHandler.Log("正在向Web发送注册账号请求");
-        MessageBoxType boxType = MessageBoxType.ConnectWeb;
-        Singleton<CommonFunc>.Instance.ShowSendMsgBox(boxType);
+        Singleton<CommonFunc>.Instance.ShowSendMsgBox(MessageBoxType.ConnectWeb);
         bool isPassTime = false;
 
         Single endTime, beginTime;
@@ -1235,9 +1230,9 @@ public class LoginPanel : MonoBehaviour
         regForm.AddField("isEncrypt", 1);
 
         String webNflRegUrl = GameSetting.ins.LoginWebUrl + "/account/mobileReg";
-        using (WWW webLoginWWW = new WWW(webNflRegUrl, regForm))
+        using (WWW webRegWWW = new WWW(webNflRegUrl, regForm))
         {
-            while (!webLoginWWW.isDone)
+            while (!webRegWWW.isDone)
             {
                 yield return null;
                 endTime = Time.realtimeSinceStartup;
@@ -1253,16 +1248,16 @@ public class LoginPanel : MonoBehaviour
             }
             else
             {
-                if (webLoginWWW.isDone)
+                if (webRegWWW.isDone)
                 {
-                    if (webLoginWWW.error != null)
+                    if (webRegWWW.error != null)
                     {
-                        WebDisconnectTips(webLoginWWW.error);
+                        WebDisconnectTips(webRegWWW.error);
                     }
                     else
                     {
                         UIMask.ins.SetEnable(false);
-                        string strRegInfo = webLoginWWW.text;
+                        string strRegInfo = webRegWWW.text;
                         WebRegNormalResult(strRegInfo);
                     }
                 }
@@ -1415,8 +1410,7 @@ public class LoginPanel : MonoBehaviour
         //显示等待动画
         UIMask.ins.SetEnable(true);
         DebugHandler.Log("正在向Web发送注册账号请求");
-        MessageBoxType boxType = MessageBoxType.ConnectWeb;
-        Singleton<CommonFunc>.Instance.ShowSendMsgBox(boxType);
+        Singleton<CommonFunc>.Instance.ShowSendMsgBox(MessageBoxType.ConnectWeb);
         Single endTime, beginTime;
         endTime = beginTime = Time.realtimeSinceStartup;
         bool isPassTime = false;
@@ -1425,10 +1419,9 @@ public class LoginPanel : MonoBehaviour
         string returnInfo = string.Empty;
         do
         {
-            string encryptPassword = string.Empty;
             m_RandomName = GetRandomName();
             m_RandomCode = GetRandomCode();
-            encryptPassword = GamePlayUtility.MD5Encrypt(GamePlayUtility.MD5Encrypt(m_RandomCode) + _secretKey);
+            string encryptPassword = GamePlayUtility.MD5Encrypt(GamePlayUtility.MD5Encrypt(m_RandomCode) + _secretKey);
             WWWForm regForm = new WWWForm();
             regForm.AddField("username", m_RandomName);
             regForm.AddField("pwd", encryptPassword);
@@ -1494,10 +1487,10 @@ public class LoginPanel : MonoBehaviour
                                 m_RememberAccount.isOn = true;
                                 m_IsNewRegAccount = true;
                                 MessageBoxInfo info = new MessageBoxInfo();
-                                string tempstr = Wars_Values.stringsDic[44] + "\\n";
-                                tempstr = tempstr + Wars_Values.stringsDic[45] + m_RandomName + "\\n";
-                                tempstr = tempstr + Wars_Values.stringsDic[46] + m_RandomCode + "\\n";
-                                info.contentStr = tempstr;
+                                string newAccountStr = Wars_Values.stringsDic[44] + "\\n";
+                                newAccountStr = newAccountStr + Wars_Values.stringsDic[45] + m_RandomName + "\\n";
+                                newAccountStr = newAccountStr + Wars_Values.stringsDic[46] + m_RandomCode + "\\n";
+                                info.contentStr = newAccountStr;
                                 info.okDelegate = () => { StartCoroutine(FastRegEnterGame()); return true; };
                                 MessageBox.Show(info);
                                 UIMask.ins.SetEnable(false);
@@ -1519,7 +1512,6 @@ public class LoginPanel : MonoBehaviour
     private IEnumerator FastRegEnterGame()
     {
         yield return GetRecommendServerAndShow();
-        bool result = m_IsGetServersError;
         if (m_CurServer != null)
         {
             int port = Int32.Parse(m_CurServer.Port);
@@ -1531,7 +1523,7 @@ public class LoginPanel : MonoBehaviour
                 isShowOk = false
             });
         }
-        else if (!result)
+        else if (!m_IsGetServersError)
         {
             MessageBoxInfo info = new MessageBoxInfo { contentStrId = 9 };
             MessageBox.Show(info);
@@ -1544,8 +1536,7 @@ public class LoginPanel : MonoBehaviour
     /// <param name="waitTime">等待时间</param>
     private IEnumerator WebLoginNormal(float waitTime)
     {
-        MessageBoxType boxType = MessageBoxType.ConnectWeb;
-        Singleton<CommonFunc>.Instance.ShowSendMsgBox(boxType);
+        Singleton<CommonFunc>.Instance.ShowSendMsgBox(MessageBoxType.ConnectWeb);
         Single endTime, beginTime;
         endTime = beginTime = Time.realtimeSinceStartup;
         bool isPassTime = false;
@@ -1892,14 +1883,12 @@ public class LoginPanel : MonoBehaviour
 
     private string RandomOneAlphabet()
     {
-        string result = Convert.ToChar(Convert.ToInt32('a') + UnityEngine.Random.Range(0, 26)).ToString();
-        return result;
+        return Convert.ToChar(Convert.ToInt32('a') + UnityEngine.Random.Range(0, 26)).ToString();
     }
 
     private string RandomOneNum()
     {
-        string result = UnityEngine.Random.Range(0, 10).ToString();
-        return result;
+        return UnityEngine.Random.Range(0, 10).ToString();
     }
 
     /// <summary>
@@ -1908,12 +1897,11 @@ public class LoginPanel : MonoBehaviour
     /// <returns></returns>
     private string GetRandomCode()
     {
-        string r1 = Convert.ToChar(Convert.ToInt32('a') + SecureRandomRange(0, 26)).ToString();
-        string r2 = Convert.ToChar(Convert.ToInt32('a') + SecureRandomRange(0, 26)).ToString();
-        string r3 = SecureRandomRange(0, 1000000).ToString("D6");
+        string letter1 = Convert.ToChar(Convert.ToInt32('a') + SecureRandomRange(0, 26)).ToString();
+        string letter2 = Convert.ToChar(Convert.ToInt32('a') + SecureRandomRange(0, 26)).ToString();
+        string digits = SecureRandomRange(0, 1000000).ToString("D6");
 
-        string result = r1 + r2 + r3;
-        return result;
+        return letter1 + letter2 + digits;
     }
 
     private static int SecureRandomRange(int min, int max)
@@ -1942,7 +1930,7 @@ public class LoginPanel : MonoBehaviour
         m_ServersInfoList.Clear();
         string getServersStr = GameSetting.ins.LoginWebUrl + "/server/allVersionServer";
         WWWForm serverForm = new WWWForm();
-        serverForm.AddField("gameId", 31065);
+        serverForm.AddField("gameId", MGameId);
         serverForm.AddField("version", GameSetting.ins.version);
         WWW webServersWWW = new WWW(getServersStr, serverForm);
 
@@ -1954,11 +1942,11 @@ public class LoginPanel : MonoBehaviour
         string webInfo = webServersWWW.error == null ? webServersWWW.text : string.Empty;
         webServersWWW.Dispose();
         JsonData webServerInfo = null;
-        int reteValue = -1;
+        int retValue = -1;
         try
         {
             webServerInfo = JsonMapper.ToObject(webInfo);
-            reteValue = (int)webServerInfo["ret"];
+            retValue = (int)webServerInfo["ret"];
         }
         catch
         {
@@ -1966,7 +1954,7 @@ public class LoginPanel : MonoBehaviour
         }
 
         UIMask.ins.SetEnable(false);
-        if (reteValue != 0)
+        if (retValue != 0)
         {
             m_CurServer = null;
             string tipStr = Wars_Values.stringsDic[82];
@@ -2006,30 +1994,27 @@ public class LoginPanel : MonoBehaviour
             ShowServers();
             if (m_CurServer == null)//第一次进来是Null
             {
-                ServerInfo info = GetRecommendServerInfo(m_ServersInfoList, recommendServerID);
-                m_CurServer = info;
+                m_CurServer = GetRecommendServerInfo(m_ServersInfoList, recommendServerID);
             }
             else
             {
                 string ipStr = m_CurServer.Host;
                 string portStr = m_CurServer.Port;
-                ServerInfo tempServerInfo = null;
-                tempServerInfo = m_ServersInfoList.Find(
+                ServerInfo listedServer = m_ServersInfoList.Find(
                     delegate (ServerInfo t)
                     {
                         return t.Host.Equals(ipStr) && t.Port.Equals(portStr);
                     }
                     );
                 //如果在列表中找到了
-                if (tempServerInfo != null)
+                if (listedServer != null)
                 {
-                    m_CurServer = tempServerInfo;
+                    m_CurServer = listedServer;
                     m_CurSelectName.text = m_CurServer.ServerName;
                 }
                 else//没找到就用推荐的服务器
                 {
-                    ServerInfo info = GetRecommendServerInfo(m_ServersInfoList, recommendServerID);
-                    m_CurServer = info;
+                    m_CurServer = GetRecommendServerInfo(m_ServersInfoList, recommendServerID);
                 }
             }
 
@@ -2045,18 +2030,18 @@ public class LoginPanel : MonoBehaviour
 
     private ServerInfo GetRecommendServerInfo(List<ServerInfo> infoList, string recomID)
     {
-        ServerInfo tempServerInfo = infoList.Find(
+        ServerInfo recommendServer = infoList.Find(
                     delegate (ServerInfo t)
                     {
                         return t.ServerID.Equals(recomID);
                     }
                     );
 
-        if (tempServerInfo == null)
+        if (recommendServer == null)
         {
             Debug.LogError("错误:找不到推荐的服务器,ID:" + recomID);
         }
-        return tempServerInfo;
+        return recommendServer;
     }
 
     private void ShowServers()
@@ -2071,7 +2056,7 @@ public class LoginPanel : MonoBehaviour
 
         for (int i = 0; i < m_ServersInfoList.Count; i++)
         {
-            GameObject serverRootObj = GameObject.Instantiate(m_ServerItemPrefab) as GameObject;
+            GameObject serverRootObj = GameObject.Instantiate(m_ServerItemPrefab);
             string serverIdStr = m_ServersInfoList[i].ServerID;
 
             GameObject serverGoBtn = serverRootObj.transform.GetChild(0).Find("ClickBK").gameObject;
@@ -2086,11 +2071,11 @@ public class LoginPanel : MonoBehaviour
             serverRootObj.name = "Server" + serverIdStr;
             serverRootObj.transform.GetChild(0).Find("Name").GetComponent<Text>().text
                 = m_ServersInfoList[i].ServerName;
-            int defaultStateInt = -1000;
+            int manualStateInt = -1000;
             int realStateInt = -1000;
             try
             {
-                defaultStateInt = Int32.Parse(m_ServersInfoList[i].ManualStatus);
+                manualStateInt = Int32.Parse(m_ServersInfoList[i].ManualStatus);
                 realStateInt = Int32.Parse(m_ServersInfoList[i].RealStatus);
             }
             catch
@@ -2098,16 +2083,15 @@ public class LoginPanel : MonoBehaviour
                 DebugHandler.LogError("服务器状态解析成int出错,ManualStatus:" + m_ServersInfoList[i].ManualStatus + ",RealStatus:" + m_ServersInfoList[i].RealStatus);
                 continue;
             }
-            int severState = defaultStateInt < 0 ? realStateInt : defaultStateInt;
+            int serverState = manualStateInt < 0 ? realStateInt : manualStateInt;
             try
             {
-                String iSeverState = severState.ToString();
                 serverRootObj.transform.GetChild(0).Find("State").GetComponent<Image>().sprite
-                    = GetServerStateSprite(iSeverState);
+                    = GetServerStateSprite(serverState.ToString());
             }
             catch
             {
-                DebugHandler.LogError("错误:服务器状态超出范围,severState:" + severState);
+                DebugHandler.LogError("错误:服务器状态超出范围,severState:" + serverState);
             }
         }
     }

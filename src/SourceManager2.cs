@@ -27,10 +27,10 @@ public class SourceManager2 : MonoBehaviour
     #region 枪械区域
 
     //播放枪炮声时区分音效资源，实例Name的下标值
-    private int name4 = 0;
-    private int name3 = 0;
-    private int name = 0;
-    private int name2 = 0;
+    private int otherEventIndex = 0;
+    private int planeEventIndex = 0;
+    private int bulletEventIndex = 0;
+    private int gunEventIndex = 0;
 
     //枪炮音效类组
     //      枪ID，          音效类型， 音效组
@@ -48,10 +48,10 @@ public class SourceManager2 : MonoBehaviour
     private float timer = 1.0f;
 
     //音效计数
-    static Dictionary<string, int> oc;
+    static Dictionary<string, int> soundCounts;
 
     //音效类型
-    public enum SounDisType
+    public enum SoundDistanceType
     {
         //近音效
         Near = 1,
@@ -151,10 +151,10 @@ public class SourceManager2 : MonoBehaviour
     /// </summary>
     void Start()
     {
-        name = 0;
-        name2 = 0;
-        name3 = 0;
-        name4 = 0;
+        bulletEventIndex = 0;
+        gunEventIndex = 0;
+        planeEventIndex = 0;
+        otherEventIndex = 0;
     }
 
 	void OnDestroy()
@@ -166,7 +166,7 @@ public class SourceManager2 : MonoBehaviour
 
 	void Update()
 	{
-		PlayPlayNearAllPlanesSound();
+		PlayNearAllPlanesSound();
 	}
 
     //播放3D Normal音效
@@ -203,7 +203,7 @@ public class SourceManager2 : MonoBehaviour
                     // Each pool numbers its objects from its own counter under its own prefix. The
                     // event name is set before Initialise and is what PostEvent later uses to
                     // address this one instance.
-                    nobj.GetComponent<EventListener>()._eventName = "Other" + (name4++);
+                    nobj.GetComponent<EventListener>()._eventName = "Other" + (otherEventIndex++);
                     //创建父子关系
                     nobj.transform.parent = transform;
                     nobj.transform.localPosition = Vector3.zero;
@@ -233,7 +233,7 @@ public class SourceManager2 : MonoBehaviour
                 if (c != null)
                 {
                     nobj.SetActive(true);
-                    nobj.GetComponent<EventListener>()._eventName = "Other" + (name4++);
+                    nobj.GetComponent<EventListener>()._eventName = "Other" + (otherEventIndex++);
                     //创建父子关系
                     nobj.transform.parent = transform;
                     nobj.transform.localPosition = Vector3.zero;
@@ -298,7 +298,7 @@ public class SourceManager2 : MonoBehaviour
     /// <summary>
     /// 播放玩家身边附近飞机的长音效
     /// </summary>
-    private void PlayPlayNearAllPlanesSound()
+    private void PlayNearAllPlanesSound()
     {
         //音效不被打开时，直接返回掉 
         if (PlayerPrefs.GetInt("SYRITRAAudio") != 1)
@@ -338,7 +338,7 @@ public class SourceManager2 : MonoBehaviour
                             if (c != null)
                             {
                                 nobj.SetActive(true);
-                                nobj.GetComponent<EventListener>()._eventName = "Plane" + (name3++);
+                                nobj.GetComponent<EventListener>()._eventName = "Plane" + (planeEventIndex++);
                                 //创建父子关系
                                 nobj.transform.parent = transform;
                                 nobj.transform.localPosition = Vector3.zero;
@@ -454,17 +454,17 @@ public class SourceManager2 : MonoBehaviour
         // Bullet sounds are listed under config ID 10001. Each row gets one preloaded instance,
         // and rows sharing a path add to the same pool.
         List<WarsGunSoundCfg> bulletSoundCfgs = CfgMgr.Instance.GetFromMultipleDic<WarsGunSoundCfg>(CfgType.WarsGunSound, 10001);
-        string ss = string.Empty;
+        string soundName = string.Empty;
         if (bulletSoundCfgs != null && bulletSoundCfgs.Count > 0)
         {
             for (int index = 0; index < bulletSoundCfgs.Count; index++)
             {
-                ss = bulletSoundCfgs[index].Path;
+                soundName = bulletSoundCfgs[index].Path;
                 // Rows with an empty path have no sound and are skipped.
-                if (ss.Equals(string.Empty))
+                if (soundName.Equals(string.Empty))
                     continue;
 
-                object o = LoadObjFromResourceFolder(ss);
+                object o = LoadObjFromResourceFolder(soundName);
                 //执行创建对象逻辑
                 if (o != null)
                 {
@@ -474,7 +474,7 @@ public class SourceManager2 : MonoBehaviour
                     {
                         nobj.SetActive(true);
                         //赋初始名称
-                        nobj.GetComponent<EventListener>()._eventName = "Bullet" + (name++);
+                        nobj.GetComponent<EventListener>()._eventName = "Bullet" + (bulletEventIndex++);
                         //创建父子关系
                         nobj.transform.parent = transform;
                         nobj.transform.localPosition = Vector3.zero;
@@ -483,15 +483,15 @@ public class SourceManager2 : MonoBehaviour
                         c.Initialise(null, false);
 
                         //已创建实例，加入到对象池
-                        if (BulletSoundDic.ContainsKey(ss))
+                        if (BulletSoundDic.ContainsKey(soundName))
                         {
-                            BulletSoundDic[ss].Add(nobj);
+                            BulletSoundDic[soundName].Add(nobj);
                         }
                         else
                         {
                             List<GameObject> ls = new List<GameObject>();
                             ls.Add(nobj);
-                            BulletSoundDic.Add(ss, ls);
+                            BulletSoundDic.Add(soundName, ls);
                         }
                     }
                 }
@@ -547,7 +547,7 @@ public class SourceManager2 : MonoBehaviour
                 if (c != null)
                 {
                     nobj.SetActive(true);
-                    nobj.GetComponent<EventListener>()._eventName = "Bullet" + (name++);
+                    nobj.GetComponent<EventListener>()._eventName = "Bullet" + (bulletEventIndex++);
                     //创建父子关系
                     nobj.transform.parent = transform;
                     nobj.transform.localPosition = Vector3.zero;
@@ -656,7 +656,7 @@ public class SourceManager2 : MonoBehaviour
                     // pool when the object is returned. The format must stay in step with that
                     // parser.
                     nobj.name = (gunID + "_" + gunSoundCfgs[index].m_Type);
-                    nobj.GetComponent<EventListener>()._eventName = "Gun" + (name2++);
+                    nobj.GetComponent<EventListener>()._eventName = "Gun" + (gunEventIndex++);
                     //创建父子关系
                     nobj.transform.parent = transform;
                     nobj.transform.localPosition = Vector3.zero;
@@ -703,8 +703,7 @@ public class SourceManager2 : MonoBehaviour
 
         Dictionary<int, List<GameObject>> tempDic = GunSoundDic[Gun.gunData.gunID];
 
-        int gunType = 0;
-        gunType = GetCurGunSoundType(Gun);
+        int gunType = GetCurGunSoundType(Gun);
         // Type 0 means no distance range matched, so no gun sound is played.
         if (gunType == 0)
         {
@@ -746,7 +745,7 @@ public class SourceManager2 : MonoBehaviour
             {
                 nobj.SetActive(true);
                 nobj.name = (Gun.gunData.gunID + "_" + gunType);
-                nobj.GetComponent<EventListener>()._eventName = "Gun" + (name2++);
+                nobj.GetComponent<EventListener>()._eventName = "Gun" + (gunEventIndex++);
                 //创建父子关系
                 nobj.transform.parent = transform;
                 nobj.transform.localPosition = Vector3.zero;
@@ -795,15 +794,15 @@ public class SourceManager2 : MonoBehaviour
         int index = soundName.IndexOf("_");
         // Splits the name at the first underscore. Example: "1203_2" gives gun 1203 and type 2. A
         // name without an underscore or with a non-numeric part throws here.
-        int resouceID = int.Parse(soundName.Substring(0, index));
+        int gunID = int.Parse(soundName.Substring(0, index));
         int gunType = int.Parse(soundName.Substring(index + 1, (soundName.Length - index - 1)));
 
         // An object is returned only if its gun and type pools still exist. After
         // ClearAllSourceObjs, late returns are dropped instead of re-creating pools.
-        if (GunSoundDic.ContainsKey(resouceID) && GunSoundDic[resouceID].ContainsKey(gunType))
+        if (GunSoundDic.ContainsKey(gunID) && GunSoundDic[gunID].ContainsKey(gunType))
         {
             //回收音效
-            GunSoundDic[resouceID][gunType].Add(curSourceObj);
+            GunSoundDic[gunID][gunType].Add(curSourceObj);
         }
     }
 
@@ -863,18 +862,18 @@ public class SourceManager2 : MonoBehaviour
     public void PlayAudioSound(string soundName)
     {
         //关闭audio
-        int statue = -1;
+        int status = -1;
         // A missing setting is treated as on and saved, so later reads see 1.
         if (!PlayerPrefs.HasKey("SYRITRAAudio"))
         {
             PlayerPrefs.SetInt("SYRITRAAudio", 1);
             PlayerPrefs.Save();
-            statue = 1;
+            status = 1;
         }
         else
-            statue = PlayerPrefs.GetInt("SYRITRAAudio");
+            status = PlayerPrefs.GetInt("SYRITRAAudio");
 
-        if (statue == 0)
+        if (status == 0)
         {
             return;
         }
@@ -981,17 +980,17 @@ public class SourceManager2 : MonoBehaviour
 
         // Clips are assigned before posting, so the switch plays the scene's current clips.
         LoadMusicClips(targetCom);
-        int statue = -1;
+        int status = -1;
         if (!PlayerPrefs.HasKey("SYRITRAMusic"))
         {
             PlayerPrefs.SetInt("SYRITRAMusic", 1);
             PlayerPrefs.Save();
-            statue = 1;
+            status = 1;
         }
         else
-            statue = PlayerPrefs.GetInt("SYRITRAMusic");
+            status = PlayerPrefs.GetInt("SYRITRAMusic");
 
-        float volumeValue = statue == 1 ? 1.0f : 0f;
+        float volumeValue = status == 1 ? 1.0f : 0f;
         // When not flagged as playing, the switch is set and playback starts. Otherwise only the
         // switch changes and the running music moves to the new track.
         if (!isPlaying)
@@ -1114,9 +1113,8 @@ public class SourceManager2 : MonoBehaviour
         // against the static event firing after this object has been destroyed.
         if (this == null || !this.gameObject.activeSelf)
             return;
-        float volumeValue = 1.0f;
         // Any state other than 1 mutes the music.
-        volumeValue = state == 1 ? 1.0f : 0f;
+        float volumeValue = state == 1 ? 1.0f : 0f;
         MusicCom.GetComponent<SwitchComponent>().SetVolume(volumeValue);
     }
 
@@ -1129,8 +1127,7 @@ public class SourceManager2 : MonoBehaviour
         if (this == null || !this.gameObject.activeSelf)
             return;
         //GB音效开关
-        float volumeValue = 1.0f;
-        volumeValue = state == 1 ? 1.0f : 0f;
+        float volumeValue = state == 1 ? 1.0f : 0f;
         //调整音量（音效播放时，不会实时update volume值）
         foreach (Transform child in AudioParent.transform)
         {

@@ -43,7 +43,7 @@ public class SourceManager3 : MonoBehaviour
     }
     
     void Update () {
-        PlayPlayNearAllPlanesSound();
+        PlayNearAllPlanesSound();
     }
 
     private void OnChangeScene()
@@ -187,8 +187,7 @@ public class SourceManager3 : MonoBehaviour
         // Only values other than 0 and 1 get here, and they play almost silently.
         float volumeRate = value == 1 ? 1f : 0.000001f;
 
-        AudioObject audioObject = null;
-        audioObject = AudioController.Play(soundName, this.transform, volumeRate);
+        AudioController.Play(soundName, this.transform, volumeRate);
     }
 
     public void Stop2DSound(string soundName)
@@ -215,8 +214,7 @@ public class SourceManager3 : MonoBehaviour
             return;
         }
         
-        int soundType = 0;
-        soundType = GetCurGunSoundType(Gun);
+        int soundType = GetCurGunSoundType(Gun);
 
         if (soundType == 0)
         {
@@ -240,7 +238,7 @@ public class SourceManager3 : MonoBehaviour
         {
             return;
         }
-        AudioObject audioObj = AudioController.Play(gunSoundName, pos, null);
+        AudioController.Play(gunSoundName, pos, null);
     }
 
     private int GetCurGunSoundType(Wars_LocalGunData Gun)
@@ -254,10 +252,10 @@ public class SourceManager3 : MonoBehaviour
         else
         {
             // Distance is measured in the XZ plane, so the difference in height is ignored.
-            Vector2 distanceBetweenPlaneAndCamera = new Vector2(
+            Vector2 cameraToShip = new Vector2(
                 Gun.gunObject.shipValue.transform.position.x - Camera.main.transform.position.x,
-                Gun.gunObject.shipValue.transform.position.z - Camera.main.transform.transform.position.z);
-            float distanceBetweenPlaneAndCamSqr =  distanceBetweenPlaneAndCamera.x * distanceBetweenPlaneAndCamera.x + distanceBetweenPlaneAndCamera.y * distanceBetweenPlaneAndCamera.y;
+                Gun.gunObject.shipValue.transform.position.z - Camera.main.transform.position.z);
+            float cameraToShipSqr =  cameraToShip.x * cameraToShip.x + cameraToShip.y * cameraToShip.y;
 
             List<WarsGunSoundCfg> gunSoundList = Singleton<CfgMgr>.Instance.GetFromMultipleDic<WarsGunSoundCfg>(CfgType.WarsGunSound, Gun.gunData.gunID);
 
@@ -268,8 +266,8 @@ public class SourceManager3 : MonoBehaviour
                     // Squared distance is compared with squared scaled bounds, both ends included.
                     // With MinDistance 10 and DistanceRate 2 the lower bound is 20², which is 400.
                     // The first entry that matches wins.
-                    if (distanceBetweenPlaneAndCamSqr >= gunSoundList[i].MinDistance * Wars_Values.DistanceRate * gunSoundList[i].MinDistance * Wars_Values.DistanceRate
-                        && distanceBetweenPlaneAndCamSqr <= gunSoundList[i].MaxDistance * Wars_Values.DistanceRate * gunSoundList[i].MaxDistance * Wars_Values.DistanceRate)
+                    if (cameraToShipSqr >= gunSoundList[i].MinDistance * Wars_Values.DistanceRate * gunSoundList[i].MinDistance * Wars_Values.DistanceRate
+                        && cameraToShipSqr <= gunSoundList[i].MaxDistance * Wars_Values.DistanceRate * gunSoundList[i].MaxDistance * Wars_Values.DistanceRate)
                     {
                         soundType = gunSoundList[i].m_Type;
                         break;
@@ -288,17 +286,17 @@ public class SourceManager3 : MonoBehaviour
         }
         if (NFLSceneManager.player != null)
         {
-            Vector2 distanceBetweenPlaneAndCamera = new Vector2(
+            Vector2 cameraToBullet = new Vector2(
                 curPos.x - Camera.main.transform.position.x,
-                curPos.z - Camera.main.transform.transform.position.z);
+                curPos.z - Camera.main.transform.position.z);
             // 202500 is 450², so bullets more than 450 units away horizontally are skipped.
             // Without a player there is no distance check.
-            if ((distanceBetweenPlaneAndCamera.x * distanceBetweenPlaneAndCamera.x + distanceBetweenPlaneAndCamera.y * distanceBetweenPlaneAndCamera.y) > 202500)
+            if ((cameraToBullet.x * cameraToBullet.x + cameraToBullet.y * cameraToBullet.y) > 202500)
             {
                 return;
             }
         }
-        AudioObject audioObj = AudioController.Play(soundName, curPos, null);
+        AudioController.Play(soundName, curPos, null);
     }
 
     public void PlayOther3DSound(string soundName, Vector3 soundPos)
@@ -308,14 +306,14 @@ public class SourceManager3 : MonoBehaviour
             return;
         }
 
-        AudioObject audioObject = AudioController.Play(soundName, soundPos, null);
+        AudioController.Play(soundName, soundPos, null);
     }
 
     /// <summary>
     /// Runs every frame and keeps one flight loop for each plane id within 5000: it moves existing
     /// loops, starts new ones and destroys loops whose plane is gone.
     /// </summary>
-    private void PlayPlayNearAllPlanesSound()
+    private void PlayNearAllPlanesSound()
     {
         int value = -1;
         if (!PlayerPrefs.HasKey("NFLAudio"))
