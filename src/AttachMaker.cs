@@ -57,7 +57,7 @@ public class AttachMaker : CinemaPlayer {
 
     public override void ProcessCinema()
     {
-        TargetMarker TM = CL1.GetShipComp() == null ? null : TargetingSystem.GetTarGetMarker(CL1.GetShipComp());
+        TargetMarker TM = CL1.GetShipComp() == null ? null : TargetingSystem.GetTargetMarker(CL1.GetShipComp());
         if (TM != null && !TM.HPBAR.gameObject.activeSelf)
         {
             TM.HPBAR.gameObject.SetActive(true);

@@ -912,7 +912,7 @@ public class BattleCamera : MonoBehaviour
         {
             for (int i = 0; i < EmyList.Count; i++)
             {
-                if (EmyList[i].sunk == false && EmyList[i].IsMarkerableByPlayer == true && EmyList[i].isShipVisible == true && TargetingSystem.GetTarGetMarker(EmyList[i]).IsBlockSmoke == false && TargetingSystem.GetTarGetMarker(EmyList[i]).IsBlockByMountin == false)
+                if (EmyList[i].sunk == false && EmyList[i].IsMarkerableByPlayer == true && EmyList[i].isShipVisible == true && TargetingSystem.GetTargetMarker(EmyList[i]).IsBlockSmoke == false && TargetingSystem.GetTargetMarker(EmyList[i]).IsBlockByMountin == false)
                 {
                     if (!AllInEyeEnimyList.ContainsKey(EmyList[i].seatID))
                     {

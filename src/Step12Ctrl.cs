@@ -54,6 +54,6 @@ public class Step12Ctrl : MonoBehaviour
         // Clears the lock and markers here as well as in stage 13, so they are gone even if stage
         // 12 ends some other way.
         m_tutorialManager.ResetLockedTarget(m_tutorialManager.GetShip("ChangLiang(JAPAN)(Clone)"));
-        m_tutorialManager.DisplyAllShipMakers(false);
+        m_tutorialManager.DisplayAllShipMarkers(false);
     }
 }

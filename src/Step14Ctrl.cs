@@ -28,7 +28,7 @@ public class Step14Ctrl : MonoBehaviour
         UIManager.ins.ShowOfficerPrompt(11, 10);
         TutorialCrossShair tutorialCrossShair = UIManager.ins.GetCompByName<TutorialCrossShair>("Crosshair_Main");
         tutorialCrossShair.gameObject.SetActive(true);
-        m_tutorialManager.DisplyAllShipMakers(true);
+        m_tutorialManager.DisplayAllShipMarkers(true);
         m_tutorialManager.SetLockedTarget(m_tutorialManager.GetShip("WuDao(JAPAN)(Clone)"));
         Debug.Log("设定玩家锁定的目标敌舰==================" + m_tutorialManager.GetShip("WuDao(JAPAN)(Clone)"));
     }

@@ -17,7 +17,7 @@ public class Step15Ctrl : MonoBehaviour {
     {
         m_tutorialManager = NFLSceneManager._instance as TutorialManager;
         m_tutorialManager.ResetLockedTarget(m_tutorialManager.GetShip("WuDao(JAPAN)(Clone)"));
-        m_tutorialManager.DisplyAllShipMakers(false);
+        m_tutorialManager.DisplayAllShipMarkers(false);
         TutorialDialog tutorialDialog = UIManager.ins.GetCompByName<TutorialDialog>("Dialog");
         tutorialDialog.SetDialogBack();
         TutorialOffiecrCtrl tutorialOffiecrCtrl = UIManager.ins.GetCompByName<TutorialOffiecrCtrl>("Officer");

@@ -49,7 +49,7 @@ public class Step2Ctrl : MonoBehaviour
     {
         isLocked = false;
         m_tutorialManager = NFLSceneManager._instance as TutorialManager;
-        m_tutorialManager.DisplyAllShipMakers(true);
+        m_tutorialManager.DisplayAllShipMarkers(true);
 
         //生成敌方船只模型
         m_tutorialManager.InitEnemyShipsFirst(m_tutorialManager.GetShip("HuaShengDun(USA)(Clone)"), 0.15f);

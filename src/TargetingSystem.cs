@@ -48,7 +48,7 @@ public class TargetingSystem : MonoBehaviour
         }
     }
 
-    public static TargetMarker GetTarGetMarker(Wars_ShipLocalValue ship)
+    public static TargetMarker GetTargetMarker(Wars_ShipLocalValue ship)
     {
         TargetMarker marker;
         return _ins != null && _ins._targets.TryGetValue(ship, out marker) ? marker : null;

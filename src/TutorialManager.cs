@@ -173,7 +173,7 @@ public class TutorialManager : NFLSceneManager
     }
 
     /// <summary>Shows every ship's marker (each a lockable target with its HP bar), or clears them.</summary>
-    public void DisplyAllShipMakers(bool show)
+    public void DisplayAllShipMarkers(bool show)
     {
         foreach (Wars_ShipLocalValue ship in _spawnedShips())
         {
@@ -181,9 +181,9 @@ public class TutorialManager : NFLSceneManager
             {
                 TargetingSystem.RegistLockableTarget(ship);
             }
-            if (TargetingSystem.GetTarGetMarker(ship) != null && TargetingSystem.GetTarGetMarker(ship).HPBAR != null)
+            if (TargetingSystem.GetTargetMarker(ship) != null && TargetingSystem.GetTargetMarker(ship).HPBAR != null)
             {
-                TargetingSystem.GetTarGetMarker(ship).HPBAR.gameObject.SetActive(show);
+                TargetingSystem.GetTargetMarker(ship).HPBAR.gameObject.SetActive(show);
             }
         }
         if (!show)
