@@ -616,7 +616,7 @@ public class BattleCamera : MonoBehaviour
                 // Pitch that points the camera at the aim point: asin(height / distance). Example:
                 // height 30, distance 60 gives 30°. Clamped just below like the manual pitch.
                 c_vertical = Mathf.Asin((cam.transform.position.y - OceanControlSystem.waveHeight) / nowTargetingDis) * Mathf.Rad2Deg;
-                c_rotY = CommonFunc.GetTargetAnlge(NFLSceneManager.observer.transform.position, _TargetPoint);
+                c_rotY = CommonFunc.GetTargetAngle(NFLSceneManager.observer.transform.position, _TargetPoint);
                 camOffset = 0;
             }
             // After a ruler drag the pitch is the ruler's until the view is turned by hand.
@@ -905,7 +905,7 @@ public class BattleCamera : MonoBehaviour
     {
         if (EmyList == null || EmyList.Count <= 0)
         {
-            EmyList = TargetingSystem.GetEnimyPlayerTargetList();
+            EmyList = TargetingSystem.GetEnemyPlayerTargetList();
         }
 
         if (EmyList != null)

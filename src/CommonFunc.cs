@@ -105,7 +105,7 @@ public class CommonFunc : Singleton<CommonFunc>
     }
 
     /// <summary>The bearing from one point to another on the sea, clockwise from +Z in degrees.</summary>
-    public static float GetTargetAnlge(Vector3 from, Vector3 to)
+    public static float GetTargetAngle(Vector3 from, Vector3 to)
     {
         return Mathf.Atan2(to.x - from.x, to.z - from.z) * Mathf.Rad2Deg;
     }

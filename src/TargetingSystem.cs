@@ -76,7 +76,7 @@ public class TargetingSystem : MonoBehaviour
 
     /// <summary>The ships of the other team than the player's, sunk or afloat (the camera keeps the list
     /// and passes over the sunk ones itself).</summary>
-    public static List<Wars_ShipLocalValue> GetEnimyPlayerTargetList()
+    public static List<Wars_ShipLocalValue> GetEnemyPlayerTargetList()
     {
         List<Wars_ShipLocalValue> list = new List<Wars_ShipLocalValue>();
         foreach (Wars_ShipLocalValue ship in _ins._targets.Keys)

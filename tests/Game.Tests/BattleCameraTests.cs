@@ -128,12 +128,12 @@ namespace Game.Tests
             Click("UIManager/AutoAim");
             Assert.Same(Ship(1), TargetingSystem.GetLockedTarget());
             Run(3.2f);
-            Assert.Equal(CommonFunc.GetTargetAnlge(Player.transform.position, Ship(1).transform.position), Camera.c_rotY, 1);
+            Assert.Equal(CommonFunc.GetTargetAngle(Player.transform.position, Ship(1).transform.position), Camera.c_rotY, 1);
 
             Click("UIManager/AutoAim");
             Assert.Same(Ship(3), TargetingSystem.GetLockedTarget());
 
-            foreach (Wars_ShipLocalValue enemy in TargetingSystem.GetEnimyPlayerTargetList())
+            foreach (Wars_ShipLocalValue enemy in TargetingSystem.GetEnemyPlayerTargetList())
             {
                 enemy.isShipVisible = false;
             }

@@ -16,7 +16,7 @@ namespace Game.Tests
             Assert.Same(Player, NFLSceneManager.observer);
             Assert.Equal(m_Player.Name, Player.name);
             Assert.False(m_Player.InMatchmaking);
-            Assert.Equal(5, TargetingSystem.GetEnimyPlayerTargetList().Count);
+            Assert.Equal(5, TargetingSystem.GetEnemyPlayerTargetList().Count);
             Assert.Equal(5, TargetingSystem.GetPlayerTeamTargetList(Player.playerTeam).Count);
             Assert.Equal(2, Player.GetComponentsInChildren<Wars_NavalGun>().Length);
         }
