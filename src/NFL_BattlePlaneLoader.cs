@@ -12,7 +12,7 @@ public static class NFL_BattlePlaneLoader
     private static readonly Dictionary<string, List<NFL_PlaneSetup>> s_Models = new Dictionary<string, List<NFL_PlaneSetup>>();
 
     /// <summary>A plane animator for planes of this model, from the pool or new.</summary>
-    public static NFL_PlaneAnimation GetPlanePlaneAnimationbject(string planeName)
+    public static NFL_PlaneAnimation GetPlaneAnimationObject(string planeName)
     {
         NFL_PlaneAnimation plane = Take(s_Planes, planeName);
         if (plane == null)
@@ -55,7 +55,7 @@ public static class NFL_BattlePlaneLoader
         Put(s_Models, planeData.name, model);
     }
 
-    public static void ReturnPlanePlaneAnimationbject(NFL_PlaneAnimation plane)
+    public static void ReturnPlaneAnimationObject(NFL_PlaneAnimation plane)
     {
         plane.transform.SetParent(null);
         plane.transform.position = new Vector3(0f, -1000f, 0f);

@@ -991,7 +991,7 @@ public class NFL_HangerAnimation : MonoBehaviour
         }
 
         an.ResetStatus();
-        an.Plane = NFL_BattlePlaneLoader.GetPlanePlaneAnimationbject(planeData.name);
+        an.Plane = NFL_BattlePlaneLoader.GetPlaneAnimationObject(planeData.name);
         // Parks the plane far below the scene until a path animation gives it a real position.
         an.Plane.transform.position = new Vector3(0f, -1000f, 0f); //先送到水外,等待動畫裡修正位置
         StartCoroutine(NFL_BattlePlaneLoader.LoadPlaneObject(an.Plane, planeData));
@@ -1188,7 +1188,7 @@ public class NFL_HangerAnimation : MonoBehaviour
         if (!m_animationPool.Contains(plane))
         {
             NFL_BattlePlaneLoader.ReturnPlaneObjectToPool(planeData, plane.Plane);
-            NFL_BattlePlaneLoader.ReturnPlanePlaneAnimationbject(plane.Plane);
+            NFL_BattlePlaneLoader.ReturnPlaneAnimationObject(plane.Plane);
             m_animationPool.Add(plane);
         }
     }

@@ -30,7 +30,7 @@ public class NFL_PlaneMovement : MonoBehaviour
     protected float m_lastRotSign;
     protected float angleDiff;
     /// <summary>Bearing to the target, degrees.</summary>
-    protected float m_preAnlge;
+    protected float m_preAngle;
 
     /// <summary>
     /// The yaw in degrees that looks from from to to on the sea plane: Atan2(dx, dz), so +z is 0 and

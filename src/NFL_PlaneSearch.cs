@@ -25,7 +25,7 @@ public class NFL_PlaneSearch : MonoBehaviour
         m_Range = alertRange;
     }
 
-    public void SetAttackRanage(float range)
+    public void SetAttackRange(float range)
     {
         m_Range = range;
     }

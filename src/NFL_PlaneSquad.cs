@@ -421,7 +421,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
 
         if (PlaneSearcher != null)
         {
-            PlaneSearcher.SetAttackRanage(m_AlertRange);
+            PlaneSearcher.SetAttackRange(m_AlertRange);
         }
         else
         {
@@ -1363,20 +1363,20 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                         MinTurningRadius = (m_MaxSpeed - m_AngularResist) / m_MaxAngular * Mathf.Rad2Deg;
                         m_TargetPos = Target.transform.position;
                         m_Temp_TargetPos = m_TargetPos;
-                        m_preAnlge = GetTargetDirection(transform.position, m_TargetPos);
+                        m_preAngle = GetTargetDirection(transform.position, m_TargetPos);
                         // Outside 1.35 radii the squad heads straight for the target; within it,
                         // it turns back only after passing one radius and being more than 90
                         // degrees off, which gives a loop around the target.
                         if (!CompareDistanceWithXR(transform.position, m_TargetPos, MinTurningRadius, 1.35f))
                         {
-                            if (CompareDistance2D(transform.position, m_TargetPos) && Mathf.Abs(Mathf.DeltaAngle(m_TargetAngle, m_preAnlge)) > 90)
+                            if (CompareDistance2D(transform.position, m_TargetPos) && Mathf.Abs(Mathf.DeltaAngle(m_TargetAngle, m_preAngle)) > 90)
                             {
-                                m_TargetAngle = m_preAnlge;
+                                m_TargetAngle = m_preAngle;
                             }
                         }
                         else
                         {
-                            m_TargetAngle = m_preAnlge;
+                            m_TargetAngle = m_preAngle;
                         }
 
                     }
@@ -1388,11 +1388,11 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
 
                     MinTurningRadius = (m_MaxSpeed - m_AngularResist) / m_MaxAngular * Mathf.Rad2Deg;
                     m_Temp_TargetPos = m_TargetPos;
-                    m_preAnlge = GetTargetDirection(transform.position, m_TargetPos);
+                    m_preAngle = GetTargetDirection(transform.position, m_TargetPos);
                     
-                    if (CompareDistance2D(transform.position, m_TargetPos) && Mathf.Abs(Mathf.DeltaAngle(m_TargetAngle, m_preAnlge)) > 90)
+                    if (CompareDistance2D(transform.position, m_TargetPos) && Mathf.Abs(Mathf.DeltaAngle(m_TargetAngle, m_preAngle)) > 90)
                     {
-                        m_TargetAngle = m_preAnlge;
+                        m_TargetAngle = m_preAngle;
                     }
 
                     break;
@@ -1401,14 +1401,14 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                 {
                     MinTurningRadius = (m_MaxSpeed - m_AngularResist) / m_MaxAngular * Mathf.Rad2Deg;
                     m_Temp_TargetPos = m_TargetPos;
-                    m_preAnlge = GetTargetDirection(transform.position, m_TargetPos);
+                    m_preAngle = GetTargetDirection(transform.position, m_TargetPos);
                     if (CompareDistanceWithXR(transform.position, m_TargetPos, MinTurningRadius, 1.35f))
                     {
-                        m_TargetAngle = m_preAnlge;
+                        m_TargetAngle = m_preAngle;
                     }
-                    else if (Mathf.Abs(Mathf.DeltaAngle(m_preAnlge, m_Angle.y)) < 45)
+                    else if (Mathf.Abs(Mathf.DeltaAngle(m_preAngle, m_Angle.y)) < 45)
                     {
-                        m_TargetAngle = m_preAnlge;
+                        m_TargetAngle = m_preAngle;
                     }
                     else if (!CompareDistanceWithXR(transform.position, m_TargetPos, MinTurningRadius, 0.35f))
                     {
@@ -1424,17 +1424,17 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                         MinTurningRadius = (m_MaxSpeed - m_AngularResist) / m_MaxAngular * Mathf.Rad2Deg;
                         m_TargetPos = Target.position;
                         m_Temp_TargetPos = m_TargetPos;
-                        m_preAnlge = GetTargetDirection(transform.position, m_TargetPos);
+                        m_preAngle = GetTargetDirection(transform.position, m_TargetPos);
                         if (!CompareDistanceWithXR(transform.position, m_TargetPos, MinTurningRadius, 1.35f))
                         {
-                            if (CompareDistance2D(transform.position, m_TargetPos) && Mathf.Abs(Mathf.DeltaAngle(m_TargetAngle, m_preAnlge)) > 90)
+                            if (CompareDistance2D(transform.position, m_TargetPos) && Mathf.Abs(Mathf.DeltaAngle(m_TargetAngle, m_preAngle)) > 90)
                             {
-                                m_TargetAngle = m_preAnlge;
+                                m_TargetAngle = m_preAngle;
                             }
                         }
                         else
                         {
-                            m_TargetAngle = m_preAnlge;
+                            m_TargetAngle = m_preAngle;
                         }
 
                     }
@@ -1463,7 +1463,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                     m_Temp_TargetDir.y = 0;
                     m_TargetPos += m_Temp_TargetDir * WeaponData.DropRange * Wars_Values.DistanceRate * -1;
                     m_Temp_TargetPos = m_TargetPos;
-                    m_preAnlge = GetTargetDirection(transform.position, m_Temp_TargetPos);
+                    m_preAngle = GetTargetDirection(transform.position, m_Temp_TargetPos);
                     if (!m_ReadyToAttack)
                     {
                         // Beyond 12 turning radii the squad keeps cruise height; closer, it dives
@@ -1486,11 +1486,11 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                         // Within 3.5 radii the squad turns away to open distance before a new run.
                         if (!CompareDistanceWithXR(m_Pos, m_TargetPos, MinTurningRadius * 3.5f, 1))
                         {
-                            m_preAnlge += 180;
+                            m_preAngle += 180;
                             m_ReadyToAttack = false;
                         }
 
-                        m_TargetAngle = m_preAnlge;
+                        m_TargetAngle = m_preAngle;
                         if (m_ReadyToAttack)
                         {
                             m_TargetSpeed = m_dropSpeed;
@@ -1513,7 +1513,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                         }
                         else
                         {
-                            m_TargetAngle = m_preAnlge;
+                            m_TargetAngle = m_preAngle;
                             m_TargetHeight = WeaponData.DropHeight;
                         }
 
@@ -1546,7 +1546,7 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                         // Horizontal distance flown while diving from the current height down to
                         // drop height, not counting the pull-out.
                         DiveDis = Mathf.Max(m_Pos.y - WeaponData.DropHeight - m_diveChangingHeight, 0) / m_DiveRate * m_HorizonSpeed;
-                        m_preAnlge = GetTargetDirection(m_Pos, m_TargetPos);
+                        m_preAngle = GetTargetDirection(m_Pos, m_TargetPos);
                         m_TargetHeight = WeaponData.FlyingHeight;
 
                         if (m_Pos.y > WeaponData.DropHeight + m_diveChangingHeight)
@@ -1557,14 +1557,14 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                         // the squad turns away to set up again.
                         if (!CompareDistanceWithXR(m_Pos, m_TargetPos, BombingDis + DiveDis + m_diveChangingDis + MinTurningRadius * 1.5f, 1))
                         {
-                            m_preAnlge += 180;
+                            m_preAngle += 180;
                             m_ReadyToAttack = false;
                         }
                         if (m_ReadyToAttack)
                         {
                             m_TargetHeight = m_Pos.y;//慣性飛行
                         }
-                        m_TargetAngle = m_preAnlge;
+                        m_TargetAngle = m_preAngle;
                         
                     }
                     else if (!CompareDistanceWithXR(m_Pos, m_TargetPos, BombingDis + DiveDis + m_diveChangingDis, 1) && m_MoveStage == 0)
@@ -1575,15 +1575,15 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                     }
                     else if (m_MoveStage == 0)
                     {
-                        m_preAnlge = GetTargetDirection(m_Pos, m_TargetPos);
-                        m_TargetAngle = m_preAnlge;
+                        m_preAngle = GetTargetDirection(m_Pos, m_TargetPos);
+                        m_TargetAngle = m_preAngle;
                         m_TargetHeight = WeaponData.FlyingHeight;
                     }
 
                     if (m_MoveStage == 1)
                     {
-                        m_preAnlge = GetTargetDirection(m_Pos, m_TargetPos);
-                        m_TargetAngle = m_preAnlge;
+                        m_preAngle = GetTargetDirection(m_Pos, m_TargetPos);
+                        m_TargetAngle = m_preAngle;
                         // Bombs are released once inside the bomb's forward travel distance.
                         if (!CompareDistanceWithXR(m_Pos, m_TargetPos, BombingDis, 1))
                         {
@@ -1662,14 +1662,14 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                     m_TargetPos = EnemyPlane.transform.position;
                     m_Temp_TargetPos = m_TargetPos;
                     m_TargetHeight = EnemyPlane.transform.position.y;
-                    m_preAnlge = GetTargetDirection(transform.position, m_TargetPos);
-                    m_attackAngleDiff = Mathf.Abs(Mathf.DeltaAngle(m_preAnlge, transform.eulerAngles.y));
+                    m_preAngle = GetTargetDirection(transform.position, m_TargetPos);
+                    m_attackAngleDiff = Mathf.Abs(Mathf.DeltaAngle(m_preAngle, transform.eulerAngles.y));
                     // DeltaAngle is already within 180 degrees, so this subtraction never runs.
                     if (m_attackAngleDiff > 180)
                     {
                         m_attackAngleDiff -= 180;
                     }
-                    m_TargetAngle = m_preAnlge;
+                    m_TargetAngle = m_preAngle;
                     m_TargetSpeed = m_MaxSpeed;
                     if (Mathf.Abs(EnemyPlane.transform.position.y - transform.position.y) <= m_attackHeight)
                     {
@@ -1726,8 +1726,8 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                     {
                         CircleTimer -= 360;
                     }
-                    m_preAnlge = GetTargetDirection(transform.position, m_TargetPos);
-                    m_TargetAngle = m_preAnlge;
+                    m_preAngle = GetTargetDirection(transform.position, m_TargetPos);
+                    m_TargetAngle = m_preAngle;
                     m_TargetSpeed = (Mathf.Clamp01(DistanceRate(m_Pos, m_TargetPos, MinTurningRadius, 0.5f))) * m_MaxSpeed;
                     if (timer >= 1)
                     {
@@ -1763,8 +1763,8 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                     {
                         CircleTimer -= 360;
                     }
-                    m_preAnlge = GetTargetDirection(transform.position, m_TargetPos);
-                    m_TargetAngle = m_preAnlge;
+                    m_preAngle = GetTargetDirection(transform.position, m_TargetPos);
+                    m_TargetAngle = m_preAngle;
                     m_TargetSpeed = (Mathf.Clamp01(DistanceRate(m_Pos, m_TargetPos, MinTurningRadius, 0.5f))) * m_MaxSpeed;
                     Vector3 tempLandingPos = The_Hanger.GetLandingPos(SquadInfo.landingRunwayID);
                     m_TargetHeight = tempLandingPos.y + 10;
@@ -1788,8 +1788,8 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                                                     m_TargetPos = tempLandingPos + shipValue.ShipForward * -1 * MinTurningRadius;
                                                     m_Temp_TargetPos = m_TargetPos;
                                                     m_TargetHeight = m_TargetPos.y;
-                                                    m_preAnlge = GetTargetDirection(transform.position, m_TargetPos);
-                                                    m_TargetAngle = m_preAnlge;
+                                                    m_preAngle = GetTargetDirection(transform.position, m_TargetPos);
+                                                    m_TargetAngle = m_preAngle;
                                                     m_TargetSpeed = m_MaxSpeed;
                                                     m_allplanes[i].Plane.m_Pos = m_Pos;
                                                     m_allplanes[i].Plane.m_TargetPos = m_TargetPos;
@@ -1818,8 +1818,8 @@ public class NFL_PlaneSquad : NFL_PlaneMovement
                                                     m_TargetPos = tempLandingPos;
                                                     m_Temp_TargetPos = m_TargetPos;
                                                     m_TargetHeight = m_TargetPos.y;
-                                                    m_preAnlge = GetTargetDirection(transform.position, m_TargetPos);
-                                                    m_TargetAngle = m_preAnlge;
+                                                    m_preAngle = GetTargetDirection(transform.position, m_TargetPos);
+                                                    m_TargetAngle = m_preAngle;
                                                     m_allplanes[i].Plane.m_Pos = m_Pos;
                                                     m_allplanes[i].Plane.m_TargetPos = m_TargetPos;
                                                 }
