@@ -323,14 +323,14 @@ public class ArmorPanel : BaseUIClass
         {
             UGUIListener.Get(m_AddBtnObjs[i]).onEnter -= OnEnterAddBtn;
             UGUIListener.Get(m_AddBtnObjs[i]).onExit -= OnExitAddBtn;
-            UIContext.Dettach(m_AddBtnObjs[i]);
+            UIContext.Detach(m_AddBtnObjs[i]);
         }
 
         for (int i = 0; i < m_AddBtnObjs.Length; i++)
         {
             UGUIListener.Get(m_MinusBtnObjs[i]).onEnter -= OnEnterMinusBtn;
             UGUIListener.Get(m_MinusBtnObjs[i]).onExit -= OnExitMinusBtn;
-            UIContext.Dettach(m_MinusBtnObjs[i]);
+            UIContext.Detach(m_MinusBtnObjs[i]);
         }
         UGUIListener.Get(m_FastGoldBtn).onClick = null;
         UGUIListener.Get(m_FastSilverBtn).onClick = null;

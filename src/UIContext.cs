@@ -15,7 +15,7 @@ public static class UIContext
         holder.m_Data = data;
     }
 
-    public static void Dettach(GameObject go)
+    public static void Detach(GameObject go)
     {
         ContextData holder = go.GetComponent<ContextData>();
         if (holder != null)
